@@ -1,0 +1,8 @@
+using System.Windows;
+using MaterialDalronexDesign;
+
+namespace ZenreVex.Common;
+
+public partial class CriticalErrorDialogWindow : MaterialWindow
+{
+}

@@ -1,0 +1,8 @@
+using Common;
+
+namespace ZenreVex.Common
+{
+    public partial class MultiEntityDialogService : IMultiEntityDialogService
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using System.Windows;
+using Common;
+
+namespace ZenreVex.Common
+{
+	/// <summary>
+	/// Holds the attached IsPinned flag. No change callback is registered, so setting it only
+	/// stores the value for readers elsewhere.
+	/// </summary>
+	public class PopupWindowHelper
+	{
+		public static readonly DependencyProperty IsPinnedProperty = DependencyProperty.RegisterAttached("IsPinned", typeof(bool), typeof(PopupWindowHelper), new PropertyMetadata(false));
+
+		public static bool GetIsPinned(DependencyObject obj)
+		{
+			return (bool)obj.GetValue(IsPinnedProperty);
+		}
+
+		public static void SetIsPinned(DependencyObject obj, bool value)
+		{
+			obj.SetValue(IsPinnedProperty, value);
+		}
+	}
+}

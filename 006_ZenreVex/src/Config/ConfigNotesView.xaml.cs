@@ -1,0 +1,23 @@
+using ZenreVex.Common;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interactivity;
+using System.Runtime.CompilerServices;
+
+namespace ZenreVex.Config
+{
+    /// <summary>
+    /// Interaction logic for ConfigNotesView.xaml
+    /// </summary>
+    public partial class ConfigNotesView : UserControl
+    {
+        /// <summary>
+        /// Loads the XAML layout; the markup declares no content.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ConfigNotesView()
+        {
+            InitializeComponent();
+        }
+    }
+}

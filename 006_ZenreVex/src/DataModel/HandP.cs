@@ -1,0 +1,9 @@
+namespace ZenreVex.DataModel
+{
+    /// <summary>
+    /// Has no members; it holds no data here.
+    /// </summary>
+    public class HandP
+    {
+    }
+}

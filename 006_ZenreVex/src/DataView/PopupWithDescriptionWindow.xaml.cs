@@ -1,0 +1,63 @@
+using ZenreVex.Common;
+using System.Windows;
+
+namespace ZenreVex.DataView
+{
+	public partial class PopupWithDescriptionWindow
+	{
+		#region Constructor
+		public PopupWithDescriptionWindow()
+		{
+			this.InitializeComponent();
+		}
+		#endregion
+
+		#region Properties
+		/// <summary>
+		/// Defaults to visible until a button sets it; the XAML binds the description border's
+		/// Visibility to it.
+		/// </summary>
+		public static readonly DependencyProperty IsDescriptionVisibleProperty = DependencyProperty.Register("IsDescriptionVisible", typeof(bool), typeof(PopupWithDescriptionWindow), new PropertyMetadata(true));
+		public bool IsDescriptionVisible
+		{
+			get
+			{
+				return (bool)this.GetValue(IsDescriptionVisibleProperty);
+			}
+			set
+			{
+				this.SetValue(IsDescriptionVisibleProperty, value);
+			}
+		}
+		#endregion
+
+		#region EventHandlers
+		/// <summary>
+		/// Shows the description and stores the choice in the stats-popup config, then pins the
+		/// window.
+		/// </summary>
+		private void ButtonPin_Click(object sender, RoutedEventArgs e)
+		{
+			this.IsDescriptionVisible = true;
+
+			ConfigPopupsOnStats.I.IsDescriptionVisible = true;
+			ConfigPopupsOnStats.I.Save();
+
+			PinableWindowHelper.SetIsPinned(this, true);
+		}
+
+		/// <summary>
+		/// Hides the description and stores the choice; the window is pinned here as well.
+		/// </summary>
+		private void ButtonUnPin_Click(object sender, RoutedEventArgs e)
+		{
+			this.IsDescriptionVisible = false;
+
+			ConfigPopupsOnStats.I.IsDescriptionVisible = false;
+			ConfigPopupsOnStats.I.Save();
+			
+			PinableWindowHelper.SetIsPinned(this, true);
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using Common;
+using ZenreVex.Common;
+using ZenreVex.DataModel;
+using ZenreVex.Poker;
+using Xceed.Wpf.Toolkit;
+using ZenreVex.GuiCommon;
+
+namespace ZenreVex.DataView
+{
+    public class ReportsPlayerDialogViewModel : ObservableObject
+    {
+        /// <summary>
+        /// The initial dialog result is accepted but not kept.
+        /// </summary>
+        public ReportsPlayerDialogViewModel(ReportsPlayersDialogResult initialDialogResult)
+        {
+        }
+
+        /// <summary>
+        /// Raised with the new result when the selected players change.
+        /// </summary>
+        public event Action<ReportsPlayersDialogResult> OnSelectedPlayersChanged;
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows;
+using System.Windows.Controls;
+using MaterialDalronexDesign;
+using Common;
+using ZenreVex.Common;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Player;
+
+namespace ZenreVex.DataView
+{
+	/// <summary>
+	/// Interaction logic for ReportsWindow.xaml
+	/// </summary>
+	public partial class ReportsWindow : MaterialWindow
+	{
+	}
+}

@@ -1,0 +1,7 @@
+using System.Windows.Controls;
+using ZenreVex.DataModel;
+
+namespace ZenreVex.DataView.Services;
+
+public partial class ExportPreflopRangeDialogView : UserControl {
+}

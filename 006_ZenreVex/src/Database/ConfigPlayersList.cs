@@ -1,0 +1,31 @@
+using Common;
+using ZenreVex.Common;
+
+namespace ZenreVex.Database
+{
+	[ProtoBuf.ProtoContract]
+	public class ConfigPlayersList : SingleFileObject<ConfigPlayersList>
+	{
+		private static ConfigPlayersList instance;
+
+		[ProtoBuf.ProtoMember(1)]
+		public PlayersCashFilter PlayersCashFilter;
+
+		[ProtoBuf.ProtoMember(2)]
+		public PlayersTournametnsFilter PlayersTournamentsFilter;
+
+		/// <summary>
+		/// IsRequired makes false be written too, rather than being left out as a default value.
+		/// </summary>
+		[ProtoBuf.ProtoMember(3, IsRequired = true)]
+		public bool IsExpanded;
+
+		[ProtoBuf.ProtoMember(4)]
+		public bool? IsCashSelected;
+
+		/// <summary>
+		/// Loaded lazily from its file on first access and then shared.
+		/// </summary>
+		public static ConfigPlayersList I => instance ?? (instance = new ConfigPlayersList().Load());
+	}
+}

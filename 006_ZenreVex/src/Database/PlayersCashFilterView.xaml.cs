@@ -1,0 +1,10 @@
+using System.Windows.Controls;
+using ZenreVex.Common;
+
+namespace ZenreVex.Database
+{
+	public partial class PlayersCashFilterView : UserControl
+	{
+		
+	}
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Common;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Hud
+{
+	/// <summary>
+	/// Maps seats at anonymous PartyPoker tables to real nicknames taken from imported hands.
+	/// </summary>
+	public class DeanonimManager
+	{
+		private readonly Dictionary<IntPtr, string[]> _anonymousTables;
+
+		private readonly object _locker;
+
+		private readonly TableByGamenumberProvider _table2GameProvider;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public string GetRealNickname(IntPtr tableHwnd, int seatNmb)
+		{
+			lock (_locker)
+			{
+				string[] value = _anonymousTables.GetValue(tableHwnd);
+				// An unknown window or an out-of-range seat gives null; a negative seat is not
+				// checked.
+				if (value == null || value.Length <= seatNmb)
+				{
+					return null;
+				}
+				return value[seatNmb];
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void HandAutoImportedGlobalHandler(Hand hand)
+		{
+			if (hand.Room != Rooms.PartyPoker)
+			{
+				return;
+			}
+			lock (_locker)
+			{
+				IntPtr? intPtr = _table2GameProvider.GetTableHwnd(hand.GameNumber);
+				if (intPtr.HasValue)
+				{
+					// The array has TableSize + 1 slots so seat numbers can index it directly,
+					// counting from one. Seats without a player stay null.
+					string[] array = new string[hand.TableSize + 1];
+					foreach (PlayerInHand player in hand.Players)
+					{
+						array[player.SeatNmb] = player.Nickname;
+					}
+					// Each new hand replaces the whole seat map for the window.
+					_anonymousTables.AddOrSet(intPtr.Value, array);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using System.Runtime.CompilerServices;
+using ZenreVex.Import;
+using Common;
+
+namespace ZenreVex.Hud
+{
+  public class HudModule
+  {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+
+    public void Initialize()
+    {
+      // The same FindTableDynamic instance is registered as IFindTable and handed to HudManager,
+      // so both use one table finder.
+      var findTable = new FindTableDynamic();
+      Workflow.RegisterInstance<IFindTable>( findTable );
+      Workflow.RegisterInstance( new TableByGamenumberProvider() );
+      Workflow.RegisterInstance( new DeanonimManager() );
+      Workflow.RegisterInstance( new ZoomTablesProvider() );
+      Workflow.RegisterInstance( new TablesPsdCache() );
+      Workflow.RegisterInstance( new HudManager( findTable ) );
+      Workflow.RegisterInstance( new RemoteTitleHelperPSOnce() );
+    }
+  }
+}

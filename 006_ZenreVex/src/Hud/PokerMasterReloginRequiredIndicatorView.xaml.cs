@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.Hud
+{
+	public partial class PokerMasterReloginRequiredIndicatorView : UserControl
+	{
+	}
+}

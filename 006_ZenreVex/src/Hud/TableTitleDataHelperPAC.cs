@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using ClientServerCommon;
+using Common;
+
+namespace ZenreVex.Hud
+{
+    public class TableTitleDataHelperPAC : ITableTitleDataHelper
+    {
+        /// <summary>
+        /// Not referenced in this class.
+        /// </summary>
+        private static List<string> newGameTableNames = new List<string>() {
+            "Carmen", "Apatzingan", "Frisco", "Porto", "Leganes", "Balakovo", "Le Mans"
+        };
+
+        public TableTitleData GetData(string tableTitle)
+        {
+            TableTitleData data;
+
+            data =
+            new TableTitleData()
+            {
+                TableTitle = tableTitle,
+
+                // LIMIT | NL
+                IsLimit = tableTitle.Contains("FLH"),
+
+                // CASH | TOURNEY
+                IsTourney = tableTitle.Contains("SNG") || tableTitle.StartsWith("Tour") || tableTitle.Contains("Sit & Go"),
+
+                // OMAHA | HOLDEM
+                IsOmaha = tableTitle.Contains("PLO"),
+                IsHoldem = !tableTitle.Contains("PLO")
+            };
+
+            // BUYIN
+            if (data.IsTourney)
+                data.BuyinInCents = tableTitle.ParseDouble(0, null) / (tableTitle.Contains("¢") ? 100 : 1);
+            
+            return data;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Windows;
+using CalsaLia;
+using JalriVo.Import;
+
+namespace ZenreVex.Import {
+    public partial class ImportView {
+        /// <summary>
+        /// Button toggles the import menu's submenu: opens it when closed, closes it when open.
+        /// </summary>
+        private void NotFirstImportButton_OnClick(object sender, RoutedEventArgs e) {
+            ImportMenuItem.IsSubmenuOpen = !ImportMenuItem.IsSubmenuOpen;
+        }
+    }
+}

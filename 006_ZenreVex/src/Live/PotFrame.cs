@@ -1,0 +1,25 @@
+using System.Management;
+using System.Runtime.CompilerServices;
+using ZenreVex.Common;
+using ZenreVex.Helpers;
+using ZenreVex.Live;
+using ZenreVex.Managers;
+using ZenreVex.ParseAndProcess.Helpers;
+using ZenreVex.ParseAndProcess.Processors;
+using ZenreVex.Poker;
+using ZenreVex.SmartInspect;
+using JalriVo;
+
+namespace ZenreVex.Live
+{
+    /// <summary>
+    /// Pot sizes at one point in the hand: the whole pot and the part already in the centre.
+    /// </summary>
+    public class PotFrame
+    {
+        public double TotalPot;
+
+        public double PotInCenter;
+
+    }
+}

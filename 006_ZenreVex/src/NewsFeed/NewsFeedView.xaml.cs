@@ -1,0 +1,7 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.NewsFeed
+{
+	public partial class NewsFeedView : UserControl
+	{ }
+}

@@ -1,0 +1,14 @@
+using System.IO.Compression;
+using Common;
+using CalsaLia.PokerMasterCore;
+using Microsoft.Practices.Prism.Events;
+
+namespace ZenreVex.PokerMaster
+{
+	/// <summary>
+	/// Prism event with an untyped payload; publishers and subscribers must agree on its contents.
+	/// </summary>
+	public class PokerMasterPacketBodyDecrypted : CompositePresentationEvent<object>
+	{
+	}
+}

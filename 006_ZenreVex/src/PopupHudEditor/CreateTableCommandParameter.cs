@@ -1,0 +1,15 @@
+using ZenreVex.Common;
+using System.Windows;
+
+namespace ZenreVex.PopupHudEditor
+{
+  /// <summary>
+  /// Carries a table size together with the point it refers to.
+  /// </summary>
+  public class CreateTableCommandParameter
+  {
+    public Point Point;
+
+    public TableSize TableSize;
+  }
+}

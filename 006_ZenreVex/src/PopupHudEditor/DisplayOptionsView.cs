@@ -1,0 +1,8 @@
+namespace ZenreVex.PopupHudEditor
+{
+	using System.Windows.Controls;
+
+	public partial class DisplayOptionsView : UserControl
+	{
+	}
+}

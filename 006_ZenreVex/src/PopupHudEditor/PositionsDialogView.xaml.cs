@@ -1,0 +1,17 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.PopupHudEditor
+{
+   /// <summary>
+   /// Interaction logic for PositionsDialogView.xaml
+   /// </summary>
+   public partial class PositionsDialogView : UserControl
+   {
+      public PositionsDialogView()
+      {
+         // InitializeComponent loads the XAML markup and must run before any named element is
+         // used.
+         this.InitializeComponent();
+      }
+   }
+}

@@ -1,0 +1,17 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.PopupHudEditor
+{
+   /// <summary>
+   /// Interaction logic for PositionsDialogViewMini.xaml
+   /// </summary>
+   public partial class PositionsDialogViewMini : UserControl
+   {
+      public PositionsDialogViewMini()
+      {
+         // InitializeComponent loads the compact XAML markup and must run before any named element
+         // is used.
+         this.InitializeComponent();
+      }
+   }
+}

@@ -1,0 +1,25 @@
+using System.Windows;
+using System.Windows.Controls;
+
+using ZenreVex.Common;
+using ZenreVex.Common.Tables;
+using ZenreVex.Model;
+using ZenreVex.PopupHudEditor.Dialogs;
+using Xceed.Wpf.Toolkit.PropertyGrid;
+using ZenreVex.PopupHudEditor.Common;
+using System.Windows.Controls.Primitives;
+
+namespace ZenreVex.PopupHudEditor {
+    /// <summary>
+    /// Логика взаимодействия для TextCellPropertiesView.xaml
+    /// </summary>
+    public partial class TextCellPropertiesView : UserControl {
+        /// <summary>
+        /// Code-behind only builds the XAML tree; editing of text cell properties is left to the
+        /// XAML and its bindings.
+        /// </summary>
+        public TextCellPropertiesView() {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using ZenreVex.Replayer.ViewModel;
+
+namespace ZenreVex.Replayer.Chips
+{
+    /// <summary>
+    /// One chip denomination and the image file used to draw it.
+    /// </summary>
+    public struct ReplayerChip
+    {
+        public double Value;
+        public string FileName;
+    }
+}

@@ -1,0 +1,16 @@
+using Common.Annotations;
+using ZenreVex.Model;
+using ZenreVex.Replayer.ViewModel;
+
+namespace ZenreVex.Replayer
+{
+    /// <summary>
+    /// Receives requests to move between hands in the replayer list.
+    /// </summary>
+    public interface IReplayerHandListNavigationObserver
+    {
+        void OnPreviousHand();
+
+        void OnNextHand();
+    }
+}

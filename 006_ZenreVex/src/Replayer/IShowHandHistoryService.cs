@@ -1,0 +1,13 @@
+namespace ZenreVex.Replayer
+{
+    /// <summary>
+    /// Displays raw hand history text.
+    /// </summary>
+    public interface IShowHandHistoryService
+    {
+        /// <summary>
+        /// When topMost is true the window stays above other windows.
+        /// </summary>
+        void ShowHandHistory(string hh, bool topMost = false);
+    }
+}

@@ -1,0 +1,30 @@
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using ClientServerCommon;
+
+namespace ZenreVex
+{
+    public class ServersProvider
+    {
+        public static ServerInfo _serverInfo;
+
+        public static ServerInfo ServerInfo
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                if (_serverInfo == null)
+                {
+                    // The first non-blank line of servers.txt is used; a missing file or one with
+                    // only blank lines throws, and the result is cached.
+                    _serverInfo = ServerInfo.Parse(File.ReadAllLines("servers.txt").First(x => !string.IsNullOrWhiteSpace(x)));
+                }
+
+                return _serverInfo;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { _serverInfo = value; }
+        }
+    }
+}
