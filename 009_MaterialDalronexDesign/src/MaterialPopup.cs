@@ -20,6 +20,7 @@ namespace MaterialDalronexDesign {
             // translateTransform is still null at this point, so this line clears any transform
             // the child already had.
             Child.RenderTransform = translateTransform;
+            Opened += PopupOpened;
 
         }
 

@@ -440,8 +440,23 @@ namespace MaterialDalronexDesign {
 
         public void MoveItem(int fromIndex, int toIndex, Rect finalSlotBounds) {
             this._isMovingItem = true;
-            this.MoveItem(fromIndex, toIndex, finalSlotBounds);
+            // Items bound through ItemsSource are moved in the bound list, others in Items.
+            var items = this.ItemsSource as System.Collections.IList ?? this.Items;
+            var item = items[fromIndex];
+            var wasSelected = Equals(item, this.SelectedItem);
+            items.RemoveAt(fromIndex);
+            items.Insert(toIndex, item);
+            // Removing the selected item selects another tab, so the moved one is selected again
+            // and the marker goes to the slot it lands in.
+            if (wasSelected) {
+                this.SelectedItem = item;
+                this.AnimateSelectionMarker(finalSlotBounds);
+            }
             this._isMovingItem = false;
+        }
+
+        private bool GetIsMovingItem() {
+            return this._isMovingItem;
         }
 
         /// <summary>
