@@ -12,6 +12,15 @@ namespace JalriVo
         public Street Street;
         public string Board;
         private readonly long gameNumber;
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DealLive()
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DealLive(long gameNumber)
+        {
+            this.gameNumber = gameNumber;
+        }
         public string FlopBoard
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

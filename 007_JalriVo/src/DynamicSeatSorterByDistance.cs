@@ -12,6 +12,16 @@ namespace JalriVo
         private readonly int dealerSeatNmb;
         private readonly int tableSize;
 
+        /// <summary>
+        /// dealerSeatNmb is the starting seat: it sorts last, the seat after it first.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DynamicSeatSorterByDistance(int dealerSeatNmb, int tableSize)
+        {
+            this.dealerSeatNmb = dealerSeatNmb;
+            this.tableSize = tableSize;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int Compare(LiveDynamicSeatState x, LiveDynamicSeatState y)
         {

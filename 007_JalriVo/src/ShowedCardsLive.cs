@@ -1,4 +1,3 @@
-using CommonExceptions;
 using System;
 using System.Runtime.CompilerServices;
 using static System.Runtime.CompilerServices.MethodImplOptions;

@@ -36,7 +36,7 @@ public class StartHandLive : IVerifiableLiveAction, ILiveAction
   public double SBAmount;
   public double Ante;
   public double Straddle;
-  public List<PlayerSeatInfoLive> Seats;
+  public List<PlayerSeatInfoLive> Seats = new List<PlayerSeatInfoLive>();
 
   public bool HasStraddle
   {

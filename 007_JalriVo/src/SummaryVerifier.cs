@@ -11,7 +11,7 @@ namespace JalriVo
 /// </summary>
 public class SummaryLive : IVerifiableLiveAction
 {
-    public List<SummaryPlayerInfoLive> SummaryPlayerInfos;
+    public List<SummaryPlayerInfoLive> SummaryPlayerInfos = new List<SummaryPlayerInfoLive>();
 
     public double FinalPot
     {

@@ -16,6 +16,14 @@ namespace JalriVo.HandHistoryConverter
     {
         private readonly string ia;
 
+        /// <summary>
+        /// ia, when not null, is written before the table name with an underscore.
+        /// </summary>
+        public PokerStarsLiveHhConverter(string ia)
+        {
+            this.ia = ia;
+        }
+
         public StringBuilder Convert(LiveHandActions liveHandActions)
         {
             var hhBuilder = new StringBuilder();
