@@ -8,6 +8,12 @@ namespace CalsaLia.PokerMasterCore
 	public class PMHandLiveActionConverterFactory : IHandLiveActionConverterFactory<SCGameRoomStateChange>
 	{
 		readonly PokerMasterSessionService sessionService;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public PMHandLiveActionConverterFactory(PokerMasterSessionService sessionService)
+		{
+			this.sessionService = sessionService;
+		}
 		
 		/// <summary>
 		/// Each call returns a new converter, and every converter shares this factory's session

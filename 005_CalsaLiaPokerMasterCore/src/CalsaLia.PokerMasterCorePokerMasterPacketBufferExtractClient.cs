@@ -18,6 +18,16 @@ namespace CalsaLia.PokerMasterCore
 		readonly IDateTimeNowProvider dateTimeProvider;
 		readonly ILoggerPM logger;
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public PokerMasterPacketBufferExtractClient(PokerMasterSessionService sessionService,
+			IPokerMasterBodyDecryptor bodyDecryptor, IDateTimeNowProvider dateTimeProvider, ILoggerPM logger)
+		{
+			this.sessionService = sessionService;
+			this.bodyDecryptor = bodyDecryptor;
+			this.dateTimeProvider = dateTimeProvider;
+			this.logger = logger;
+		}
+
 		/// <summary>
 		/// Packets younger than this many milliseconds stay in the buffer.
 		/// </summary>

@@ -81,7 +81,7 @@ namespace CalsaLia.PokerMasterCore
 		{
 			lock (_syncRoot)
 			{
-				if (!Objects.Exist(InitialState))
+				if (Objects.Exist(InitialState))
 				{
 					var hero = stateChange.HandStateInfo.PlayerHandStateInfos
 						.FirstOrDefault(x => x.IsHero(stateChange.Uuid));
@@ -144,6 +144,17 @@ namespace CalsaLia.PokerMasterCore
 							{
 								yield return InitialState;
 							}
+						}
+
+						break;
+
+					case HandStates.ROOM_GAME_STATE_PreFlop:
+					case HandStates.ROOM_GAME_STATE_Flop:
+					case HandStates.ROOM_GAME_STATE_Turn:
+					case HandStates.ROOM_GAME_STATE_River:
+						foreach (var liveAction in HandleStreetState(stateChange))
+						{
+							yield return liveAction;
 						}
 
 						break;

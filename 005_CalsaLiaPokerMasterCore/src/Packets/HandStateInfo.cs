@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using CalsaLia.PokerMasterCore.Helpers;
 using JalriVo;
-using JalriVo.USharingModels;
 using Newtonsoft.Json;
 using ProtoBuf;
 using ProtoBuf.Meta;

@@ -7,13 +7,13 @@ using System.Runtime.CompilerServices;
 namespace JalriVo.LiveActions
 {
     /// <summary>
-    /// Actions is not created by the constructor; set it before calling Add, IsEnded, Verify or
-    /// Clone.
+    /// Actions starts empty, so a new hand can take actions through Add; FromLiveActionsList and
+    /// Clone fill it with their own list.
     /// </summary>
     public class LiveHandActions
     {
         public StartHandLive StartHandLive;
-        public List<ILiveAction> Actions;
+        public List<ILiveAction> Actions = new List<ILiveAction>();
         public bool IsInitialIncompleteHand;
 
         public long GameNumber
