@@ -31,12 +31,6 @@ namespace CalsaLia.PokerMasterCore.Packets
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return this.HandStateInfo.HandState == HandStates.ROOM_GAME_STATE_GameStart; }
         }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override string ToString()
-        {
-            return string.Format("#{0} {1}", this.GameNumber, this.HandStateInfo);
-        }
     }
 
     public static class SCGameRoomStateChangeExtensions

@@ -8,7 +8,8 @@ namespace CalsaLia.PokerMasterCore.Services
 {
     /// <summary>
     /// The fragments of one packet collected so far. PacketLength is the whole packet's length,
-    /// header included, as its length field gives it.
+    /// header included, as its length field gives it. Fragments are joined in the order they are
+    /// added; the sequence number is not needed for that.
     /// </summary>
     public class ConcatingPacket<T>
     {
@@ -16,7 +17,6 @@ namespace CalsaLia.PokerMasterCore.Services
 
         public readonly int PacketLength;
         public readonly DateTime CreatedTimeStamp;
-        public uint LastSequenceNumber;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ConcatingPacket(byte[] startingBytes, int packetLength, DateTime createdTimeStamp, uint sequenceNumber)
@@ -24,13 +24,6 @@ namespace CalsaLia.PokerMasterCore.Services
             this.bytes.AddRange(startingBytes);
             this.PacketLength = packetLength;
             this.CreatedTimeStamp = createdTimeStamp;
-            this.LastSequenceNumber = sequenceNumber;
-        }
-
-        public int Count
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return this.bytes.Count; }
         }
 
         public bool IsComplete

@@ -21,12 +21,6 @@ namespace CalsaLia.PokerMasterCore.Services
             this.logger = logger;
         }
 
-        public int Count
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return this.packets.Count; }
-        }
-
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ConcatingPacket<T> AddStartingPacket(byte[] bytes, int packetLength, DateTime createdTimeStamp, uint sequenceNumber)
         {
@@ -51,7 +45,6 @@ namespace CalsaLia.PokerMasterCore.Services
             }
 
             packet.Add(bytes);
-            packet.LastSequenceNumber = sequenceNumber;
             return packet;
         }
 

@@ -43,11 +43,5 @@ namespace CalsaLia.PokerMasterCore.Services
                 return (hash * 397) ^ PortDestination;
             }
         }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override string ToString()
-        {
-            return string.Format("{0}:{1} -> {2}:{3}", IPSource, PortSource, IPDestination, PortDestination);
-        }
     }
 }
