@@ -45,6 +45,15 @@ namespace ClientServerCommon {
 
         readonly byte[] symmetricKey;
 
+        public EncryptedMessageSender(MessageSenderClient messageSenderClient, Session log, ClientPacketHeader header, TelemetryClient telemetry)
+        {
+            this.messageSenderClient = messageSenderClient;
+            this.log = log;
+            this.header = header;
+            this.telemetry = telemetry;
+            symmetricKey = new byte[16]; // init vector placeholder
+        }
+
         public async Task RequestKeyUntilConnectedAsync(IConnectionObserver observer)
         {
             if (await RequestKeyAsync())

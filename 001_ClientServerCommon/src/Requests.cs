@@ -207,6 +207,12 @@ namespace ClientServerCommon
     [ProtoMember( 2 )]
     public List<SubscribedPackInfo> SubscribedPacks;
 
+    PurchasedPacksInfo()
+    {
+      PurchasedPacksIds = new List<string>();
+      SubscribedPacks = new List<SubscribedPackInfo>();
+    }
+
     public PurchasedPacksInfo( List<string> purchasedPacksIds, IEnumerable<SubscribedPackInfo> subscribedPacks )
     {
       PurchasedPacksIds = new List<string>();

@@ -147,6 +147,8 @@ namespace Gurock.SmartInspect
 
         public void LogObject(string title, object instance) => Write(Parent.DefaultLevel, LogEntryType.Object, title, instance?.ToString());
 
+        public void LogObject(Level level, string title, object instance) => Write(level, LogEntryType.Object, title, instance?.ToString());
+
         public void LogStackTrace(string title) => Write(Level.Debug, LogEntryType.Text, title, Environment.StackTrace);
 
         public void EnterMethod(string methodName) => Write(Parent.DefaultLevel, LogEntryType.EnterMethod, methodName);
@@ -160,6 +162,8 @@ namespace Gurock.SmartInspect
         public void WatchString(string name, string value) => Write(Level.Debug, LogEntryType.Text, name + " = " + value);
 
         public void WatchInt(string name, int value) => Write(Level.Debug, LogEntryType.Text, name + " = " + value);
+
+        public void WatchInt(Level level, string name, int value) => Write(level, LogEntryType.Text, name + " = " + value);
 
         public void WatchDouble(string name, double value) => Write(Level.Debug, LogEntryType.Text, name + " = " + value);
 

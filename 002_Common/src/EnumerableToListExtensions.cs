@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Common
+{
+    public static class EnumerableToListExtensions
+    {
+        /// <summary>
+        /// The items that match the predicate, as a new list.
+        /// </summary>
+        public static List<T> ToList<T>(this IEnumerable<T> source, Func<T, bool> predicate)
+        {
+            return source.Where(predicate).ToList();
+        }
+    }
+}
