@@ -22,5 +22,7 @@ namespace ClientServerCommon
     TrialInfoAnswer = 15,
     PokerMasterLicenseRequest = 16,
     PokerMasterLicenseAnswer = 17,
+    TableTitleDataRequest = 18,
+    TableTitleData = 19,
   }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the licence server (outside code that can't be had). It speaks the protocol of
 // ClientServerCommon's EncryptedMessageSender on 127.0.0.1: the key exchange works, a version request
 // is answered "this version is current", and every trial, licence and add-on licence request is
-// refused (no trial, no subscription). It grants nothing, so every licence check stays in force.
+// refused (no trial, no subscription), and every table is out of the licence's limits. It grants
+// nothing, so every licence check stays in force.
 using System;
 using System.Collections.Concurrent;
 using System.Net;
@@ -145,6 +146,11 @@ namespace LicenseServer
                 return new LicenseInfoAnswer();
             if (request is PokerMasterLicenseRequest)
                 return new PokerMasterLicenseAnswer();
+
+            // Without a licence every table is out of its limits, so no title parser is named.
+            var titleRequest = request as TableTitleDataRequest;
+            if (titleRequest != null)
+                return new TableTitleData { TableTitle = titleRequest.TableTitle, IsOutOfLicenseLimits = true };
 
             return null;
         }

@@ -33,6 +33,7 @@ namespace CalsaLia.Tests.ClientServerCommon
                 var addOn = sender.Request(new PokerMasterLicenseRequest());
                 Assert.Null(addOn.TrialInfo(sender.Decryptor));
                 Assert.Null(addOn.PokerMasterSubscriptionInfo(sender.Decryptor));
+                Assert.True(sender.Request(new TableTitleDataRequest { RoomId = 10, TableTitle = "t" }).IsOutOfLicenseLimits);
             }
         }
 
