@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using myRoot.AO;
 using Npgsql;
 
 namespace Common

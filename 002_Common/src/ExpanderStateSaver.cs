@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls;
 
 namespace Common
 {
@@ -9,6 +10,15 @@ namespace Common
     public class ExpanderStateSaver
     {
         private readonly IExpanderStateConfig _expanderStateConfig;
+
+        /// <summary> Opens or closes the expander as the config says, then follows its changes. </summary>
+        public ExpanderStateSaver(Expander expander, IExpanderStateConfig expanderStateConfig)
+        {
+            _expanderStateConfig = expanderStateConfig;
+            expander.IsExpanded = expanderStateConfig.IsExpanded;
+            expander.Expanded += On_Expanded;
+            expander.Collapsed += On_Collapsed;
+        }
 
         private void On_Collapsed(object a, RoutedEventArgs b)
         {

@@ -44,6 +44,24 @@ namespace Common
             _timer.Elapsed += TimerOnElapsed;
             _timer.Start();
         }
+        /// <summary>
+        /// Watches every given directory and hands the changed files over every intervalMs
+        /// milliseconds.
+        /// </summary>
+        public FilesWatcherQueued(IEnumerable<string> directories, int intervalMs, SessionAdvanced logger, params string[] fileExtensions)
+        {
+            _logger = logger;
+            _fileExtensions = fileExtensions;
+            _lockObj = new object();
+            _fileWatchers = new List<FilesWatcher>();
+            _filesChanged = new List<string>();
+            foreach (string directory in directories)
+                AddDirectoryToMonitor(directory);
+
+            _timer = new Timer(intervalMs);
+            _timer.Elapsed += TimerOnElapsed;
+            _timer.Start();
+        }
         public void AddDirectoryToMonitor(string dir)
         {
             lock (_lockObj)

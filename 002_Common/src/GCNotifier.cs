@@ -13,6 +13,28 @@ namespace Common
         private readonly int                 _sleepTimeBetweenCheckes;
         public bool IsEnabled;
 
+        /// <summary>
+        /// Registers for full GC notifications and starts the polling loop on a background thread.
+        /// The runtime refuses the registration while concurrent GC is on; then the notifier stays
+        /// disabled and logs why.
+        /// </summary>
+        public GCNotifier(IGCNotifierObserver observer, int sleepTimeBetweenCheckes)
+        {
+            _observer = observer;
+            _sleepTimeBetweenCheckes = sleepTimeBetweenCheckes;
+            try
+            {
+                GC.RegisterForFullGCNotification(10, 10);
+            }
+            catch (Exception exc)
+            {
+                Logger.Main.LogException("Full GC notification is not available", exc);
+                return;
+            }
+            IsEnabled = true;
+            new Thread(DoCheckForFullGc) { IsBackground = true, Name = "GCNotifier" }.Start();
+        }
+
         void DoCheckForFullGc()
         {
             while (IsEnabled)

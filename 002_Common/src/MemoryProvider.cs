@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using Gurock.SmartInspect;
-using myRoot.AO;
 
 namespace Common
 {

@@ -147,7 +147,9 @@ namespace Common
         {
             Grid,
             Canvas,
-            Desktop
+            Desktop,
+            // MovingHelper leaves the element where it is and only reports the movement.
+            None
         }
         /// <summary>
         /// Grid is the default, so an element moves by changing its Margin unless another container

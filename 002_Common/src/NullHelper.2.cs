@@ -78,6 +78,11 @@ namespace Common
     {
         public readonly object Value;
 
+        public NullableContainer(object value)
+        {
+            Value = value;
+        }
+
         public bool IsNull => Value == null;
 
         /// <summary>

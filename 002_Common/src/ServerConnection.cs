@@ -21,6 +21,23 @@ namespace Common {
 		public string CommandTimeout;
 		public int PoolSize;
 
+		/// <summary>
+		/// Sets the fields from an Npgsql connection string (User ID, Password, Host, Port, Timeout,
+		/// CommandTimeout, MaxPoolSize).
+		/// </summary>
+		public string ConnectionString {
+			set {
+				var builder = new Npgsql.NpgsqlConnectionStringBuilder(value);
+				User = builder.Username;
+				Password = builder.Password;
+				Host = builder.Host;
+				Port = builder.Port;
+				Timeout = builder.Timeout.ToString();
+				CommandTimeout = builder.CommandTimeout.ToString();
+				PoolSize = builder.MaxPoolSize;
+			}
+		}
+
 
 
 		/// <summary>

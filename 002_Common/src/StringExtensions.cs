@@ -542,6 +542,20 @@ namespace Common
             return string.Join(" ", words);
         }
 
+        /// <summary> Replaces each character that a file name can't hold with '_'. </summary>
+        public static string ReplaceRestrictedCharsInFileName(this string fileName)
+        {
+            foreach (char c in System.IO.Path.GetInvalidFileNameChars())
+                fileName = fileName.Replace(c, '_');
+            return fileName;
+        }
+
+        /// <summary> Creates the directory the string names when it does not exist. </summary>
+        public static void CreateIfNotExists(this string directory)
+        {
+            DirectoryHelper.CreateIfNotExists(directory);
+        }
+
         #endregion
     }
 }

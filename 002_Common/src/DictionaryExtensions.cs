@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+
+namespace Common
+{
+    public static class DictionaryExtensions
+    {
+        /// <summary> Adds the value under the key, or replaces the value already there. </summary>
+        public static void AddOrSet<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
+        {
+            dictionary[key] = value;
+        }
+
+        /// <summary> The value under the key; default(TValue) when the key is absent. </summary>
+        public static TValue GetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            TValue value;
+            dictionary.TryGetValue(key, out value);
+            return value;
+        }
+
+        /// <summary> Adds the value only when the key is absent; an existing value is kept. </summary>
+        public static void AddIfNotExists<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
+        {
+            if (!dictionary.ContainsKey(key))
+                dictionary.Add(key, value);
+        }
+
+        public static void RemoveIfExists<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            dictionary.Remove(key);
+        }
+
+        /// <summary> Adds the amount to the value under the key, starting from zero for a new key. </summary>
+        public static void AddOrIncrement<TKey>(this IDictionary<TKey, int> dictionary, TKey key, int amount)
+        {
+            dictionary[key] = dictionary.GetValue(key) + amount;
+        }
+
+        public static void AddOrIncrement<TKey>(this IDictionary<TKey, double> dictionary, TKey key, double amount)
+        {
+            dictionary[key] = dictionary.GetValue(key) + amount;
+        }
+    }
+}

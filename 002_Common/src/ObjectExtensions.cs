@@ -1,0 +1,11 @@
+namespace Common
+{
+    public static class ObjectExtensions
+    {
+        /// <summary> obj.Cast&lt;T&gt;() is (T)obj, usable in a chain of calls. </summary>
+        public static T Cast<T>(this object obj)
+        {
+            return (T)obj;
+        }
+    }
+}
