@@ -7,5 +7,11 @@ namespace Common
         {
             return (T)obj;
         }
+
+        /// <summary> The value (a number, or text holding one) as an int. </summary>
+        public static int ToInt(this object obj)
+        {
+            return System.Convert.ToInt32(obj);
+        }
     }
 }
