@@ -55,7 +55,7 @@ namespace ClientServerCommon
             var stream = client.GetStream();
             stream.Write( data, 0, data.Length );
             stream.Flush();
-            return readAnswer ? ProtoHelper.DeserializeWithLengthPrefix( stream, TypeIdHelper.GetType ) : null;
+            return readAnswer ? TypeIdHelper.Deserialize( stream ) : null;
           }
         }
         catch( IOException ) when( attempt < retryCount )

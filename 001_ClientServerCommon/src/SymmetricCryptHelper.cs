@@ -1,6 +1,5 @@
 using System.IO;
 using System.Security.Cryptography;
-using Common;
 
 namespace ClientServerCommon
 {
@@ -30,7 +29,7 @@ namespace ClientServerCommon
     public static object DecryptAndDeserialize( byte[] data, byte[] key, byte[] iv )
     {
       using( var stream = new MemoryStream( Decrypt( data, key, iv ) ) )
-        return ProtoHelper.DeserializeWithLengthPrefix( stream, TypeIdHelper.GetType );
+        return TypeIdHelper.Deserialize( stream );
     }
   }
 }

@@ -82,7 +82,7 @@ namespace LicenseServer
                 {
                     client.ReceiveTimeout = 30000;
                     var stream = client.GetStream();
-                    var answer = Answer(ProtoHelper.DeserializeWithLengthPrefix(stream, TypeIdHelper.GetType));
+                    var answer = Answer(TypeIdHelper.Deserialize(stream));
                     if (answer == null)
                         return;
                     var data = ProtoHelper.SerializeWithLengthPrefix(answer, TypeIdHelper.GetTypeId(answer));

@@ -21,7 +21,7 @@ namespace CalsaLia.Tests.ClientServerCommon
         {
             var bytes = ProtoHelper.SerializeWithLengthPrefix(packet, TypeIdHelper.GetTypeId(packet));
             using (var stream = new MemoryStream(bytes))
-                return ProtoHelper.DeserializeWithLengthPrefix(stream, TypeIdHelper.GetType);
+                return TypeIdHelper.Deserialize(stream);
         }
 
         EncryptedPacket Encrypted(object request) =>
