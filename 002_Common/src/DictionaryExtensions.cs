@@ -30,6 +30,15 @@ namespace Common
             dictionary.Remove(key);
         }
 
+        /// <summary> Adds the value to the list under the key, starting a new list for a new key. </summary>
+        public static void AddOrAddToList<TKey, TValue>(this IDictionary<TKey, List<TValue>> dictionary, TKey key, TValue value)
+        {
+            List<TValue> list;
+            if (!dictionary.TryGetValue(key, out list))
+                dictionary.Add(key, list = new List<TValue>());
+            list.Add(value);
+        }
+
         /// <summary> Adds the amount to the value under the key, starting from zero for a new key. </summary>
         public static void AddOrIncrement<TKey>(this IDictionary<TKey, int> dictionary, TKey key, int amount)
         {

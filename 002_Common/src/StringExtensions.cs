@@ -542,6 +542,12 @@ namespace Common
             return string.Join(" ", words);
         }
 
+        /// <summary> string.Format with the string as the format. </summary>
+        public static string FormatWith(this string format, params object[] args)
+        {
+            return string.Format(format, args);
+        }
+
         /// <summary> Replaces each character that a file name can't hold with '_'. </summary>
         public static string ReplaceRestrictedCharsInFileName(this string fileName)
         {

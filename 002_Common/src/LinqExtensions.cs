@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace Common
+{
+    public static class LinqExtensions
+    {
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (T item in items)
+                action(item);
+        }
+
+        public static List<TResult> ToList<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector)
+        {
+            return items.Select(selector).ToList();
+        }
+
+        public static ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> items)
+        {
+            return new ObservableCollection<T>(items);
+        }
+
+        public static ObservableCollection<TResult> ToObservableCollection<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector)
+        {
+            return new ObservableCollection<TResult>(items.Select(selector));
+        }
+
+        /// <summary> The items' texts joined by the separator, e.g. {1, 2} with ", " gives "1, 2". </summary>
+        public static string AggregateToStr<T>(this IEnumerable<T> items, string separator)
+        {
+            return string.Join(separator, items);
+        }
+
+        /// <summary> The texts the selector gives for the items, joined by the separator (none when null). </summary>
+        public static string AggregateToStr<T>(this IEnumerable<T> items, Func<T, string> selector, string separator)
+        {
+            return string.Join(separator ?? "", items.Select(selector));
+        }
+
+        /// <summary> Sorts the list in place by the key and returns it. </summary>
+        public static List<T> SortBy<T, TKey>(this List<T> list, Func<T, TKey> key, IComparer<TKey> comparer = null)
+        {
+            list.Sort(new ComparerBy<T, TKey>(key, comparer ?? Comparer<TKey>.Default));
+            return list;
+        }
+
+        /// <summary> The first item with the largest value; default(T) when there are none. </summary>
+        public static T WithMaxValue<T, TValue>(this IEnumerable<T> items, Func<T, TValue> value)
+        {
+            return items.WithBest(value, 1);
+        }
+
+        /// <summary> The first item with the smallest value; default(T) when there are none. </summary>
+        public static T WithMinValue<T, TValue>(this IEnumerable<T> items, Func<T, TValue> value)
+        {
+            return items.WithBest(value, -1);
+        }
+
+        private static T WithBest<T, TValue>(this IEnumerable<T> items, Func<T, TValue> value, int sign)
+        {
+            Comparer<TValue> comparer = Comparer<TValue>.Default;
+            T best = default(T);
+            TValue bestValue = default(TValue);
+            bool any = false;
+            foreach (T item in items)
+            {
+                TValue itemValue = value(item);
+                if (!any || sign * comparer.Compare(itemValue, bestValue) > 0)
+                {
+                    best = item;
+                    bestValue = itemValue;
+                    any = true;
+                }
+            }
+            return best;
+        }
+
+        public static void AddIfNotContains<T>(this ICollection<T> items, T item)
+        {
+            if (!items.Contains(item))
+                items.Add(item);
+        }
+
+        /// <summary> Whether at least count items match, stopping as soon as they do. </summary>
+        public static bool CountAtLeast<T>(this IEnumerable<T> items, int count, Func<T, bool> predicate)
+        {
+            return items.Where(predicate).Take(count).Count() == count;
+        }
+
+        public static IEnumerable<T> ToIEnumerableWithSingleItem<T>(this T item)
+        {
+            yield return item;
+        }
+
+        /// <summary> Whether both hold the same items the same number of times, in any order. </summary>
+        public static bool ContainstSameElementsRegardlessOrder<T>(this IEnumerable<T> items, IEnumerable<T> other)
+        {
+            List<T> rest = other.ToList();
+            foreach (T item in items)
+            {
+                if (!rest.Remove(item))
+                    return false;
+            }
+            return rest.Count == 0;
+        }
+
+        public static bool IsDistinct<T>(this IEnumerable<T> items)
+        {
+            HashSet<T> seen = new HashSet<T>();
+            return items.All(seen.Add);
+        }
+    }
+}
