@@ -18,6 +18,12 @@ namespace Common
             return items.Select(selector).ToList();
         }
 
+        /// <summary> The items that match the predicate, as a new list (chosen over the selector form for a bool lambda). </summary>
+        public static List<T> ToList<T>(this IEnumerable<T> items, Func<T, bool> predicate)
+        {
+            return items.Where(predicate).ToList();
+        }
+
         public static ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> items)
         {
             return new ObservableCollection<T>(items);
