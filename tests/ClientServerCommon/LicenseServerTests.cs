@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using ClientServerCommon;
@@ -8,6 +9,13 @@ namespace CalsaLia.Tests.ClientServerCommon
 {
     public class LicenseServerTests
     {
+        class Observer : IConnectionObserver
+        {
+            public readonly List<string> Events = new List<string>();
+            public void OnConnectionLost() => Events.Add("lost");
+            public void OnReconnected() => Events.Add("back");
+        }
+
         static EncryptedMessageSender Sender(int port) =>
             new EncryptedMessageSender(new MessageSenderClient("127.0.0.1", port, 0), SiAuto.Main,
                 new ClientPacketHeader("fp", null, null, "pc", null, null), null);
@@ -46,6 +54,30 @@ namespace CalsaLia.Tests.ClientServerCommon
             listener.Stop();
 
             Assert.False(Sender(port).RequestKey());
+        }
+
+        [Fact]
+        public void RequestAfterServerRestartExchangesKeysAgainAndTellsTheObserver()
+        {
+            int port;
+            EncryptedMessageSender sender;
+            using (var server = new LicenseServer.Server(0))
+            {
+                server.Start();
+                port = server.Port;
+                sender = Sender(port);
+                Assert.True(sender.RequestKey());
+            }
+
+            // The new server knows nothing of the old session, so the first try goes unanswered.
+            using (var server = new LicenseServer.Server(port))
+            {
+                server.Start();
+                var observer = new Observer();
+
+                Assert.Equal("2", sender.RequestUntilConnected(new VersionInfoRequest { CurrentClientVersion = "2" }, observer).CurrentVersion);
+                Assert.Equal(new[] { "lost", "back" }, observer.Events);
+            }
         }
     }
 }
