@@ -13,6 +13,11 @@ namespace Common
         public static BrushCache Default = new BrushCache();
         public static BrushCache FilterGroupsBrushes = new BrushCache();
 
+        public BrushCache()
+        {
+            _brushes = new Dictionary<string, Brush>();
+        }
+
         /// <summary>
         /// Returns null for a null or empty string; otherwise returns the same frozen brush for the
         /// same string.

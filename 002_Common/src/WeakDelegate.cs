@@ -12,6 +12,14 @@ namespace Common
     private WeakReference targetReference;
     private MethodInfo    method;
 
+    /// <summary> Keeps the delegate's method and only a weak reference to its target. </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public WeakDelegate(Delegate action)
+    {
+      targetReference = new WeakReference(action.Target);
+      method          = action.Method;
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public object Invoke(params object[] args)
     {
