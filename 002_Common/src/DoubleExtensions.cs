@@ -38,5 +38,11 @@ namespace Common
         {
             return Math.Round(value, digits);
         }
+
+        /// <summary> The value written with the invariant culture (a dot for decimals). </summary>
+        public static string ToStringInv(this double value)
+        {
+            return value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }

@@ -112,5 +112,58 @@ namespace Common
             HashSet<T> seen = new HashSet<T>();
             return items.All(seen.Add);
         }
+
+        /// <summary> The items that are not null. </summary>
+        public static IEnumerable<T> NotNull<T>(this IEnumerable<T> items)
+        {
+            return items.Where(x => x != null);
+        }
+
+        /// <summary> The items that are not equal to the given one. </summary>
+        public static IEnumerable<T> NotEqual<T>(this IEnumerable<T> items, T item)
+        {
+            return items.Where(x => !Equals(x, item));
+        }
+
+        /// <summary>
+        /// The items, skipping any that fails to be produced (the failure is logged, see
+        /// TryCatchEnumerator).
+        /// </summary>
+        public static IEnumerable<T> CatchExceptions<T>(this IEnumerable<T> items, SessionAdvanced log = null)
+        {
+            using (TryCatchEnumerator<T> enumerator = new TryCatchEnumerator<T>(items, log))
+            {
+                while (enumerator.MoveNext())
+                    yield return enumerator.Current;
+            }
+        }
+
+        /// <summary>
+        /// The first item that matches; when none does, a new T made with the constructor arguments
+        /// is added and returned.
+        /// </summary>
+        public static T GetOrCreate<T>(this ICollection<T> items, Func<T, bool> predicate, params object[] args)
+        {
+            foreach (T item in items)
+            {
+                if (predicate(item))
+                    return item;
+            }
+            T created = (T)Activator.CreateInstance(typeof(T), args);
+            items.Add(created);
+            return created;
+        }
+
+        /// <summary>
+        /// The value under the key; when there is none, a new TValue made with the constructor
+        /// arguments is added under the key and returned.
+        /// </summary>
+        public static TValue GetOrCreate<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, params object[] args)
+        {
+            TValue value;
+            if (!dictionary.TryGetValue(key, out value))
+                dictionary.Add(key, value = (TValue)Activator.CreateInstance(typeof(TValue), args));
+            return value;
+        }
     }
 }

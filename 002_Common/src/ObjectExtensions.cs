@@ -13,5 +13,12 @@ namespace Common
         {
             return System.Convert.ToInt32(obj);
         }
+
+        /// <summary> Runs the action on the object and returns the object, for use inside an expression. </summary>
+        public static T Do<T>(this T obj, System.Action<T> action)
+        {
+            action(obj);
+            return obj;
+        }
     }
 }
