@@ -17,6 +17,11 @@ namespace CalsaLia.Tests.Common
             [ProtoMember(2)] public string Name;
         }
 
+        public class Settings
+        {
+            public List<int> Values = new List<int>();
+        }
+
         private readonly string tempDir = Path.Combine(Path.GetTempPath(), "h002-" + Guid.NewGuid().ToString("N"));
 
         public SingleFileObjectTests()
@@ -65,12 +70,12 @@ namespace CalsaLia.Tests.Common
         public void RegisteredPathLoadsTheDefaultUntilSaved()
         {
             string path = Path.Combine(tempDir, "sub", "settings.xml");
-            var defaults = new List<int> { 1 };
+            var defaults = new Settings { Values = { 1 } };
             Workflow.RegisterAndLoad(path, new SaveLoadObjectXML(), defaults);
-            Assert.Same(defaults, Workflow.Get<List<int>>());
+            Assert.Same(defaults, Workflow.Get<Settings>());
 
-            Workflow.Save(new List<int> { 3, 4 });
-            Assert.Equal(new[] { 3, 4 }, Workflow.Load<List<int>>());
+            Workflow.Save(new Settings { Values = { 3, 4 } });
+            Assert.Equal(new[] { 3, 4 }, Workflow.Load<Settings>().Values);
         }
 
         [Fact]
