@@ -8,7 +8,7 @@ namespace Common
     /// A settings object kept in one protobuf file of its own, Config\&lt;type name&gt;.cg under the
     /// working directory. Subclasses hold the shared instance in a static I loaded with Load.
     /// </summary>
-    public class SingleFileObject<T> where T : SingleFileObject<T>
+    public class SingleFileObject<T> : ICloneable<T> where T : SingleFileObject<T>
     {
         public string Path
         {
@@ -24,6 +24,12 @@ namespace Common
             if (!File.Exists(Path))
                 return (T)this;
             return new SaveLoadObjectProto().TryLoadObject<T>(Path) ?? (T)this;
+        }
+
+        /// <summary> A deep copy made through protobuf, so only the saved members are copied. </summary>
+        public T Clone()
+        {
+            return ((T)this).CloneByProto();
         }
 
         /// <summary>

@@ -54,6 +54,18 @@ namespace CalsaLia.Tests.Common
         }
 
         [Fact]
+        public void CloneIsADeepCopyOfTheSavedMembers()
+        {
+            var config = new TestConfig { Number = 7, Name = "a" };
+            TestConfig clone = config.Clone();
+            clone.Number = 8;
+
+            Assert.NotSame(config, clone);
+            Assert.Equal(7, config.Number);
+            Assert.Equal("a", clone.Name);
+        }
+
+        [Fact]
         public void MissingOrCorruptFileLoadsTheDefaults()
         {
             var fresh = new TestConfig { Number = 5 };
