@@ -9,6 +9,7 @@ using ZenreVex.Database;
 using ZenreVex.Hud;
 using ZenreVex.Poker;
 using HandProcessingException = ZenreVex.Common.HandProcessingException;
+using ZenreVex.Model;
 
 namespace ZenreVex.ParseAndProcess
 {

@@ -1,5 +1,6 @@
 using System;
 using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Hud.Entities
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess.Helpers
 {

@@ -1,0 +1,9 @@
+namespace ZenreVex.Config
+{
+    public enum NumericStringKeys
+    {
+        Players,
+        Last,
+        Months
+    }
+}

@@ -1,0 +1,18 @@
+namespace ZenreVex.DataView
+{
+    public enum ReportTypes
+    {
+        Positions,
+        PositionsFullRing,
+        MultiTable,
+        Rooms,
+        Results,
+        TournamentsResults,
+        FishCount,
+        StackSizes,
+        BbAmount,
+        BuyIns,
+        Graphs,
+        LastTournaments
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenreVex.Hud
+{
+    public enum DynamicMessageTypes
+    {
+        StartHand,
+        Deal,
+        Action
+    }
+}

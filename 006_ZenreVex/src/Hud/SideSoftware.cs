@@ -1,0 +1,29 @@
+namespace ZenreVex.Hud
+{
+    public enum SideSoftware
+    {
+        Unknown,
+        PokerStars,
+        StarsCaption,
+        StarsHelper,
+        PartyCaption,
+        PartyPokerOld,
+        PacificCaption,
+        PacificCaption2,
+        _888poker,
+        FullTiltCaption,
+        IPoker,
+        IPokerTools,
+        WPNTools,
+        MPNTools,
+        WINAMAX,
+        Ignition,
+        CoinPoker,
+        UnibetJS,
+        HM2,
+        UPTHoldem,
+        SessionLord,
+        TableOptimizer,
+        OltpPro
+    }
+}

@@ -1,0 +1,12 @@
+namespace ZenreVex.Model
+{
+    public enum RequiredStats
+    {
+        FoldToStealBBvsBTN,
+        FoldToStealSBvsBTN,
+        CallToStealBBvsBTN,
+        CallToStealSBvsBTN,
+        RaiseToStealBBvsBTN,
+        RaiseToStealSBvsBTN
+    }
+}

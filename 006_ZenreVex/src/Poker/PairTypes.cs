@@ -1,0 +1,12 @@
+namespace ZenreVex.Poker
+{
+    public enum PairTypes
+    {
+        OverPair,
+        TopPair,
+        PocketMiddlePair,
+        MiddlePair,
+        PocketLowPair,
+        LowPair
+    }
+}
