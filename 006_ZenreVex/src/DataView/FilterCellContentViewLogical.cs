@@ -8,7 +8,6 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataModel;
-using ZenreVex.DataView.LogicalTree;
 using ZenreVex.DataView.LogicalTree.Helpers;
 using ZenreVex.Model;
 

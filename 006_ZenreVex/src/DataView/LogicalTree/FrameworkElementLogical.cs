@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using Common;
 using ZenreVex.DataView.LogicalTree.Helpers;
 
-namespace ZenreVex.DataView.LogicalTree
+namespace ZenreVex.DataView
 {
     /// <summary>
     /// Describes a Border; brushes are given by name and resolved through the shared brush cache.

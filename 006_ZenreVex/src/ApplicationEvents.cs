@@ -1,0 +1,14 @@
+using Microsoft.Practices.Prism.Events;
+
+namespace ZenreVex
+{
+    /// <summary>Published once the main window has loaded.</summary>
+    public class ApplicationLoaded : CompositePresentationEvent<object>
+    {
+    }
+
+    /// <summary>Published when the program is closing.</summary>
+    public class ApplicationClosing : CompositePresentationEvent<object>
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using Microsoft.Practices.Prism.Events;
+
+namespace ZenreVex.Import
+{
+    /// <summary>Published when a manual import starts.</summary>
+    public class ManualImportStarted : CompositePresentationEvent<object>
+    {
+    }
+
+    /// <summary>Published when a manual import has stopped.</summary>
+    public class ManualImportStopped : CompositePresentationEvent<object>
+    {
+    }
+
+    /// <summary>Published after the first auto-import pass, with the number of hands it imported.</summary>
+    public class InitialAutoImportIterationCompleted : CompositePresentationEvent<int>
+    {
+    }
+}
