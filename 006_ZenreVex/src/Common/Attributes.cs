@@ -8,29 +8,39 @@ namespace ZenreVex.Common
     using Hud;
 
     /// <summary>
-    /// Marker attributes read by reflection; Value has a private setter and no constructor sets it,
-    /// so an attribute applied in code keeps Value null.
+    /// Marker attributes read by reflection; Value is set by the constructor and read-only after.
     /// </summary>
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
 	public class AbbreviationAttribute : Attribute
     {
         public string Value { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get; [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] private set; }
+
+        public AbbreviationAttribute(string value)
+        {
+            Value = value;
+        }
     }
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
     public class ClassNameAttribute : Attribute
     {
         public string Value { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get; [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] private set; }
+
+        public ClassNameAttribute(string value)
+        {
+            Value = value;
+        }
     }
 	
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
 	public class HhConvertersAttribute : Attribute
 	{
-		/// <summary>
-		/// Readonly and never assigned here, so this list stays null unless set elsewhere by
-		/// reflection.
-		/// </summary>
 		public readonly List<HhConverters> Converters;
+
+		public HhConvertersAttribute(HhConverters[] converters)
+		{
+			Converters = new List<HhConverters>(converters);
+		}
 	}
 
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
@@ -44,6 +54,11 @@ namespace ZenreVex.Common
 	public class NameAttribute : Attribute
 	{
 		public string Value { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get; [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] private set; }
+
+		public NameAttribute(string value)
+		{
+			Value = value;
+		}
 	}
 
     /// <summary>
@@ -66,6 +81,11 @@ namespace ZenreVex.Common
 	public class SideSoftwareAttribute : Attribute
 	{
 		public readonly List<SideSoftware> SideSoftwares;
+
+		public SideSoftwareAttribute(params SideSoftware[] sideSoftwares)
+		{
+			SideSoftwares = new List<SideSoftware>(sideSoftwares);
+		}
 	}
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]

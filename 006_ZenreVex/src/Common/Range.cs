@@ -49,6 +49,12 @@ namespace ZenreVex.Common
             return new Range(value, value);
         }
 
+        public Range(double left, double right)
+        {
+            _left = left;
+            _right = right;
+        }
+
         public Range(double left) : this(left, double.PositiveInfinity)
         {
         }

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using DynamicAttribute = ZenreVex.Common.DynamicAttribute;
 using System.Windows.Documents;
 using ZenreVex.Model.Interfaces;
 using static ZenreVex.Properties.PopupHudEditor;

@@ -3,6 +3,7 @@ namespace ZenreVex.ParseAndProcess
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
+    using DynamicAttribute = ZenreVex.Common.DynamicAttribute;
     using System.Text;
     using Common;
     using Database;

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using DynamicAttribute = ZenreVex.Common.DynamicAttribute;
 
 namespace ZenreVex.ParseAndProcess
 {

@@ -1,4 +1,3 @@
-using Common.Annotations;
 using ZenreVex.Common;
 using ZenreVex.Hud;
 
