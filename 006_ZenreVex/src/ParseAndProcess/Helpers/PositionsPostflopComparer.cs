@@ -11,6 +11,11 @@ namespace ZenreVex.ParseAndProcess.Helpers
     {
         private readonly int _playersCount;
 
+        public PositionsPostflopComparer(int playersCount)
+        {
+            _playersCount = playersCount;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int Compare(Positions x, Positions y)
         {
