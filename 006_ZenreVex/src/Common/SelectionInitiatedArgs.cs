@@ -10,5 +10,13 @@ namespace ZenreVex.Common
         public bool IsRightButtonPressed;
         public ISelectable Source;
         public bool Handled;
+
+        public SelectionInitiatedArgs(ISelectable source, bool isControlPressed, bool isShiftPressed, bool isRightButtonPressed)
+        {
+            Source = source;
+            IsControlPressed = isControlPressed;
+            IsShiftPressed = isShiftPressed;
+            IsRightButtonPressed = isRightButtonPressed;
+        }
     }
 }

@@ -6,9 +6,4 @@ namespace ZenreVex
     public class ApplicationLoaded : CompositePresentationEvent<object>
     {
     }
-
-    /// <summary>Published when the program is closing.</summary>
-    public class ApplicationClosing : CompositePresentationEvent<object>
-    {
-    }
 }

@@ -1,0 +1,83 @@
+using Common;
+
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// Edits a range's left and right ends. Callers also name the range they treat as the default;
+    /// the editor itself does not use it.
+    /// </summary>
+    public class RangeViewModel : ViewModelBase<Range>
+    {
+        private double left;
+        private double right;
+        private bool isRightInfinityPossible = true;
+
+        public RangeViewModel(Range model, Range defaultRange = null, object parent = null) : base(model, true, parent)
+        {
+        }
+
+        public RangeViewModel(Range model, object parent) : this(model, null, parent)
+        {
+        }
+
+        public double Left
+        {
+            get { return left; }
+            set
+            {
+                left = value;
+                RaisePropertyChanged(nameof(Left));
+            }
+        }
+
+        public double Right
+        {
+            get { return right; }
+            set
+            {
+                right = value;
+                RaisePropertyChanged(nameof(Right));
+            }
+        }
+
+        /// <summary>
+        /// Whether the right end may be left open (infinite); true unless set otherwise.
+        /// </summary>
+        public bool IsRightInfinityPossible
+        {
+            get { return isRightInfinityPossible; }
+            set
+            {
+                isRightInfinityPossible = value;
+                RaisePropertyChanged(nameof(IsRightInfinityPossible));
+            }
+        }
+
+        public override void SetModel(Range model)
+        {
+            Left = model.Left;
+            Right = model.Right;
+        }
+
+        /// <summary>
+        /// Returns a new range with the edited ends; the model given is not changed.
+        /// </summary>
+        public override Range GetModel(Range model)
+        {
+            return new Range(Left, Right);
+        }
+
+        /// <summary>
+        /// A range view model equals a Range with the same ends.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return obj is Range range ? range.Equals(Left, Right) : base.Equals(obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}
