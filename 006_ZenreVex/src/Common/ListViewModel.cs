@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Input;
@@ -56,9 +55,16 @@ namespace ZenreVex.Common
                 return createViewModel(model);
             }
 
-            return (TViewModel)Activator.CreateInstance(typeof(TViewModel),
-                BindingFlags.Instance | BindingFlags.Public | BindingFlags.OptionalParamBinding, null,
-                new object[] { model }, CultureInfo.InvariantCulture);
+            // The constructor taking the model, its other parameters left at their defaults.
+            ConstructorInfo constructor = typeof(TViewModel).GetConstructors().First(x =>
+            {
+                ParameterInfo[] parameters = x.GetParameters();
+                return parameters.Length > 0 && parameters[0].ParameterType.IsAssignableFrom(typeof(TModel)) &&
+                       parameters.Skip(1).All(p => p.IsOptional);
+            });
+
+            return (TViewModel)constructor.Invoke(new object[] { model }
+                .Concat(constructor.GetParameters().Skip(1).Select(x => x.DefaultValue)).ToArray());
         }
 
         public virtual TModel CreateNewItemModel()
