@@ -1,7 +1,6 @@
 using ZenreVex.Common;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Interactivity;
 using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Config

@@ -1,6 +1,5 @@
 using System.Windows;
 using Common;
-using Common.Modularity;
 using ZenreVex.DataView;
 using ZenreVex.Import;
 

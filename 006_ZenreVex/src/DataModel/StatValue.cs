@@ -1,4 +1,3 @@
-using ZenreVex.Common.StatMath;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.DataView;

@@ -1,4 +1,3 @@
-using ZenreVex.WPFBase;
 using ZenreVex.Poker;
 using System.Windows.Controls;
 using System.Windows;

@@ -4,7 +4,6 @@ using MaterialDalronexDesign;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.ParseAndProcess;
-using ZenreVex.Player;
 
 namespace ZenreVex.DataView
 {

@@ -1,5 +1,4 @@
 using ZenreVex.Common;
-using MaterialDesignThemes.Wpf;
 using System;
 using System.Linq;
 using System.Windows.Controls;

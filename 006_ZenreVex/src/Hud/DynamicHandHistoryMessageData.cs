@@ -1,5 +1,4 @@
 using System;
-using ClientServerCommon.EventModel;
 
 namespace ZenreVex.Hud
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 using CalsaLia;
-using JalriVo.Import;
 
 namespace ZenreVex.Import {
     public partial class ImportView {

@@ -1,13 +1,9 @@
 using System.Management;
 using System.Runtime.CompilerServices;
 using ZenreVex.Common;
-using ZenreVex.Helpers;
 using ZenreVex.Live;
-using ZenreVex.Managers;
 using ZenreVex.ParseAndProcess.Helpers;
-using ZenreVex.ParseAndProcess.Processors;
 using ZenreVex.Poker;
-using ZenreVex.SmartInspect;
 using JalriVo;
 
 namespace ZenreVex.Live

@@ -1,6 +1,4 @@
-using Common.Annotations;
 using ZenreVex.Model;
-using ZenreVex.Replayer.ViewModel;
 
 namespace ZenreVex.Replayer
 {

@@ -1,4 +1,3 @@
-using ZenreVex.Replayer.ViewModel;
 
 namespace ZenreVex.Replayer.Chips
 {
