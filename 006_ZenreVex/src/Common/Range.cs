@@ -222,7 +222,7 @@ namespace ZenreVex.Common
         {
             if (double.IsPositiveInfinity(Right))
             {
-                return $"{valueName} ≥ {global::Common.DoubleExtensions.Rounded(Left, pointNumbers)}";
+                return $"{valueName} ≥ {(global::Common.DoubleExtensions.Rounded(Left, pointNumbers))}";
             }
             return $"{Left.ToStringOrInfinityChar(pointNumbers)} ≤ {valueName} ≤ {Right.ToStringOrInfinityChar(pointNumbers)}";
         }

@@ -1,0 +1,10 @@
+namespace ZenreVex.Model
+{
+    /// <summary>
+    /// A profile that holds a popup layout (popup and HUD profiles).
+    /// </summary>
+    public interface IHasPopup
+    {
+        Popup Popup { get; }
+    }
+}
