@@ -8,7 +8,7 @@ namespace ZenreVex.Common
     public class BorderOptionsViewModel : ViewModelBase<BorderOptions>
     {
         private double edgeValue;
-        private string brush;
+        private string borderBrush;
         private BorderTypes borderType;
 
         public BorderOptionsViewModel(BorderOptions model, bool setModel = true, object parent = null) : base(model, setModel, parent)
@@ -25,13 +25,13 @@ namespace ZenreVex.Common
             }
         }
 
-        public string Brush
+        public string BorderBrush
         {
-            get { return brush; }
+            get { return borderBrush; }
             set
             {
-                brush = value;
-                RaisePropertyChanged(nameof(Brush));
+                borderBrush = value;
+                RaisePropertyChanged(nameof(BorderBrush));
             }
         }
 
@@ -48,14 +48,14 @@ namespace ZenreVex.Common
         public override void SetModel(BorderOptions model)
         {
             EdgeValue = model.EdgeValue;
-            Brush = model.Brush;
+            BorderBrush = model.Brush;
             BorderType = model.BorderType;
         }
 
         public override BorderOptions GetModel(BorderOptions model)
         {
             model.EdgeValue = EdgeValue;
-            model.Brush = Brush;
+            model.Brush = BorderBrush;
             model.BorderType = BorderType;
             return model;
         }
