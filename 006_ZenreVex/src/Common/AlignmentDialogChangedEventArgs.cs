@@ -11,5 +11,11 @@ namespace ZenreVex.Common
         public VerticalAlignment VerticalAlignment;
 
         public HorizontalAlignment HorizontalAlignment;
+
+        public AlignmentDialogChangedEventArgs(VerticalAlignment verticalAlignment, HorizontalAlignment horizontalAlignment)
+        {
+            VerticalAlignment = verticalAlignment;
+            HorizontalAlignment = horizontalAlignment;
+        }
     }
 }

@@ -10,6 +10,7 @@ namespace ZenreVex.Common
     {
         private double left;
         private double right;
+        private bool isLeftInfinityPossible = true;
         private bool isRightInfinityPossible = true;
 
         public RangeViewModel(Range model, Range defaultRange = null, object parent = null) : base(model, true, parent)
@@ -37,6 +38,19 @@ namespace ZenreVex.Common
             {
                 right = value;
                 RaisePropertyChanged(nameof(Right));
+            }
+        }
+
+        /// <summary>
+        /// Whether the left end may be left open (infinite); true unless set otherwise.
+        /// </summary>
+        public bool IsLeftInfinityPossible
+        {
+            get { return isLeftInfinityPossible; }
+            set
+            {
+                isLeftInfinityPossible = value;
+                RaisePropertyChanged(nameof(IsLeftInfinityPossible));
             }
         }
 

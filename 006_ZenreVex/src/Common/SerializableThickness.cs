@@ -29,6 +29,14 @@ namespace ZenreVex.Common
         /// <summary>
         /// This sets all four edges to the same value. For example, 2 gives 2,2,2,2.
         /// </summary>
+        public SerializableThickness( double left, double top, double right, double bottom )
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+
         public SerializableThickness( double edge )
             : this( edge, edge, edge, edge )
         {
