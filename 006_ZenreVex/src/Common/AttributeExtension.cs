@@ -71,6 +71,11 @@ namespace ZenreVex.Common
     public sealed class ConverterAttribute : Attribute
     {
         public Type ConverterType { get; set; }
+
+        public ConverterAttribute(Type converterType)
+        {
+            ConverterType = converterType;
+        }
     }
 
     public class DictionaryLogConverter<TKey, TValue> : ILogConverter

@@ -35,5 +35,10 @@ namespace ZenreVex.ParseAndProcess
         public double? PotWonAtSd { get; set; }
 
         public double? AmountWon { get; set; }
+
+        /// <summary>
+        /// Place, prize, rebuys and bounties when the history states them; null otherwise.
+        /// </summary>
+        public PlayerHandTournamentInfo TournamentInfo { get; set; }
     }
 }
