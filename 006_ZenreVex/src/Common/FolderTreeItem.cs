@@ -570,6 +570,15 @@ namespace ZenreVex.Common
             CreateCommands();
         }
 
+        public FolderTreeItem(string folderName, FolderTreeItem parentFolder, UndoRedoManager undoRedoManager, ITreeObserver observer) : this()
+        {
+            Children = new ObservableCollection<ITreeItem>();
+            ParentFolder = parentFolder;
+            UndoRedoManager = undoRedoManager;
+            Observer = observer;
+            FolderName = folderName;
+        }
+
         #endregion
 
         #region ICloneable

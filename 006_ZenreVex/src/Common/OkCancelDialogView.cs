@@ -12,5 +12,9 @@ namespace ZenreVex.Common
 	/// </summary>
 	public class OkCancelDialogView : DialogView
 	{
+		public OkCancelDialogView(FrameworkElement dialogContent)
+		{
+			DialogContent = dialogContent;
+		}
 	}
 }

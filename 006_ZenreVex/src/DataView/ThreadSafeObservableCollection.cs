@@ -16,6 +16,13 @@ namespace ZenreVex.DataView
         private NotifyCollectionChangedEventHandler _CollectionChanged;
 
         /// <summary>
+        /// Starts with the given items; null (no initial items) starts empty.
+        /// </summary>
+        public ThreadSafeObservableCollection(List<T> items) : base(items ?? new List<T>())
+        {
+        }
+
+        /// <summary>
         /// Adding and removing use a compare-and-swap loop so concurrent subscribers on different
         /// threads never lose each other's handlers.
         /// </summary>

@@ -10,6 +10,11 @@ namespace ZenreVex.ParseAndProcess.Helpers
     {
         private readonly Hand _hand;
 
+        public InvalidHandDataException(string message, Hand hand = null) : base(message)
+        {
+            _hand = hand;
+        }
+
         public Hand Hand
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get { return _hand; }
