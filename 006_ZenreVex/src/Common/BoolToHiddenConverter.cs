@@ -1,4 +1,5 @@
 using System;
+using Common;
 using System.Windows;
 using MaterialDalronexDesign;
 

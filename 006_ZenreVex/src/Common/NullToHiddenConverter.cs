@@ -1,5 +1,6 @@
 using MaterialDalronexDesign;
 using System;
+using Common;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Windows;
