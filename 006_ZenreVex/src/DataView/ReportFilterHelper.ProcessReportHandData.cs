@@ -11,7 +11,6 @@ using ZenreVex.UI.UserControls.DataGrid;
 using ZenreVex.View;
 using ZenreVex.ViewModel;
 using ZenreVex.ViewModel.Report.InfoPanel;
-using HandEvaluator;
 using PreferencesView = ZenreVex.UI.Preferences.PreferencesView;
 
 namespace ZenreVex.DataView

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Common;
-using HandEvaluator;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Poker;
-using ZenreVex.Stats;
 using Gurock.SmartInspect;
 using ProtoBuf;
 

@@ -9,7 +9,6 @@ using ZenreVex.Common.Helpers;
 using ZenreVex.Model.Helpers;
 using ZenreVex.Model.Interfaces;
 using ZenreVex.PostProcessing.Helpers;
-using HandEvaluator;
 using ProtoBuf;
 
 namespace ZenreVex.Model
