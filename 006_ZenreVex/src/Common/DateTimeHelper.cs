@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-namespace ZenreVex.Common
+namespace ZenreVex
 {
     public static class DateTimeHelper
     {
