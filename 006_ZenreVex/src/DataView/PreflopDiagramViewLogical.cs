@@ -74,7 +74,7 @@ public class PreflopDiagramViewLogical : GridLogical
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void UpdateData()
 	{
-		PreflopDiagramDataProxy data = _data.GameTypeStatData?.GetStatData(_options.FilterId)?.GetPreflopDiagramData()?.GetDataProxy(_isRangeResearch, _maxNopTypes, !_context.IsRangeResearchReport, _intersectionRange?.Range, (_context.IsRangeResearchReport ? ZenreVex.Config.ConfigPreflopDiagram.I.ExcludeIfFacedRaiseOrBetInRangeResearch : ZenreVex.Config.ConfigPreflopDiagram.I.ExcludeIfFacedRaiseOrBetInHudPopups) && !_context.IsHerosStatistics, !_context.IsRangeResearchReport, _context.HeroId);
+		PreflopDiagramDataProxy data = _data.GameTypeStatData?.GetStatData(_options.FilterId)?.GetPreflopDiagramData()?.GetDataProxy(_isRangeResearch, _maxNopTypes, !_context.IsRangeResearchReport, _intersectionRange?.Range, (_context.IsRangeResearchReport ? ZenreVex.Config.ConfigPreflopDiagram.I.ExcludeIfFacedRaiseOrBetInRangeResearch : ZenreVex.Config.ConfigPreflopDiagram.I.ExcludeIfFacedRaiseOrBetInHudPopups) && !_context.IsHerosStatisticsMode, !_context.IsRangeResearchReport, _context.HeroId);
 		if (data == null)
 		{
 			return;
