@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Model;

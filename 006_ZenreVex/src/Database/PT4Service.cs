@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using Common;
 using Gurock.SmartInspect;
-using ZenreVex.Common.LogSessions;
+using static ZenreVex.Common.LogSessions;
 
 namespace ZenreVex.Database
 {

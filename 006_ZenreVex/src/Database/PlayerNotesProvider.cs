@@ -1,6 +1,6 @@
 using System.Runtime.CompilerServices;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using Gurock.SmartInspect;
 using ZenreVex.Common;
 using ZenreVex.DataModel;

@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using ZenreVex.Poker;

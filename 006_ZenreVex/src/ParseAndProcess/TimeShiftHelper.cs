@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using ZenreVex.Poker;
 using Common;
 using Common.CompositeEvents;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Config;
 using ZenreVex.Config.Interfaces;
 

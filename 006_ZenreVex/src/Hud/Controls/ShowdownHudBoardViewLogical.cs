@@ -3,7 +3,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.ChainCommand;
 using ZenreVex.DataView;
 using ZenreVex.Hud.Entities;

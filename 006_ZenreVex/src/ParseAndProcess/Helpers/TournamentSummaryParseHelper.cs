@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using Common;
 using Gurock.SmartInspect;
 using ZenreVex.Common;
-using ZenreVex.Common.LogSessions;
+using static ZenreVex.Common.LogSessions;
 using ZenreVex.ParseAndProcess.Entities;
 using ZenreVex.ParseAndProcess.Parsers;
 
