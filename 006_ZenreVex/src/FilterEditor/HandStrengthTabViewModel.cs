@@ -4,7 +4,6 @@ using Common.ViewModels;
 using ZenreVex.Common;
 using ZenreVex.Common.Expression;
 using ZenreVex.Common.UndoRedo.Zenmenia;
-using ZenreVex.Common.UndoRedo.Zenmenia.Command;
 using ZenreVex.Model;
 
 namespace ZenreVex.FilterEditor
