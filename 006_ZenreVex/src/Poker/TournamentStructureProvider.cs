@@ -18,6 +18,13 @@ namespace ZenreVex.Poker
             public readonly int TableSize;
             public readonly int Place;
             public readonly double Percentage;
+
+            public PrizeCategory(int tableSize, int place, double percentage)
+            {
+                TableSize = tableSize;
+                Place = place;
+                Percentage = percentage;
+            }
         }
 
         private static Dictionary<Rooms, List<PrizeCategory>> prizes;
