@@ -86,7 +86,7 @@ namespace ZenreVex.Common
         /// </summary>
         public override bool Equals(object obj)
         {
-            return obj is Range range ? range.Equals(Left, Right) : base.Equals(obj);
+            return obj is Range range ? range.Equals(new Range(Left, Right)) : base.Equals(obj);
         }
 
         public override int GetHashCode()
