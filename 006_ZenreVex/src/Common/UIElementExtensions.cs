@@ -69,5 +69,40 @@ namespace ZenreVex.Common
 				Foreground = Brushes.White
 			};
 		}
+
+		/// <summary>
+		/// The data context of type T nearest the element: its own, else its parents' going up the
+		/// tree; default(T) when none is.
+		/// </summary>
+		public static T FindParentsDataContext<T>(UIElement el)
+		{
+			for (DependencyObject current = el; current != null; current = GetParent(current))
+			{
+				if (current is FrameworkElement element && element.DataContext is T dataContext)
+					return dataContext;
+			}
+
+			return default(T);
+		}
+
+		/// <summary>
+		/// The data contexts of type T of the element's parents, nearest first, each once.
+		/// </summary>
+		public static System.Collections.Generic.List<T> FindAllParentsDataContexts<T>(FrameworkElement el)
+		{
+			var result = new System.Collections.Generic.List<T>();
+			for (DependencyObject current = GetParent(el); current != null; current = GetParent(current))
+			{
+				if (current is FrameworkElement element && element.DataContext is T dataContext && !result.Contains(dataContext))
+					result.Add(dataContext);
+			}
+
+			return result;
+		}
+
+		private static DependencyObject GetParent(DependencyObject el)
+		{
+			return (el is Visual ? VisualTreeHelper.GetParent(el) : null) ?? LogicalTreeHelper.GetParent(el);
+		}
 	}
 }
