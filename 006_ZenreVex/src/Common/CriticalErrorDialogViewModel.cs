@@ -15,6 +15,16 @@ public class CriticalErrorDialogViewModel : ObservableObject
 
     #endregion
 
+    /// <summary>
+    /// The title is the exception's message; the text to copy is the whole exception, inner ones
+    /// and stack traces included.
+    /// </summary>
+    public CriticalErrorDialogViewModel(System.Exception exception)
+    {
+        errorTitle = exception.Message;
+        stackTrace = exception.ToString();
+    }
+
     #region Properties
 
     public string ErrorTitle

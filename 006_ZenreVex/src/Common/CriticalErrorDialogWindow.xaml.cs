@@ -5,4 +5,8 @@ namespace ZenreVex.Common;
 
 public partial class CriticalErrorDialogWindow : MaterialWindow
 {
+    public CriticalErrorDialogWindow()
+    {
+        InitializeComponent();
+    }
 }

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Common.CompositeEvents;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Hud;
 using ZenreVex.Import;
 using Microsoft.ApplicationInsights;

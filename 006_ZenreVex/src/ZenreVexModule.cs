@@ -1,0 +1,37 @@
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+using ZenreVex.Database;
+using ZenreVex.DataModel;
+
+namespace ZenreVex
+{
+    /// <summary>
+    /// Starts the library's modules in order: the shared services first, then the licence sender,
+    /// the database services and the rest.
+    /// </summary>
+    public class ZenreVexModule
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Initialize()
+        {
+            new global::Common.CommonModule().Initialize();
+            new Common.CommonModule().Initialize();
+            new LicenseModule().Initialize();
+            new DatabaseModule().Initialize();
+            new DataModelModule().Initialize();
+        }
+
+        /// <summary>
+        /// Runs once per process, on the UI thread: tooltips stay open for as long as the mouse
+        /// rests on their element.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void OverrideMetadata()
+        {
+            ToolTipService.ShowDurationProperty.OverrideMetadata(
+                typeof(DependencyObject),
+                new FrameworkPropertyMetadata(int.MaxValue));
+        }
+    }
+}
