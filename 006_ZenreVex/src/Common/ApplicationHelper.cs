@@ -1,6 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Common;
+using Common.CompositeEvents;
 
 namespace ZenreVex.Common
 {
