@@ -12,9 +12,11 @@ namespace ZenreVex.Database
 	{
 		private static ConfigDbServer instance;
 
-		public ServerConnection BundledServerConnection;
+		// The bundled cluster is made by PgBundledServerHelper.InitDatabaseCluster: superuser
+		// postgres, no password on local connections.
+		public ServerConnection BundledServerConnection = new ServerConnection { Host = "localhost", Port = 5432, User = "postgres", Password = "", Timeout = "15", CommandTimeout = "0", PoolSize = 100 };
 
-		[ProtoMember(1)] public string BundledServerDatabaseName;
+		[ProtoMember(1)] public string BundledServerDatabaseName = "CalsaLia3";
 
 		[ProtoMember(2)] public bool IsUsingCustomServer;
 
