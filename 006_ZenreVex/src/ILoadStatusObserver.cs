@@ -3,8 +3,8 @@ using ClientServerCommon;
 namespace ZenreVex
 {
     /// <summary>
-    /// Told what the start-up is doing, and, as a connection observer, when the server is lost and
-    /// found again.
+    /// Shows the progress of the program's start (the splash screen), including lost and regained
+    /// connections to the server.
     /// </summary>
     public interface ILoadStatusObserver : IConnectionObserver
     {
