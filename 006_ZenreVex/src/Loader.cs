@@ -110,7 +110,7 @@ namespace ZenreVex
                 }
 
                 observer.OnStatusChanged(Properties.MainWindow.DownloadingRequiredUpdate);
-                await UpdateHelper.DownloadAndUpdate(new DownloadProgressObserver());
+                await UpdateHelper.DownloadAndUpdate(new DownloadProgressViewModel());
 
                 // Returns false after starting the update so the caller does not go on loading
                 // this version.
@@ -220,7 +220,7 @@ namespace ZenreVex
             LogSessions.Enable();
             LogSessions.OnStart();
 
-            new CommonModule().Initialize();
+            new global::Common.CommonModule().Initialize();
 
             // Only the bundled server's data directory is checked, so a custom server
             // configuration is not started here.

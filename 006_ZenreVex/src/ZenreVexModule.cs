@@ -1,14 +1,12 @@
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
-using ZenreVex.Database;
-using ZenreVex.DataModel;
 
 namespace ZenreVex
 {
     /// <summary>
-    /// Starts the library's modules in order: the shared services first, then the licence sender,
-    /// the database services and the rest.
+    /// Starts the library's modules in order: the shared services first, then the licence sender
+    /// and the rest.
     /// </summary>
     public class ZenreVexModule
     {
@@ -16,10 +14,7 @@ namespace ZenreVex
         public void Initialize()
         {
             new global::Common.CommonModule().Initialize();
-            new Common.CommonModule().Initialize();
             new LicenseModule().Initialize();
-            new DatabaseModule().Initialize();
-            new DataModelModule().Initialize();
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Common.CompositeEvents;
-using static Common.Workflow;
 using ZenreVex.Hud;
 using ZenreVex.Import;
 using Microsoft.ApplicationInsights;
@@ -43,14 +42,14 @@ namespace ZenreVex.Telemetry
             // null check.
             TrackedOneTimeEvents = new HashSet<string>();
 
-            ((CompositePresentationEvent<object>) EventAggregator.GetEvent<ApplicationClosing>())
+            ((CompositePresentationEvent<object>) global::Common.Workflow.EventAggregator.GetEvent<ApplicationClosing>())
                 .Subscribe(x =>
                 {
                     Main.TrackEvent(TeleEvents.ApplicationClosing, HudTelemetry.GetProperties());
                     Main.Flush();
                 });
 
-            EventAggregator.GetEvent<ManualImportStarted>()
+            global::Common.Workflow.EventAggregator.GetEvent<ManualImportStarted>()
                 .Subscribe(_ => { Main.TrackEvent(TeleEvents.ImportStarted); });
         }
 

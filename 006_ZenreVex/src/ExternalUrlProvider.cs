@@ -1,0 +1,25 @@
+using System.Runtime.CompilerServices;
+using ClientServerCommon;
+
+namespace ZenreVex
+{
+    /// <summary>
+    /// Web addresses the server hands out with its version answer.
+    /// </summary>
+    public static class ExternalUrlProvider
+    {
+        /// <summary>
+        /// Where the installer of the current version is downloaded from; null while unknown.
+        /// </summary>
+        public static string UpdateUrl;
+
+        /// <summary>
+        /// The version answer of this protocol (ClientServerCommon.VersionInfo) carries no links
+        /// yet, so there is nothing to take from it: the addresses stay as they are.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void ReadLinksFromVersionInfo(VersionInfo versionInfo)
+        {
+        }
+    }
+}
