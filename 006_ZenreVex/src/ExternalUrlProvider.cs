@@ -14,6 +14,11 @@ namespace ZenreVex
         public static string UpdateUrl;
 
         /// <summary>
+        /// Where the news of the main window are read from; null while unknown.
+        /// </summary>
+        public static string NewsFeedUrl;
+
+        /// <summary>
         /// The version answer of this protocol (ClientServerCommon.VersionInfo) carries no links
         /// yet, so there is nothing to take from it: the addresses stay as they are.
         /// </summary>

@@ -149,6 +149,18 @@ namespace ZenreVex
             }
         }
 
+        /// <summary>
+        /// Shows the licence answers the start-up has read; with no trial answer the trial counts
+        /// as ended long ago.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SubscriptionViewModel()
+        {
+            InitCommands();
+            Update(LicenseProvider.LicenseInfoAnswer?.SubscriptionInfo(LicenseProvider.Decryptor),
+                LicenseProvider.TrialInfoAnswer?.TrialInfo(LicenseProvider.Decryptor)?.DateEnds ?? DateTime.MinValue);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Update(SubscriptionInfo result, DateTime trialDateEnds)
         {
