@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Common;
 using Npgsql;
 
-namespace ZenreVex.Database
+namespace Common
 {
     /// <summary>
     /// Runs SQL text on the program's database (ConnectionProvider) or on a given connection,
