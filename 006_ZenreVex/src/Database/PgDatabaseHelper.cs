@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Npgsql;
+using ProtoBuf;
 
 namespace Common
 {
@@ -82,6 +83,42 @@ namespace Common
             {
                 cmd.Parameters.AddWithValue("name", databaseName);
                 return (string)cmd.ExecuteScalar();
+            }
+        }
+
+        /// <summary>
+        /// Stores the object, protobuf-serialized, as a new large object of the program's database
+        /// and returns its oid.
+        /// </summary>
+        public static uint SerializeLargeObect<T>(T obj)
+        {
+            using (var conn = ConnectionProvider.GetOpened())
+            using (var transaction = conn.BeginTransaction())
+            {
+                var manager = new NpgsqlLargeObjectManager(conn);
+                uint oid = manager.Create();
+                using (var stream = manager.OpenReadWrite(oid))
+                    Serializer.Serialize(stream, obj);
+                transaction.Commit();
+                return oid;
+            }
+        }
+
+        public static T DeserializeLargeObject<T>(uint oid)
+        {
+            using (var conn = ConnectionProvider.GetOpened())
+            using (var transaction = conn.BeginTransaction())
+            using (var stream = new NpgsqlLargeObjectManager(conn).OpenRead(oid))
+                return Serializer.Deserialize<T>(stream);
+        }
+
+        public static void DeleteLargeObject(uint oid)
+        {
+            using (var conn = ConnectionProvider.GetOpened())
+            using (var transaction = conn.BeginTransaction())
+            {
+                new NpgsqlLargeObjectManager(conn).Unlink(oid);
+                transaction.Commit();
             }
         }
 
