@@ -3,6 +3,7 @@ using System.Globalization;
 using Common;
 using Npgsql;
 using ZenreVex.Database.Queries;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Database
 {
@@ -93,6 +94,17 @@ namespace ZenreVex.Database
         public static int GetHandsCount()
         {
             return "SELECT count(*) FROM handhistory".ExecuteInt();
+        }
+
+        public static bool DatabaseContainsHand(long gameNumber, Rooms room)
+        {
+            using (var conn = ConnectionProvider.GetOpened())
+            using (var cmd = new NpgsqlCommand("SELECT 1 FROM handhistory WHERE gamenumber = @gamenumber AND room_id = @room_id LIMIT 1", conn))
+            {
+                cmd.Parameters.AddWithValue("gamenumber", gameNumber);
+                cmd.Parameters.AddWithValue("room_id", (short)room);
+                return cmd.ExecuteScalar() != null;
+            }
         }
 
         public static bool IsDatabaseEmpty()
