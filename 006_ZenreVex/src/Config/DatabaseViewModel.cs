@@ -13,6 +13,12 @@ namespace ZenreVex.Config
 		bool _isInEditMode;
 		string _sizeString;
 
+		public DatabaseViewModel(string name, string sizeString = null)
+		{
+			_name = name;
+			_sizeString = sizeString;
+		}
+
 		public string Name
 		{
 			get { return _name; }

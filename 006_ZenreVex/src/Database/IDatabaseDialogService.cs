@@ -8,6 +8,6 @@ namespace ZenreVex.Database
     public interface IDatabaseDialogService
     {
         /// <returns>Null when the dialog was cancelled.</returns>
-        DatabaseDialogResult ShowDialog(ServerConnection serverConnection, DatabaseTypes databaseTypes, string databaseName, bool isNew, bool showOldRanges, IDatabaseFilter filter);
+        DatabaseDialogResult ShowDialog(ServerConnection serverConnection, DatabaseTypes databaseTypes, string databaseName, bool isNew, bool showOldRanges, IDatabaseFilter filter = null);
     }
 }
