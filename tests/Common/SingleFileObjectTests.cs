@@ -17,6 +17,11 @@ namespace CalsaLia.Tests.Common
             [ProtoMember(2)] public string Name;
         }
 
+        public class Settings
+        {
+            public List<int> Values = new List<int>();
+        }
+
         private readonly string tempDir = Path.Combine(Path.GetTempPath(), "h002-" + Guid.NewGuid().ToString("N"));
 
         public SingleFileObjectTests()
@@ -49,6 +54,18 @@ namespace CalsaLia.Tests.Common
         }
 
         [Fact]
+        public void CloneIsADeepCopyOfTheSavedMembers()
+        {
+            var config = new TestConfig { Number = 7, Name = "a" };
+            TestConfig clone = config.Clone();
+            clone.Number = 8;
+
+            Assert.NotSame(config, clone);
+            Assert.Equal(7, config.Number);
+            Assert.Equal("a", clone.Name);
+        }
+
+        [Fact]
         public void MissingOrCorruptFileLoadsTheDefaults()
         {
             var fresh = new TestConfig { Number = 5 };
@@ -65,12 +82,12 @@ namespace CalsaLia.Tests.Common
         public void RegisteredPathLoadsTheDefaultUntilSaved()
         {
             string path = Path.Combine(tempDir, "sub", "settings.xml");
-            var defaults = new List<int> { 1 };
+            var defaults = new Settings { Values = { 1 } };
             Workflow.RegisterAndLoad(path, new SaveLoadObjectXML(), defaults);
-            Assert.Same(defaults, Workflow.Get<List<int>>());
+            Assert.Same(defaults, Workflow.Get<Settings>());
 
-            Workflow.Save(new List<int> { 3, 4 });
-            Assert.Equal(new[] { 3, 4 }, Workflow.Load<List<int>>());
+            Workflow.Save(new Settings { Values = { 3, 4 } });
+            Assert.Equal(new[] { 3, 4 }, Workflow.Load<Settings>().Values);
         }
 
         [Fact]
