@@ -1,12 +1,14 @@
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
+using ZenreVex.DataModel;
 
 namespace ZenreVex
 {
     /// <summary>
     /// Starts the library's modules in order: the shared services first, then the licence sender
-    /// and the rest.
+    /// and the rest. Modules whose files do not compile yet are not called: ZenreVex.Common's
+    /// CommonModule, DatabaseModule, ImportModule, HudModule, DataViewModule, RangeResearchModule.
     /// </summary>
     public class ZenreVexModule
     {
@@ -15,6 +17,7 @@ namespace ZenreVex
         {
             new global::Common.CommonModule().Initialize();
             new LicenseModule().Initialize();
+            new DataModelModule().Initialize();
         }
 
         /// <summary>
