@@ -12,6 +12,15 @@ namespace ZenreVex.Live
         private readonly ImportStateProvider importStateProvider;
         private readonly AutoImportHelper autoImportHelper;
 
+        /// <summary>
+        /// Made by the live module, after the import module has registered the import state.
+        /// </summary>
+        public LiveAutoImportService()
+        {
+            this.importStateProvider = Workflow.Get<ImportStateProvider>();
+            this.autoImportHelper = new AutoImportHelper();
+        }
+
         public void ImportLiveHand(string hh, ZenreVex.ParseAndProcess.Hand hand)
         {
             // Skipped rather than queued; the hand is already saved to disk by the caller.
