@@ -51,6 +51,10 @@ namespace CalsaLia
 		{
 			InitializeComponent();
 
+			// The HUD and the database module have registered these during loading.
+			_hudManager = Workflow.Get<HudManager>();
+			_regHelper = Workflow.Get<IRegHelper>();
+
 			Closing += MainWindow_Closing;
 
 			Loaded += MainWindow_Loaded;
