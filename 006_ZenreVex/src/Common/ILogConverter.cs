@@ -1,7 +1,7 @@
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// Turns a member's value into the text written to the log (see ConverterAttribute).
+    /// Writes a member's value for the log (ConverterAttribute names the converter of a member).
     /// </summary>
     public interface ILogConverter
     {
