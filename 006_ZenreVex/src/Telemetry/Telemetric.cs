@@ -4,10 +4,6 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Common.CompositeEvents;
-<<<<<<< HEAD
-=======
-using static Common.Workflow;
->>>>>>> h006b
 using ZenreVex.Hud;
 using ZenreVex.Import;
 using Microsoft.ApplicationInsights;
