@@ -6,7 +6,8 @@ using ZenreVex.NewsFeed;
 namespace CalsaLia
 {
     /// <summary>
-    /// What the main window shows: the news, the import cards and the subscription panel.
+    /// What the main window shows: the news, the import cards, the subscription panel and
+    /// the note about a newer version.
     /// </summary>
     public class MainWindowViewModel : ObservableObject
     {
@@ -15,5 +16,7 @@ namespace CalsaLia
         public ImportViewModel ImportViewModel { get; } = new ImportViewModel();
 
         public SubscriptionViewModel SubscriptionViewModel { get; } = new SubscriptionViewModel();
+
+        public VersionDialogViewModel VersionDialog { get; } = new VersionDialogViewModel();
     }
 }

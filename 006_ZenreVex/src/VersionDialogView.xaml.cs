@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace ZenreVex
+{
+    public partial class VersionDialogView : UserControl
+    {
+        public VersionDialogView()
+        {
+            InitializeComponent();
+        }
+    }
+}
