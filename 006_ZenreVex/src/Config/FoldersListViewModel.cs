@@ -8,6 +8,10 @@ namespace ZenreVex.Config
 {
 	public class FoldersListViewModel : ListViewModel< FolderModel, FolderViewModel >
 	{
+		public FoldersListViewModel( System.Collections.Generic.List< FolderModel > model, UndoRedoManager undoRedoManager ) : base( model, undoRedoManager )
+		{
+		}
+
 		/// <summary>
 		/// Adds nothing if the directory dialog is cancelled. The same folder chosen twice is added
 		/// twice.
