@@ -258,6 +258,22 @@ namespace ZenreVex.Common
         [ProtoBuf.ProtoMember(5)]
         public DataGridLengthUnitType WidthType;
 
+        public ColumnInfo()
+        {
+        }
+
+        /// <summary>
+        /// The column's current id, sort direction, position and width.
+        /// </summary>
+        public ColumnInfo(DataGridColumn column)
+        {
+            ColumnId = SavableDataGrid.GetColumnInfoId(column);
+            SortDirection = column.SortDirection;
+            DisplayIndex = column.DisplayIndex;
+            WidthValue = column.Width.Value;
+            WidthType = column.Width.UnitType;
+        }
+
         /// <summary>
         /// Applies to the given column.
         /// </summary>
