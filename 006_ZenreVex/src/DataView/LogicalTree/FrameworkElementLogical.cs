@@ -22,6 +22,15 @@ namespace ZenreVex.DataView
         {
         }
 
+        /// <summary>
+        /// A border around the given element.
+        /// </summary>
+        public BorderLogical(FrameworkElementLogical child)
+        {
+            Children = new List<FrameworkElementLogical>();
+            AddLogicalChild(child);
+        }
+
         public override FrameworkElement GetRootView()
         {
             return UpdateView(new Border());
