@@ -6,7 +6,6 @@ using System.Linq;
 using Common;
 using Gurock.SmartInspect;
 using ZenreVex.Common;
-using ZenreVex.Models;
 using Npgsql;
 
 namespace ZenreVex.Database
