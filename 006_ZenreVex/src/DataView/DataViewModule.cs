@@ -1,17 +1,5 @@
-using Dalronex;
-using Dalronex.Patterns;
 using ZenreVex.DataView.Reports;
-using HudBase.EventAggregator;
-using HudBase.Extensions;
-using HudBase.Filters;
-using HudBase.Filters.Event;
-using HudBase.Filters.UncheckedHands;
-using HudBase.Hand;
-using HudBase.Reports.Repository;
-using HudBase.Request.Data;
-using HudBase.StatEvaluator;
 using System.Runtime.CompilerServices;
-using IContainer = Common.IContainer;
 using WorkFlow = Common.Workflow;
 
 namespace ZenreVex.DataView

@@ -6,6 +6,11 @@ namespace ZenreVex.DataView
 {
 	public class FiltersDataChangedEventAggregator : PlayerDataEventAggregator
 	{
+		public FiltersDataChangedEventAggregator()
+		{
+			Workflow.EventAggregator.GetEvent<PsdChanged>().Subscribe(OnDataChanged);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnDataChanged(PsdChangedEventArgs e)
 		{

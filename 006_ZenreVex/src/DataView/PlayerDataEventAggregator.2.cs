@@ -14,7 +14,7 @@ namespace ZenreVex.DataView
 	/// </summary>
 	public class PlayerDataEventAggregator<T>
 	{
-		protected readonly Dictionary<DataKey, List<WeakDelegate>> Subscribers;
+		protected readonly Dictionary<DataKey, List<WeakDelegate>> Subscribers = new Dictionary<DataKey, List<WeakDelegate>>();
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Subscribe(int dataId, NicknameRoom player, GameType gameType, Action<T> action)

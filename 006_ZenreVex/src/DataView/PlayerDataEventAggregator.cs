@@ -11,7 +11,7 @@ namespace ZenreVex.DataView
 	{
 		private object eventLock = new object();
 		
-		protected readonly Dictionary<DataKey, List<SubjectAction>> Subscribers;
+		protected readonly Dictionary<DataKey, List<SubjectAction>> Subscribers = new Dictionary<DataKey, List<SubjectAction>>();
 
 		public void Subscribe<T>(int dataId, PlayerAliasKey player, GameType gameType, T subject, Action<T> action)
 		{

@@ -19,6 +19,14 @@ namespace ZenreVex.DataView
 		readonly object syncRoot;
 		Repository<PlayerAlias> playerAliases;
 
+		public UncheckedHandsService()
+		{
+			uncheckedHands = new Dictionary<NicknameRoom, List<Hand>>();
+			syncRoot = new object();
+			playerAliases = global::Common.Workflow.GetOrThrow<Repository<PlayerAlias>>();
+			global::Common.Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(OnHandProcessed);
+		}
+
 		public int GetUncheckedHandsCount(NicknameRoom player)
 		{
 			List<Hand> hands = uncheckedHands.GetValue(player);
@@ -147,7 +155,7 @@ namespace ZenreVex.DataView
 		}
 		void RaiseUncheckedHandsCountChanged(PlayerAliasKey player, int count)
 		{
-			UncheckedHandsCountChanged(new UncheckedHandsCountChangedEventArgs
+			UncheckedHandsCountChanged?.Invoke(new UncheckedHandsCountChangedEventArgs
 			{
 				Player = player,
 				UncheckedHandsCount = count
