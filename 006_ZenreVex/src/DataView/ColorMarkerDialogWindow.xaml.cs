@@ -5,7 +5,6 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.Model;
-using ZenreVex.View.LogicalTree.Popup.StatTable;
 
 namespace ZenreVex.DataView
 {

@@ -1,7 +1,5 @@
 using Common;
-using ZenreVex.Model.Inject;
 using System.Windows.Controls;
-using IContainer = Common.IContainer;
 
 namespace ZenreVex.DataView
 {

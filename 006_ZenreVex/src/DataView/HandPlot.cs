@@ -5,7 +5,6 @@ using CalsaLia;
 using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
-using ZenreVex.Dll;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 using ProtoBuf;

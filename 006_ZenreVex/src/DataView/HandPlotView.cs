@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.Strategy;
 using ZenreVex.Poker;
 
 namespace ZenreVex.DataView

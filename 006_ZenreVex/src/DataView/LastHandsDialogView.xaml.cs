@@ -8,7 +8,6 @@ using ZenreVex.Config;
 using ZenreVex.DataView.HandList;
 using ZenreVex.Import;
 using ZenreVex.Model;
-using ZenreVex.View.LogicalTree.Popup.StatPage.Notes.NotesIcon;
 
 namespace ZenreVex.DataView
 {

@@ -9,7 +9,6 @@ using ZenreVex.DataView.HandList;
 using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
-using ZenreVex.View.LogicalTree.Popup.StatPage.Notes.NotesIcon;
 
 namespace ZenreVex.DataView
 {

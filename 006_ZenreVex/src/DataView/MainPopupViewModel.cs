@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.ConfigFile;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
 using Size = System.Drawing.Size;

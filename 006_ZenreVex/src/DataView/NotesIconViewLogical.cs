@@ -1,8 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Windows;
-using Common.Interfaces;
 using ZenreVex.DataView;
-using ZenreVex.DataView.TableStatistics;
 using ZenreVex.Model;
 
 namespace ZenreVex.DataView

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.Views;
 using ZenreVex.DataModel;
 using ZenreVex.DataView.HandList;
 using ZenreVex.Model;

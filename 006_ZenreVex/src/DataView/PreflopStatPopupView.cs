@@ -5,14 +5,8 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataModel;
-using ZenreVex.Filter;
-using ZenreVex.Helper;
 using ZenreVex.Model;
-using ZenreVex.ViewModel;
-using ZenreVex.ViewModel.VpNs;
 using MaterialDalronexDesign;
-using MaterialDalronexDesign.DataModel;
-using MaterialDalronexDesign.EventArgs;
 
 namespace ZenreVex.DataView
 {

@@ -1,7 +1,7 @@
 namespace ZenreVex.DataView
 {
 	using System;
-	using Common;
+	using global::Common;
 	using Properties;
 
 	/// <summary>

@@ -2,17 +2,9 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using ZenreVex.Common;
-using ZenreVex.Common.Common;
 using ZenreVex.DataModel;
 using ZenreVex.Database;
-using ZenreVex.HandHistory.CalsaLia;
 using ZenreVex.Poker;
-using ZenreVex.UI.UserControls.DataGrid;
-using ZenreVex.View;
-using ZenreVex.ViewModel;
-using ZenreVex.ViewModel.Report.InfoPanel;
-using HandEvaluator;
-using PreferencesView = ZenreVex.UI.Preferences.PreferencesView;
 
 namespace ZenreVex.DataView
 {

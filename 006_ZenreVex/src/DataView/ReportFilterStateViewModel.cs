@@ -6,7 +6,6 @@ using System.Windows.Input;
 using Common;
 using ZenreVex.DataView.Reports;
 using ZenreVex.Poker;
-using Microsoft.Practices.Prism;
 
 namespace ZenreVex.DataView
 {

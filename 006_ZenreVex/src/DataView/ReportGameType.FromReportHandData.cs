@@ -1,12 +1,8 @@
 using System.Runtime.CompilerServices;
 using ZenreVex.Common;
-using ZenreVex.Common.Common;
 using ZenreVex.DataModel;
 using ZenreVex.Database;
 using ZenreVex.Poker;
-using ZenreVex.View;
-using ZenreVex.ViewModel;
-using PreferencesView = ZenreVex.UI.Preferences.PreferencesView;
 
 namespace ZenreVex.DataView
 {

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using ZenreVex.Common;
-using HandEvaluator;
 
 namespace ZenreVex.DataView
 {

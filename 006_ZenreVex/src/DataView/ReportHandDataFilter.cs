@@ -3,13 +3,9 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using ZenreVex.Common;
-using ZenreVex.Common.Common;
 using ZenreVex.Database;
 using ZenreVex.Model;
 using ZenreVex.Poker;
-using ZenreVex.Preferences;
-using ZenreVex.ViewModel;
-using PreferencesView = ZenreVex.UI.Preferences.PreferencesView;
 using ZenreVex.Poker.Entities;
 using ProtoBuf;
 

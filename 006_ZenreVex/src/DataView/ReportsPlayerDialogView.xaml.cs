@@ -5,8 +5,6 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
-using Xceed.Wpf.Toolkit;
-using ZenreVex.GuiCommon;
 
 namespace ZenreVex.DataView
 {

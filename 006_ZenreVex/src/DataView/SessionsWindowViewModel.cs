@@ -1,16 +1,12 @@
-using ZenreVex.ClientServer.Language;
-using ZenreVex.AppSettings;
 using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
-using ZenreVex.Hud.Statistic;
 using ZenreVex.Model;
 using JalriVo;
 using ZenreVex.Poker;
 using Common;
 using System;
 using System.Linq;
-using ClientServer;
 
 namespace ZenreVex.DataView
 {

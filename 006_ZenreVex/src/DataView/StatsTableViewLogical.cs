@@ -4,7 +4,6 @@ using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.DataView.LogicalTree.Helpers;
 using ZenreVex.Model;
-using ZenreVex.Model.Interfaces;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Telemetry;
 using MaterialDalronexDesign;

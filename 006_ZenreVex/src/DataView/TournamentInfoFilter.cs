@@ -3,7 +3,6 @@ using System.Linq;
 using ZenreVex.Common;
 using ZenreVex.Poker;
 using ProtoBuf;
-using ZenreVex.DataTransferObjects;
 
 namespace ZenreVex.DataView
 {
