@@ -2,6 +2,10 @@ namespace ZenreVex.DataView
 {
 	using System;
 	using System.Globalization;
+<<<<<<< HEAD
+=======
+	using Common;
+>>>>>>> h006b
 	using global::Common;
 	using ZenreVex.Properties;
 

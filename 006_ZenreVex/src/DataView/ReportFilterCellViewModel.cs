@@ -1,6 +1,10 @@
 namespace ZenreVex.DataView
 {
 	using System;
+<<<<<<< HEAD
+=======
+	using Common;
+>>>>>>> h006b
 	using global::Common;
 	using Properties;
 
