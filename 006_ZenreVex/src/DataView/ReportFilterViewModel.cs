@@ -27,6 +27,10 @@ namespace ZenreVex.DataView
 
         private RangeViewModel m_RebuysRange;
 
+        public ReportFilterViewModel(ReportFilter model, bool setModel = true, object parent = null) : base(model, setModel, parent)
+        {
+        }
+
         public event Action<ReportFilter> ReportFilterChanged
         {
             add { m_ReportFilterChanged = (Action<ReportFilter>)Delegate.Combine(m_ReportFilterChanged, value); }

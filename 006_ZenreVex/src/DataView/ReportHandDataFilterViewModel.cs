@@ -55,6 +55,14 @@ namespace ZenreVex.DataView
 
         public event Action<ReportHandDataFilter> FilterChanged;
 
+        public ReportHandDataFilterViewModel(ReportHandDataFilter model, IReportHandDataFilterChangedObserver filterChangedObserver) : base(model)
+        {
+            _filterChangedObserver = filterChangedObserver;
+            _availableDistancesToFish = Enumerable.Range(-5, 11).Where(x => x != 0).ToList();
+            _availableDaytimeHours = Enumerable.Range(0, 24).ToList();
+            PropertyChanged += ModelOnPropertyChanged;
+        }
+
         public override void SetModel(ReportHandDataFilter model)
         {
             // While this flag is set, ModelOnPropertyChanged does not notify. Filling in a dozen
