@@ -2,10 +2,7 @@ namespace ZenreVex.DataView
 {
 	using System;
 	using System.Globalization;
-<<<<<<< HEAD
-=======
 	using Common;
->>>>>>> h006b
 	using global::Common;
 	using ZenreVex.Properties;
 

@@ -2,6 +2,7 @@ namespace ZenreVex.DataView
 {
 	using System;
 	using System.Globalization;
+	using Common;
 	using global::Common;
 	using ZenreVex.Properties;
 

@@ -1,10 +1,7 @@
 namespace ZenreVex.DataView
 {
 	using System;
-<<<<<<< HEAD
-=======
 	using Common;
->>>>>>> h006b
 	using global::Common;
 	using Properties;
 
