@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Common.CompositeEvents;
+using static Common.Workflow;
 using ZenreVex.Hud;
 using ZenreVex.Import;
 using Microsoft.ApplicationInsights;
@@ -42,14 +43,14 @@ namespace ZenreVex.Telemetry
             // null check.
             TrackedOneTimeEvents = new HashSet<string>();
 
-            ((CompositePresentationEvent<object>) global::Common.Workflow.EventAggregator.GetEvent<ApplicationClosing>())
+            ((CompositePresentationEvent<object>) EventAggregator.GetEvent<ApplicationClosing>())
                 .Subscribe(x =>
                 {
                     Main.TrackEvent(TeleEvents.ApplicationClosing, HudTelemetry.GetProperties());
                     Main.Flush();
                 });
 
-            global::Common.Workflow.EventAggregator.GetEvent<ManualImportStarted>()
+            EventAggregator.GetEvent<ManualImportStarted>()
                 .Subscribe(_ => { Main.TrackEvent(TeleEvents.ImportStarted); });
         }
 
