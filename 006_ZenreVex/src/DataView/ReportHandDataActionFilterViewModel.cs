@@ -22,11 +22,11 @@ namespace ZenreVex.DataView
 
 		private List<PreflopActionRowViewModel> preflopActionRows;
 
-		private List<PostflopActionRowViewModel> flopActionRows;
+		private List<PostflopActionRowViewModel> flopActionRows = new List<PostflopActionRowViewModel>();
 
-		private List<PostflopActionRowViewModel> turnActionRows;
+		private List<PostflopActionRowViewModel> turnActionRows = new List<PostflopActionRowViewModel>();
 
-		private List<PostflopActionRowViewModel> riverActionRows;
+		private List<PostflopActionRowViewModel> riverActionRows = new List<PostflopActionRowViewModel>();
 
 		private List<PreflopActionFacingViewModel> preflopActionFacing;
 
@@ -37,6 +37,10 @@ namespace ZenreVex.DataView
 		private bool isLastPlayersActionOnStreetTurn;
 
 		private bool isLastPlayersActionOnStreetRiver;
+
+		public ReportHandDataActionFilterViewModel(ReportHandDataActionFilter model, bool setModel = true, object parent = null) : base(model, setModel, parent)
+		{
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void SetModel(ReportHandDataActionFilter model)
