@@ -9,7 +9,7 @@ using ZenreVex.DataModel;
 using ZenreVex.Poker;
 
 using System.ComponentModel;
-using ReportRow = ZenreVex.DataModel.TournamentWinningsRow;
+using ReportRow = ZenreVex.DataView.TournamentWinningsRow;
 
 #endregion
 
