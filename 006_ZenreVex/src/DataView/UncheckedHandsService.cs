@@ -23,7 +23,7 @@ namespace ZenreVex.DataView
 		{
 			uncheckedHands = new Dictionary<NicknameRoom, List<Hand>>();
 			syncRoot = new object();
-			playerAliases = global::Common.Workflow.GetOrThrow<Repository<PlayerAlias>>();
+			playerAliases = global::Common.Workflow.Get<Repository<PlayerAlias>>();
 			global::Common.Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(OnHandProcessed);
 		}
 
