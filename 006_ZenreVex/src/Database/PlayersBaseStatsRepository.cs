@@ -14,7 +14,7 @@ namespace ZenreVex.Database
     /// import adds each new hand with UpdateBaseStats; FlushChanges writes the players that
     /// changed since the last flush.
     /// </summary>
-    public class PlayersBaseStatsRepository
+    public class PlayersBaseStatsRepository : IBaseStatsProvider
     {
         private readonly Dictionary<(Rooms room, string nickname), BaseStats> players = new Dictionary<(Rooms, string), BaseStats>();
         private readonly HashSet<(Rooms room, string nickname)> changedPlayers = new HashSet<(Rooms, string)>();
