@@ -15,6 +15,11 @@ namespace ZenreVex.DataView
         public static ImageCache ImageCache = Workflow.Get<ImageCache>();
 		public bool DisplayTooltip;
 
+		public BadgeViewLogical(Badge badge)
+		{
+			_badge = badge;
+		}
+
 		public override FrameworkElement GetRootView()
         {
             // Text badges ignore the image and size settings entirely.

@@ -11,6 +11,14 @@ namespace ZenreVex.DataView
         private readonly NicknameCellContent cell;
         private readonly StatisticsViewData data;
         private readonly StatisticsViewContext context;
+
+        public NicknameCellContentViewLogical(NicknameCellContent cell, StatisticsViewData data, StatisticsViewContext context)
+        {
+            this.cell = cell;
+            this.data = data;
+            this.context = context;
+            Text = GetText(context, data);
+        }
         
         public override FrameworkElement GetRootView()
         {

@@ -17,6 +17,11 @@ namespace ZenreVex.DataView
     {
         private readonly PlayerAliasKey playerInFocus;
 
+        public NoteDocumentConverter(PlayerAliasKey playerInFocus)
+        {
+            this.playerInFocus = playerInFocus;
+        }
+
         public FlowDocument Convert(NoteBoxData data)
         {
             FlowDocument doc;

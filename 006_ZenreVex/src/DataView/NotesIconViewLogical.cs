@@ -11,6 +11,12 @@ namespace ZenreVex.DataView
 
 		private readonly StatisticsViewContext statisticsViewContext;
 
+		public NotesIconViewLogical(StatisticsViewData statisticsViewData, StatisticsViewContext statisticsViewContext)
+		{
+			this.statisticsViewData = statisticsViewData;
+			this.statisticsViewContext = statisticsViewContext;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override FrameworkElement GetRootView()
 		{

@@ -10,5 +10,11 @@ namespace ZenreVex.DataView.HandList
     {
         public Hand Hand;
         public FilterGroup Group;
+
+        public HandGrouped(Hand hand, FilterGroup group)
+        {
+            Hand = hand;
+            Group = group;
+        }
     }
 }

@@ -9,5 +9,11 @@ namespace ZenreVex.DataView.HandList
     {
         public int HandId;
         public FilterGroup Group;
+
+        public HandIdGrouped(int handId, FilterGroup group)
+        {
+            HandId = handId;
+            Group = group;
+        }
     }
 }
