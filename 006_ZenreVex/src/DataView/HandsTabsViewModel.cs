@@ -18,6 +18,25 @@ namespace ZenreVex.DataView
         private HandsTabViewModel selectedTab;
         private string background;
 
+        /// <summary>
+        /// The hands of a report row or session in three tabs; the background follows the hand
+        /// view settings. No hands (no report data loaded) give three empty tabs.
+        /// </summary>
+        public HandsTabsViewModel(List<ReportHandData> hands, IFocusedPlayerProvider focusedPlayerProvider, PlayerStatisticsData psd, IBigPotPolicy bigPotPolicy)
+        {
+            this.focusedPlayerProvider = focusedPlayerProvider;
+            this.bigPotPolicy = bigPotPolicy;
+
+            this.Tabs = this.CreateTabs(hands ?? new List<ReportHandData>());
+            foreach (var tab in this.Tabs)
+            {
+                this.InitSelectedTab(tab);
+            }
+
+            this.OnBackgroundChanged(ConfigHandView.I);
+            Workflow.EventAggregator.GetEvent<global::Common.CompositeEvents.SingletonChanged<ConfigHandView>>().Subscribe(this.OnBackgroundChanged);
+        }
+
         public ObservableCollection<HandsTabViewModel> Tabs
         {
             get { return this.tabs; }
