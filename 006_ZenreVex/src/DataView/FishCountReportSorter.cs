@@ -13,8 +13,8 @@ namespace ZenreVex.DataView
 	{
 		public int Compare(object x, object y)
 		{
-			int col1 = ObjectExtentions.Cast<int>(ObjectExtentions.Cast<WinningsReportRow>(x).Title);
-			int col2 = ObjectExtentions.Cast<int>(ObjectExtentions.Cast<WinningsReportRow>(y).Title);
+			int col1 = ObjectExtensions.Cast<int>(ObjectExtensions.Cast<WinningsReportRow>(x).Title);
+			int col2 = ObjectExtensions.Cast<int>(ObjectExtensions.Cast<WinningsReportRow>(y).Title);
 			// Any direction other than ascending sorts descending.
 			if (SortDirection != ListSortDirection.Ascending)
 			{

@@ -2,6 +2,7 @@ namespace ZenreVex.DataView
 {
 	using System;
 	using Common;
+	using global::Common;
 	using Poker;
 
 	/// <summary>
