@@ -10,7 +10,6 @@ using System.Windows.Documents;
 using ZenreVex.Model;
 using ZenreVex.Common;
 using ZenreVex.Properties;
-using IContainer = Common.IContainer;
 
 namespace ZenreVex.DataView
 {
