@@ -49,6 +49,12 @@ namespace ZenreVex.Common
             return new Range(value, value);
         }
 
+        public Range(double left, double right)
+        {
+            _left = left;
+            _right = right;
+        }
+
         public Range(double left) : this(left, double.PositiveInfinity)
         {
         }
@@ -216,7 +222,7 @@ namespace ZenreVex.Common
         {
             if (double.IsPositiveInfinity(Right))
             {
-                return $"{valueName} ≥ {global::Common.DoubleExtensions.Rounded(Left, pointNumbers)}";
+                return $"{valueName} ≥ {(global::Common.DoubleExtensions.Rounded(Left, pointNumbers))}";
             }
             return $"{Left.ToStringOrInfinityChar(pointNumbers)} ≤ {valueName} ≤ {Right.ToStringOrInfinityChar(pointNumbers)}";
         }
