@@ -41,9 +41,15 @@ namespace Common
         }
 
         /// <summary> The texts the selector gives for the items, joined by the separator (none when null). </summary>
-        public static string AggregateToStr<T>(this IEnumerable<T> items, Func<T, string> selector, string separator)
+        public static string AggregateToStr<T>(this IEnumerable<T> items, Func<T, string> selector, string separator = null)
         {
             return string.Join(separator ?? "", items.Select(selector));
+        }
+
+        /// <summary> The texts the selector gives for the items, sorted ordinally and joined with no separator. </summary>
+        public static string SortAndAggregateToStr<T>(this IEnumerable<T> items, Func<T, string> selector)
+        {
+            return string.Concat(items.Select(selector).OrderBy(s => s, StringComparer.Ordinal));
         }
 
         /// <summary> Sorts the list in place by the key and returns it. </summary>

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using ZenreVex.Common;
 using ZenreVex.ParseAndProcess.Parsers;
-using ZenreVex.ParseAndProcess.Parsers.OtherStrings;
 using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
@@ -12,6 +11,13 @@ namespace ZenreVex.ParseAndProcess
     /// </summary>
     public class ActionStrokeReader
     {
+        public ActionStrokeReader(PlayerParsedData player, StringReader reader)
+        {
+            Player = player;
+            _reader = reader;
+            Action = new ActionParsedData { Nickname = player.Nickname };
+        }
+
         /// <summary>
         /// Accepts both the singular and the third-person form of each verb. An unknown word, such
         /// as "all-in", leaves Action.Type as it was, but the word is still consumed. Returns this

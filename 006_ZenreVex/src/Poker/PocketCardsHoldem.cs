@@ -24,7 +24,7 @@ namespace ZenreVex.Poker
                 Card cardHighSuits = Card.TryParse(abbreviationAhJs.Substring(0, 2));
                 Card cardLowSuits = Card.TryParse(abbreviationAhJs.Substring(2, 2));
                 if (cardHighSuits != null && cardLowSuits != null)
-                return new PocketCardsHoldem(new Card[] { cardHighSuits, cardLowSuits });
+                return new PocketCardsHoldem(new List<Card> { cardHighSuits, cardLowSuits });
             }
 
             return null;

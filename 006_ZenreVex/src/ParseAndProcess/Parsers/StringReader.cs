@@ -18,6 +18,17 @@ namespace ZenreVex.ParseAndProcess.Parsers
 
 		public readonly HandParseResult HandParseResult;
 
+		public StringReader(string stroke)
+		{
+			Stroke = stroke;
+		}
+
+		public StringReader(string stroke, HandParseResult handParseResult)
+		{
+			Stroke = stroke;
+			HandParseResult = handParseResult;
+		}
+
 		public char Current
 		{
 			[MethodImpl(MethodImplOptions.AggressiveInlining)]
