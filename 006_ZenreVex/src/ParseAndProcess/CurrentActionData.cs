@@ -1,6 +1,3 @@
-using ZenreVex.Detector;
-using ZenreVex.Enums;
-
 namespace ZenreVex.ParseAndProcess
 {
     /// <summary>
