@@ -1,8 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Windows;
-using Common.Interfaces;
 using ZenreVex.DataView;
-using ZenreVex.DataView.TableStatistics;
 using ZenreVex.Model;
 
 namespace ZenreVex.DataView
@@ -12,6 +10,12 @@ namespace ZenreVex.DataView
 		private readonly StatisticsViewData statisticsViewData;
 
 		private readonly StatisticsViewContext statisticsViewContext;
+
+		public NotesIconViewLogical(StatisticsViewData statisticsViewData, StatisticsViewContext statisticsViewContext)
+		{
+			this.statisticsViewData = statisticsViewData;
+			this.statisticsViewContext = statisticsViewContext;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override FrameworkElement GetRootView()
