@@ -10,6 +10,14 @@ namespace Common
             return Math.Abs(value - other) < eps;
         }
 
+        /// <summary> Two missing values are equal; a missing value never equals a present one. </summary>
+        public static bool IsAlmostEqual(this double? value, double? other, double eps = 1e-06)
+        {
+            if (value == null || other == null)
+                return value == null && other == null;
+            return value.Value.IsAlmostEqual(other.Value, eps);
+        }
+
         public static bool IsAlmostZero(this double value, double eps = 1e-06)
         {
             return value.IsAlmostEqual(0, eps);

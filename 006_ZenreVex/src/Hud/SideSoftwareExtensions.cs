@@ -1,0 +1,23 @@
+using System.Linq;
+using System.Reflection;
+using ZenreVex.Common;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Hud
+{
+	/// <summary>
+	/// Each room names the side programs whose table messages it gets with a SideSoftware attribute.
+	/// </summary>
+	public static class SideSoftwareExtensions
+	{
+		/// <summary>
+		/// The room whose SideSoftware attribute lists the program; Unrecognized when none does.
+		/// </summary>
+		public static Rooms ToRoom(this SideSoftware sideSoftware)
+		{
+			var field = typeof(Rooms).GetFields(BindingFlags.Public | BindingFlags.Static)
+				.FirstOrDefault(f => f.GetCustomAttribute<SideSoftwareAttribute>()?.SideSoftwares.Contains(sideSoftware) == true);
+			return field == null ? Rooms.Unrecognized : (Rooms)field.GetValue(null);
+		}
+	}
+}
