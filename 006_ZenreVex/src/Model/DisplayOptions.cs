@@ -12,7 +12,6 @@ using System.Windows.Documents;
 using ZenreVex.Model.Interfaces;
 using static ZenreVex.Properties.PopupHudEditor;
 using ZenreVex.DataView;
-using ZenreVex.Game.Model;
 
 namespace ZenreVex.Model
 {

@@ -8,7 +8,6 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataView;
-using ZenreVex.DataView.AutoDescriptions;
 using ZenreVex.Model.Interfaces;
 using ZenreVex.Poker;
 using ZenreVex.Properties;

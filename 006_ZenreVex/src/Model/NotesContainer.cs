@@ -1,7 +1,5 @@
 using System;
 using ZenreVex.Common;
-using ZenreVex.Enums;
-using ZenreVex.IO;
 using ZenreVex.Properties;
 using ProtoBuf;
 

@@ -3,8 +3,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Model.Builders;
-using ZenreVex.Packages;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Model

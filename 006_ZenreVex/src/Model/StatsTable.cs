@@ -5,10 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using ZenreVex.Common;
-using ZenreVex.Common.Helpers;
-using ZenreVex.Model.Helpers;
 using ZenreVex.Model.Interfaces;
-using ZenreVex.PostProcessing.Helpers;
 using ProtoBuf;
 
 namespace ZenreVex.Model

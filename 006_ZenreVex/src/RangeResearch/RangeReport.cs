@@ -1,0 +1,52 @@
+using System;
+using ProtoBuf;
+using ZenreVex.Common;
+using ZenreVex.Model;
+using ZenreVex.Poker;
+
+namespace ZenreVex.RangeResearch
+{
+    /// <summary>
+    /// A saved range research report: which players to look for (base stats ranges, reg/fish,
+    /// colour marker, alias, room, game type) and what to show for them (a custom filter or a
+    /// custom popup, else the popup profile).
+    /// </summary>
+    [ProtoContract]
+    [Serializable]
+    public class RangeReport : MultiEntity
+    {
+        [ProtoMember(1)]
+        public BaseStatsRange BaseStatsRange;
+
+        [ProtoMember(2)]
+        public bool IsReg;
+
+        [ProtoMember(3)]
+        public bool IsFish;
+
+        [ProtoMember(4)]
+        public Guid ColorMarkerId;
+
+        [ProtoMember(5)]
+        public int GameTypeOptionId;
+
+        [ProtoMember(6)]
+        public int PopupProfileId;
+
+        [ProtoMember(7)]
+        public Rooms? Room;
+
+        [ProtoMember(8)]
+        public int AliasId;
+
+        [ProtoMember(9)]
+        public Filter CustomFilter;
+
+        [ProtoMember(10)]
+        public PopupProfile CustomPopup;
+
+        public bool IsCustomFilterReport => CustomFilter != null;
+
+        public bool IsCustomPopupReport => CustomPopup != null;
+    }
+}
