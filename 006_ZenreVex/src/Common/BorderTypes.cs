@@ -1,18 +1,18 @@
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// Which edges of a cell or table get a border. Outer comes first: it is the default that
-    /// BorderOptions.IsDefault checks for.
+    /// Which edges of a cell or table a border draws. Saved by number in the settings (BorderOptions),
+    /// so the values must not change; Outer, the default, is 0.
     /// </summary>
     public enum BorderTypes
     {
         Outer,
         All,
-        Inner,
-        LeftOnly,
-        TopOnly,
-        RightOnly,
         BottomOnly,
-        NoBoder
+        Inner,
+        NoBoder,
+        LeftOnly,
+        RightOnly,
+        TopOnly
     }
 }
