@@ -39,6 +39,12 @@ namespace Common
             list.Add(value);
         }
 
+        /// <summary> Appends the text to the string under the key, starting a new string for a new key. </summary>
+        public static void AddOrAddToStr<TKey>(this IDictionary<TKey, string> dictionary, TKey key, string str)
+        {
+            dictionary[key] = dictionary.GetValue(key) + str;
+        }
+
         /// <summary> Adds the amount to the value under the key, starting from zero for a new key. </summary>
         public static void AddOrIncrement<TKey>(this IDictionary<TKey, int> dictionary, TKey key, int amount)
         {

@@ -23,6 +23,11 @@ namespace Common
             return value.IsAlmostEqual(0, eps);
         }
 
+        public static bool IsLessZero(this double value, double eps = 1e-05)
+        {
+            return value.IsLess(0, eps);
+        }
+
         /// <summary> Less by more than eps. </summary>
         public static bool IsLess(this double value, double other, double eps = 1e-05)
         {

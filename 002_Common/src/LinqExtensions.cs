@@ -52,6 +52,29 @@ namespace Common
             return string.Concat(items.Select(selector).OrderBy(s => s, StringComparer.Ordinal));
         }
 
+        /// <summary> The item before the given one; default(T) for the first item or one not in the list. </summary>
+        public static T PreviousTo<T>(this List<T> list, T item)
+        {
+            int index = list.IndexOf(item);
+            return index > 0 ? list[index - 1] : default(T);
+        }
+
+        /// <summary>
+        /// The items after the first one that matches, going round to the start and stopping before
+        /// it (seat order from a player); nothing when none matches.
+        /// </summary>
+        public static IEnumerable<T> EnumerateAllFromItem<T>(this IList<T> list, Func<T, bool> isItem)
+        {
+            int index = -1;
+            for (int i = 0; i < list.Count && index == -1; i++)
+                if (isItem(list[i]))
+                    index = i;
+            if (index == -1)
+                yield break;
+            for (int i = 1; i < list.Count; i++)
+                yield return list[(index + i) % list.Count];
+        }
+
         /// <summary> Sorts the list in place by the key and returns it. </summary>
         public static List<T> SortBy<T, TKey>(this List<T> list, Func<T, TKey> key, IComparer<TKey> comparer = null)
         {

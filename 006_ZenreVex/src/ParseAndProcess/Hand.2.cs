@@ -10,6 +10,44 @@ namespace ZenreVex.ParseAndProcess
 {
     public partial class Hand
     {
+        private Streets jqj;
+        private Streets? jqk;
+        private double jql;
+        private List<PlayerInHand> jqm;
+        private double jqn;
+        private List<StreetData> jqo;
+        private IntPtr jqp;
+        private string jqq;
+        private int jqr;
+        private string jqs;
+        private bool jqt;
+        private bool jqu;
+        private bool jqv;
+        private int jqw;
+        private bool jqx;
+        private PlayerInHand jqy;
+        private PlayerInHand jqz;
+        private bool jra;
+        private bool jrb;
+        private PlayerInHand jrc;
+        private int jrd;
+        private PlayerInHand jre;
+        private SideSoftware jrf;
+        private PlayerInHand jrg;
+        private bool jrh;
+        private double jri;
+        private bool jrj;
+        private RunItTwiceBoard jrk;
+        private HandTournamentInfo jrl;
+        private int? jrm;
+        private Positions? jrn;
+        private DynamicMessagesSequence jro;
+        private bool jrp;
+        private bool jrq;
+        private HhConverters? jrr;
+        private Rooms jrs;
+        private bool jrt;
+
         [Dynamic]
         public Streets LastStreet
         {

@@ -602,7 +602,7 @@ namespace ZenreVex.ParseAndProcess
                             action.PreviousNonFoldAction = previousNonFoldAction;
                             // A player's previous action anywhere in the hand links forward to
                             // this one, so any action after the first is not first in.
-                            ActionInHand prevAction = actionsDictionary.GetByKeyOrDefault(action.Nickname)?.LastOrDefault();
+                            ActionInHand prevAction = actionsDictionary.GetValue(action.Nickname)?.LastOrDefault();
                             if (prevAction != null)
                             {
                                 prevAction.NextPlayersAction = action;

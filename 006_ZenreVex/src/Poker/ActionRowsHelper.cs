@@ -90,7 +90,7 @@ namespace ZenreVex.Poker
         };
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static PreflopActionRows ToPreflopActionRow(string actionStamp)
+        public static PreflopActionRows ToPreflopActionRow(this string actionStamp)
         {
 	        PreflopActionRows result;
             // Null, empty and all-whitespace stamps map to None, which is also the only way to get
@@ -113,7 +113,7 @@ namespace ZenreVex.Poker
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static PostflopActionRows ToPostflopActionRow(string actionStamp)
+        public static PostflopActionRows ToPostflopActionRow(this string actionStamp)
         {
 	        PostflopActionRows result;
 

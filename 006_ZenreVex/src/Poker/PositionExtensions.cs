@@ -232,6 +232,16 @@ namespace ZenreVex.Poker
             return herosPos <= Positions.SB;
 		}
 
+		/// <summary>
+		/// Postflop the button acts last and the small blind first, so the seat nearer the button
+		/// (DistanceToBtn) is in position.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsInPositionPostflop(this Positions pos, Positions otherPos)
+		{
+			return pos.DistanceToBtn() < otherPos.DistanceToBtn();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool IsInPositionPreflop(this Positions pos, Positions heroPos, bool HasStraddle)
 		{
