@@ -1,0 +1,11 @@
+using System;
+
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// Base stats could not be loaded; Hand.Process lets it through unwrapped.
+    /// </summary>
+    public class LoadingBaseStatsException : Exception
+    {
+    }
+}
