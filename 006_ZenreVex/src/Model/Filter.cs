@@ -70,6 +70,11 @@ namespace ZenreVex.Model
 					return _shortId;
 				}
 
+				if (_filterIdRepository == null && Workflow.IsInitialized<FilterIdRepository>())
+				{
+					_filterIdRepository = Workflow.Get<FilterIdRepository>();
+				}
+
 				if (_filterIdRepository == null)
 				{
 					return _shortId;
