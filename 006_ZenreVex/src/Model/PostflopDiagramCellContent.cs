@@ -1,0 +1,34 @@
+using ProtoBuf;
+using ZenreVex.Common;
+
+namespace ZenreVex.Model
+{
+    /// <summary>
+    /// A stats table cell showing the postflop diagram of the hands that hit a filter, with its
+    /// own display options.
+    /// </summary>
+    [ProtoContract]
+    public class PostflopDiagramCellContent : ProtoObject, IFilterContainer
+    {
+        [ProtoMember(1)]
+        public int FilterId { get; set; }
+
+        [ProtoMember(2)]
+        public bool IsVertical { get; set; }
+
+        [ProtoMember(3)]
+        public bool ShowPercents { get; set; }
+
+        [ProtoMember(4)]
+        public bool ShowHandsCount { get; set; }
+
+        [ProtoMember(5)]
+        public bool ShowWeakHandsPercent { get; set; }
+
+        [ProtoMember(6)]
+        public bool IndicatorsHasEqualSizes { get; set; }
+
+        [ProtoMember(7)]
+        public bool DivideValuesByWtsd { get; set; }
+    }
+}
