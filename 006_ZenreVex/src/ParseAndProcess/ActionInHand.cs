@@ -22,6 +22,8 @@ namespace ZenreVex.ParseAndProcess
 
         public bool IsAllin { get; set; }
 
+        public bool IsLastPlayersActionOnStreet { get; set; }
+
         /// <summary>
         /// What the parser read for this action; null for actions that did not come from a hand
         /// history.

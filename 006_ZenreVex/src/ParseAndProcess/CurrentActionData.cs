@@ -12,5 +12,6 @@ namespace ZenreVex.ParseAndProcess
 
         public double Stacksize;
         public double UncalledBet;
+        public bool IsCalled;
     }
 }

@@ -214,7 +214,7 @@ namespace ZenreVex.ParseAndProcess
         public List<PlayerInHand> GetPlayers(IEnumerable<string> nicknames) => nicknames.ToList(this.FindPlayer);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public PlayerInHand GetUser() => Players.SingleOrDefault(p => p.IsUser);
+        public PlayerInHand GetUser() => Players.SingleOrDefault(p => p.IsHero);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StreetData GetStreetData(Streets street)
@@ -322,7 +322,7 @@ namespace ZenreVex.ParseAndProcess
         public byte GetPlayersLeftBeforeLastAction() => (byte)(LastAction?.PlayersLeftInHand ?? Players.Count);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public double GetInitialPot() => Players.Sum(plyr => plyr.StacksizeOnHandsStart - plyr.StacksizeOnHandsEnd);
+        public double GetInitialPot() => Players.Sum(plyr => plyr.InitialStacksize - plyr.StacksizeOnHandsEnd);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsLastActionHerosFold()

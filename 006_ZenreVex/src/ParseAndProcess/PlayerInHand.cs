@@ -137,6 +137,8 @@ namespace ZenreVex.ParseAndProcess
         public bool IsWinner { get; set; }
         [Initial]
         public bool IsHero { get; set; }
+
+        public bool IsDoingVpip { get; set; }
         [Initial]
         public bool IsInPositionToHeroInNextHand { get; set; }
         [Final]

@@ -37,6 +37,20 @@ namespace ZenreVex.ParseAndProcess
 
         public int PlayersInAllinCount { get; set; }
 
+        public ActionTypes? LastActionType { get; set; }
+
+        public bool ContainsAllinAction { get; set; }
+
+        public bool ActionCapped { get; set; }
+
+        /// <summary>
+        /// The nicknames of the players who acted on the street, each once, in order of their first action.
+        /// </summary>
+        public IEnumerable<string> GetPlayersOnStreet()
+        {
+            return Actions.Select(a => a.Nickname).Distinct();
+        }
+
         public static StreetData FromParsedData(StreetParsedData data)
         {
             var streetData = new StreetData
