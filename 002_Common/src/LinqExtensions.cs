@@ -75,6 +75,15 @@ namespace Common
                 yield return list[(index + i) % list.Count];
         }
 
+        /// <summary> The index of the first item that matches; -1 when none does. </summary>
+        public static int IndexOf<T>(this IList<T> list, Func<T, bool> predicate)
+        {
+            for (int i = 0; i < list.Count; i++)
+                if (predicate(list[i]))
+                    return i;
+            return -1;
+        }
+
         /// <summary> Sorts the list in place by the key and returns it. </summary>
         public static List<T> SortBy<T, TKey>(this List<T> list, Func<T, TKey> key, IComparer<TKey> comparer = null)
         {
