@@ -14,8 +14,8 @@ namespace ZenreVex.Model
     [ProtoInclude(100, typeof(StatCellContent<Filter>))]
     [ProtoInclude(101, typeof(StatCellContent<ExpressionStat>))]
     [ProtoInclude(102, typeof(BlindsVsStealCellContent))]
-    public class StatCellContent : ProtoObject, IPopupAssignable, IHasFontOptions, IHasTemplatableFontOptions,
-        IAlignable, IHasIsDefault, IHasFiltersToImport
+    public class StatCellContent : ProtoObject, IMultiEntityContainer, IPopupAssignable, IHasFontOptions,
+        IHasTemplatableFontOptions, IAlignable, IHasIsDefault, IHasFiltersToImport
     {
         [ProtoMember(1)]
         public int EntityId { get; set; }
@@ -85,7 +85,7 @@ namespace ZenreVex.Model
     /// A stat cell whose EntityId names an entity of type T.
     /// </summary>
     [ProtoContract]
-    public class StatCellContent<T> : StatCellContent where T : MultiEntity
+    public class StatCellContent<T> : StatCellContent, IMultiEntityContainer<T> where T : MultiEntity
     {
         public StatCellContent()
         {

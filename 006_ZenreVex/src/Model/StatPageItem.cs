@@ -46,6 +46,11 @@ namespace ZenreVex.Model
         [ProtoMember(9)]
         public Guid IdInPage = Guid.NewGuid();
 
+        public DisplayOptions GetOrCreateDisplayOptions()
+        {
+            return DisplayOptions ?? (DisplayOptions = new DisplayOptions());
+        }
+
         /// <summary>
         /// Position and size on the page, stored as four numbers.
         /// </summary>

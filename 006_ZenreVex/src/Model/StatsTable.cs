@@ -32,6 +32,27 @@ namespace ZenreVex.Model
 		[ProtoMember(5)]
 		public bool ShowOnHero;
 
+		public StatsTable()
+		{
+			Cells = new List<StatsTableCell>();
+		}
+
+		/// <summary>
+		/// A table of the given size filled with empty text cells.
+		/// </summary>
+		public StatsTable(int columnCount, int rowCount) : this()
+		{
+			ColumnCount = columnCount;
+			AddRows(rowCount);
+		}
+
+		public StatsTable(int columnCount, int rowCount, IEnumerable<StatsTableCell> cells)
+		{
+			ColumnCount = columnCount;
+			RowCount = rowCount;
+			Cells = cells.ToList();
+		}
+
 		public bool HasCellToShowIfStatisticsProhibited
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]get { return Cells.Any(x => x.ShouldBeShownIfStatisticsProhibited); }

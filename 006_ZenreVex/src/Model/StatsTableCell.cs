@@ -67,6 +67,11 @@ namespace ZenreVex.Model
             Content = content;
         }
 
+        public DisplayOptions GetOrCreateDisplayOptions()
+        {
+            return DisplayOptions ?? (DisplayOptions = new DisplayOptions());
+        }
+
         public TextCellContent TextContent => Content as TextCellContent;
 
         public bool IsTextual => Content is TextCellContent;
@@ -80,7 +85,7 @@ namespace ZenreVex.Model
             {
                 if (Content is IFilterContainer filterContainer)
                     return filterContainer.FilterId;
-                if (Content is StatCellContent<Filter> filterContent)
+                if (Content is IMultiEntityContainer<Filter> filterContent)
                     return filterContent.EntityId;
                 return null;
             }

@@ -120,6 +120,35 @@ namespace ZenreVex.Model
         [ProtoMember(3)] 
         public List<ActionRow> ActionRows;
 
+        /// <summary>
+        /// Empty options: no details and no action rows.
+        /// </summary>
+        public StreetFilterOptions()
+        {
+            ActionRows = new List<ActionRow>();
+        }
+
+        public StreetFilterOptions(Streets street) : this()
+        {
+            Street = street;
+        }
+
+        /// <summary>
+        /// One action row holding the given actions.
+        /// </summary>
+        public StreetFilterOptions(Streets street, List<ActionInFilter> actions) : this(street)
+        {
+            ActionRows.Add(new ActionRow(actions));
+        }
+
+        /// <summary>
+        /// One action row per list.
+        /// </summary>
+        public StreetFilterOptions(Streets street, params List<ActionInFilter>[] actionRows) : this(street)
+        {
+            ActionRows.AddRange(actionRows.Select(x => new ActionRow(x)));
+        }
+
         public bool Alternative(StreetFilterOptions other)
         {
             // Two options are alternatives when their protobuf serializations are equal.
