@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ProtoBuf;
 using ZenreVex.Common;
 using ZenreVex.Poker;
@@ -27,6 +28,41 @@ namespace ZenreVex.Model
     {
         [ProtoMember(1)]
         public List<ProtoObject> Items = new List<ProtoObject>();
+
+        /// <summary>
+        /// No cell here or in a nested card sets any mask.
+        /// </summary>
+        public bool IsEmpty => GetAllCells().All(x => x.FlopHandValueMask == 0 && x.TurnHandValueMask == 0 && x.RiverHandValueMask == 0
+                                                      && x.FlopBoardMask == 0 && x.TurnBoardMask == 0 && x.RiverBoardMask == 0);
+
+        /// <summary>
+        /// The latest street any cell sets a hand value or board mask for, or null when none does.
+        /// </summary>
+        public Streets? LastStreet()
+        {
+            List<HandStrengthCardCell> cells = GetAllCells().ToList();
+            if (cells.Any(x => x.RiverHandValueMask != 0 || x.RiverBoardMask != 0))
+                return Streets.River;
+            if (cells.Any(x => x.TurnHandValueMask != 0 || x.TurnBoardMask != 0))
+                return Streets.Turn;
+            if (cells.Any(x => x.FlopHandValueMask != 0 || x.FlopBoardMask != 0))
+                return Streets.Flop;
+            return null;
+        }
+
+        private IEnumerable<HandStrengthCardCell> GetAllCells()
+        {
+            foreach (ProtoObject item in Items)
+            {
+                if (item is HandStrengthCardCell cell)
+                    yield return cell;
+                else if (item is HandStrengthCard card)
+                {
+                    foreach (HandStrengthCardCell nested in card.GetAllCells())
+                        yield return nested;
+                }
+            }
+        }
     }
 
     /// <summary>
