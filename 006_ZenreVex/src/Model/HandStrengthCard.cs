@@ -50,7 +50,7 @@ namespace ZenreVex.Model
             return null;
         }
 
-        private IEnumerable<HandStrengthCardCell> GetAllCells()
+        internal IEnumerable<HandStrengthCardCell> GetAllCells()
         {
             foreach (ProtoObject item in Items)
             {
