@@ -25,6 +25,14 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
+        /// A row without actions asks for nothing (as in StreetFilterOptions.HasAction).
+        /// </summary>
+        public bool IsDefault()
+        {
+            return Actions.Count == 0;
+        }
+
+        /// <summary>
         /// A text that is the same for rows with the same actions in the same order.
         /// </summary>
         public string GetActionsHash()
