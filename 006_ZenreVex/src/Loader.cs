@@ -5,9 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using ClientServerCommon;
 using Common;
-using Common.Providers;
 using ZenreVex.Common;
-using ZenreVex.Common.Providers;
 using ZenreVex.Database;
 using ZenreVex.Live;
 using ZenreVex.Model;
@@ -112,7 +110,7 @@ namespace ZenreVex
                 }
 
                 observer.OnStatusChanged(Properties.MainWindow.DownloadingRequiredUpdate);
-                await UpdateHelper.DownloadAndUpdate(new DownloadProgressObserver());
+                await UpdateHelper.DownloadAndUpdate(new DownloadProgressViewModel());
 
                 // Returns false after starting the update so the caller does not go on loading
                 // this version.
@@ -222,7 +220,7 @@ namespace ZenreVex
             LogSessions.Enable();
             LogSessions.OnStart();
 
-            new CommonModule().Initialize();
+            new global::Common.CommonModule().Initialize();
 
             // Only the bundled server's data directory is checked, so a custom server
             // configuration is not started here.

@@ -1,22 +1,36 @@
-using System;
+using System.Runtime.CompilerServices;
 using System.Windows;
+using Common;
+using Common.CompositeEvents;
 
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// Application-wide shutdown state. ShutDown only asks the UI thread to end the application,
-    /// so the caller's code goes on running until then.
+    /// Ends the program from any thread, and tells the rest of the code that it is ending.
     /// </summary>
     public static class ApplicationHelper
     {
         public static volatile bool IsShuttingDown;
 
-        public static bool IsUnhandledExceptionCatched;
+        /// <summary>
+        /// Set by the first crash handler that runs, so later failures do not report again.
+        /// </summary>
+        public static volatile bool IsUnhandledExceptionCatched;
 
+        /// <summary>
+        /// Raises ApplicationClosing once, then shuts the application down on its own thread.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ShutDown()
         {
+            if (IsShuttingDown)
+                return;
+
             IsShuttingDown = true;
-            Application.Current?.Dispatcher.BeginInvoke(new Action(() => Application.Current.Shutdown()));
+
+            Workflow.EventAggregator.GetEvent<ApplicationClosing>().Publish(null);
+
+            DispatcherHelper.InvokeIfNotSTA(() => Application.Current?.Shutdown());
         }
     }
 }
