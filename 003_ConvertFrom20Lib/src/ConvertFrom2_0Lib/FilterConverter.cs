@@ -639,7 +639,7 @@ namespace ConvertFrom2_0Lib
                     mask |= TurnBoard.HighCardT;
                     mask |= TurnBoard.HighCard9;
                     mask |= TurnBoard.HighCard8;
-                    mask |= TurnBoard.HighCard7AndLower;
+                    mask |= TurnBoard.HighCard72;
                 }
                 else
                 {
@@ -676,7 +676,7 @@ namespace ConvertFrom2_0Lib
                     mask |= RiverBoard.HighCardT;
                     mask |= RiverBoard.HighCard9;
                     mask |= RiverBoard.HighCard8;
-                    mask |= RiverBoard.HighCard7AndLower;
+                    mask |= RiverBoard.HighCard72;
                 }
                 else
                 {
