@@ -145,7 +145,8 @@ namespace ConvertFrom2_0Lib.Old
 
     /// <summary>
     /// The 2.0 hand strength: a preflop range of 169 hands, and postflop cells joined by
-    /// SystemStr, an expression of cell ids with '&amp;', '|' and '!', e.g. "(1&amp;2)|3".
+    /// SystemStr, an expression of cell ids in parentheses with '&amp;', '|' and '!', e.g.
+    /// "(1)&amp;(!2)|(3)".
     /// </summary>
     [ProtoContract]
     public class HandStrengthFilter
