@@ -41,9 +41,47 @@ namespace Common
         }
 
         /// <summary> The texts the selector gives for the items, joined by the separator (none when null). </summary>
-        public static string AggregateToStr<T>(this IEnumerable<T> items, Func<T, string> selector, string separator)
+        public static string AggregateToStr<T>(this IEnumerable<T> items, Func<T, string> selector, string separator = null)
         {
             return string.Join(separator ?? "", items.Select(selector));
+        }
+
+        /// <summary> The texts the selector gives for the items, sorted ordinally and joined with no separator. </summary>
+        public static string SortAndAggregateToStr<T>(this IEnumerable<T> items, Func<T, string> selector)
+        {
+            return string.Concat(items.Select(selector).OrderBy(s => s, StringComparer.Ordinal));
+        }
+
+        /// <summary> The item before the given one; default(T) for the first item or one not in the list. </summary>
+        public static T PreviousTo<T>(this List<T> list, T item)
+        {
+            int index = list.IndexOf(item);
+            return index > 0 ? list[index - 1] : default(T);
+        }
+
+        /// <summary>
+        /// The items after the first one that matches, going round to the start and stopping before
+        /// it (seat order from a player); nothing when none matches.
+        /// </summary>
+        public static IEnumerable<T> EnumerateAllFromItem<T>(this IList<T> list, Func<T, bool> isItem)
+        {
+            int index = -1;
+            for (int i = 0; i < list.Count && index == -1; i++)
+                if (isItem(list[i]))
+                    index = i;
+            if (index == -1)
+                yield break;
+            for (int i = 1; i < list.Count; i++)
+                yield return list[(index + i) % list.Count];
+        }
+
+        /// <summary> The index of the first item that matches; -1 when none does. </summary>
+        public static int IndexOf<T>(this IList<T> list, Func<T, bool> predicate)
+        {
+            for (int i = 0; i < list.Count; i++)
+                if (predicate(list[i]))
+                    return i;
+            return -1;
         }
 
         /// <summary> Sorts the list in place by the key and returns it. </summary>

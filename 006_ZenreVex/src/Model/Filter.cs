@@ -8,7 +8,6 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataView;
-using ZenreVex.DataView.AutoDescriptions;
 using ZenreVex.Model.Interfaces;
 using ZenreVex.Poker;
 using ZenreVex.Properties;
@@ -69,6 +68,11 @@ namespace ZenreVex.Model
 				if (_shortId != 0)
 				{
 					return _shortId;
+				}
+
+				if (_filterIdRepository == null && Workflow.IsInitialized<FilterIdRepository>())
+				{
+					_filterIdRepository = Workflow.Get<FilterIdRepository>();
 				}
 
 				if (_filterIdRepository == null)

@@ -5,10 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using ZenreVex.Common;
-using ZenreVex.Common.Helpers;
-using ZenreVex.Model.Helpers;
 using ZenreVex.Model.Interfaces;
-using ZenreVex.PostProcessing.Helpers;
 using ProtoBuf;
 
 namespace ZenreVex.Model
@@ -34,6 +31,27 @@ namespace ZenreVex.Model
 		
 		[ProtoMember(5)]
 		public bool ShowOnHero;
+
+		public StatsTable()
+		{
+			Cells = new List<StatsTableCell>();
+		}
+
+		/// <summary>
+		/// A table of the given size filled with empty text cells.
+		/// </summary>
+		public StatsTable(int columnCount, int rowCount) : this()
+		{
+			ColumnCount = columnCount;
+			AddRows(rowCount);
+		}
+
+		public StatsTable(int columnCount, int rowCount, IEnumerable<StatsTableCell> cells)
+		{
+			ColumnCount = columnCount;
+			RowCount = rowCount;
+			Cells = cells.ToList();
+		}
 
 		public bool HasCellToShowIfStatisticsProhibited
 		{

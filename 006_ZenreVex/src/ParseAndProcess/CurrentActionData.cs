@@ -1,6 +1,3 @@
-using ZenreVex.Detector;
-using ZenreVex.Enums;
-
 namespace ZenreVex.ParseAndProcess
 {
     /// <summary>
@@ -15,5 +12,6 @@ namespace ZenreVex.ParseAndProcess
 
         public double Stacksize;
         public double UncalledBet;
+        public bool IsCalled;
     }
 }
