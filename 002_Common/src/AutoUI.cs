@@ -27,5 +27,10 @@ namespace Common
     public class ViewModelAttribute : Attribute
     {
         public Type Type;
+
+        public ViewModelAttribute(Type type)
+        {
+            Type = type;
+        }
     }
 }

@@ -22,7 +22,7 @@ namespace ZenreVex.ParseAndProcess
         public PlayerInHand GetBigBlindPlayer() => Players.FirstOrDefault(p => p.Position == Positions.BB);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public PlayerInHand GetStraddlePlayer() => Players.FirstOrDefault(p => p.Position == Positions.Straddle);
+        public PlayerInHand GetStraddlePlayer() => Players.FirstOrDefault(p => p.Position == Positions.STR);
 
         #region Action related
 

@@ -13,6 +13,8 @@ namespace ZenreVex.Poker
         Yuan,
         Points,
         PlayMoney,
-        Chips
+        Chips,
+        // Another spelling the callers use for Dollar.
+        Usd = Dollar
     }
 }

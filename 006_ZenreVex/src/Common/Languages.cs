@@ -1,4 +1,4 @@
-namespace ZenreVex.Config
+namespace ZenreVex.Common
 {
     public enum Languages
     {
