@@ -122,6 +122,12 @@ namespace Common
             return best;
         }
 
+        public static void RemoveIfExists<T>(this ICollection<T> items, T item)
+        {
+            if (items.Contains(item))
+                items.Remove(item);
+        }
+
         public static void AddIfNotContains<T>(this ICollection<T> items, T item)
         {
             if (!items.Contains(item))

@@ -20,6 +20,11 @@ namespace Common
         /// <summary> The model given to the constructor, which GetModel() writes into. </summary>
         public T Model { get; set; }
 
+        /// <summary> A view model whose model comes later, through SetModel. </summary>
+        protected ViewModelBase()
+        {
+        }
+
         protected ViewModelBase(T model, bool setModel = true, object parent = null)
         {
             Model = model;

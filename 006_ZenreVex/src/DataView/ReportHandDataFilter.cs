@@ -145,12 +145,12 @@ namespace ZenreVex.DataView
                 return false;
             }
 
-            if (PlayerPositions != Positions.none && !PlayerPositions.Intersect(data.Position))
+            if (PlayerPositions != Positions.None && !PlayerPositions.Intersect(data.Position))
             {
                 return false;
             }
 
-            if (PositionsOfFirstRaiser != Positions.none)
+            if (PositionsOfFirstRaiser != Positions.None)
             {
                 if (data.PositionOfFirstRaiser == null || !PositionsOfFirstRaiser.Intersect(data.PositionOfFirstRaiser.Value))
                 {
@@ -278,12 +278,12 @@ namespace ZenreVex.DataView
             var t = new ReportHandDataFilter();
             if (!ActionFilter.HitsAllHands() ||
                 IsInPositionFlop || IsOutOfPositionFlop || Room != null ||
-                PlayerPositions != Positions.none || !FishCount.Overlaps(t.FishCount) ||
+                PlayerPositions != Positions.None || !FishCount.Overlaps(t.FishCount) ||
                 !BbAmount.Overlaps(t.BbAmount) || !PlayersInHand.Overlaps(t.PlayersInHand) ||
                 !TableSize.Overlaps(t.TableSize) || !InitialStacksize.Overlaps(t.InitialStacksize) ||
                 DistanceToFish != null || !MaxFishVpip.Overlaps(t.MaxFishVpip) || WentToShowdown != null ||
                 !CurrentSessionLengthMinutes.Overlaps(t.CurrentSessionLengthMinutes) ||
-                PreflopRange != null && !PreflopRange.IsEmpty || PositionsOfFirstRaiser != Positions.none ||
+                PreflopRange != null && !PreflopRange.IsEmpty || PositionsOfFirstRaiser != Positions.None ||
                 DatePlayedHourRight != 0 || DatePlayedHourLeft != 0 || HasStraddle != null)
             {
                 return false;
@@ -300,7 +300,7 @@ namespace ZenreVex.DataView
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool IsFish(Positions player, Positions fish, int players, int count, bool hasStraddle)
         {
-            if (fish == Positions.none)
+            if (fish == Positions.None)
             {
                 return false;
             }
@@ -315,7 +315,7 @@ namespace ZenreVex.DataView
                 return false;
             }
 
-            return (fish & player.GetPositionShifted(DistanceToFish.Value, players, hasStraddle)) > Positions.none;
+            return (fish & player.GetPositionShifted(DistanceToFish.Value, players, hasStraddle)) > Positions.None;
         }
     }
 }

@@ -133,7 +133,7 @@ namespace ZenreVex.Live
         public override string ToString()
         {
             return string.Format("Seat {0}: {1} ({2}) {3}", SeatNmb, Nickname, InitialStacksize,
-                Position == Positions.UndefinedPos ? "UndefinedPos" : Position.ToString());
+                Position == Positions.None ? "UndefinedPos" : Position.ToString());
         }
 
         /// <summary>

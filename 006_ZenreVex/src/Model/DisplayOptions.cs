@@ -191,13 +191,13 @@ namespace ZenreVex.Model
         public string PositionDescription
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => $"{PlayerPosition}: {(Position == Positions.NONE ? "NONE" : Position.ToStringRepresentation())}";
+            get => $"{PlayerPosition}: {(Position == Positions.None ? "NONE" : Position.ToStringRepresentation())}";
 		}
    
         public string HerosPositionDescription
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => $"{Properties.PopupHudEditor.HerosPosition}: {(HerosPosition == Positions.NONE ? "NONE" : HerosPosition.ToStringRepresentation())}";
+            get => $"{Properties.PopupHudEditor.HerosPosition}: {(HerosPosition == Positions.None ? "NONE" : HerosPosition.ToStringRepresentation())}";
 		}
    
         public string IsIgnoredDescription

@@ -447,7 +447,7 @@ namespace ZenreVex.ParseAndProcess
             // games an absent or Undefined currency becomes Usd.
             this.Currency = parsedHh.IsTourney == true
                 ? Currencies.Chips
-                : (parsedHh.Currency.HasValue && parsedHh.Currency.Value != Currencies.Undefined ? parsedHh.Currency.Value : Currencies.Usd);
+                : (parsedHh.Currency.HasValue && parsedHh.Currency.Value != Currencies.Undefined ? parsedHh.Currency.Value : Currencies.Dollar);
             TableNumber = parsedHh.TableNumber;
             // The cap is fixed at 20 big blinds, e.g. a 0.50 big blind gives a cap amount of 10.
             CapAmount = BBAmount * 20;

@@ -22,7 +22,7 @@ namespace ZenreVex.ParseAndProcess
         public PlayerInHand GetBigBlindPlayer() => Players.FirstOrDefault(p => p.Position == Positions.BB);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public PlayerInHand GetStraddlePlayer() => Players.FirstOrDefault(p => p.Position == Positions.STR);
+        public PlayerInHand GetStraddlePlayer() => Players.FirstOrDefault(p => p.Position == Positions.Straddle);
 
         #region Action related
 

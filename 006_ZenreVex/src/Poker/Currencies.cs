@@ -13,8 +13,6 @@ namespace ZenreVex.Poker
         Yuan,
         Points,
         PlayMoney,
-        Chips,
-        // Another spelling the callers use for Dollar.
-        Usd = Dollar
+        Chips
     }
 }

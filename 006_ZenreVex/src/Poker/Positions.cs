@@ -21,11 +21,6 @@ namespace ZenreVex.Poker
         UTG1 = 1 << 8,
         UTG = 1 << 9,
         Straddle = 1 << 10,
-        Any = BB | SB | BTN | CO | MP2 | MP1 | MP | UTG2 | UTG1 | UTG | Straddle,
-        // Other spellings the callers use for the same values.
-        none = None,
-        NONE = None,
-        UndefinedPos = None,
-        STR = Straddle
+        Any = BB | SB | BTN | CO | MP2 | MP1 | MP | UTG2 | UTG1 | UTG | Straddle
     }
 }
