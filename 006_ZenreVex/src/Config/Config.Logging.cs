@@ -9,7 +9,7 @@ namespace ZenreVex.Config
 	/// </summary>
 	[Serializable]
 	[Config]
-	[ViewModel(typeof(ConfigViewModel))]
+	[ViewModel(typeof(ConfigLogginViewModel))]
 	[AutoView]
 	[ProtoContract]
 	public class ConfigLogging : SingleFileObject<ConfigLogging>

@@ -13,7 +13,7 @@ namespace ZenreVex.Config
 	/// changes can be detected by comparing against it.
 	/// </summary>
 	public abstract class ConfigViewModelBase<T> : ViewModelBase<T>
-		where T : ICloneable<T>, SingleFileObject<T>, new()
+		where T : SingleFileObject<T>, ICloneable<T>, new()
 	{
 		protected T InitialModel;
 
