@@ -30,6 +30,17 @@ namespace Common
             dictionary.Remove(key);
         }
 
+        /// <summary> Removes the first entry holding the value; false when no entry holds it. </summary>
+        public static bool RemoveFirstValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TValue value)
+        {
+            foreach (KeyValuePair<TKey, TValue> pair in dictionary)
+            {
+                if (EqualityComparer<TValue>.Default.Equals(pair.Value, value))
+                    return dictionary.Remove(pair.Key);
+            }
+            return false;
+        }
+
         /// <summary> Adds the value to the list under the key, starting a new list for a new key. </summary>
         public static void AddOrAddToList<TKey, TValue>(this IDictionary<TKey, List<TValue>> dictionary, TKey key, TValue value)
         {

@@ -128,6 +128,13 @@ namespace Common
                 items.Remove(item);
         }
 
+        /// <summary> Removes every item that matches. </summary>
+        public static void Remove<T>(this ICollection<T> items, Func<T, bool> predicate)
+        {
+            foreach (T item in items.Where(predicate).ToList())
+                items.Remove(item);
+        }
+
         public static void AddIfNotContains<T>(this ICollection<T> items, T item)
         {
             if (!items.Contains(item))

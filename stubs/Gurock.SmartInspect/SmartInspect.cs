@@ -149,6 +149,14 @@ namespace Gurock.SmartInspect
 
         public void LogObject(Level level, string title, object instance) => Write(level, LogEntryType.Object, title, instance?.ToString());
 
+        public void LogSystem() => Write(Parent.DefaultLevel, LogEntryType.Text, "System information",
+            "Operating system: " + Environment.OSVersion + Environment.NewLine +
+            "Framework: " + Environment.Version + Environment.NewLine +
+            "Machine name: " + Environment.MachineName + Environment.NewLine +
+            "User name: " + Environment.UserName + Environment.NewLine +
+            "Processors: " + Environment.ProcessorCount + Environment.NewLine +
+            "64-bit process: " + Environment.Is64BitProcess);
+
         public void LogStackTrace(string title) => Write(Level.Debug, LogEntryType.Text, title, Environment.StackTrace);
 
         public void EnterMethod(string methodName) => Write(Parent.DefaultLevel, LogEntryType.EnterMethod, methodName);

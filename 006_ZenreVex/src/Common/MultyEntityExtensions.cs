@@ -43,6 +43,14 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
+        /// One entry per id, null where no entity has that id.
+        /// </summary>
+        public static IEnumerable<T> GetEntities<T>(this IEnumerable<int> ids) where T : MultiEntity
+        {
+            return ids.Select(GetEntity<T>);
+        }
+
+        /// <summary>
         /// Puts the entity in its repository in place of the one with the same id (or adds it),
         /// writes its file and tells subscribers it was saved.
         /// </summary>

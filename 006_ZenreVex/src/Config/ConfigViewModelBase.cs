@@ -17,6 +17,11 @@ namespace ZenreVex.Config
 	{
 		protected T InitialModel;
 
+		/// <summary> An editor whose model comes later, through SetModel. </summary>
+		protected ConfigViewModelBase()
+		{
+		}
+
 		protected ConfigViewModelBase(T model, bool setModel = true, object parent = null) : base(model, setModel, parent)
 		{
 			// Cloned so that edits to the live model never alter the baseline used for change

@@ -96,6 +96,13 @@ namespace ZenreVex.Model
 				Pars = pars;
 		}
 
+		/// <summary>
+		/// For protobuf and object initializers: an action of unknown type, villain's, any position.
+		/// </summary>
+		public ActionInFilter() : this(ActionTypes.Unknown, false)
+		{
+		}
+
 		public static ActionInFilterBuilder Build()
 		{
 			return new ActionInFilterBuilder();

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Packages;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Model
