@@ -4,6 +4,15 @@ namespace Common
 {
     public static class DictionaryExtensions
     {
+        /// <summary> The same keys with equal values, in any order; null dictionaries throw. </summary>
+        public static bool ContainsEqualItems<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, IDictionary<TKey, TValue> other)
+        {
+            if (dictionary.Count != other.Count) return false;
+            foreach (KeyValuePair<TKey, TValue> pair in dictionary)
+                if (!other.TryGetValue(pair.Key, out TValue value) || !Equals(pair.Value, value)) return false;
+            return true;
+        }
+
         /// <summary> Adds the value under the key, or replaces the value already there. </summary>
         public static void AddOrSet<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
         {

@@ -84,6 +84,18 @@ namespace Common
             return -1;
         }
 
+        /// <summary> Whether any item matches. </summary>
+        public static bool Contains<T>(this IEnumerable<T> items, Func<T, bool> predicate)
+        {
+            return items.Any(predicate);
+        }
+
+        /// <summary> Removes every item that matches. </summary>
+        public static void Remove<T>(this List<T> list, Func<T, bool> predicate)
+        {
+            list.RemoveAll(x => predicate(x));
+        }
+
         /// <summary> Sorts the list in place by the key and returns it. </summary>
         public static List<T> SortBy<T, TKey>(this List<T> list, Func<T, TKey> key, IComparer<TKey> comparer = null)
         {

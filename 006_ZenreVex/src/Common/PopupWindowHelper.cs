@@ -7,9 +7,9 @@ namespace ZenreVex.Common
 	/// Holds the attached IsPinned flag. No change callback is registered, so setting it only
 	/// stores the value for readers elsewhere.
 	/// </summary>
-	public class PopupWindowHelper
+	public static class PinableWindowHelper
 	{
-		public static readonly DependencyProperty IsPinnedProperty = DependencyProperty.RegisterAttached("IsPinned", typeof(bool), typeof(PopupWindowHelper), new PropertyMetadata(false));
+		public static readonly DependencyProperty IsPinnedProperty = DependencyProperty.RegisterAttached("IsPinned", typeof(bool), typeof(PinableWindowHelper), new PropertyMetadata(false));
 
 		public static bool GetIsPinned(DependencyObject obj)
 		{
@@ -19,6 +19,15 @@ namespace ZenreVex.Common
 		public static void SetIsPinned(DependencyObject obj, bool value)
 		{
 			obj.SetValue(IsPinnedProperty, value);
+		}
+
+		/// <summary>
+		/// Pins the window; with no window (null) nothing happens.
+		/// </summary>
+		public static void PinIfPinable(this Window window)
+		{
+			if (window != null)
+				SetIsPinned(window, true);
 		}
 	}
 }

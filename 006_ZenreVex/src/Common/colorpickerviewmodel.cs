@@ -16,6 +16,15 @@ namespace ZenreVex.Common
         private string selectedColor;
         private ICommand closeCommand;
 
+        private ColorPickerViewModel()
+        {
+            ColorPickerDialog = new ColorPickerDialogViewModel();
+            ColorPickerDialog.SelectedColorChanged += ColorPickerDialogOnSelectedColorChanged;
+            ColorPickerDialog.PropertyChanged += OnColorDialogPropertyChanged;
+            ColorPickerDialog.Closing += ColorPickerDialogClosing;
+            CloseCommand = new RelayCommand(CloseCommandExecute);
+        }
+
         /// <summary>
         /// A null, empty or whitespace-only colour falls back to "Gray" before the dialog is shown.
         /// </summary>

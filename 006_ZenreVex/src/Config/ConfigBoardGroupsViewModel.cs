@@ -18,6 +18,10 @@ namespace ZenreVex.Config
         private SelectedFilterGroupsViewModel _turnGroups;  
         private SelectedFilterGroupsViewModel _riverGroups; 
 
+        public ConfigBoardGroupsViewModel(ConfigBoardGroups model, bool setModel = true, object parent = null) : base(model, setModel, parent)
+        {
+        }
+
         /// <summary>
         /// Each street gets its own UndoRedoManager, so undo on the flop list never touches turn or
         /// river. AvailableGroups is not set here.
@@ -26,11 +30,11 @@ namespace ZenreVex.Config
         {
             // NotNull drops entities that GetEntities could not supply, so missing groups are left
             // out of the editor rather than shown as empty rows.
-            FlopGroups = new SelectedFilterGroupsViewModel(model.FlopGroups.GetEntities().NotNull().ToList(),
+            FlopGroups = new SelectedFilterGroupsViewModel(model.FlopGroups.GetEntities<FilterGroup>().NotNull().ToList(),
                 new UndoRedoManager(), x => new FilterGroupViewModel(x));
-            TurnGroups = new SelectedFilterGroupsViewModel(model.TurnGroups.GetEntities().NotNull().ToList(),
+            TurnGroups = new SelectedFilterGroupsViewModel(model.TurnGroups.GetEntities<FilterGroup>().NotNull().ToList(),
                 new UndoRedoManager(), x => new FilterGroupViewModel(x));
-            RiverGroups = new SelectedFilterGroupsViewModel(model.RiverGroups.GetEntities().NotNull().ToList(),
+            RiverGroups = new SelectedFilterGroupsViewModel(model.RiverGroups.GetEntities<FilterGroup>().NotNull().ToList(),
                 new UndoRedoManager(), x => new FilterGroupViewModel(x));
         }
 

@@ -13,6 +13,9 @@ using ZenreVex.Properties;
 
 namespace ZenreVex.DataView
 {
+    using FilterEditor = ZenreVex.Properties.FilterEditor;
+    using PopupHudEditor = ZenreVex.Properties.PopupHudEditor;
+
     public static class AutoDescriptionHelper
     {
         [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
@@ -53,7 +56,7 @@ namespace ZenreVex.DataView
 
         [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         public static IEnumerable<Run> GetDescription<T>(
-          Dictionary<T, double> pars,
+          this Dictionary<T, double> pars,
           Func<T, string> getParDescription)
         {
             ConfigFilterDescription config = ConfigFilterDescription.I;

@@ -22,6 +22,11 @@ namespace ZenreVex.FilterEditor
         {
         }
 
+        public FilterGroupViewModel(FilterGroup model) : base(model)
+        {
+            PropertyChanged += ViewModel_PropertyChanged;
+        }
+
         public override void SetModel(FilterGroup model)
         {
             // Keeps the property setters below from saving the group half-loaded while fields are
@@ -31,6 +36,7 @@ namespace ZenreVex.FilterEditor
             Abbreviation = model.Abbreviation;
             Filter = new SelectableMultiEntityViewModel<Filter>(model.FilterId.GetEntity<Filter>(), true, null);
             ColorPicker = new ColorPickerViewModel(model.Color);
+            ColorPicker.PropertyChanged += ColorPicker_PropertyChanged;
             IsWeak = model.IsWeak;
 
             _isRefreshing = false;

@@ -10,6 +10,8 @@ using ProtoBuf;
 
 namespace ZenreVex.Model
 {
+	using PopupHudEditor = ZenreVex.Properties.PopupHudEditor;
+
 	[ProtoContract]
 	public class ActionInFilter
 	{

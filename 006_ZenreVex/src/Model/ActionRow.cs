@@ -33,6 +33,32 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
+        /// Each action here, in order, overlaps an action of other; villains' actions of other
+        /// passed over on the way are counted in opponentActionCount. Actions of other after the
+        /// last matched one are not looked at, so the caller compares the counts.
+        /// </summary>
+        public bool Overlaps(ActionRow other, out int opponentActionCount)
+        {
+            opponentActionCount = 0;
+            int index = 0;
+            foreach (ActionInFilter action in Actions)
+            {
+                while (index < other.Actions.Count && !other.Actions[index].IsPlayersAction && !action.Overlaps(other.Actions[index]))
+                {
+                    opponentActionCount++;
+                    index++;
+                }
+
+                if (index == other.Actions.Count || !action.Overlaps(other.Actions[index]))
+                    return false;
+
+                index++;
+            }
+
+            return true;
+        }
+
+        /// <summary>
         /// A text that is the same for rows with the same actions in the same order.
         /// </summary>
         public string GetActionsHash()

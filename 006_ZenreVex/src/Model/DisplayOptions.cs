@@ -356,6 +356,20 @@ namespace ZenreVex.Model
             return false;
         }
 
+        /// <summary>
+        /// Copies every field whose value differs from Default (by the same rule as the
+        /// descriptions) onto target; fields left at their default do not change target.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void CopyNonDefaultValuesTo(DisplayOptions target)
+        {
+            foreach (FieldInfo field in typeof(DisplayOptions).GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (!IsDefault(field))
+                    field.SetValue(target, field.GetValue(this));
+            }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DisplayOptions ReplaceOptions(DisplayOptions options)
         {

@@ -8,6 +8,7 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataView;
+using ZenreVex.DataView.AutoDescriptions;
 using ZenreVex.Model.Interfaces;
 using ZenreVex.Poker;
 using ZenreVex.Properties;
@@ -636,7 +637,7 @@ namespace ZenreVex.Model
 				IEnumerable<Run> handOptionsDataRuns = AutoDescriptionHelper.GetDescription(this.HandOptions
 					.Where(x => !x.Key
 						.Equals(HandOptionParameters.PlayersPosition) && !x.Key.Equals(HandOptionParameters.BBHiddenRight) && !x.Key.Equals(HandOptionParameters.BuyInHiddenRight)).ToDictionary(kv => kv.Key, kv => kv.Value),
-					autoDescriptionFunc: x => AutoDescriptionHelper.GetDescription(x));
+					getParDescription: x => AutoDescriptionHelper.GetDescription(x));
 
 
 				// The position option is stored as a double and cast back to Positions. None is

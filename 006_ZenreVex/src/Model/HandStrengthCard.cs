@@ -30,6 +30,12 @@ namespace ZenreVex.Model
         public List<ProtoObject> Items = new List<ProtoObject>();
 
         /// <summary>
+        /// The board part of the card.
+        /// </summary>
+        [ProtoMember(2)]
+        public HandStrengthCardBoard Board = new HandStrengthCardBoard();
+
+        /// <summary>
         /// No cell here or in a nested card sets any mask.
         /// </summary>
         public bool IsEmpty => GetAllCells().All(x => x.FlopHandValueMask == 0 && x.TurnHandValueMask == 0 && x.RiverHandValueMask == 0
@@ -63,6 +69,17 @@ namespace ZenreVex.Model
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// The board part of a hand strength card: the filter it names (0: none) is imported with
+    /// the filter that holds the card.
+    /// </summary>
+    [ProtoContract]
+    public class HandStrengthCardBoard
+    {
+        [ProtoMember(1)]
+        public int FilterToImport;
     }
 
     /// <summary>

@@ -1,0 +1,52 @@
+using Common;
+using ProtoBuf;
+using System;
+using System.Collections.Generic;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Config
+{
+	/// <summary>
+	/// The filter groups the postflop diagram shows on each street when a filter names none of
+	/// its own, for Hold'em and for Omaha.
+	/// </summary>
+	[Serializable]
+	[ProtoContract]
+	public class ConfigPostflopDiagram : SingleFileObject<ConfigPostflopDiagram>
+	{
+		private static ConfigPostflopDiagram configPostflopDiagram;
+
+		public static ConfigPostflopDiagram I => configPostflopDiagram ?? (configPostflopDiagram = new ConfigPostflopDiagram().Load());
+
+		[ProtoMember(1)]
+		public List<int> FlopGroupsHoldem = new List<int>();
+
+		[ProtoMember(2)]
+		public List<int> TurnGroupsHoldem = new List<int>();
+
+		[ProtoMember(3)]
+		public List<int> RiverGroupsHoldem = new List<int>();
+
+		[ProtoMember(4)]
+		public List<int> FlopGroupsOmaha = new List<int>();
+
+		[ProtoMember(5)]
+		public List<int> TurnGroupsOmaha = new List<int>();
+
+		[ProtoMember(6)]
+		public List<int> RiverGroupsOmaha = new List<int>();
+
+		/// <summary>
+		/// The groups of a postflop street (callers pass no preflop).
+		/// </summary>
+		public List<int> GetPostflopGroupsHoldem(Streets street)
+		{
+			return street == Streets.River ? RiverGroupsHoldem : street == Streets.Turn ? TurnGroupsHoldem : FlopGroupsHoldem;
+		}
+
+		public List<int> GetPostflopGroupsOmaha(Streets street)
+		{
+			return street == Streets.River ? RiverGroupsOmaha : street == Streets.Turn ? TurnGroupsOmaha : FlopGroupsOmaha;
+		}
+	}
+}
