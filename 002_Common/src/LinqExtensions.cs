@@ -90,12 +90,6 @@ namespace Common
             return items.Any(predicate);
         }
 
-        /// <summary> Removes every item that matches. </summary>
-        public static void Remove<T>(this List<T> list, Func<T, bool> predicate)
-        {
-            list.RemoveAll(x => predicate(x));
-        }
-
         /// <summary> Sorts the list in place by the key and returns it. </summary>
         public static List<T> SortBy<T, TKey>(this List<T> list, Func<T, TKey> key, IComparer<TKey> comparer = null)
         {
