@@ -103,6 +103,13 @@ namespace Common
             return items.WithBest(value, -1);
         }
 
+        /// <summary> The smallest value; default(TValue) when there are no items. </summary>
+        public static TValue MinOrDefault<T, TValue>(this IEnumerable<T> items, Func<T, TValue> value)
+        {
+            List<TValue> values = items.Select(value).ToList();
+            return values.Count == 0 ? default(TValue) : values.Min();
+        }
+
         private static T WithBest<T, TValue>(this IEnumerable<T> items, Func<T, TValue> value, int sign)
         {
             Comparer<TValue> comparer = Comparer<TValue>.Default;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Config.EnumConfigs;
 using ZenreVex.Poker;
 using ProtoBuf;
 
@@ -13,6 +12,42 @@ using ProtoBuf;
 
 namespace ZenreVex.Config
 {
+    /// <summary>
+    /// The settings of each room: hero name, preferred seats, time shift. Rooms without options
+    /// have no hero name and no custom time shift.
+    /// </summary>
+    [ProtoContract]
+    public class ConfigRooms : SingleFileObject<ConfigRooms>
+    {
+        private static ConfigRooms instance;
+
+        [ProtoMember(1)]
+        public List<RoomOptions> RoomsOptions = new List<RoomOptions>();
+
+        [ProtoMember(2)]
+        public bool ShowHudOnSidesOfTable;
+
+        /// <summary>
+        /// Loaded lazily from its file on first access and then shared.
+        /// </summary>
+        public static ConfigRooms I => instance ?? (instance = new ConfigRooms().Load());
+
+        public string GetHeroname(Rooms room) => GetRoomOptions(room)?.HeroName;
+
+        public int? GetCustomTimeShiftHours(Rooms room) => GetRoomOptions(room)?.CustomTimeZoneShiftHrs;
+
+        /// <summary>
+        /// 0 when the room has no seat options.
+        /// </summary>
+        public int GetPreferedSeat(int tableSize, Rooms room)
+        {
+            RoomOptions options = GetRoomOptions(room);
+            return options?.SeatOptions?.Count > 0 ? options.GetPreferedSeat(tableSize) : 0;
+        }
+
+        private RoomOptions GetRoomOptions(Rooms room) => RoomsOptions?.FirstOrDefault(x => x.Room == room);
+    }
+
     [ProtoContract]
     [ViewModel(typeof(PreferedSeatOptionViewModel))]
     public class PreferedSeatOption

@@ -348,9 +348,9 @@ namespace ZenreVex.DataModel
         public PlayersCountOnFlop PlayersCountOnFlop
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => (PlayersCountOnFlop)BitHelper.GetBits(FilterData, 2, 51);
+            get => (PlayersCountOnFlop)(BitHelper.GetBits(FilterData, 2, 51) + 2);
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => FilterData = BitHelper.SetBits(FilterData, (long)value, 2, 51);
+            set => FilterData = BitHelper.SetBits(FilterData, (long)value - 2, 2, 51);
         }
 
         public bool SomeonePostedBlindsOutOfQueue

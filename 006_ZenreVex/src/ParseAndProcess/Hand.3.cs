@@ -973,7 +973,7 @@ namespace ZenreVex.ParseAndProcess
 
                     if (EstimatedActivePlayersCountInNextHand >= 2)
                     {
-                        PlayerInHand btnPlayer = LeftPlayers.FirstOrDefault(x => x.IsDealer) ?? FindPlayer(Others.FirstOrDefault(x => x.Position == Positions.BTN)?.Nickname);
+                        PlayerInHand btnPlayer = playersLeft.FirstOrDefault(x => x.IsDealer) ?? FindPlayer(Players.FirstOrDefault(x => x.Position == Positions.BTN)?.Nickname);
                         btnPlayer.EstimatedPositionInNextHand = EstimatedActivePlayersCountInNextHand == 2 ? Positions.SB : Positions.BTN;
                         int indexOfBtn = playersLeft.IndexOf(btnPlayer) + (EstimatedActivePlayersCountInNextHand == 2 ? 1 : 2);
                         if (indexOfBtn >= playersLeft.Count)

@@ -1,9 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text;
+using Common;
+using ZenreVex.Common;
+using ZenreVex.Database;
 using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
 {
     public partial class Hand
     {
+        /// <summary>
+        /// Stack sizes in big blinds that cash players buy in for: short, mid and full stack.
+        /// </summary>
+        private static readonly double[] StackStrategiesInBB = { 20, 50, 100 };
+
+        /// <summary>
+        /// Parses a hand history; null when it can't be parsed (the failure is logged).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Hand FromHandHistory(string hh) => FromHandHistory(new StringBuilder(hh), null, null, null);
+
+        /// <summary>
+        /// Null when the text can't be parsed; the failure is logged. The room-specific hand-history
+        /// parsers are not in this build, so every history fails here for now.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Hand FromHandHistory(StringBuilder hh, List<string> strokes, IRegHelper iRegHelper, Rooms? room, bool isDynamic = false, bool isLive = false)
+        {
+            LogSessions.Main.LogExceptionUnique("in FromHandHistory", new NotSupportedException($"No hand-history parser for room {room?.ToString() ?? "detected from the text"}"));
+            return null;
+        }
+
+        /// <summary>
+        /// Sitting-out players who posted no blind take no part in the hand. A hero among them is
+        /// kept in HeroPlayerSitOuted.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RemoveSitoutedPlayers()
+        {
+            foreach (PlayerInHand player in Players.Where(x => x.IsSittingOut && !x.PostedAnyBlind).ToList())
+            {
+                if (player.IsHero)
+                    HeroPlayerSitOuted = player;
+                Players.Remove(player);
+            }
+        }
+
+        /// <summary>
+        /// Fills the blinds and ante the player posted, limited by the stack.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GetInvestmentInHand(PlayerInHand player) => player.FillBlinds(SBAmount, BBAmount, Ante);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private double GetTotalBetInHand(PlayerInHand player) => player.InvestmentInHand;
+
+        /// <summary>
+        /// What the player must add to match the biggest bet on the street; 0 when nobody bet more.
+        /// The stack is not taken into account.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static double AmountToCall(string nickname, Dictionary<string, CurrentActionData> currActionDatas)
+        {
+            double maxBet = currActionDatas.Values.Max(x => x.BetAmount);
+            return Math.Max(0, maxBet - currActionDatas[nickname].BetAmount).RoundDeviation();
+        }
+
+        /// <summary>
+        /// The standard table size that seats every parsed player: 2, 6, 9 or 10.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static int EstimateTableSize(HandParseResult parsedHh)
+        {
+            int seats = Math.Max(parsedHh.PlayersParseData.Count, parsedHh.PlayersParseData.Select(x => x.SeatNmb).DefaultIfEmpty().Max());
+            if (seats <= 2)
+                return 2;
+            if (seats <= 6)
+                return 6;
+            return seats <= 9 ? 9 : 10;
+        }
+
+        /// <summary>
+        /// The stack strategy (in big blinds) closest to the given stack; on a tie the bigger one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private double GetNearestStackStrategyStacksize(double stacksize)
+        {
+            double nearest = StackStrategiesInBB.OrderBy(x => Math.Abs(x * BBAmount - stacksize)).ThenByDescending(x => x).First();
+            return (nearest * BBAmount).RoundDeviation();
+        }
+
+        /// <summary>
+        /// The first later action in the hand of another player that is not a fold.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static ActionInHand GetNextVpipedVillainsAction(ActionInHand action, List<ActionInHand> allActionsInHand)
+        {
+            for (int i = allActionsInHand.IndexOf(action) + 1; i < allActionsInHand.Count; i++)
+            {
+                ActionInHand next = allActionsInHand[i];
+                if (next.Nickname != action.Nickname && next.Type != ActionTypes.Fold)
+                    return next;
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Cuts the hand after lastAction (or before it, when including): the later actions of its
+        /// street and all later streets go.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RemoveActionUntil(ActionInHand lastAction, bool including)
+        {
+            int streetIndex = StreetDatas.FindIndex(x => x.Actions.Contains(lastAction));
+            List<ActionInHand> actions = StreetDatas[streetIndex].Actions;
+            int firstRemoved = actions.IndexOf(lastAction) + (including ? 0 : 1);
+            actions.RemoveRange(firstRemoved, actions.Count - firstRemoved);
+            StreetDatas.RemoveRange(streetIndex + 1, StreetDatas.Count - streetIndex - 1);
+        }
     }
 }

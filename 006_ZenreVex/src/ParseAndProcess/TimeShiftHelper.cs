@@ -6,7 +6,6 @@ using Common;
 using Common.CompositeEvents;
 using static Common.Workflow;
 using ZenreVex.Config;
-using ZenreVex.Config.Interfaces;
 
 namespace ZenreVex.ParseAndProcess
 {

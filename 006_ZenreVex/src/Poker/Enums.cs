@@ -11,6 +11,12 @@ namespace ZenreVex.Poker
     public enum Streets {
         Preflop = 0,
 
+        /// <summary>
+        /// No street. 2 is the one value below Flop that names no street, so ReportHandData's
+        /// two-bit fields (street minus 2) store it as 0.
+        /// </summary>
+        None = 2,
+
         Flop = 3,
 
         Turn = 4,

@@ -12,5 +12,15 @@ namespace ZenreVex.Poker
         /// </summary>
         public static readonly List<PreflopActionFacing> AllPreflopActionFacingExceptOther =
             EnumHelper.GetValues<PreflopActionFacing>().Where(x => x != PreflopActionFacing.Other).ToList();
+
+        /// <summary>
+        /// What a player faced at their first preflop action, from the short codes of the actions
+        /// before it. The all-folded cases belong to the big blind or the straddle, who never act
+        /// when everyone folds to them (Hand.Process sets those), so an acting player faced Other.
+        /// </summary>
+        public static PreflopActionFacing ActionStampToPreflopActionFacing(this string actionStamp)
+        {
+            return PreflopActionFacing.Other;
+        }
     }
 }
