@@ -36,7 +36,7 @@ namespace ZenreVex.ParseAndProcess
 
         /// <summary>
         /// Sitting-out players who posted no blind take no part in the hand. A hero among them is
-        /// kept in HeroPlayerSitOuted.
+        /// kept in HeroPlayerSitOuted, and the hand then has no playing hero.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RemoveSitoutedPlayers()
@@ -44,7 +44,12 @@ namespace ZenreVex.ParseAndProcess
             foreach (PlayerInHand player in Players.Where(x => x.IsSittingOut && !x.PostedAnyBlind).ToList())
             {
                 if (player.IsHero)
+                {
                     HeroPlayerSitOuted = player;
+                    HeroPlayer = null;
+                    HasHero = false;
+                }
+
                 Players.Remove(player);
             }
         }
