@@ -286,7 +286,7 @@ namespace ZenreVex.DataModel
                 return st == 0 ? Streets.None : (Streets)(st + 2);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => FilterData = BitHelper.SetBits(FilterData, value == Streets.None ? 0 : (long)value - 2, 2, 39);
+            set => FilterData = BitHelper.SetBits(FilterData, value == Streets.None ? 0 : Math.Max(0, (long)value - 2), 2, 39);
         }
 
         public Streets? AllInStreet

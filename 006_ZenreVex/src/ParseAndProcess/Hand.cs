@@ -240,7 +240,7 @@ namespace ZenreVex.ParseAndProcess
         /// </summary>
         [Converter(typeof(DictionaryLogConverter<string, bool>))]
         [Initial]
-        public Dictionary<string, bool> DicNickname_IsReg;
+        public Dictionary<string, bool> DicNickname_IsReg = new Dictionary<string, bool>();
 
         /// <summary>
         /// Итоговый размер банка в ББ
@@ -259,7 +259,7 @@ namespace ZenreVex.ParseAndProcess
         /// </summary>
         [Converter(typeof(ListLogConverter))]
         [Dynamic]
-        public List<PlayerInHand> FoldedPlayers;
+        public List<PlayerInHand> FoldedPlayers = new List<PlayerInHand>();
 
         /// <summary>
         /// Номер раздачи
