@@ -35,7 +35,7 @@ namespace CalsaLia.Tests.ZenreVex.Hands
 
             hand = TwoStreets();
             hand.RemoveActionUntilIncluding(hand.GetActionsOnStreet(Streets.Flop)[0]);
-            Assert.Equal(new[] { ActionTypes.Raise, ActionTypes.Call }, hand.GetAllActions().Select(x => x.Type));
+            Assert.True(new[] { ActionTypes.Raise, ActionTypes.Call }.SequenceEqual(hand.GetAllActions().Select(x => x.Type)));
             Assert.Equal(2, hand.StreetDatas.Count);
         }
     }
