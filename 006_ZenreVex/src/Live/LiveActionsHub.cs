@@ -7,7 +7,6 @@ using ZenreVex.Hud;
 using ZenreVex.Import;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Helpers;
-using ZenreVex.ParseAndProcess.Recognize;
 using JalriVo.HandHistoryConverter;
 using JalriVo.LiveActions;
 

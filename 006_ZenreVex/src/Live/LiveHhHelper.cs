@@ -1,7 +1,6 @@
 using System;
 using Common;
 using Gurock.SmartInspect;
-using ZenreVex.HudEvents;
 using ZenreVex.ParseAndProcess;
 using JalriVo.LiveActions;
 

@@ -3,9 +3,7 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Hud;
 using ZenreVex.Import;
-using ZenreVex.PokerMaster.Helpers;
 using JalriVo.HandHistoryConverter;
-using JalriVo.SourceModels;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Helpers;
 using ZenreVex.Poker;
@@ -15,7 +13,6 @@ using ZenreVex.Hud;
 using ZenreVex.PokerMaster;
 using CalsaLia.PokerMasterCore;
 using JalriVo.LiveActions;
-using JalriVo.SourceModels;
 
 namespace ZenreVex.Live
 {

@@ -5,7 +5,6 @@ using Common;
 using CalsaLia;
 using ZenreVex.ParseAndProcess.Helpers;
 using ZenreVex.Poker;
-using ZenreVex.Poker.Rounds;
 using JalriVo.Common;
 
 // ReSharper disable InvokeAsExtensionMethod

@@ -3,7 +3,6 @@ using ZenreVex.Common;
 using ZenreVex.Hud;
 using ZenreVex.Import;
 using ZenreVex.ParseAndProcess;
-using ZenreVex.ParseAndProcess.Recognize;
 using ZenreVex.Live;
 using JalriVo.HandHistoryConverter;
 using JalriVo.LiveActions;

@@ -1,6 +1,5 @@
 using System.Linq;
 using Common;
-using ZenreVex.HudEvents;
 using ZenreVex.ParseAndProcess.Helpers;
 
 namespace ZenreVex.Live

@@ -1,0 +1,165 @@
+using System;
+using System.Net;
+using CalsaLia.PokerMasterCore;
+using CalsaLia.PokerMasterCore.Helpers;
+using CalsaLia.PokerMasterCore.Packets;
+using CalsaLia.PokerMasterCore.Services;
+using Common;
+using JalriVo;
+using JalriVo.HandHistoryConverter;
+using JalriVo.LiveActions;
+using PacketDotNet;
+using SharpPcap;
+using ZenreVex.Common;
+using ZenreVex.Live;
+
+namespace ZenreVex.PokerMaster
+{
+    /// <summary>
+    /// Captures the TCP traffic of the PokerMaster client on every network device and carries it
+    /// through the PokerMaster pipeline: captured payload -> PacketReceivedEventArgs -> concat
+    /// service (whole SCPacket) -> body opened with the session's key -> table state ->
+    /// LiveDataFlowManager (live hand actions) -> live actions hub (HUD, hand history, import).
+    /// </summary>
+    public class PokerMasterHub
+    {
+        private readonly PokerMasterSessionService sessionService;
+        private readonly IPokerMasterBodyDecryptor bodyDecryptor;
+        private readonly IPokerMasterConcatService concatService;
+        private readonly LiveDataFlowManager<SCGameRoomStateChange> flowManager;
+        private readonly PokerMasterLiveActionsHub liveActionsHub;
+
+        /// <summary>
+        /// Made by the live module after it has registered the PokerMaster session service.
+        /// </summary>
+        public PokerMasterHub()
+        {
+            var logger = new PokerMasterLogger(LogSessions.PokerMaster);
+            this.sessionService = Workflow.Get<PokerMasterSessionService>();
+            this.bodyDecryptor = new PokerMasterBodyDecryptor();
+            this.concatService = new PokerMasterPacketConcatService(logger);
+            this.flowManager = new LiveDataFlowManager<SCGameRoomStateChange>(new PMHandLiveActionConverterFactory(this.sessionService));
+            this.liveActionsHub = new PokerMasterLiveActionsHub(
+                new LiveActionsToHandConverter(),
+                new PokerStarsLiveHhConverter(null),
+                new LiveHhSaver(),
+                new PMLiveActionsPostProcessor(),
+                LogSessions.PokerMaster);
+        }
+
+        /// <summary>
+        /// Opens every capture device and captures TCP on it. Without a capture library or device
+        /// it logs and returns.
+        /// </summary>
+        public void Start()
+        {
+            CaptureDeviceList devices;
+            try
+            {
+                devices = CaptureDeviceList.Instance;
+            }
+            catch (Exception ex)
+            {
+                LogSessions.PokerMaster.LogException("Packet capture is not available", ex);
+                return;
+            }
+
+            if (devices.Count == 0)
+            {
+                LogSessions.PokerMaster.LogWarning("No capture device found; PokerMaster tables are not captured.");
+                return;
+            }
+
+            foreach (var device in devices)
+            {
+                try
+                {
+                    device.OnPacketArrival += this.OnPacketArrival;
+                    device.Open(DeviceModes.None, 1000);
+                    device.Filter = "tcp";
+                    device.StartCapture();
+                    LogSessions.PokerMaster.LogMessage($"Capturing on {device.Name}");
+                }
+                catch (Exception ex)
+                {
+                    LogSessions.PokerMaster.LogException($"Failed to capture on {device.Name}", ex);
+                }
+            }
+        }
+
+        private void OnPacketArrival(object sender, PacketCapture capture)
+        {
+            try
+            {
+                RawCapture rawCapture = capture.GetPacket();
+                var tcpPacket = Packet.ParsePacket(rawCapture.LinkLayerType, rawCapture.Data).Extract<TcpPacket>();
+                var ipPacket = tcpPacket?.ParentPacket as IPPacket;
+                if (ipPacket == null || tcpPacket.PayloadData == null || tcpPacket.PayloadData.Length == 0)
+                {
+                    return;
+                }
+
+                var now = DateTime.Now;
+                this.HandlePacket(new PacketReceivedEventArgs
+                {
+                    Source = new IPEndPoint(ipPacket.SourceAddress, tcpPacket.SourcePort),
+                    Destination = new IPEndPoint(ipPacket.DestinationAddress, tcpPacket.DestinationPort),
+                    Header = tcpPacket.HeaderData,
+                    Bytes = tcpPacket.PayloadData,
+                    SequenceNumber = tcpPacket.SequenceNumber,
+                    CreatedTimeStamp = rawCapture.Timeval.Date.ToLocalTime(),
+                    PushedTimeStamp = now,
+                    DateAddedToBuffer = now
+                });
+            }
+            catch (Exception ex)
+            {
+                LogSessions.PokerMaster.LogException("Failed to handle captured packet", ex);
+            }
+        }
+
+        private void HandlePacket(PacketReceivedEventArgs e)
+        {
+            SCPacket packet = this.concatService.TryParse(e);
+            if (packet == null || packet.ECmd != TEXAS_CMD.Cmd_SCGameRoomStateChange)
+            {
+                return;
+            }
+
+            var log = LogSessions.GetPokerMasterSession(e);
+            var key = this.sessionService.FindKey(packet.Uuid);
+            if (key == null)
+            {
+                log.LogWarning($"No key for user {packet.Uuid}");
+                Workflow.GetEvent<PokerMasterKeyNotFound>().Publish(packet.Uuid);
+                return;
+            }
+
+            byte[] body = this.bodyDecryptor.Decrypt(packet.Body, key.KeyBytes);
+            var state = body == null ? null : ProtoHelperPM.TryDeserialize<SCGameRoomStateChange>(body);
+            if (state == null)
+            {
+                log.LogWarning($"The key of user {packet.Uuid} does not open the table state");
+                return;
+            }
+
+            LiveHandActions actions = this.flowManager.HandleLiveData(state, out bool actionsChanged);
+            if (actions == null || !actionsChanged)
+            {
+                return;
+            }
+
+            try
+            {
+                this.liveActionsHub.HandleLiveHandActions(actions, IntPtr.Zero);
+            }
+            finally
+            {
+                if (actions.IsEnded)
+                {
+                    this.flowManager.RemoveFromCache(state.GameNumber);
+                }
+            }
+        }
+    }
+}
