@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Common
 {
@@ -28,6 +30,13 @@ namespace Common
         public static void RemoveIfExists<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
         {
             dictionary.Remove(key);
+        }
+
+        /// <summary> Removes every entry the predicate matches. </summary>
+        public static void RemoveAll<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, Func<KeyValuePair<TKey, TValue>, bool> predicate)
+        {
+            foreach (KeyValuePair<TKey, TValue> pair in dictionary.Where(predicate).ToList())
+                dictionary.Remove(pair.Key);
         }
 
         /// <summary> Adds the value to the list under the key, starting a new list for a new key. </summary>

@@ -28,6 +28,12 @@ namespace Common
             return value.IsLess(0, eps);
         }
 
+        /// <summary> Greater than zero by more than eps. </summary>
+        public static bool IsGreaterZero(this double value, double eps = 1e-05)
+        {
+            return value.IsGreater(0, eps);
+        }
+
         /// <summary> Less by more than eps. </summary>
         public static bool IsLess(this double value, double other, double eps = 1e-05)
         {

@@ -41,9 +41,9 @@ namespace ZenreVex.Live
 
 					hand.StreetDatas.Add(streetData);
 				}
-				else if (liveAction is ActionLive)
+				else if (liveAction is JalriVo.ActionLive)
 				{
-					ActionLive actionLive = (ActionLive) liveAction;
+					JalriVo.ActionLive actionLive = (JalriVo.ActionLive) liveAction;
 					// An action without a type cannot be converted, so conversion stops instead of
 					// guessing.
 					if(!actionLive.Type.HasValue)

@@ -96,7 +96,7 @@ namespace ZenreVex.Live
             {
                 // Preflop keeps blind and straddle amounts as the starting bets; later streets
                 // begin from zero.
-                if (street.Street != StreetType.Preflop)
+                if (street.Street != Streets.Preflop)
                     ret.PlayerFrames.ForEach(x =>
                                              {
                                                  x.BetAmount = 0;

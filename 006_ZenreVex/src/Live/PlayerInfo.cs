@@ -63,7 +63,7 @@ namespace ZenreVex.Live
         /// </summary>
         public PlayerInHand ToPlayerInHand()
         {
-            return new PlayerInHand(null)
+            return new PlayerInHand()
             {
                 Nickname = Nickname,
                 SeatNmb = SeatNmb,

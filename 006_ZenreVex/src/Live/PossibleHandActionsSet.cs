@@ -252,14 +252,14 @@ namespace ZenreVex.Live
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public ActionLive GetDefinedAction()
+		public JalriVo.ActionLive GetDefinedAction()
 		{
 			// Callers must check IsDefined first; reading an undefined set throws.
 			if (!IsDefined)
 				throw new InvalidOperationException("Action is not defined");
 
 			var action = PossibleActions[0];
-			return new ActionLive()
+			return new JalriVo.ActionLive()
 			       {
 				       Type = action.Type.ToActionType(),
 				       SeatNmb = action.PlayerInfo.SeatNmb,

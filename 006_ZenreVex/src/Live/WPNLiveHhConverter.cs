@@ -105,9 +105,9 @@ namespace ZenreVex.Live
                     // event it stays null and the Board line is skipped.
                     finalBoard = deal.Board;
                 }
-                else if (action is ActionLive)
+                else if (action is JalriVo.ActionLive)
                 {
-                    var actionAction = (ActionLive)action;
+                    var actionAction = (JalriVo.ActionLive)action;
                     // Live actions carry only a seat number, so the nickname is looked up from the
                     // starting seats.
                     var actionLine = string.Format("Player {0} {1}s", startHand.GetNickname(actionAction.SeatNmb), actionAction.Type.ToString().ToLower());

@@ -29,7 +29,7 @@ namespace ZenreVex.PokerMaster
                 // the blinds, so this state is treated as invalid data.
                 if (playerFrame.LastActionOnStreet.IsUndefinedAmongBetRaise)
                 {
-                    if (handFrame.StreetFrame.Street == Street.Preflop)
+                    if (handFrame.StreetFrame.Street == Streets.Preflop)
                     {
                         throw new InvalidHandLiveDataException("Uncertain action between bet or raise is not possible on preflop");
                     }

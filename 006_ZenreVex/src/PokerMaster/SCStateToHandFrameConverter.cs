@@ -20,6 +20,31 @@ namespace ZenreVex.PokerMaster
 
 		private List<SCGameRoomStateChange> states;
 
+		/// <summary>
+		/// The initial frame holds the hand info and a preflop frame for every seated player of the
+		/// first state; dealer, blinds, straddle and hero are filled in as states arrive. It is the
+		/// first of the frames, so the first later state clones its street frame.
+		/// </summary>
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public SCStateToHandFrameConverter(SCGameRoomStateChange scState)
+		{
+			this.initialFrame = new HandFrame
+			{
+				HandInfo = scState.ExtractHandInfo(),
+				StreetFrame = new StreetFrame
+				{
+					Street = Streets.Preflop,
+					PlayerFramesSet = new PlayerFramesSet
+					{
+						PlayerFrames = scState.HandStateInfo.PlayerHandStateInfosNotEmpty.Select(x => x.ExtractPlayerFrame(scState)).ToList()
+					}
+				}
+			};
+			this.frames = new List<HandFrame> { this.initialFrame };
+			this.joinedPlayers = new List<string>();
+			this.states = new List<SCGameRoomStateChange>();
+		}
+
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public bool IsSameHand(SCGameRoomStateChange scState)
 		{
