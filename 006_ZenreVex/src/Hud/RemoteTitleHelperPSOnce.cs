@@ -133,6 +133,11 @@ namespace ZenreVex.Hud
     {
         private readonly string tableTitle;
 
+        public RemoteTableTitleDataConnectionLostObserver(string tableTitle)
+        {
+            this.tableTitle = tableTitle;
+        }
+
         public void OnConnectionLost()
         {
             LogSessions.Hud.LogMessage("Connection lost while  remote parsing of tableTitleData = " + tableTitle);

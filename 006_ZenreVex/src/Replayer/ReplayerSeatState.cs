@@ -1,0 +1,10 @@
+namespace ZenreVex.Replayer
+{
+    /// <summary>
+    /// One seat in a replayed hand state, found by the player's nickname.
+    /// </summary>
+    public class ReplayerSeatState
+    {
+        public string Nickname { get; set; }
+    }
+}
