@@ -6,8 +6,7 @@ namespace ZenreVex.Hud
     using System.IO;
     using System.Linq;
     using System.Runtime.CompilerServices;
-    using ClientServerCommon.EventModel;
-    using Common;
+    using global::Common;
     using ZenreVex.Poker;
     using Microsoft.ApplicationInsights;
     using Microsoft.ApplicationInsights.Extensibility;

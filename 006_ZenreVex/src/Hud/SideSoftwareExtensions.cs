@@ -19,5 +19,15 @@ namespace ZenreVex.Hud
 				.FirstOrDefault(f => f.GetCustomAttribute<SideSoftwareAttribute>()?.SideSoftwares.Contains(sideSoftware) == true);
 			return field == null ? Rooms.Unrecognized : (Rooms)field.GetValue(null);
 		}
+
+		/// <summary>
+		/// The caption programs, which send amounts in cents and the table handle in hex.
+		/// </summary>
+		public static bool IsCaption(this SideSoftware sideSoftware)
+		{
+			return sideSoftware == SideSoftware.StarsCaption || sideSoftware == SideSoftware.PartyCaption ||
+				sideSoftware == SideSoftware.PacificCaption || sideSoftware == SideSoftware.PacificCaption2 ||
+				sideSoftware == SideSoftware.FullTiltCaption;
+		}
 	}
 }
