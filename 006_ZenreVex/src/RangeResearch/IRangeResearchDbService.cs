@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZenreVex.Replayer;
-using ZenreVex.Replayer.ViewModel;
 
 namespace ZenreVex.RangeResearch
 {
