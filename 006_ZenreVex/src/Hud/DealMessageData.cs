@@ -16,7 +16,7 @@ namespace ZenreVex.Hud
 		private nint _tableHwnd;
 		private string _originalMessage;
 		public Streets Street;
-		public List<Card> NewBoardCards;
+		public List<Card> NewBoardCards = new List<Card>();
 		public DynamicMessageTypes Type
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

@@ -36,11 +36,7 @@ namespace ZenreVex.Hud
 		public double SBAmount, BBAmount, Ante;
 		public int TableSize;
 		public string Heroname;
-		/// <summary>
-		/// Never initialized here, so it must be set before the parser adds players or ToString
-		/// runs.
-		/// </summary>
-		public List<PlayerMessageData> Players;
+		public List<PlayerMessageData> Players = new List<PlayerMessageData>();
 
 		#endregion Fields
 
