@@ -4,13 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using Common;
 using static Common.Workflow;
-using ZenreVex.ChainCommand;
 using ZenreVex.DataView;
 using ZenreVex.Hud.Entities;
 using ZenreVex.Hud.Helpers;
-using HudBase;
 using ZenreVex.Common;
-using Microsoft.Practices.Prism.Commands;
 
 namespace ZenreVex.Hud.Controls
 {
