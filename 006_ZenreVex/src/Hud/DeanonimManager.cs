@@ -18,6 +18,14 @@ namespace ZenreVex.Hud
 
 		private readonly TableByGamenumberProvider _table2GameProvider;
 
+		public DeanonimManager()
+		{
+			_anonymousTables = new Dictionary<IntPtr, string[]>();
+			_locker = new object();
+			_table2GameProvider = Workflow.Get<TableByGamenumberProvider>();
+			Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(HandAutoImportedGlobalHandler, true);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string GetRealNickname(IntPtr tableHwnd, int seatNmb)
 		{

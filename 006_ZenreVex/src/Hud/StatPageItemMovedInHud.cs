@@ -67,5 +67,13 @@ namespace ZenreVex.Hud
     public long GameNumber;
     public Rooms Room;
     public IntPtr TableHwnd;
+
+    public DynamicHandData(long gameNumber, Rooms room, IntPtr tableHwnd, SideSoftware sideSoftware)
+    {
+      GameNumber = gameNumber;
+      Room = room;
+      TableHwnd = tableHwnd;
+      SideSoftware = sideSoftware;
+    }
   }
 }
