@@ -11,7 +11,7 @@ namespace ZenreVex.Replayer.Chips
         /// <summary>
         /// The chips that make up the amount, the biggest first, as many of each as fit; a rest
         /// smaller than the smallest chip is not shown. Example: 37.5 with chips 25, 5, 1 gives
-        /// 25, 5, 5, 1, 1, 1 (and a rest of 0.5).
+        /// 25, 5, 5, 1, 1 (and a rest of 0.5).
         /// </summary>
         public static List<ReplayerChip> GetChips(double amount, List<ReplayerChip> chips)
         {
