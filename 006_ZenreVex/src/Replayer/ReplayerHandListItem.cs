@@ -17,5 +17,10 @@ namespace ZenreVex.Replayer
         public bool HeroDidVpip { get; set; }
 
         public double HeroAmountWon { get; set; }
+
+        /// <summary>
+        /// The player to seat in the preferred seat when the hand is opened, if any.
+        /// </summary>
+        public PlayerInHand FocusedPlayer { get; set; }
     }
 }
