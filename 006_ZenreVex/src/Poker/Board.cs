@@ -5,7 +5,7 @@ namespace ZenreVex.Poker
     /// <summary>
     /// The community cards of a hand, read from a string of two characters per card ("AcAd7c").
     /// </summary>
-    public class Board
+    public partial class Board
     {
         public Board(string boardStr)
         {
