@@ -35,6 +35,13 @@ namespace ZenreVex.Common
 			progressTimerCopy.Tick += ( s, e ) => dispatcher.BeginInvoke( new Action( UpdateProgress ) );
 		}
 
+		public ProgressViewModel( IProgressProvider progressProvider ) : this()
+		{
+			IProgressProvider = progressProvider;
+			progressProvider.Started += StartProgressTimer;
+			progressProvider.Completed += StopProgressTimer;
+		}
+
 		public string ProgressDetails
 		{
 			get => progressDetails;

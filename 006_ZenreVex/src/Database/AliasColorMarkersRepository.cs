@@ -1,3 +1,4 @@
+using System;
 using Common;
 using ZenreVex.Model;
 using ZenreVex.Poker;
@@ -9,5 +10,10 @@ namespace ZenreVex.Database
 	/// </summary>
 	public class AliasColorMarkersRepository : KeyValueRepository<int, AliasColorMarker>
 	{
+		public AliasColorMarkersRepository()
+			: base(new KeyValueRepositorSaveLoad<int, AliasColorMarker>(Environment.CurrentDirectory + "\\ColorMarkers\\Aliases", ".acm",
+				new SaveLoadObjectJson(), aliasId => aliasId.ToString()), x => x.AliasId)
+		{
+		}
 	}
 }

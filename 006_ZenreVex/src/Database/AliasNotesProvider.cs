@@ -1,6 +1,5 @@
 using System;
 using Common;
-using Common.ExtensionMethods;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;

@@ -2,10 +2,10 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Common;
 using static Common.Workflow;
+using Common.CompositeEvents;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Model;
-using ZenreVex.Model.Interface;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Database
@@ -24,6 +24,15 @@ namespace ZenreVex.Database
 		private IRegHelper RegHelper;
 		private ColorMarkersRepository repo;
 		private readonly AliasColorMarkersRepository aliasRepo;
+
+		public ColorMarkersProvider(ColorMarkersRepository repo, AliasColorMarkersRepository aliasRepo, IRegHelper regHelper)
+		{
+			this.repo = repo;
+			this.aliasRepo = aliasRepo;
+			RegHelper = regHelper;
+			ReloadRegFishMarkers(ConfigColorMarkers.I);
+			EventAggregator.GetEvent<SingletonChanged<ConfigColorMarkers>>().Subscribe(OnColorMarkersChanged);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetMarker(PlayerAliasKey playerAliasKey, ColorMarker marker)

@@ -1,3 +1,4 @@
+using System;
 using Common;
 using ZenreVex.Model;
 using ZenreVex.Poker;
@@ -10,5 +11,10 @@ namespace ZenreVex.Database
 	/// </summary>
 	public class ColorMarkersRepository : KeyValueRepository<NicknameRoom, PlayerColorMarker>
 	{
+		public ColorMarkersRepository()
+			: base(new KeyValueRepositorSaveLoad<NicknameRoom, PlayerColorMarker>(Environment.CurrentDirectory + "\\ColorMarkers\\Players", ".pcm",
+				new SaveLoadObjectJson(), player => player.Nickname + "," + player.Room.ToAbbreviation()), x => x.Player)
+		{
+		}
 	}
 }

@@ -6,7 +6,6 @@ using Common;
 using static Common.Workflow;
 using ZenreVex.Common;
 using ZenreVex.Import;
-using ZenreVex.MarkedHands;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;

@@ -1,4 +1,5 @@
 using Common;
+using Common.CompositeEvents;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataModel;
@@ -20,6 +21,16 @@ namespace ZenreVex.Database
         public Dictionary<int, bool> _aliasCache;
 
         public object _lockObject;
+
+        public RegHelper()
+        {
+            _cache = new Dictionary<NicknameRoom, bool>();
+            _aliasCache = new Dictionary<int, bool>();
+            _lockObject = new object();
+            _playersStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+            Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigGameTypes>>().Subscribe(_heroHud_ConfigurationChanged);
+            Workflow.EventAggregator.GetEvent<ColorMarkerChanged>().Subscribe(_colorMarkersProvider_AddedOrChangedMarker);
+        }
 
         IColorMarkersProvider ColorMarkersProvider => _colorMarkersProvider ?? (_colorMarkersProvider = Workflow.Get<IColorMarkersProvider>());
 

@@ -2,9 +2,6 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using Common;
 using ZenreVex.Config;
-using ZenreVex.Data;
-using ZenreVex.Data.Types;
-using JalriVo.Collectors.CollectorsManager;
 using Hand = ZenreVex.ParseAndProcess.Hand;
 
 namespace ZenreVex.Import

@@ -1,8 +1,6 @@
 using System.Runtime.CompilerServices;
 using Common;
 using ZenreVex.Config;
-using ZenreVex.Data;
-using JalriVo.Collectors.CollectorsManager;
 
 namespace ZenreVex.Import
 {
