@@ -12,6 +12,18 @@ namespace ZenreVex.Database
 		private readonly PlayerNotesProvider notesProvider;
 		private readonly AliasNotesSaveLoad aliasProvider;
 
+		public AliasNotesProvider(PlayerNotesProvider notesProvider)
+			: this(notesProvider, new AliasNotesSaveLoad())
+		{
+		}
+
+		private AliasNotesProvider(PlayerNotesProvider notesProvider, AliasNotesSaveLoad aliasProvider)
+			: base(aliasProvider)
+		{
+			this.notesProvider = notesProvider;
+			this.aliasProvider = aliasProvider;
+		}
+
 		public override PlayerNotes LoadItem(int aliasId)
 		{
 			var alias = aliasId.GetEntityOrThrow<PlayerAlias>();

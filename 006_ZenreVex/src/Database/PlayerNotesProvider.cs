@@ -21,6 +21,12 @@ namespace ZenreVex.Database
 		private readonly KeyValueCache<NicknameRoom, PlayerNotes> cache;
 		private readonly object locker;
 
+		public PlayerNotesProvider()
+		{
+			locker = new object();
+			cache = new KeyValueCache<NicknameRoom, PlayerNotes>(new PlayerNotesSaveLoad());
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PlayerNotes GetNotes(NicknameRoom player)
 		{

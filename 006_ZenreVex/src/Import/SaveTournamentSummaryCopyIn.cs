@@ -11,6 +11,17 @@ namespace ZenreVex.Import
 	{
 		private readonly string _appVersion;
 
+		/// <summary>
+		/// Copies into tournament_summaries of the current database; appVersion goes into
+		/// last_import_nmb.
+		/// </summary>
+		public SaveTournamentSummaryCopyIn(string appVersion)
+			: base(ConnectionProvider.IConnectionProvider.ServerConnection, ConnectionProvider.IConnectionProvider.DatabaseName,
+				"COPY tournament_summaries (tournament_id, room_id, summary, data, last_import_nmb) FROM STDIN (FORMAT BINARY)")
+		{
+			_appVersion = appVersion;
+		}
+
 		protected override void WriteIntoStream(TournamentSummarySaveData data, NpgsqlBinaryImporter writer)
 		{
 			writer.Write(data.ParseData.TournamentId, NpgsqlDbType.Bigint);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using ZenreVex.Poker;
+using Action = ZenreVex.Poker.ActionTypes;
 
 namespace ZenreVex.ParseAndProcess.Helpers
 {
@@ -55,7 +56,7 @@ namespace ZenreVex.ParseAndProcess.Helpers
             }
             
             if(hand.SomebodyDidVip && hasVoluntaryActions) {
-                foreach (StreetData streetData in hand.StreetDatas.Where(x => x.Street != Streets.Unknown ))
+                foreach (StreetData streetData in hand.StreetDatas.Where(x => x.Street != Streets.None ))
                 {
                     // With one player left there is no betting, so the count check is skipped.
                     if (actionShouldBeOn.Count > 1)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using ZenreVex.Poker;
+using Action = ZenreVex.Poker.ActionTypes;
 
 namespace ZenreVex.ParseAndProcess.Helpers
 {
@@ -50,7 +51,7 @@ namespace ZenreVex.ParseAndProcess.Helpers
             activePositionsWithAll.SortBy(x => x, new PositionsPostflopComparer(hand.ActivePlayersCount));
             List<Positions> actionShouldBe = activePositionsWithAll.ToList();
             
-            foreach (StreetData streetData in hand.StreetDatas.Where(x => x.Street != Streets.Unknown))
+            foreach (StreetData streetData in hand.StreetDatas.Where(x => x.Street != Streets.None))
             {
                 // Each street starts again from the first remaining postflop position, taking in
                 // folds and all-ins from earlier streets.
