@@ -10,6 +10,11 @@ namespace ZenreVex.Database
     /// </summary>
     public class HandsCache : KeyValueCache<int, Hand>, IHandsProvider
     {
+        public HandsCache()
+            : base(HandsFromDatabaseProvider.GetHand)
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Hand GetHand(int idInDatase)
         {

@@ -15,6 +15,12 @@ namespace ZenreVex.Database
     public class TournamentInfoRepository : EntitiesToSingleBlob<TournamentInfo, long>
     {
         private readonly object locker;
+
+        public TournamentInfoRepository()
+            : base("tournament_info", x => x.Id)
+        {
+            locker = new object();
+        }
         #region Methods
 
         #region Public methods
