@@ -105,6 +105,7 @@ namespace ZenreVex.Database
             }
 
             Workflow.RegisterInstance(new ProcessedSummariesProvider());
+            Workflow.RegisterInstance(new HandsSaveService());
             Workflow.RegisterInstance<IDatabaseDialogService>(new DatabaseDialogServiceService());
             
             // This counts every hand once on each startup and adds to startup time.

@@ -60,8 +60,8 @@ namespace ZenreVex.Database
 					// summaries exported" is added before the final "!".
 					Workflow.Get<IMessageDialogService>().ShowOkDialog(string.Format("{0} {1}!{2}!", 
 						res.HandsSaved, 
-						Poker.HandsExported, 
-						res.TournamentSummariesSaved > 0 ? string.Format(" {0} {1}", res.TournamentSummariesSaved, Poker.TournamentSummariesExported) : null));
+						Properties.Poker.HandsExported, 
+						res.TournamentSummariesSaved > 0 ? string.Format(" {0} {1}", res.TournamentSummariesSaved, Properties.Poker.TournamentSummariesExported) : null));
 				}
 				catch (AggregateException) { } //user closed canceled window
 			}

@@ -99,7 +99,7 @@ namespace ZenreVex.Database
                 TourneyHandsCount = 0;
                 CashHandsCount = 0;
 
-                foreach (PlayerHandsData pd in ExecuteQuery(
+                foreach (PlayerHandsData pd in QueryExtensions.ExecuteQuery(
                     "select room_id, nickname, winnings_summary" +
                     " from player_pdi",
                     dr => new PlayerHandsData

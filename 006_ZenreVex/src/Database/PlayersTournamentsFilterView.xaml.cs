@@ -1,4 +1,3 @@
-using ZenreVex.Database.Controls;
 using System.Windows;
 using System.Windows.Controls;
 using ZenreVex.Common;

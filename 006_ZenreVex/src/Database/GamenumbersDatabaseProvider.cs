@@ -1,0 +1,10 @@
+namespace ZenreVex.Database
+{
+    /// <summary>
+    /// Registered at start-up by DatabaseModule; no part of the program asks it for anything yet,
+    /// so it has no members.
+    /// </summary>
+    public class GamenumbersDatabaseProvider
+    {
+    }
+}
