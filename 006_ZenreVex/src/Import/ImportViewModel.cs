@@ -381,7 +381,7 @@ namespace ZenreVex.Import
 
 			DatabaseDialogResult databaseDialogResult =
 				Workflow.Get<IDatabaseDialogService>().ShowDialog(
-					ConfigAutoImport.I.SideServerConnection ?? new ServerConnection(), DatabaseTypesHelper.AllDatabaseTypes,
+					ConfigAutoImport.I.SideServerConnection ?? new ServerConnection(), DatabaseTypesExtensions.AllDatabaseTypes,
 					null, false, false, new DatabaseFilterImport()
 					);
 
