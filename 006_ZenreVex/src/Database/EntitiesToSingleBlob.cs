@@ -99,11 +99,20 @@ namespace ZenreVex.Database
                 RequiresSave = false;
             }
 
-            uint? oldObjectId = LargeObjectsTableHelper.GetObjectId(blobName);
-            uint newObjectId = PgDatabaseHelper.SerializeLargeObect(toSave);
-            LargeObjectsTableHelper.SetObjectId(blobName, newObjectId);
-            if (oldObjectId != null)
-                PgDatabaseHelper.DeleteLargeObject(oldObjectId.Value);
+            try
+            {
+                uint? oldObjectId = LargeObjectsTableHelper.GetObjectId(blobName);
+                uint newObjectId = PgDatabaseHelper.SerializeLargeObect(toSave);
+                LargeObjectsTableHelper.SetObjectId(blobName, newObjectId);
+                if (oldObjectId != null)
+                    PgDatabaseHelper.DeleteLargeObject(oldObjectId.Value);
+            }
+            catch
+            {
+                // Nothing was stored, so the next Save tries again.
+                RequiresSave = true;
+                throw;
+            }
         }
 
         public void ClearAndSave()
