@@ -1,6 +1,5 @@
 using System;
 using Common;
-using Common.ExtensionMethods;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
@@ -12,6 +11,18 @@ namespace ZenreVex.Database
 	{
 		private readonly PlayerNotesProvider notesProvider;
 		private readonly AliasNotesSaveLoad aliasProvider;
+
+		public AliasNotesProvider(PlayerNotesProvider notesProvider)
+			: this(notesProvider, new AliasNotesSaveLoad())
+		{
+		}
+
+		private AliasNotesProvider(PlayerNotesProvider notesProvider, AliasNotesSaveLoad aliasProvider)
+			: base(aliasProvider)
+		{
+			this.notesProvider = notesProvider;
+			this.aliasProvider = aliasProvider;
+		}
 
 		public override PlayerNotes LoadItem(int aliasId)
 		{
