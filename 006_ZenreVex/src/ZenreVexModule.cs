@@ -16,6 +16,7 @@ namespace ZenreVex
         public void Initialize()
         {
             new global::Common.CommonModule().Initialize();
+            new Model.ModelModule().Initialize();
             new LicenseModule().Initialize();
             new DataModelModule().Initialize();
         }

@@ -43,6 +43,27 @@ namespace ZenreVex.Common
             }
         }
 
+        /// <summary>
+        /// Adds every entity saved under the directory, subfolders included; each keeps the folder
+        /// it was found in. A file that can't be read is skipped.
+        /// </summary>
+        public Repository<T> Load()
+        {
+            if (!Directory.Exists(directory))
+                return this;
+
+            foreach (string file in Directory.GetFiles(directory, "*" + extension, SearchOption.AllDirectories))
+            {
+                T entity = saveLoadService.TryLoadObject<T>(file);
+                if (entity == null)
+                    continue;
+                entity.PathDirectory = Path.GetDirectoryName(file);
+                AddObject(entity);
+            }
+
+            return this;
+        }
+
         public T GetById(int id)
         {
             lock (ListObjects)

@@ -3,11 +3,40 @@ using System.Runtime.CompilerServices;
 using Common;
 using ProtoBuf.Meta;
 using ZenreVex.Common;
+using ZenreVex.RangeResearch;
 
 namespace ZenreVex.Model
 {
     public class ModelModule
     {
+        /// <summary>
+        /// Loads the saved entities of each kind from its folder and registers one repository per
+        /// kind, which the entity lookups (GetEntity, Workflow.Get&lt;Repository&lt;T&gt;&gt;) use.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Initialize()
+        {
+            RegisterRepository<Filter>();
+            RegisterRepository<FilterGroup>();
+            RegisterRepository<StatPage>();
+            RegisterRepository<HudProfile>();
+            RegisterRepository<PopupProfile>();
+            RegisterRepository<PlayerTypeProfile>();
+            RegisterRepository<ExpressionStat>();
+            RegisterRepository<Badge>();
+            RegisterRepository<RangeReport>();
+            RegisterRepository<PlayerAlias>();
+            RegisterRepository<Template<BorderOptions>>();
+            RegisterRepository<Template<FontOptions>>();
+            RegisterRepository<Template<CellBackground>>();
+        }
+
+        private static void RegisterRepository<T>() where T : MultiEntity
+        {
+            Workflow.RegisterInstance(new Repository<T>(new SaveLoadObjectProto(), PathsProvider.GetAbsoluteDir<T>(),
+                PathsProvider.GetExtension<T>(), PathsProvider.BinDirectory).Load());
+        }
+
         /// <summary>
         /// Builds protobuf-net's model of every saved object up front, from their common root
         /// type, so the first load of a profile or config does not pay for it.
