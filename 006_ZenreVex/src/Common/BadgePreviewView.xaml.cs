@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using Common;
-using Common.Model.Badge;
 using ZenreVex.Config;
 using ZenreVex.DataView;
 using Badge = ZenreVex.Model.Badge;

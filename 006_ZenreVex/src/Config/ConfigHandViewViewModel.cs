@@ -8,7 +8,6 @@ using ZenreVex.DataView;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
-using ZenreVex.Services;
 
 namespace ZenreVex.Config
 {

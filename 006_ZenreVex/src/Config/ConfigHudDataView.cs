@@ -45,7 +45,7 @@ namespace ZenreVex.Config
 
 
 
-        private ConfigHudDataView()
+        public ConfigHudDataView()
 
         {
 

@@ -46,7 +46,7 @@ namespace ZenreVex.Config
 
 
 
-        private ConfigPopupDataView()
+        public ConfigPopupDataView()
 
         {
 

@@ -3,8 +3,6 @@ using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Model;
-using ZenreVex.Model.Enums;
-using ZenreVex.Model.Interface;
 using Microsoft.Win32;
 using System.Runtime.CompilerServices;
 

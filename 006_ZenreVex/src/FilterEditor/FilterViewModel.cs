@@ -2,9 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Input;
 using Common;
-using Common.ViewModels;
 using ZenreVex.Common;
-using ZenreVex.Common.MultyEntity;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 

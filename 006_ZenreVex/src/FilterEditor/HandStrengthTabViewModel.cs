@@ -1,8 +1,6 @@
 using System;
 using Common;
-using Common.ViewModels;
 using ZenreVex.Common;
-using ZenreVex.Common.Expression;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Common;
-using ZenreVex.Common.MultyEntity.ViewModel;
 
 namespace ZenreVex.FilterEditor
 {

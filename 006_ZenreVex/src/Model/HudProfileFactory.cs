@@ -1,7 +1,6 @@
 using System.Windows;
 using Common;
 using Common.ObjectCopier;
-using Common.NotifyPropertyChangedWraper;
 using ZenreVex.Common;
 using ClientServerCommon;
 using System.IO.Compression;

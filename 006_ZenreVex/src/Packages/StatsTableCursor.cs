@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenreVex.Common;
 using ZenreVex.Model;
-using ZenreVex.Model.Helpers;
 
 namespace ZenreVex.Packages {
     public class StatsTableCursor {

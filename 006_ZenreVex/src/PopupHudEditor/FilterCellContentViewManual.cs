@@ -1,6 +1,5 @@
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.UserControls;
 using ZenreVex.Model;
 using System;
 using System.Windows;

@@ -1,14 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using ZenreVex.Adapter;
 using ZenreVex.Common;
-using ZenreVex.Common.Tables;
-using ZenreVex.Common.Templates;
-using FormulaEvaluator;
 using static System.Net.Mime.MediaTypeNames;
-using ZenreVex.Common.NamedPipe;
-using MaterialDalronexDesign.Old;
 using MaterialDalronexDesign;
 
 namespace ZenreVex.PopupHudEditor {

@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Collections.Generic;
 using ZenreVex.Model;
-using ZenreVex.Resources;
 
 namespace ZenreVex.PopupHudEditor
 {

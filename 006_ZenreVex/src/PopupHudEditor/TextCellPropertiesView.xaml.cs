@@ -2,11 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using ZenreVex.Common;
-using ZenreVex.Common.Tables;
 using ZenreVex.Model;
-using ZenreVex.PopupHudEditor.Dialogs;
-using Xceed.Wpf.Toolkit.PropertyGrid;
-using ZenreVex.PopupHudEditor.Common;
 using System.Windows.Controls.Primitives;
 
 namespace ZenreVex.PopupHudEditor {

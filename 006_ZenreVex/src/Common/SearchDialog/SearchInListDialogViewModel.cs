@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Common;
-using Common.WinAPI;
 
 namespace ZenreVex.Common.SearchDialog
 {

@@ -1,0 +1,8 @@
+namespace ZenreVex.Common
+{
+    /// <summary> Told when the popup holding its element closes (PopupHelper). </summary>
+    public interface IParentPopupClosedObserver
+    {
+        void OnParentPopupClosed();
+    }
+}
