@@ -446,7 +446,7 @@ namespace ZenreVex.PopupHudEditor {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool HasStyle() {
-            return Content is IHasFontOptionsViewModel || Content is IHasAlignment;
+            return Content is IHasTemplatableFontOptionsViewModel || Content is IHasAlignment;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,0 +1,45 @@
+using System;
+using ZenreVex.Common;
+using ZenreVex.Model;
+
+namespace ZenreVex.FilterEditor
+{
+    /// <summary>
+    /// The preflop tab of the filter editor. It holds no values of its own (the filter view model
+    /// edits the second-diagram flag); it tells the filter view model when it gets selected.
+    /// </summary>
+    public class PreflopTabViewModel : global::Common.ViewModelBase<Filter>, ISelectable
+    {
+        private bool _isSelected;
+
+        public event Action<PreflopTabViewModel> Selected = x => { };
+
+        public PreflopTabViewModel(Filter model) : base(model)
+        {
+        }
+
+        public bool IsSelected
+        {
+            get => _isSelected;
+            set
+            {
+                var changed = _isSelected != value;
+                _isSelected = value;
+
+                if (changed && value)
+                    Selected(this);
+
+                RaisePropertyChanged("IsSelected");
+            }
+        }
+
+        public override void SetModel(Filter model)
+        {
+        }
+
+        public override Filter GetModel(Filter model)
+        {
+            return model;
+        }
+    }
+}
