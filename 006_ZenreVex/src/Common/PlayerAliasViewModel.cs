@@ -11,6 +11,9 @@ namespace ZenreVex.Common {
     public partial class PlayerAliasViewModel : MultiEntityViewModel<PlayerAlias> {
         private bool _isChanged;
 
+        public PlayerAliasViewModel(PlayerAlias model) : base(model) {
+        }
+
         public bool IsChanged {
             get { return _isChanged; }
             set { _isChanged = value; }

@@ -3,8 +3,8 @@ using Common;
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// Edits a range's left and right ends. Callers also name the range they treat as the default;
-    /// the editor itself does not use it.
+    /// Edits a range's left and right ends. Callers also name the range they treat as the default,
+    /// kept as DefaultValue for them to compare against.
     /// </summary>
     public class RangeViewModel : ViewModelBase<Range>
     {
@@ -15,6 +15,21 @@ namespace ZenreVex.Common
 
         public RangeViewModel(Range model, Range defaultRange = null, object parent = null) : base(model, true, parent)
         {
+            DefaultValue = defaultRange;
+        }
+
+        /// <summary>
+        /// The range the caller treats as the default (null when none was given).
+        /// </summary>
+        public Range DefaultValue { get; }
+
+        /// <summary>
+        /// Forbids an open (infinite) right end; returns this view model.
+        /// </summary>
+        public RangeViewModel DisableRightInfinity()
+        {
+            IsRightInfinityPossible = false;
+            return this;
         }
 
         public RangeViewModel(Range model, object parent) : this(model, null, parent)

@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using Common;
+using JalriVo.Common;
 
 namespace ZenreVex.Common
 {

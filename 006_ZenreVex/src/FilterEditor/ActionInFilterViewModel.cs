@@ -828,6 +828,11 @@ public class ActionInFilterViewModel : ViewModelBase<ActionInFilter>, ISelectabl
 		}
 	}
 
+	public ActionInFilterViewModel(ActionInFilter model, bool setModel, object parent)
+		: base(model, setModel, parent)
+	{
+	}
+
 	public override void SetModel(ActionInFilter model)
 	{
 		_isLoading = true;

@@ -19,6 +19,17 @@ namespace ZenreVex.FilterEditor
         private bool actionsEmpty;
         private bool isFirstInList;
 
+        public ActionRowViewModel(ActionRow model, UndoRedoManager undoManager, object parent)
+            : base(model, false, parent)
+        {
+            this.undoManager = undoManager;
+            Actions = new ObservableCollection<ActionInFilterViewModel>();
+            Actions.CollectionChanged += ActionsOnCollectionChanged;
+            AddNewActionCommand = new RelayCommand<FilterActionTypes>(AddEmptyAction);
+            RemoveActionCommand = new RelayCommand<ActionInFilterViewModel>(x => RemoveAction(x));
+            SetModel(model);
+        }
+
         public override void SetModel(ActionRow model)
         {
             isLoadingModel = true;

@@ -48,7 +48,7 @@ namespace ZenreVex.FilterEditor
         {
             // The default range of a new FilterStatRange is passed alongside the model's range;
             // the right end cannot be set to infinity.
-            Range = new RangeViewModel(model.Range, new FilterStatRange().Range, null, null) { IsRightInfinityPossible = false };
+            Range = new RangeViewModel(model.Range, new FilterStatRange().Range, null) { IsRightInfinityPossible = false };
             MinOpportuniesCount = model.MinOpportuniesCount;
             // The filter is looked up by its stored id when the model is loaded.
             Filter = new SelectableMultiEntityViewModel<Filter>(model.FilterId.GetEntity<Filter>(), true);

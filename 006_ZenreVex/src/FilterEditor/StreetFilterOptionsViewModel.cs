@@ -21,6 +21,17 @@ namespace ZenreVex.FilterEditor
         private ObservableCollection<ActionRowViewModel> actionRows;
         private RelayCommand<ActionRowViewModel> removeActionRowCommand;
 
+        public StreetFilterOptionsViewModel(StreetFilterOptions model, Streets street, UndoRedoManager undoRedoManager)
+            : base(model, false)
+        {
+            this.undoRedoManager = undoRedoManager;
+            Street = street;
+            IsPreflopStreet = street == Streets.Preflop;
+            ActionRows = new ObservableCollection<ActionRowViewModel>();
+            RemoveActionRowCommand = new RelayCommand<ActionRowViewModel>(RemoveActionRow);
+            SetModel(model);
+        }
+
         public override void SetModel(StreetFilterOptions model)
         {
             StreetDetails = new StreetDetailsViewModel(model.StreetDetails ?? new StreetDetails(), Street, true);

@@ -30,6 +30,12 @@ namespace ZenreVex.PopupHudEditor
 
       #endregion
 
+      public PositionsDialogViewModel( Positions model ) : base( model )
+      {
+         CheckAllCommand = new RelayCommand( CheckAllCommandExecuted );
+         UncheckAllCommand = new RelayCommand( UncheckAllCommandExecuted );
+      }
+
       [MethodImpl( MethodImplOptions.NoInlining )]
       public override void SetModel( Positions model )
       {

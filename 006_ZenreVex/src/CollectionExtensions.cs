@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ZenreVex
+{
+    public static class CollectionExtensions
+    {
+        /// <summary>
+        /// Removes every item that matches the predicate from a collection (observable collections
+        /// raise one change per removed item); returns how many were removed.
+        /// </summary>
+        public static int RemoveAll<T>(this ICollection<T> items, Func<T, bool> predicate)
+        {
+            List<T> toRemove = items.Where(predicate).ToList();
+            foreach (T item in toRemove)
+                items.Remove(item);
+            return toRemove.Count;
+        }
+
+        /// <summary> Removes the last item of a non-empty list. </summary>
+        public static void RemoveLast<T>(this IList<T> items)
+        {
+            items.RemoveAt(items.Count - 1);
+        }
+    }
+}
