@@ -17,6 +17,9 @@ namespace ZenreVex.Common {
 		private bool isUnderlined;
 		private ColorPickerViewModel foregroundPickerViewModel;
 
+		public FontOptionsViewModel(FontOptions model) : base(model) {
+		}
+
 		/// <summary>
 		/// Assigns through the properties so bindings are notified; a null model is rejected.
 		/// </summary>

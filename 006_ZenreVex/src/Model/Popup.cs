@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Common;
 using ProtoBuf;
 using ZenreVex.Common;
 
@@ -56,6 +57,28 @@ namespace ZenreVex.Model
             }
 
             return result;
+        }
+
+        /// <summary> A deep copy made through protobuf. </summary>
+        public Popup Clone()
+        {
+            return this.CloneByProto();
+        }
+
+        /// <summary>
+        /// The items of every page, those of nested popups included.
+        /// </summary>
+        public IEnumerable<StatPageItem> GetAllStatPageItems()
+        {
+            foreach (StatPageItem item in AllItems)
+            {
+                yield return item;
+                if (item.Content is Popup popup)
+                {
+                    foreach (StatPageItem nested in popup.GetAllStatPageItems())
+                        yield return nested;
+                }
+            }
         }
 
         /// <summary>

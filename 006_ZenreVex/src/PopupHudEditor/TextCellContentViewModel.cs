@@ -44,14 +44,14 @@ namespace ZenreVex.PopupHudEditor
 #pragma warning disable
 				// Stored font options are used only when IsValid() is true; otherwise defaults are
 				// used.
-				this.FontOptions = new TemplatableViewModel<FontOptions, FontOptionsViewModel>(model?.TemplatableFontOptions?.IsValid() == true ? model.TemplatableFontOptions : new Templatable<FontOptions>(FontOptions.Default), x => new FontOptionsViewModel(x), _undoRedoManager);
+				this.FontOptions = new TemplatableViewModel<FontOptions, FontOptionsViewModel>(model?.TemplatableFontOptions?.IsValid() == true ? model.TemplatableFontOptions : new Templatable<FontOptions>(Common.FontOptions.Default), x => new FontOptionsViewModel(x), _undoRedoManager);
 #pragma warning restore
 			}
 			catch (System.InvalidOperationException)
 			{
 				// Same construction with default font options, used when building from the model's
 				// options throws InvalidOperationException.
-				this.FontOptions = new TemplatableViewModel<FontOptions, FontOptionsViewModel>(new Templatable<FontOptions>(FontOptions.Default), x => new FontOptionsViewModel(x), _undoRedoManager);
+				this.FontOptions = new TemplatableViewModel<FontOptions, FontOptionsViewModel>(new Templatable<FontOptions>(Common.FontOptions.Default), x => new FontOptionsViewModel(x), _undoRedoManager);
 			}
 			if (model != null)
 			{

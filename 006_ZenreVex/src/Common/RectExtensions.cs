@@ -1,0 +1,34 @@
+using System;
+using System.Windows;
+
+namespace ZenreVex.Common
+{
+    public static class RectExtensions
+    {
+        /// <summary> The point of the rect nearest to the given point (the point itself when inside). </summary>
+        public static Point GetNearestPointTo(Rect rect, Point point)
+        {
+            return new Point(Math.Min(Math.Max(point.X, rect.Left), rect.Right), Math.Min(Math.Max(point.Y, rect.Top), rect.Bottom));
+        }
+
+        /// <summary> True when the rect lies wholly inside the other one (edges may touch). </summary>
+        public static bool IsCoveredBy(this Rect rect, Rect other)
+        {
+            return other.Contains(rect);
+        }
+
+        public static Point Center(this Rect rect)
+        {
+            return new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
+        }
+    }
+
+    public static class ThicknessExtensions
+    {
+        /// <summary> Each side divided by its own divisor. </summary>
+        public static Thickness Divide(this Thickness thickness, double left, double top, double right, double bottom)
+        {
+            return new Thickness(thickness.Left / left, thickness.Top / top, thickness.Right / right, thickness.Bottom / bottom);
+        }
+    }
+}
