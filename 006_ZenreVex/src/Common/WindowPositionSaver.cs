@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Interop;
+using ZenreVex.Config;
 
 namespace ZenreVex.Common
 {

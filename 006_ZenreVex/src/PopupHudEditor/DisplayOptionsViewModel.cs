@@ -46,6 +46,10 @@ namespace ZenreVex.PopupHudEditor
 
 		#endregion
 
+		public DisplayOptionsViewModel(DisplayOptions model) : base(model)
+		{
+		}
+
 		#region Overrides of ViewModelBase<DisplayOptions>
 
 		/// <summary>

@@ -15,6 +15,11 @@ namespace ZenreVex.Common.SearchDialog
         private string searhedText;
         public event Action<string> SearchTextChanged;
 
+        public SearchBoxViewModel(ISearchBoxObserver visitor)
+        {
+            this.visitor = visitor;
+        }
+
         public string Watermark
         {
             get => watermark;

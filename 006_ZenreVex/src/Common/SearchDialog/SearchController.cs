@@ -16,6 +16,14 @@ namespace ZenreVex.Common.SearchDialog
         private readonly ISearchableFolder foldersTreeFilter;
         private string lastSearchedText;
 
+        public SearchController(ISearchableItemsProvider searchableItemsProvider, ISearchHitPolicy searchHitPolicy, ISearchableFolder foldersTreeFilter, int maxResultsCount)
+        {
+            this.searchableItemsProvider = searchableItemsProvider;
+            this.searchHitPolicy = searchHitPolicy;
+            this.foldersTreeFilter = foldersTreeFilter;
+            MaxResultsCount = maxResultsCount;
+        }
+
         public int MaxResultsCount { get; set; }
 
         public event Action<List<ISearchableItem>> SearchResultsUpdated;
