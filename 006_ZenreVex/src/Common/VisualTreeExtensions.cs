@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
@@ -47,6 +48,16 @@ namespace ZenreVex.Common
             }
 
             return null;
+        }
+
+        /// <summary> The ancestors whose DataContext is a T, nearest first. </summary>
+        public static IEnumerable<FrameworkElement> FindParentsWithDataContext<T>(this FrameworkElement child)
+        {
+            for (DependencyObject parent = GetParent(child); parent != null; parent = GetParent(parent))
+            {
+                if (parent is FrameworkElement element && element.DataContext is T)
+                    yield return element;
+            }
         }
 
         private static DependencyObject GetParent(DependencyObject element)

@@ -91,6 +91,11 @@ namespace ZenreVex.Model
             }
         }
 
+        /// <summary>
+        /// The expression stat the content shows, or null for content that shows none.
+        /// </summary>
+        public int? ContentExpressionStatId => (Content as IMultiEntityContainer<ExpressionStat>)?.EntityId;
+
         public bool ShouldBeShownIfStatisticsProhibited => Content is IShoudBeShownIfStatisticsProhibited;
 
         /// <summary>
