@@ -6,11 +6,9 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Common;
-using ZenreVex.Annotations;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
-using ZenreVex.Model.StaticClasses;
 using ZenreVex.Properties;
 using DragDrop = System.Windows.DragDrop;
 using Point = System.Windows.Point;
@@ -448,7 +446,7 @@ namespace ZenreVex.PopupHudEditor {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool HasStyle() {
-            return Content is IHasFontOptionsViewModel || Content is IHasAlignment;
+            return Content is IHasTemplatableFontOptionsViewModel || Content is IHasAlignment;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
