@@ -11,6 +11,7 @@ using ZenreVex.Hud.Helpers;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using MaterialDalronexDesign;
+using ZenreVex.Common;
 
 namespace ZenreVex.DataView
 {

@@ -6,6 +6,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using Common;
+using ZenreVex.Common;
 // ReSharper disable All
 
 namespace ZenreVex.Import

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Common;
 using ZenreVex.Config;
+using ZenreVex.Common;
 
 namespace ZenreVex.Hud.Helpers
 {
