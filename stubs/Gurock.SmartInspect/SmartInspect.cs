@@ -230,6 +230,11 @@ namespace Gurock.SmartInspect
         {
             _data.Append(key).Append('=').Append(value).AppendLine();
         }
+
+        public void AppendLine(string line)
+        {
+            _data.AppendLine(line);
+        }
     }
 
     public class InspectorViewerContext : ValueListViewerContext

@@ -1,4 +1,5 @@
 using KellermanSoftware.CompareNetObjects;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Common
@@ -13,6 +14,16 @@ namespace ZenreVex.Common
 		{
 			// Static properties and fields are left out, so only instance state decides equality.
 			return new CompareLogic(new ComparisonConfig { CompareStaticProperties = false, CompareStaticFields = false }).Compare(obj1, obj2).AreEqual;
+		}
+
+		public static double Max(params double[] values)
+		{
+			return values.Max();
+		}
+
+		public static double Min(params double[] values)
+		{
+			return values.Min();
 		}
 	}
 }

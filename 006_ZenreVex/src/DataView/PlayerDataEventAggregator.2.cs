@@ -52,7 +52,7 @@ namespace ZenreVex.DataView
 				// inside the loop.
 				foreach (var del in delegates.ToList())
 				{
-					del.Invoke(ref alive, dataObject);
+					del.Invoke(out alive, dataObject);
 
 					if (!alive)
 					{

@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using ZenreVex.Common;
 using ZenreVex.Database;
+using ZenreVex.DataModel;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using ZenreVex.Poker.Entities;
