@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Common;
 using MaterialDalronexDesign;
-using ZenreVex.DataModel;
 
 namespace ZenreVex.DataView
 {

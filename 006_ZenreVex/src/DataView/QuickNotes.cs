@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using Common;
+using ProtoBuf;
+
+namespace ZenreVex.DataView
+{
+    /// <summary>
+    /// A ready-made note text that can be added to a player in one click.
+    /// </summary>
+    [ProtoContract]
+    public class QuickNote
+    {
+        [ProtoMember(1)]
+        public string Text;
+    }
+
+    /// <summary>
+    /// The quick notes of one note group.
+    /// </summary>
+    [ProtoContract]
+    public class NoteGroupQuickNotes
+    {
+        [ProtoMember(1)]
+        public int GroupId;
+
+        [ProtoMember(2)]
+        public List<QuickNote> QuickNotes = new List<QuickNote>();
+    }
+
+    /// <summary>
+    /// Quick notes kept per note group id.
+    /// </summary>
+    public class QuickNotesRepository : KeyValueRepository<int, NoteGroupQuickNotes>
+    {
+        public QuickNotesRepository(IKeyValueRepositorySaveLoad<int, NoteGroupQuickNotes> saveLoad)
+            : base(saveLoad, x => x.GroupId)
+        {
+        }
+    }
+}
