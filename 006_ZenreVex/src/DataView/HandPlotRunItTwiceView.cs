@@ -10,6 +10,11 @@ namespace ZenreVex.DataView
     {
         private readonly RunItTwiceHandPlotInfo _runItTwiceHandPlotInfo;
 
+        public HandPlotRunItTwiceView(RunItTwiceHandPlotInfo runItTwiceHandPlotInfo)
+        {
+            _runItTwiceHandPlotInfo = runItTwiceHandPlotInfo;
+        }
+
         public void Populate()
         {
             // Top divider separating this block from the content above.

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using Common;
+using ZenreVex.DataModel;
 using ProtoBuf;
 
 namespace ZenreVex.DataView
@@ -21,7 +23,7 @@ namespace ZenreVex.DataView
     public class NoteGroupQuickNotes
     {
         [ProtoMember(1)]
-        public int GroupId;
+        public Guid GroupId;
 
         [ProtoMember(2)]
         public List<QuickNote> QuickNotes = new List<QuickNote>();
@@ -30,11 +32,21 @@ namespace ZenreVex.DataView
     /// <summary>
     /// Quick notes kept per note group id.
     /// </summary>
-    public class QuickNotesRepository : KeyValueRepository<int, NoteGroupQuickNotes>
+    public class QuickNotesRepository : KeyValueRepository<Guid, NoteGroupQuickNotes>
     {
-        public QuickNotesRepository(IKeyValueRepositorySaveLoad<int, NoteGroupQuickNotes> saveLoad)
+        public QuickNotesRepository(IKeyValueRepositorySaveLoad<Guid, NoteGroupQuickNotes> saveLoad)
             : base(saveLoad, x => x.GroupId)
         {
         }
+    }
+
+    /// <summary>
+    /// Tells that a quick note was added to a player under the given note group.
+    /// </summary>
+    public class QuickNoteAddedEventArgs
+    {
+        public Guid NoteGroupId;
+
+        public Note Note;
     }
 }
