@@ -9,5 +9,10 @@ namespace ZenreVex.DataModel
         {
             return (double)timeSpan.Ticks / divisor.Ticks;
         }
+
+        public static TimeSpan Multiply(this TimeSpan timeSpan, double factor)
+        {
+            return TimeSpan.FromTicks((long)Math.Round(timeSpan.Ticks * factor));
+        }
     }
 }

@@ -42,10 +42,10 @@ namespace ZenreVex.DataView
             {
                 Background = Popup.Background.ToBrush(),
                 TabStripPlacement = Popup.TabsPlacement == ZenreVex.Model.PopupTabsPlacement.Top
-                    ? Dock.Top
+                    ? System.Windows.Controls.Dock.Top
                     : Popup.TabsPlacement == ZenreVex.Model.PopupTabsPlacement.LeftTop
-                        ? Dock.Left
-                        : Dock.Bottom,
+                        ? System.Windows.Controls.Dock.Left
+                        : System.Windows.Controls.Dock.Bottom,
                 Style = ManualPopupStyle.Value,
                 HeaderBackgroundBrush = Popup.Background.ToBrush(),
             };

@@ -53,7 +53,7 @@ namespace ZenreVex.DataView
 
             foreach (ActionInHand a in streetData.Actions)
             {
-                if (a.Type == ActionType.Fold)
+                if (a.Type == ActionTypes.Fold)
                 {
                     foldsCount++;
                     foldActions.Add(a);
