@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using ZenreVex.DataView;
-using ZenreVex.Hands;
 using ZenreVex.Model;
 using ZenreVex.Poker.Entities;
 using Boolean = System.Boolean;
