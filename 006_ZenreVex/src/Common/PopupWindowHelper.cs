@@ -29,5 +29,14 @@ namespace ZenreVex.Common
 			if (window != null)
 				SetIsPinned(window, true);
 		}
+
+		/// <summary>
+		/// Closes the window unless it is pinned.
+		/// </summary>
+		public static void CloseIfNotPinned(Window window)
+		{
+			if (!GetIsPinned(window))
+				window.Close();
+		}
 	}
 }

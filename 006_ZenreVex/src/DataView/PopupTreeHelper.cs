@@ -336,7 +336,7 @@ namespace ZenreVex.DataView
         /// <param name="el"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void CloseAllChildPopupsOfParentWindow(DependencyObject el) =>
-            CloseAllChildPopups(UIElementExtensions.FindParentWindow(el));
+            CloseAllChildPopups(el.FindParentWindow());
 
         /// <summary>
         ///     Close child popup of popup's element.
