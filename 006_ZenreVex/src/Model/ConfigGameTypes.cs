@@ -18,8 +18,8 @@ namespace ZenreVex.Model
 		private static ConfigGameTypes mai;
 		[ProtoMember(1)] public List<GameTypeOption> GameTypes;
 		[ProtoMember(2)] public bool RequiresProfilesDialog;
-		[ProtoMember(3)] public ExpirableList<GameTypeOption> PreviousGameTypesInPopup;
-		[ProtoMember(4)] public ExpirableList<GameTypeOption> PreviousGameTypesInHud;
+		[ProtoMember(3)] public ExpirableList<GameTypeOption> PreviousGameTypesInPopup = new ExpirableList<GameTypeOption>();
+		[ProtoMember(4)] public ExpirableList<GameTypeOption> PreviousGameTypesInHud = new ExpirableList<GameTypeOption>();
 		
 
 
