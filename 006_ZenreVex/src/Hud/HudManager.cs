@@ -57,6 +57,22 @@ namespace ZenreVex.Hud
 
 		#endregion
 
+		/// <summary>
+		/// Takes the table finder the HUD module registers and the table players' cache registered before it;
+		/// the overlay items' moves are saved as HUD offsets.
+		/// </summary>
+		public HudManager(IFindTable findTable)
+		{
+			this.findTable = findTable;
+			TableHudManagers = new Dictionary<IntPtr, TableHudManager>();
+			tablesPsdCache = Get<TablesPsdCache>();
+
+			EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(OnStatPageItemMovedInHud, true);
+			EventAggregator.GetEvent<HudMenuMoved>().Subscribe(OnHudMenuMoved, true);
+			EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(OnShowdownSeatViewMoved, true);
+			EventAggregator.GetEvent<ShowdownBoardViewMoved>().Subscribe(OnShowdownBoardViewMoved, true);
+		}
+
 		#region Methods
 
 		/// <summary>

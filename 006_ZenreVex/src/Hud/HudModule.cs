@@ -10,9 +10,9 @@ namespace ZenreVex.Hud
 
     public void Initialize()
     {
-      // The same FindTableDynamic instance is registered as IFindTable and handed to HudManager,
+      // The same FindTableHelper instance is registered as IFindTable and handed to HudManager,
       // so both use one table finder.
-      var findTable = new FindTableDynamic();
+      var findTable = new FindTableHelper();
       Workflow.RegisterInstance<IFindTable>( findTable );
       Workflow.RegisterInstance( new TableByGamenumberProvider() );
       Workflow.RegisterInstance( new DeanonimManager() );

@@ -24,6 +24,15 @@ namespace ZenreVex.Poker
             return GetField(room)?.GetCustomAttribute<NameAttribute>()?.Value ?? room.ToString();
         }
 
+        /// <summary>
+        /// The window class of the room's table windows; null where the attribute is missing, so the
+        /// table search then takes windows of any class.
+        /// </summary>
+        public static string GetClassName(this Rooms room)
+        {
+            return GetField(room)?.GetCustomAttribute<ClassNameAttribute>()?.Value;
+        }
+
         private static FieldInfo GetField(Rooms room)
         {
             return typeof(Rooms).GetField(room.ToString());
