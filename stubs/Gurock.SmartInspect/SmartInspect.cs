@@ -113,6 +113,8 @@ namespace Gurock.SmartInspect
 
         public Level Level { get; set; } = Level.Debug;
 
+        public bool IsOn() => Active && Parent.Enabled;
+
         public bool IsOn(Level level) => Active && Parent.Enabled && level >= Level && level >= Parent.Level;
 
         private void Write(Level level, LogEntryType type, string title, string text = null)

@@ -65,6 +65,21 @@ namespace ZenreVex.Hud
         public global::Common.SessionAdvanced Log;
         private long? _lastAnonymizedTableHudUpdateOnHand;
 
+        /// <summary>
+        /// One manager per table window; its log session is named after the window until a hand
+        /// gives the table's name.
+        /// </summary>
+        public TableHudManager(IntPtr tableHwnd, ZenreVex.Poker.Rooms room, bool isHudsEditor)
+        {
+            TableHwnd = tableHwnd;
+            Room = room;
+            Log = LogSessions.GetSession(tableHwnd.ToString());
+            _regHelper = Workflow.Get<IRegHelper>();
+            _tablesPsdCache = Workflow.Get<TablesPsdCache>();
+            _tableDynamicHandFlow = new TableDynamicHandsFlow();
+            _handFromMessagesProviders = new Dictionary<SideSoftware, HandFromMessageManager>();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void HandleDynamicMsg(DynamicMessagesSequence msg)
         {

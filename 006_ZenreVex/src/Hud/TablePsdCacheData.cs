@@ -23,6 +23,14 @@ namespace ZenreVex.Hud
 
 		private readonly PlayersBaseStatsRepository _playersBaseStatsRepository;
 
+		public TablePsdCacheData(TablePsdCacheId tableId)
+		{
+			TableId = tableId;
+			Datas = new Dictionary<string, PlayerStatisticsData>();
+			_locker = new object();
+			_playersBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PlayerStatisticsData FindData(string nickname)
 		{

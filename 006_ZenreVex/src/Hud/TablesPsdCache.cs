@@ -30,6 +30,17 @@ namespace ZenreVex.Hud
 
 		private readonly object _locker;
 
+		/// <summary>
+		/// Fills the window caches from every statistics change of a played hand.
+		/// </summary>
+		public TablesPsdCache()
+		{
+			TableDatas = new Dictionary<IntPtr, TablePsdCacheData>();
+			_absentPlayers = new List<AbsentPlayer>();
+			_locker = new object();
+			Workflow.EventAggregator.GetEvent<PsdChanged>().Subscribe(this_PsdChanged, true);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PlayerStatisticsData FindPsd(TablePsdCacheId tableId, string nickname)
 		{
