@@ -5,14 +5,10 @@ using System.Threading.Tasks;
 using Common;
 using static Common.Workflow;
 using Gurock.SmartInspect;
-using ZenreVex.ClientServer.Shared;
 using ZenreVex.Common;
 using ZenreVex.Database;
-using ZenreVex.Hud.Deltas;
 using ZenreVex.Hud.Entities;
 using ZenreVex.Import;
-using ZenreVex.Localization;
-using ZenreVex.MiscEvents;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 

@@ -9,16 +9,13 @@ namespace ZenreVex.Hud
     using System.Windows.Controls;
     using System.Windows.Threading;
     using Common;
-    using Common.Log;
     using Config;
     using Entities;
     using global::Common;
     using Hud.Entities;
     using CalsaLia;
     using ZenreVex.Database;
-    using ZenreVex.Handling;
     using ZenreVex.Model;
-    using ZenreVex.ParseAndProcess.Types;
 
     public class TableHudManager : ISwitchProfileDialogObserver, IDisposable
     {
