@@ -29,5 +29,21 @@ namespace ZenreVex.Hud
 				sideSoftware == SideSoftware.PacificCaption || sideSoftware == SideSoftware.PacificCaption2 ||
 				sideSoftware == SideSoftware.FullTiltCaption;
 		}
+
+		/// <summary>
+		/// The programs of Pacific's tables (its SideSoftware attribute).
+		/// </summary>
+		public static bool IsPacific(this SideSoftware sideSoftware)
+		{
+			return sideSoftware.ToRoom() == Rooms.Pacific;
+		}
+
+		/// <summary>
+		/// The program's short name in logs: its member name.
+		/// </summary>
+		public static string ToAbbr(this SideSoftware sideSoftware)
+		{
+			return sideSoftware.ToString();
+		}
 	}
 }

@@ -32,6 +32,15 @@ namespace ZenreVex.Import
 				.Subscribe(x => IsAtLeastOneHandAutoImported = false);
 		}
 
+		/// <summary>
+		/// Works with the registered reg helper and base stats repository.
+		/// </summary>
+		public AutoImportHelper()
+		{
+			regHelper = Workflow.Get<IRegHelper>();
+			statsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+		}
+
 		public int ImportFreshHandsFromFolders(TimeSpan freshFilesMaxAge)
 		{
 			IEnumerable<string> freshFiles = GetFreshFilesToAutoImport(freshFilesMaxAge);
