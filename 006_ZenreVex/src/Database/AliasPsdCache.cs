@@ -12,6 +12,15 @@ namespace ZenreVex.Database
 	{
 		private readonly PsdCache cache;
 
+		/// <summary>
+		/// An alias's statistics are the sum of its players' ones in the given cache; LoadItem loads them.
+		/// </summary>
+		public AliasPsdCache(PsdCache cache)
+			: base((Func<int, PlayerStatisticsData>)null)
+		{
+			this.cache = cache;
+		}
+
 		public PlayerStatisticsData GetAliasPsd(int aliasId)
 		{
 			return GetItem(aliasId);

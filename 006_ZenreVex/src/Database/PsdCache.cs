@@ -17,6 +17,14 @@ namespace ZenreVex.Database
     /// </summary>
     public class PsdCache : KeyValueCache<NicknameRoom, PlayerStatisticsData>, IPlayerStatisticsDataProvider
     {
+        /// <summary>
+        /// Items are loaded by LoadItem, from the database.
+        /// </summary>
+        public PsdCache()
+            : base((Func<NicknameRoom, PlayerStatisticsData>)null)
+        {
+        }
+
         #region Properties
 
         /// <summary>

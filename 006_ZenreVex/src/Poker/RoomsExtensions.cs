@@ -25,8 +25,8 @@ namespace ZenreVex.Poker
         }
 
         /// <summary>
-        /// The window class of the room's table windows; null where the attribute is missing, so the
-        /// table search then takes windows of any class.
+        /// The window class of the room's tables, as its ClassName attribute gives it; null where
+        /// the attribute is missing.
         /// </summary>
         public static string GetClassName(this Rooms room)
         {
