@@ -9,16 +9,13 @@ namespace ZenreVex.Hud
     using System.Windows.Controls;
     using System.Windows.Threading;
     using Common;
-    using Common.Log;
     using Config;
     using Entities;
     using global::Common;
     using Hud.Entities;
     using CalsaLia;
     using ZenreVex.Database;
-    using ZenreVex.Handling;
     using ZenreVex.Model;
-    using ZenreVex.ParseAndProcess.Types;
 
     public class TableHudManager : ISwitchProfileDialogObserver, IDisposable
     {
@@ -64,6 +61,21 @@ namespace ZenreVex.Hud
 
         public global::Common.SessionAdvanced Log;
         private long? _lastAnonymizedTableHudUpdateOnHand;
+
+        /// <summary>
+        /// One manager per table window; its log session is named after the window until a hand
+        /// gives the table's name.
+        /// </summary>
+        public TableHudManager(IntPtr tableHwnd, ZenreVex.Poker.Rooms room, bool isHudsEditor)
+        {
+            TableHwnd = tableHwnd;
+            Room = room;
+            Log = LogSessions.GetSession(tableHwnd.ToString());
+            _regHelper = Workflow.Get<IRegHelper>();
+            _tablesPsdCache = Workflow.Get<TablesPsdCache>();
+            _tableDynamicHandFlow = new TableDynamicHandsFlow();
+            _handFromMessagesProviders = new Dictionary<SideSoftware, HandFromMessageManager>();
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void HandleDynamicMsg(DynamicMessagesSequence msg)
