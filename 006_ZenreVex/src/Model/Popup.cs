@@ -82,6 +82,14 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
+        /// The cells of every stats table on the pages, those of nested popups included.
+        /// </summary>
+        public IEnumerable<StatsTableCell> GetAllCells()
+        {
+            return GetAllStatPageItems().Select(x => x.Content).OfType<StatsTable>().Where(x => x.Cells != null).SelectMany(x => x.Cells);
+        }
+
+        /// <summary>
         /// The notes containers on every page, those of nested popups included.
         /// </summary>
         public IEnumerable<NotesContainer> GetAllNotesContainers()
