@@ -51,6 +51,15 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
+        /// The name of the entity's file in its folder: its id and the extension of its type, as
+        /// its repository saves it.
+        /// </summary>
+        public static string GetFileName<T>(this T entity) where T : MultiEntity
+        {
+            return entity.Id + PathsProvider.GetExtension<T>();
+        }
+
+        /// <summary>
         /// Puts the entity in its repository in place of the one with the same id (or adds it),
         /// writes its file and tells subscribers it was saved.
         /// </summary>
