@@ -1,6 +1,7 @@
 using Common;
 using ZenreVex.Config;
 using ZenreVex.Model;
+using ZenreVex.Poker;
 using System;
 using System.Linq;
 

@@ -18,7 +18,7 @@ namespace ZenreVex.Common
         /// The single-bit values of a flags enum that are set in value, lowest bit first;
         /// combined values (such as an "all" value) are never returned.
         /// </summary>
-        public static IEnumerable<T> GetFlags<T>(T value) where T : Enum
+        public static IEnumerable<T> GetFlags<T>(this T value) where T : Enum
         {
             ulong bits = Convert.ToUInt64(value);
             return GetValues<T>()

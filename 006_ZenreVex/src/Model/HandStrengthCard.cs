@@ -16,7 +16,11 @@ namespace ZenreVex.Model
         And,
         Not,
         AndNot,
-        OrNot
+        OrNot,
+        // The operators of cards converted from the 2.0 version.
+        None,
+        CardCell,
+        NotCardCell
     }
 
     /// <summary>

@@ -19,6 +19,13 @@ namespace ZenreVex.Model
         [ProtoMember(1)]
         public HandStrengthCard Card;
 
+        /// <summary> The 169 preflop hands the filter takes (set by the 2.0 converter). </summary>
+        [ProtoMember(2)]
+        public bool[] PreflopRange;
+
+        [ProtoMember(3)]
+        public bool IsFullPreflopRange;
+
         /// <summary>
         /// No card, or a card without conditions.
         /// </summary>

@@ -1,5 +1,3 @@
-// Not built yet (extension .pending): waits for 006's Filter, FilterGroup, configs, PathsProvider and hand strength
-// classes; rename to ConverterTests.cs when ConfigConverter and FilterConverter compile.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,12 +38,12 @@ namespace CalsaLia.Tests.ConvertFrom20
             new SaveLoadObjectXML().SaveObject(dir + "\\Config\\boardGroups.cg",
                 new Old.ConfigBoardGroups { FlopGroups = new List<int> { 1, 2 }, TurnGroups = new List<int>(), RiverGroups = new List<int> { 4 } });
 
-            var config = ConfigConverter.ConvertConfig<Old.ConfigBoardGroups, ZenreVex.Config.ConfigBoardGroups>("\\Config\\boardGroups.cg");
+            var config = ConfigConverter.ConvertConfig<Old.ConfigBoardGroups, global::ZenreVex.Config.ConfigBoardGroups>("\\Config\\boardGroups.cg");
 
             Assert.Equal(new[] { 1, 2 }, config.FlopGroups);
             Assert.Equal(new[] { 4 }, config.RiverGroups);
             Assert.False(File.Exists(dir + "\\Config\\boardGroups.cg"));
-            Assert.Equal(new[] { 1, 2 }, new SaveLoadObjectProto().LoadObject<ZenreVex.Config.ConfigBoardGroups>(config.Path).FlopGroups);
+            Assert.Equal(new[] { 1, 2 }, new SaveLoadObjectProto().LoadObject<global::ZenreVex.Config.ConfigBoardGroups>(config.Path).FlopGroups);
         }
 
         [Fact]
@@ -53,8 +51,8 @@ namespace CalsaLia.Tests.ConvertFrom20
         {
             File.WriteAllText(dir + "\\Config\\postflopGroups.cg", "not xml");
 
-            Assert.Null(ConfigConverter.ConvertConfig<Old.ConfigBoardGroups, ZenreVex.Config.ConfigBoardGroups>("\\Config\\boardGroups.cg"));
-            Assert.Null(ConfigConverter.ConvertConfig<Old.ConfigPostflopDiagramGroups, ZenreVex.Config.ConfigPostflopDiagram>("\\Config\\postflopGroups.cg"));
+            Assert.Null(ConfigConverter.ConvertConfig<Old.ConfigBoardGroups, global::ZenreVex.Config.ConfigBoardGroups>("\\Config\\boardGroups.cg"));
+            Assert.Null(ConfigConverter.ConvertConfig<Old.ConfigPostflopDiagramGroups, global::ZenreVex.Config.ConfigPostflopDiagram>("\\Config\\postflopGroups.cg"));
             Assert.True(File.Exists(dir + "\\Config\\postflopGroups.cg"));
         }
 
@@ -108,14 +106,10 @@ namespace CalsaLia.Tests.ConvertFrom20
         }
 
         [Fact]
-        public void OldFilterFileIsSavedAsANewFilterWithOpenBoundsAsInfinity()
+        public void OldFilterBecomesANewFilterWithOpenBoundsAsInfinity()
         {
-            new SaveLoadObjectProto(Old.ProtobufOldModel.Model).SaveObject(dir + "\\Config\\Filters\\F1.filter", OldFilter("F1", "(1)|(2)"));
-
-            FilterConverter.ConvertFilters();
-
-            string[] saved = Directory.GetFiles(PathsProvider.GetAbsoluteDir<Filter>(), "*" + PathsProvider.GetExtension<Filter>(), SearchOption.AllDirectories);
-            Filter filter = saved.Select(x => new SaveLoadObjectProto().TryLoadObject<Filter>(x)).Single(x => x?.Name == "F1");
+            // Converted in memory: saving a new Filter through protobuf loads WPF types, which Mono lacks.
+            Filter filter = FilterConverter.ConvertFilter(OldFilter("F1", "(1)|(2)"));
 
             ActionInFilter action = filter.Streets[0].ActionRows[0].Actions[0];
             Assert.Equal(0.5, action.Pars[ActionParameters.AmountToPotLeft]);
