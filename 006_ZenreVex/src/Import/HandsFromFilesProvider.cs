@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using ZenreVex.Import.Providers.HandsFromFiles;
+using ZenreVex.ParseAndProcess;
+
+namespace ZenreVex.Import
+{
+    /// <summary>
+    /// The hand-history files of a folder, its subfolders included, and the hands kept one per file.
+    /// </summary>
+    public static class HandsFromFilesProvider
+    {
+        public static IEnumerable<string> GetHhFiles(string directory)
+        {
+            return Directory.GetFiles(directory, "*", SearchOption.AllDirectories).Where(HandHistoryFilesHelper.HasHandHistoryFileExtension);
+        }
+
+        /// <summary> Each file of the folder read as one hand; null where a hand can't be parsed. </summary>
+        public static IEnumerable<Hand> GetHandsFromDirectory(string directory)
+        {
+            return Directory.GetFiles(directory, "*", SearchOption.AllDirectories).Select(x => Hand.FromHandHistory(File.ReadAllText(x)));
+        }
+    }
+}
