@@ -24,6 +24,15 @@ namespace ZenreVex.Poker
             return GetField(room)?.GetCustomAttribute<NameAttribute>()?.Value ?? room.ToString();
         }
 
+        /// <summary>
+        /// The window class of the room's tables, as its ClassName attribute gives it; null where
+        /// the attribute is missing.
+        /// </summary>
+        public static string GetClassName(this Rooms room)
+        {
+            return GetField(room)?.GetCustomAttribute<ClassNameAttribute>()?.Value;
+        }
+
         private static FieldInfo GetField(Rooms room)
         {
             return typeof(Rooms).GetField(room.ToString());
