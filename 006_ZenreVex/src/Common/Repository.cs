@@ -44,17 +44,18 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
-        /// Adds every entity saved under the directory, subfolders included; each keeps the folder
-        /// it was found in. A file that can't be read is skipped.
+        /// Adds every entity saved under the directory, subfolders included, the locked (encrypted)
+        /// files of packs too; each keeps the folder it was found in. A file that can't be read is
+        /// skipped.
         /// </summary>
         public Repository<T> Load()
         {
             if (!Directory.Exists(directory))
                 return this;
 
-            foreach (string file in Directory.GetFiles(directory, "*" + extension, SearchOption.AllDirectories))
+            foreach (string file in Model.LockedObjectHelper.GetMultiEntityFiles<T>(directory, SearchOption.AllDirectories))
             {
-                T entity = saveLoadService.TryLoadObject<T>(file);
+                T entity = file.EndsWith(PathsProvider.GetExtensionLocked<T>()) ? TryLoadLocked(file) : saveLoadService.TryLoadObject<T>(file);
                 if (entity == null)
                     continue;
                 entity.PathDirectory = Path.GetDirectoryName(file);
@@ -62,6 +63,19 @@ namespace ZenreVex.Common
             }
 
             return this;
+        }
+
+        private static T TryLoadLocked(string file)
+        {
+            try
+            {
+                return Model.LockedObjectHelper.LoadLockedEntity<T>(file);
+            }
+            catch (Exception e)
+            {
+                LogSessions.Main.LogException("Locked entity can't be read: " + file, e);
+                return null;
+            }
         }
 
         public T GetById(int id)
