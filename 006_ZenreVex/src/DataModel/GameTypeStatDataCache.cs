@@ -12,6 +12,15 @@ namespace ZenreVex.DataModel
     {
         public PlayerStatisticsData Psd { get; set; }
 
+        public GameTypeStatDataCache() : base((System.Func<int, GameTypeStatData>)null)
+        {
+        }
+
+        public override GameTypeStatData LoadItem(int key)
+        {
+            return CalculateValue(key);
+        }
+
         private GameTypeStatData CalculateValue(int key)
         {
             // Psd must be set before a value is computed, or the lookup below throws.

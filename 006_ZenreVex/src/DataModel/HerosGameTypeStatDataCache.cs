@@ -13,6 +13,15 @@ namespace ZenreVex.DataModel
     {
         public PlayerStatisticsData Psd { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
+        public HerosGameTypeStatDataCache() : base((System.Func<HerosGameTypeDataKey, GameTypeStatData>)null)
+        {
+        }
+
+        public override GameTypeStatData LoadItem(HerosGameTypeDataKey key)
+        {
+            return GetHerosGameTypeData(key);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private GameTypeStatData GetHerosGameTypeData(HerosGameTypeDataKey key) => GetHerosGameTypeData(null, ConfigGameTypes.I.FindGameType(key.GameTypeOptionId), key);
 

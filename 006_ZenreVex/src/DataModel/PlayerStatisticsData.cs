@@ -8,6 +8,7 @@ namespace ZenreVex.DataModel
 	using global::Common;
 
 	using ZenreVex.Common;
+	using ZenreVex.DataView.Controls;
 	using ZenreVex.Model;
 	using ZenreVex.Poker;
 
@@ -85,6 +86,12 @@ namespace ZenreVex.DataModel
 		public GameTypeStatDataCache GameTypeStatDataCache;
 
 		public HerosGameTypeStatDataCache HerosGameTypeStatDataCache;
+
+		public PlayerStatisticsData()
+		{
+			GameTypeStatDataCache = new GameTypeStatDataCache { Psd = this };
+			HerosGameTypeStatDataCache = new HerosGameTypeStatDataCache { Psd = this };
+		}
 		#endregion
 
 		#region Additional logic flags
@@ -154,7 +161,7 @@ namespace ZenreVex.DataModel
 				}
 				else
 				{
-					return new SinglePlayersProvider(Player);
+					return new SinglePlayerProvider(Player);
 				}
 			}
 		}

@@ -11,6 +11,11 @@ namespace ZenreVex.DataView.Controls
     {
         private readonly NicknameRoom _player;
 
+        public SinglePlayerProvider(NicknameRoom player)
+        {
+            _player = player;
+        }
+
         public IEnumerable<NicknameRoom> GetPlayers()
         {
             yield return _player;
