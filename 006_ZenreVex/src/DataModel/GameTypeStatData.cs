@@ -15,7 +15,7 @@ namespace ZenreVex.DataModel
     public class GameTypeStatData
     {
         [ProtoMember(1)]
-        public Dictionary<ushort, StatData> FiltersData;
+        public Dictionary<ushort, StatData> FiltersData = new Dictionary<ushort, StatData>();
         [ProtoMember(2)]
         public int HandsCount { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         [ProtoMember(3)]
