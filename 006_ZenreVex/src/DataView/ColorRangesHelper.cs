@@ -5,10 +5,10 @@ using ZenreVex.Model;
 
 namespace ZenreVex.DataView
 {
-    public class ColorRangesHelper
+    public static class ColorRangesHelper
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string GetColor(List<ColorRange> colorRanges, double? statValue)
+        public static string GetColor(this List<ColorRange> colorRanges, double? statValue)
         {
             // A null value gets no colour; otherwise the first range containing the value wins, so
             // earlier ranges take priority where ranges overlap, and no match also gives null.

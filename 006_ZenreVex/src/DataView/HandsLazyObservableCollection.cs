@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using ZenreVex.Common.Infrastructure;
 using ZenreVex.Database;
 using ZenreVex.ParseAndProcess;
@@ -7,6 +8,10 @@ namespace ZenreVex.DataView
 {
     public class HandsLazyObservableCollection : LazyObservableCollection<Int32, Hand>
     {
+        public HandsLazyObservableCollection(List<int> handIds) : base(handIds)
+        {
+        }
+
         /// <summary>
         /// Called with a hand id to produce the Hand when it is loaded; each call goes to the
         /// database provider.

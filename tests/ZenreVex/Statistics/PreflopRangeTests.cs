@@ -34,6 +34,7 @@ namespace CalsaLia.Tests.ZenreVex.Statistics
             Assert.False(notPairs.IsAllPairs);
             Assert.False(pairs.Equals(notPairs));
             Assert.True(pairs.Equals(new PreflopRangeHoldem { PreflopHandNumbers = new List<byte>(pairs.PreflopHandNumbers.AsEnumerable().Reverse()) }));
+            Assert.True(new PreflopRangeHoldem(pairs.Range).IsAllPairs);
         }
     }
 }

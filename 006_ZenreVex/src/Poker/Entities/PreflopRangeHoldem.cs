@@ -16,6 +16,18 @@ namespace ZenreVex.Poker.Entities
     {
         private bool[] _range;
 
+        public PreflopRangeHoldem()
+        {
+        }
+
+        /// <summary>
+        /// The range of the cells set in the 169-cell grid.
+        /// </summary>
+        public PreflopRangeHoldem(bool[] range)
+        {
+            this.PreflopHandNumbers = ToHandNumbers(range).ToList();
+        }
+
         [ProtoMember(1)]
         public List<byte> PreflopHandNumbers { [MethodImpl(MethodImplOptions.NoInlining)]get; [MethodImpl(MethodImplOptions.NoInlining)]set; }
 
