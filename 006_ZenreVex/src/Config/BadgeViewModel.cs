@@ -20,6 +20,11 @@ namespace ZenreVex.Config
     /// </summary>
     public class BadgeViewModel : MultiEntityViewModel<Badge>
     {
+        public BadgeViewModel(Badge model)
+            : base(model)
+        {
+        }
+
         public override void SetModel(Badge model)
         {
             base.SetModel(model);

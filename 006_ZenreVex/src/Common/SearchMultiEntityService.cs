@@ -1,0 +1,6 @@
+namespace ZenreVex.Common
+{
+    public class SearchMultiEntityService<T> : ISearchEntityService<T> where T : MultiEntity
+    {
+    }
+}
