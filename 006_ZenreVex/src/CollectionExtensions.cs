@@ -23,5 +23,11 @@ namespace ZenreVex
         {
             items.RemoveAt(items.Count - 1);
         }
+
+        /// <summary> The item before the last one of a list of at least two items. </summary>
+        public static T PrevLast<T>(this IList<T> items)
+        {
+            return items[items.Count - 2];
+        }
     }
 }

@@ -14,6 +14,13 @@ namespace ZenreVex.FilterEditor
     /// </summary>
     public class BetSizingTabViewModel : ViewModelBase<Filter>, IUndoRedoScope, ISelectable
     {
+        public BetSizingTabViewModel(Filter model, UndoRedoManager undoRedoManager)
+            : base(model, false)
+        {
+            UndoRedoManager = undoRedoManager;
+            SetModel(model);
+        }
+
         private UndoRedoManager undoRedoManager;
         private ListViewModel<BetSizingOption, BetSizingOptionViewModel> betSizingOptions;
         private bool isDefault;

@@ -10,6 +10,14 @@ namespace ZenreVex.FilterEditor
 {
     public class FilterActionTabViewModel : ViewModelBase<Filter>, ISelectable, ISelectionScope, IUndoRedoScope
     {
+        public FilterActionTabViewModel(Filter model, UndoRedoManager undoRedoManager, bool setModel, object parent)
+            : base(model, false, parent)
+        {
+            UndoRedoManager = undoRedoManager;
+            if (setModel)
+                SetModel(model);
+        }
+
         private UndoRedoManager undoRedoManager = null;
 
         private bool isInitializing;

@@ -17,6 +17,11 @@ namespace ZenreVex.FilterEditor
     {
         private const double FILTERS_PANEL_MIN_WIDTH = 325;
 
+        public FilterEditorWindow()
+        {
+            InitializeComponent();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void FiltersPanelView_ThumbDragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
         {

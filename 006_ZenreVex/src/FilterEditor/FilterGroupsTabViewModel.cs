@@ -9,6 +9,13 @@ namespace ZenreVex.FilterEditor
 {
     public class FilterGroupsTabViewModel : global::Common.ViewModelBase<Filter>, ISelectable, IUndoRedoScope
     {
+        public FilterGroupsTabViewModel(Filter model, UndoRedoManager undoRedoManager)
+            : base(model, false)
+        {
+            UndoRedoManager = undoRedoManager;
+            SetModel(model);
+        }
+
         private UndoRedoManager _undoRedoManager;
 
         private AvailableFilterGroupsViewModel _availableGroups;

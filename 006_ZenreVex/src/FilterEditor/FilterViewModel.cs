@@ -13,6 +13,12 @@ namespace ZenreVex.FilterEditor
     /// </summary>
     public class FilterViewModel : ViewModelBase<Filter>
     {
+        public FilterViewModel(Filter model)
+            : base(model)
+        {
+            InitSaveCommand();
+        }
+
         public UndoRedoManager UndoRedoManager = new UndoRedoManager();
 
         private string name;

@@ -11,6 +11,12 @@ namespace ZenreVex.FilterEditor
     /// </summary>
     public class HandStrengthCardOperatorViewModel : ViewModelBase<HandStrengthCardOperator>, ISelectable
     {
+        public HandStrengthCardOperatorViewModel(HandStrengthCardOperator model, ZenreVex.Common.UndoRedo.Zenmenia.UndoRedoManager undoRedoManager, object parent, bool setModel)
+            : base(model, setModel, parent)
+        {
+            _undoRedoManager = undoRedoManager;
+        }
+
         #region Fields
 
         private readonly ZenreVex.Common.UndoRedo.Zenmenia.UndoRedoManager _undoRedoManager;

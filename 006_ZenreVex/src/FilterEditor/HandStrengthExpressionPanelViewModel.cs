@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Input;
 using Common;
+using JalriVo.Common;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
@@ -13,6 +14,24 @@ namespace ZenreVex.FilterEditor;
 
 public class HandStrengthExpressionPanelViewModel : ViewModelBase<HandStrengthCard>, ISelectionScope
 {
+	public HandStrengthExpressionPanelViewModel(HandStrengthCard model, UndoRedoManager undoRedoManager, bool setModel)
+		: base(model, false)
+	{
+		_undoRedoManager = undoRedoManager;
+		Cards = new ObservableCollection<HandStrengthCardViewModel>();
+		Cards.CollectionChanged += cardsCollectionChanged;
+		Cards.CollectionChanged += (o, e) => e.NewItems?.Cast<HandStrengthCardViewModel>().ForEach(card =>
+		{
+			card.IsEmptyChanged -= cardIsEmptyChanged;
+			card.IsEmptyChanged += cardIsEmptyChanged;
+			card.IsEmptyChanged -= card_PropertyChanged;
+			card.IsEmptyChanged += card_PropertyChanged;
+		});
+		createCommands();
+		if (setModel)
+			SetModel(model);
+	}
+
 	[UndoRedoTestIgnore]
 	private readonly UndoRedoManager _undoRedoManager;
 

@@ -12,6 +12,14 @@ namespace ZenreVex.FilterEditor
     /// </summary>
     public class HandStrengthTabViewModel : ViewModelBase<Filter>, ISelectable, IUndoRedoScope
     {
+        public HandStrengthTabViewModel(Filter model, UndoRedoManager undoRedoManager, bool setModel, object parent)
+            : base(model, false, parent)
+        {
+            UndoRedoManager = undoRedoManager;
+            if (setModel)
+                SetModel(model);
+        }
+
         public UndoRedoManager UndoRedoManager { get; set; }
 
         public event Action<HandStrengthTabViewModel> Selected;

@@ -5,8 +5,8 @@ using ZenreVex.Model;
 namespace ZenreVex.FilterEditor
 {
     /// <summary>
-    /// The preflop tab of the filter editor. It holds no values of its own (the filter view model
-    /// edits the second-diagram flag); it tells the filter view model when it gets selected.
+    /// The preflop tab of the filter editor. It shows the filter's hand details (the filter view
+    /// model edits the second-diagram flag); it tells the filter view model when it gets selected.
     /// </summary>
     public class PreflopTabViewModel : global::Common.ViewModelBase<Filter>, ISelectable
     {
@@ -16,7 +16,10 @@ namespace ZenreVex.FilterEditor
 
         public PreflopTabViewModel(Filter model) : base(model)
         {
+            HandDetails = new HandDetailsViewModel(model);
         }
+
+        public HandDetailsViewModel HandDetails { get; }
 
         public bool IsSelected
         {
