@@ -1,0 +1,11 @@
+using Common;
+
+namespace ZenreVex.PopupHudEditor.AddItemsToolbar
+{
+    /// <summary>
+    /// The button of the editor's add-items toolbar that adds a preflop diagram to the stat page.
+    /// </summary>
+    public class AddPreflopDiagramButtonViewModel : ObservableObject
+    {
+    }
+}
