@@ -185,7 +185,7 @@ namespace ZenreVex.Config
 
         public void OpenExpressionHelperExecute()
         {
-            UrlHelper.OpenUrl(ConfigLanguage.I.Language == Language.English ?
+            UrlHelper.OpenUrl(ConfigLanguage.I.Language == Languages.English ?
                             "http://help.example/Help/Index/ExpressionSyntax" :
                             "http://help.example/Help/Index/ExpressionSyntax", logSession:
                             LogSessions.Main);

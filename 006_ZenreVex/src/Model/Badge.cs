@@ -34,6 +34,12 @@ namespace ZenreVex.Model
         [ProtoMember(6)]
         public FontOptions FontOptions;
 
+        /// <summary>
+        /// The condition a player must meet to get the badge.
+        /// </summary>
+        [ProtoMember(7)]
+        public StatisticalExpression StatisticalExpression;
+
         public string ImageFilePath => Directories.Images + @"\" + ImageFileName;
     }
 }
