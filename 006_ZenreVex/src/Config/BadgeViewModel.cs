@@ -20,6 +20,11 @@ namespace ZenreVex.Config
     /// </summary>
     public class BadgeViewModel : MultiEntityViewModel<Badge>
     {
+        public BadgeViewModel(Badge model)
+            : base(model)
+        {
+        }
+
         public override void SetModel(Badge model)
         {
             base.SetModel(model);
@@ -180,7 +185,7 @@ namespace ZenreVex.Config
 
         public void OpenExpressionHelperExecute()
         {
-            UrlHelper.OpenUrl(ConfigLanguage.I.Language == Language.English ?
+            UrlHelper.OpenUrl(ConfigLanguage.I.Language == Languages.English ?
                             "http://help.example/Help/Index/ExpressionSyntax" :
                             "http://help.example/Help/Index/ExpressionSyntax", logSession:
                             LogSessions.Main);
