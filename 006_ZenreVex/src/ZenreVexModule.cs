@@ -7,8 +7,8 @@ namespace ZenreVex
 {
     /// <summary>
     /// Starts the library's modules in order: the shared services first, then the licence sender
-    /// and the rest. Modules whose files do not compile yet are not called: ZenreVex.Common's
-    /// CommonModule, DatabaseModule, ImportModule, HudModule, DataViewModule, RangeResearchModule.
+    /// and the rest. Modules whose files do not compile yet are not called: DatabaseModule,
+    /// ImportModule, HudModule, DataViewModule, RangeResearchModule.
     /// </summary>
     public class ZenreVexModule
     {
@@ -16,6 +16,7 @@ namespace ZenreVex
         public void Initialize()
         {
             new global::Common.CommonModule().Initialize();
+            new Common.CommonModule().Initialize();
             new Model.ModelModule().Initialize();
             new LicenseModule().Initialize();
             new DataModelModule().Initialize();
