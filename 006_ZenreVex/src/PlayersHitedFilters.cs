@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ActionInFilterRow = ZenreVex.Model.ActionRow;
 
 namespace ZenreVex
 {

@@ -12,7 +12,7 @@ namespace ZenreVex.Database
     /// </summary>
     public class UpdatePlayersCash : InsertPlayersCash
     {
-        private HashSet<DataModel.Player> inDatabasePlayers;
+        private HashSet<DataModel.Player> inDatabasePlayers = new HashSet<DataModel.Player>();
 
         public override void Add(DataModel.Player player)
         {

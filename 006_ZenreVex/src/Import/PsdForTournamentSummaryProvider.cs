@@ -17,6 +17,13 @@ namespace ZenreVex.Import
 		private readonly HashSet<NicknameRoom> _psdToSaveOnSaveChanges;
 		private readonly object _syncRoot;
 
+		public PsdForTournamentSummaryProvider()
+		{
+			_psdCache = Workflow.Get<PsdCache>();
+			_psdToSaveOnSaveChanges = new HashSet<NicknameRoom>();
+			_syncRoot = new object();
+		}
+
 		public PlayerStatisticsData GetPsd(string nickname, Rooms room, long tournamentId)
 		{
 			PlayerStatisticsData playerStatisticsData;

@@ -20,6 +20,13 @@ namespace ZenreVex.Import.Helpers
 		private readonly TournamentInfoRepository _tournamentInfoRepository;
 		private static TrialInfo _cachedTrialInfo;
 		private static SubscriptionInfo _cachedSubscriptionInfo;
+
+		public TournamentSummaryBuildHelper(IPsdForTournamentSummaryProvider psdForTournamentSummaryProvider)
+		{
+			_psdForTournamentSummaryProvider = psdForTournamentSummaryProvider;
+			_tournamentInfoRepository = Workflow.Get<TournamentInfoRepository>();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void BuildTournamentSummaryOrCatch(TournamentSummaryParseData summaryData, bool markPsdAsChangedByAutoImport = false)
 		{
