@@ -6,5 +6,9 @@ namespace ZenreVex.Replayer
     public class ReplayerSeatState
     {
         public string Nickname { get; set; }
+
+        public double BetAmount { get; set; }
+
+        public double BetAmountInBB { get; set; }
     }
 }
