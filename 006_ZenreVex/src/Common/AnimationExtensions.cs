@@ -42,7 +42,7 @@ namespace ZenreVex.Common
         public static void AnimateTranslate(this UIElement view, double fromX, double fromY,
                                             double toX, double toY,
                                             EasingMode easeX, EasingMode easeY, double opacityTo,
-                                            Action onCompleted,
+                                            Action onCompleted = null,
                                             int durationMs = 200, bool keepOpacity = true, int delayMs = 0, int opacityAnimDelay = 0)
         {
             void OnTranslateCompleted(object sender, EventArgs e)
