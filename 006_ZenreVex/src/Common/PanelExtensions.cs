@@ -15,6 +15,32 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
+        /// Adds the child to the grid cell (column, row) with the given spans; a non-zero margin is
+        /// set on all four sides.
+        /// </summary>
+        public static T AddChild<T>(this Grid grid, T child, int column = 0, int row = 0, double margin = 0.0, int columnSpan = 1, int rowSpan = 1) where T : UIElement
+        {
+            Grid.SetColumn(child, column);
+            Grid.SetRow(child, row);
+            Grid.SetColumnSpan(child, columnSpan);
+            Grid.SetRowSpan(child, rowSpan);
+            if (margin != 0.0 && child is FrameworkElement element)
+                element.Margin = new Thickness(margin);
+            grid.Children.Add(child);
+            return child;
+        }
+
+        /// <summary>
+        /// Appends count columns of the given width and returns the grid.
+        /// </summary>
+        public static Grid AddColumns(this Grid grid, int count, GridLength width)
+        {
+            for (int i = 0; i < count; i++)
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = width });
+            return grid;
+        }
+
+        /// <summary>
         /// Adds the children in order, skipping nulls (left out parts), and returns the panel.
         /// </summary>
         public static T WithChildren<T>(this T panel, params UIElement[] children) where T : Panel

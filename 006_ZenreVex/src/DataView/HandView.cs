@@ -111,6 +111,41 @@ namespace ZenreVex.DataView
 			_markedHandsProvider = Workflow.Get<IMarkedHandsProvider>();
 		}
 
+		/// <summary>
+		/// Column 0 is empty, column 1 holds the cards, board and actions and stretches, column 2
+		/// holds the right part (quick-note panel, blinds, date, marked label).
+		/// </summary>
+		public HandView(HandViewProps props)
+		{
+			_props = props;
+			_config = props.Context.Config;
+			Hand = props.Hand;
+			// An alias has no single nickname: its player in this hand comes from the provider.
+			PlayrInFocus = props.Heroname ?? props.Context.IFocusedPlayerProvider?.GetFocusedPlayer(props.Hand).Nickname;
+			FilterGroupAbbr = props.Group?.Abbreviation;
+			ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+			ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1.0, GridUnitType.Star) });
+			ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+			_stackPanelForQuickNoteMenu = new StackPanel
+			{
+				Orientation = Orientation.Horizontal
+			}.AlignRightCenter();
+			_isMarked = _markedHandsProvider != null && _markedHandsProvider.IsHandMarked(Hand);
+			UpdateView();
+			AddHandPlotButton();
+			if (PlayrInFocus != null)
+			{
+				ShowQuickNoteMenu(props.Context.NoteGroups, PlayrInFocus.ToPlayerAliasKey(Hand.Room));
+			}
+			BuildMenu(Hand);
+			StartDragEvent.AddPreviewDragInitiatedHandler(this, OnPreviewDragInitiated);
+		}
+
+		public HandView(Hand hand, string heroNickname)
+			: this(HandViewProps.Create(hand).Player(heroNickname).Build())
+		{
+		}
+
 		private void OnPreviewDragInitiated(object a, RoutedEventArgs c)
 		{
 			try
@@ -628,7 +663,7 @@ namespace ZenreVex.DataView
 					OnIsMarkedChanged(isMarked: true);
 				}, () => !_markedHandsProvider.IsHandMarked(a))
 			};
-			CollapseOnDisabled.SetEnable(menuItem3, isEnable: true);
+			CollapseOnDisabled.SetEnable(menuItem3, true);
 			MenuItem menuItem4 = new MenuItem
 			{
 				Header = Properties.MainWindow.UnmarkHand,
@@ -638,7 +673,7 @@ namespace ZenreVex.DataView
 					OnIsMarkedChanged(isMarked: false);
 				}, () => _markedHandsProvider.IsHandMarked(a))
 			};
-			CollapseOnDisabled.SetEnable(menuItem4, isEnable: true);
+			CollapseOnDisabled.SetEnable(menuItem4, true);
 			MenuItem menuItem5 = new MenuItem
 			{
 				Header = Properties.Common.HandDetails,

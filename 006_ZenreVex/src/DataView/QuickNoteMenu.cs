@@ -95,6 +95,10 @@ namespace ZenreVex.DataView
 
         #endregion
 
+        public QuickNoteMenu()
+        {
+        }
+
         /// <summary>
         /// Values are assigned after this() runs, so they are in place by the time OnInitialized
         /// builds the menu.

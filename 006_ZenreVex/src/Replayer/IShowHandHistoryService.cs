@@ -6,8 +6,8 @@ namespace ZenreVex.Replayer
     public interface IShowHandHistoryService
     {
         /// <summary>
-        /// When topMost is true the window stays above other windows.
+        /// When showOnTop is true the window stays above other windows.
         /// </summary>
-        void ShowHandHistory(string hh, bool topMost = false);
+        void ShowHandHistory(string hh, bool showOnTop = false);
     }
 }

@@ -1,0 +1,13 @@
+namespace ZenreVex.DataView
+{
+    /// <summary>
+    /// Opens the hand details (hand plot) window for a hand.
+    /// </summary>
+    public static class HandPlotService
+    {
+        public static void OpenFromHandViewProps(HandViewProps props)
+        {
+            new HandPlotWindow { DataContext = props.Hand }.Show();
+        }
+    }
+}
