@@ -18,6 +18,12 @@ namespace ZenreVex.DataView
     /// </summary>
     public class TournamentSessionViewModel : ObservableObject
     {
+        public TournamentSessionViewModel(TournamentSession session, PlayerStatisticsData psd, IPlayersProvider playersProvider)
+        {
+            RefreshCommand = new RelayCommand(Refresh, CanRefresh);
+            UpdateFromSession(session, psd, playersProvider);
+        }
+
         private TournamentSession _session;
         public TournamentSession Session
         {

@@ -133,7 +133,7 @@ namespace ZenreVex.DataView
 			WinGraphViewData winGraphViewData = WinGraphHelper.GetWinGraphViewData(graphPointDatas, winGraphOptions, out summary, 1000);
 			// The amount range is divided by 100 for every unit except BigBlind and Chip, so a
 			// range of 2500 becomes 25.0. The horizontal range runs from 0 to the hand count.
-			return new WinGraphViewModel(winGraphViewData.WinGraphPoints, winGraphViewData.VerticalGridLines, winGraphViewData.HorizontalGridLines, ZenreVex.Properties.Poker.Hand, AmountUnitsExtenstions.ToAbbreviation(winGraphOptions.AmountUnits), new ZenreVex.Common.Range(0.0, winGraphViewData.HandsCount), (winGraphOptions.AmountUnits == AmountUnits.BigBlind || winGraphOptions.AmountUnits == AmountUnits.Chip) ? winGraphViewData.AmountRange : winGraphViewData.AmountRange.Divide(100.0), winGraphOptions);
+			return new WinGraphViewModel(winGraphViewData.WinGraphPoints, winGraphViewData.VerticalGridLines, winGraphViewData.HorizontalGridLines, ZenreVex.Properties.Common.Hand, AmountUnitsExtenstions.ToAbbreviation(winGraphOptions.AmountUnits), new ZenreVex.Common.Range(0.0, winGraphViewData.HandsCount), (winGraphOptions.AmountUnits == AmountUnits.BigBlind || winGraphOptions.AmountUnits == AmountUnits.Chip) ? winGraphViewData.AmountRange : winGraphViewData.AmountRange.Divide(100.0), winGraphOptions);
 		}
 
 		public async Task LoadAsync()
