@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Media;
 using Common;
 using System.Windows;
+using BitmapCache = System.Windows.Media.BitmapCache;
 
 namespace ZenreVex.DataView
 {

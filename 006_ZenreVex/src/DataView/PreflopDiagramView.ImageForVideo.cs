@@ -18,6 +18,35 @@ namespace ZenreVex.DataView
 
         #endregion
 
+        /// <summary>
+        /// The 13 by 13 cell backgrounds: suited below the diagonal, pairs on it, offsuit above,
+        /// with the size's corner radius and, where the size asks for it, a pixel between cells.
+        /// </summary>
+        public PreflopDiagramBackgroundView(PreflopDiagramSize size)
+        {
+            for (int i = 0; i < 13; i++)
+            {
+                RowDefinitions.Add(new RowDefinition());
+                ColumnDefinitions.Add(new ColumnDefinition());
+            }
+
+            for (int row = 0; row < 13; row++)
+            {
+                for (int col = 0; col < 13; col++)
+                {
+                    var cell = new Border
+                    {
+                        Background = GetCellBrush(row, col),
+                        CornerRadius = new CornerRadius(size.CornerRadius),
+                        Margin = size.MarginBetwwenCells ? new Thickness(0.5) : new Thickness(0)
+                    };
+                    SetRow(cell, row);
+                    SetColumn(cell, col);
+                    Children.Add(cell);
+                }
+            }
+        }
+
         private Brush SuitBG
         {
             get
