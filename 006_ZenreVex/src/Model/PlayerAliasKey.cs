@@ -182,6 +182,15 @@ namespace ZenreVex.Model
         List<NicknameRoom> _possibilities { get; set; }
 
         /// <summary>
+        /// The candidates are the key's players, read once here.
+        /// </summary>
+        public PlayerAliasKeyFocusedPlayerProvider(PlayerAliasKey playerAliasKey)
+        {
+            PlayerAliasKey = playerAliasKey;
+            _possibilities = playerAliasKey.PlayersEnumerated.ToList();
+        }
+
+        /// <summary>
         /// Returns the first candidate seated in this hand in the same room, or the default when
         /// none matches.
         /// </summary>
