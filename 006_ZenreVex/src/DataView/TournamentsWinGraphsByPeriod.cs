@@ -26,6 +26,21 @@ namespace ZenreVex.DataView
         private List<ReportHandData> _reportData90Days;
         private List<ReportHandData> _reportDataAll;
 
+        public TournamentsWinGraphsByPeriod(PlayerTournamentSummaries playerTournamentSummaries, PlayerReportData playerReportData)
+        {
+            _playerReportData = playerReportData;
+            _playerTournamentSummariesDataAll = new List<PlayerTournamentSummary>();
+            _playerTournamentSummariesData180Days = new List<PlayerTournamentSummary>();
+            _playerTournamentSummariesData90Days = new List<PlayerTournamentSummary>();
+            _playerTournamentSummariesData1Month = new List<PlayerTournamentSummary>();
+            _reportDataAll = new List<ReportHandData>();
+            _reportData180Days = new List<ReportHandData>();
+            _reportData90Days = new List<ReportHandData>();
+            _reportData1Month = new List<ReportHandData>();
+            SplitSummariesByPeriod(playerTournamentSummaries);
+            BuildTabs();
+        }
+
         /// <summary>
         /// Resolved on first access. FindResource throws if the style is not among the application
         /// resources.

@@ -170,6 +170,20 @@ namespace ZenreVex.DataView
 
 		private List<ReportHandData> allTimeDatas;
 
+		/// <summary>
+		/// One win graph tab per period of the cash hands; a period without hands gets no tab.
+		/// </summary>
+		public CashGraphsByPeriods(PlayerReportData reportData)
+		{
+			ManualPopupStyle = new Lazy<System.Windows.Style>(() => (System.Windows.Style)System.Windows.Application.Current.FindResource("ManualPopupStyle"));
+			sixMonthsDatas = new List<ReportHandData>();
+			threeMonthsDatas = new List<ReportHandData>();
+			lastMonthDatas = new List<ReportHandData>();
+			allTimeDatas = new List<ReportHandData>();
+			FillPeriodDatas(reportData);
+			CreateTabs();
+		}
+
 		private void FillPeriodDatas(PlayerReportData reportData)
 		{
 			object lockObject = reportData.LockObject;
