@@ -80,6 +80,16 @@ namespace ZenreVex.Common
 			}
 		}
 
+		public FontOptions()
+		{
+		}
+
+		public FontOptions(string foreground, double fontSize)
+		{
+			Foreground = foreground;
+			FontSize = fontSize;
+		}
+
 		/// <summary>
 		/// IsRequired makes protobuf-net always write FontSize, even when it is zero.
 		/// </summary>

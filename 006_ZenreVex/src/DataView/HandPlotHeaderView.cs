@@ -21,6 +21,13 @@ namespace ZenreVex.DataView
 		private readonly HandPlotOptions options;
 		private readonly IHandPlotViewStateObserver observer;
 
+		public HandPlotHeaderView(HandPlotInfo hand, HandPlotOptions options, IHandPlotViewStateObserver observer)
+		{
+			this.hand = hand;
+			this.options = options;
+			this.observer = observer;
+		}
+
 		public void Populate()
 		{
 			int rowIndex;

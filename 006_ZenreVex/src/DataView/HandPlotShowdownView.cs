@@ -15,6 +15,13 @@ namespace ZenreVex.DataView
 		private readonly HandPlotOptions options;
 		private readonly IHandPlotViewStateObserver onHighlightListener;
 
+		public HandPlotShowdownView(HandPlotInfo hand, HandPlotOptions options, IHandPlotViewStateObserver onHighlightListener)
+		{
+			this.hand = hand;
+			this.options = options;
+			this.onHighlightListener = onHighlightListener;
+		}
+
 		public void Populate()
 		{
 			var titleLabel = new TextBlock { Text = (hand.Showdown.HasShowdown ? "Showdown" : "Result").HandPlotViewLoc().ToUpper() };

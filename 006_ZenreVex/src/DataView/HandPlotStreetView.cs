@@ -22,6 +22,14 @@ namespace ZenreVex.DataView
 		private readonly IHandPlotViewStateObserver observer;
 		private readonly HandPlotInfo handInfo;
 
+		public HandPlotStreetView(StreetHandPlotInfo hand, HandPlotOptions options, HandPlotInfo handInfo, IHandPlotViewStateObserver observer)
+		{
+			this.hand = hand;
+			this.options = options;
+			this.handInfo = handInfo;
+			this.observer = observer;
+		}
+
 		public void Populate()
         {
             // The one-pixel separator is added before the content, so every street section starts
@@ -48,7 +56,7 @@ namespace ZenreVex.DataView
 
             // Preflop has no board, so this row shows the hero's hole cards and a logo image
             // instead of board cards.
-            if (hand.Street == Street.Preflop)
+            if (hand.Street == Streets.Preflop)
             {
                 var playerCardsPanel = new DockPanel();
                 streetGrid.Add(playerCardsPanel.WithMargin(32, 0, 0, 0), 1, 0, 0, 1, 2);
