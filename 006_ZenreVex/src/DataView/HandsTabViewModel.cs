@@ -37,8 +37,6 @@ namespace ZenreVex.DataView
 
         public string Header { get; }
 
-        public int HandsCount => hands.Count;
-
         public ListSortDirection? DatePlayerSortDirection { get; set; }
 
         public ListSortDirection? NetWonSortDirection { get; set; }

@@ -17,7 +17,7 @@ namespace ZenreVex.DataView
         /// <summary>
         /// No options stored yet (null) shows the net won line in big blinds.
         /// </summary>
-        public WinGraphOptionsViewModel(WinGraphOptions options, bool isTourneysGraph, bool isAmountUnitsShown, string title)
+        public WinGraphOptionsViewModel(WinGraphOptions options, bool isTourneysGraph, bool isAmountUnitsShown, object parent)
         {
             options = options ?? new WinGraphOptions {IsNetWonShown = true};
             isNetWonShown = options.IsNetWonShown;
@@ -25,16 +25,7 @@ namespace ZenreVex.DataView
             isWonAtSdShown = options.IsWonAtSdShown;
             isAllinEvShown = options.IsAllinEvShown;
             amountUnits = options.AmountUnits;
-            IsTourneysGraph = isTourneysGraph;
-            IsAmountUnitsShown = isAmountUnitsShown;
-            Title = title;
         }
-
-        public bool IsTourneysGraph { get; }
-
-        public bool IsAmountUnitsShown { get; }
-
-        public string Title { get; }
 
         public bool IsNetWonShown
         {
