@@ -8,7 +8,6 @@ using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 using ZenreVex.Replayer;
-using ZenreVex.Table;
 using Common;
 using Gurock.SmartInspect;
 using System.Runtime.CompilerServices;

@@ -5,7 +5,6 @@ using System.Windows.Media;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.DataView;
-using ZenreVex.Hud.DataModel;
 using ZenreVex.Hud.Entities;
 using ZenreVex.Hud.Helpers;
 
