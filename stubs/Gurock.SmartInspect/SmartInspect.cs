@@ -165,6 +165,12 @@ namespace Gurock.SmartInspect
 
         public void LeaveMethod(string methodName) => Write(Parent.DefaultLevel, LogEntryType.LeaveMethod, methodName);
 
+        public void EnterMethod(string fmt, params object[] args) => EnterMethod(string.Format(fmt, args));
+
+        public void LeaveMethod(string fmt, params object[] args) => LeaveMethod(string.Format(fmt, args));
+
+        public void LogObjectValue(string title, object instance) => LogObject(title, instance);
+
         public void EnterThread(string threadName) => Write(Parent.DefaultLevel, LogEntryType.EnterMethod, "Thread " + threadName);
 
         public void LeaveThread(string threadName) => Write(Parent.DefaultLevel, LogEntryType.LeaveMethod, "Thread " + threadName);
@@ -219,6 +225,16 @@ namespace Gurock.SmartInspect
         public void LoadFromText(string text)
         {
             _data.Clear().Append(text);
+        }
+
+        public void AppendText(string text)
+        {
+            _data.Append(text);
+        }
+
+        public void AppendLine(string line)
+        {
+            _data.AppendLine(line);
         }
     }
 

@@ -88,9 +88,16 @@ namespace ZenreVex.DataView
 
         public Filter RangeResearchReportCustomFilter { get; set; }
 
-        public void TableStatsMode(bool isTableStatsMode)
+        public StatisticsViewContext TableStatsMode(bool isTableStatsMode)
         {
             IsTableStatsMode = isTableStatsMode;
+            return this;
+        }
+
+        public StatisticsViewContext WithPlayer(NicknameRoom player)
+        {
+            Player = player;
+            return this;
         }
 
         /// <summary>

@@ -498,9 +498,9 @@ namespace ZenreVex.Hud
         {
             // Providers are created lazily, one per side software, under a lock so two threads
             // cannot add the same key.
+            HandFromMessageManager pl;
             lock (_handFromMessagesProviders)
             {
-                HandFromMessageManager pl;
                 if (!_handFromMessagesProviders.ContainsKey(sideSoftware))
                 {
                     var handFromMessageManager = new HandFromMessageManager(Room,
@@ -630,10 +630,10 @@ namespace ZenreVex.Hud
             // Data is rebuilt from the current hand with the same source and seat, so the new
             // profile shows at once without waiting for the next hand.
             if (CurrentHudData.IsInitialHandState)
-                newHudData = HudDataHelper.GetHudDataOnHandStart(CurrentHudData.Hand, CurrentHudData.HandSource, CurrentHudData.PlayerOnPrefferedSeat, Log, _playersInTableStatsMode.ToList(), replayerViewModel: CurrentHudData.ReplayerViewModel);
+                newHudData = HudDataHelper.GetHudDataOnHandStart(CurrentHudData.Hand, CurrentHudData.HandSource, CurrentHudData.PlayerOnPrefferedSeat, Log, _playersInTableStatsMode.ToList(), replayerHandViewModel: CurrentHudData.ReplayerViewModel);
             else
                 newHudData = HudDataHelper.GetHudDataOnActionInHand(CurrentHudData.Hand, CurrentHudData.HandSource,
-                    CurrentHudData.PlayerOnPrefferedSeat, Log, _playersInTableStatsMode.ToList(), replayerViewModel: CurrentHudData.ReplayerViewModel);
+                    CurrentHudData.PlayerOnPrefferedSeat, Log, _playersInTableStatsMode.ToList(), replayerHandViewModel: CurrentHudData.ReplayerViewModel);
 
             if (newHudData != null)
             {
