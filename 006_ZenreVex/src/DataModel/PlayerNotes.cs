@@ -39,6 +39,14 @@ namespace ZenreVex.DataModel
             return IsEmpty() || Notes.All(x => x.FilterId != 0);
         }
 
+        /// <summary>
+        /// The ids of the stats that have notes (a note with FilterId 0 belongs to no stat).
+        /// </summary>
+        public HashSet<int> GetFilterIdsWithNotes()
+        {
+            return new HashSet<int>(Notes.Where(x => x.FilterId != 0).Select(x => x.FilterId));
+        }
+
         public void AddNotes(IEnumerable<Note> notes)
         {
             Notes.AddRange(notes);
