@@ -32,6 +32,13 @@ namespace ZenreVex.Hud.Controls
 
         #endregion Fields
 
+        public ShowdownHudBoardViewLogical(string board, StatisticsViewContext viewContext, HudDeltaParams deltaParams)
+        {
+            _board = board;
+            _viewContext = viewContext;
+            _deltaParams = deltaParams;
+        }
+
         #region Methods
 
         public void OnBoardChanged(string board)

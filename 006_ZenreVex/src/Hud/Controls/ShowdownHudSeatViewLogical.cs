@@ -23,6 +23,14 @@ namespace ZenreVex.Hud.Controls
 
         private ShowdownSeatHudInfo showdownSeatHudInfo;
 
+        public ShowdownHudSeatViewLogical(int seatNmb, StatisticsViewContext statisticsViewContext, HudDeltaParams hudDeltaParams, ShowdownSeatHudInfo showdownSeatHudInfo)
+        {
+            this.seatNmb = seatNmb;
+            this.statisticsViewContext = statisticsViewContext;
+            HudDeltaParams = hudDeltaParams;
+            this.showdownSeatHudInfo = showdownSeatHudInfo;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnShowdownSeatHudInfoChanged(ShowdownSeatHudInfo info)
         {

@@ -12,7 +12,7 @@ namespace ZenreVex.Hud.Helpers
     /// Static helpers that keep draggable overlay panels inside their parent grid, with deltas
     /// stored as fractions of the table area.
     /// </summary>
-    public class HudMovingHelper
+    public static class HudMovingHelper
     {
         public static void BindToMovingEvents(UIElement el, MovingHelper.MovedEventHandler handler)
         {
@@ -35,7 +35,7 @@ namespace ZenreVex.Hud.Helpers
             return new Point(delta.X / tableArea.Width, delta.Y / tableArea.Height);
         }
 
-        public static bool IsOutParentGrid(FrameworkElement el)
+        public static bool IsOutParentGrid(this FrameworkElement el)
         {
             Grid parent = el.FindParent<Grid>();
             if (parent == null)
@@ -55,7 +55,7 @@ namespace ZenreVex.Hud.Helpers
         /// <returns>
         /// Relative delta.
         /// </returns>
-        public static Point ShiftToVisibleArea(FrameworkElement el, Rect tableArea)
+        public static Point ShiftToVisibleArea(this FrameworkElement el, Rect tableArea)
         {
             Grid parent = el.FindParent<Grid>();
             if (parent == null)
