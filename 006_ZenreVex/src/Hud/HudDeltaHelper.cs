@@ -41,8 +41,8 @@ namespace ZenreVex.Hud
                 .Scale(tableWindowAreSize.Width, tableWindowAreSize.Height)
                 .Shift(hudAreaGapX, hudAreaGapY)
                 .Shift(
-                    deltaX: delta.X * tableWindowAreSize.Width,
-                    deltaY: delta.Y * tableWindowAreSize.Height);
+                    dx: delta.X * tableWindowAreSize.Width,
+                    dy: delta.Y * tableWindowAreSize.Height);
 
             // A stored user delta that pushes the panel out of the gap-extended area is dropped
             // for every entry matching these params and saved. The panel then falls back to the
