@@ -5,7 +5,6 @@ using System.Windows.Media;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.DataView;
-using ZenreVex.Hud.DataModel;
 using ZenreVex.Hud.Entities;
 using ZenreVex.Hud.Helpers;
 
@@ -23,6 +22,14 @@ namespace ZenreVex.Hud.Controls
         public readonly HudDeltaParams HudDeltaParams;
 
         private ShowdownSeatHudInfo showdownSeatHudInfo;
+
+        public ShowdownHudSeatViewLogical(int seatNmb, StatisticsViewContext statisticsViewContext, HudDeltaParams hudDeltaParams, ShowdownSeatHudInfo showdownSeatHudInfo)
+        {
+            this.seatNmb = seatNmb;
+            this.statisticsViewContext = statisticsViewContext;
+            HudDeltaParams = hudDeltaParams;
+            this.showdownSeatHudInfo = showdownSeatHudInfo;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnShowdownSeatHudInfoChanged(ShowdownSeatHudInfo info)
