@@ -24,5 +24,25 @@ namespace Common
                 return result.ToArray();
             }
         }
+
+        /// <summary>
+        /// Reads a little-endian int (as BitConverter writes it) from the current position.
+        /// </summary>
+        public static int ReadInt(this Stream stream)
+        {
+            var buffer = new byte[4];
+            stream.Read(buffer, 0, 4);
+            return System.BitConverter.ToInt32(buffer, 0);
+        }
+
+        /// <summary>
+        /// Reads a little-endian ushort (as BitConverter writes it) from the current position.
+        /// </summary>
+        public static ushort ReadUshort(this Stream stream)
+        {
+            var buffer = new byte[2];
+            stream.Read(buffer, 0, 2);
+            return System.BitConverter.ToUInt16(buffer, 0);
+        }
     }
 }

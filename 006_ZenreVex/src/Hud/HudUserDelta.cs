@@ -61,7 +61,7 @@ namespace ZenreVex.Hud
 
     [MethodImpl(MethodImplOptions.NoInlining)]
 
-    public HudDeltaParams( Rooms room, Int32 tableSize, GameType gameType, Int32 seatNmb, Guid elementGuid, bool isReplayer, bool isShownCards = false )
+    public HudDeltaParams( Rooms room, Int32 tableSize, GameType gameType, Int32 seatNmb, Guid elementGuid, bool isReplayer = false, bool displayShowdownData = false )
     {
       Room = room;
       TableSize = tableSize;
@@ -69,7 +69,7 @@ namespace ZenreVex.Hud
       SeatNmb = seatNmb;
       ElementGuid = elementGuid;
       IsReplayer = isReplayer;
-      IsShownCards = isShownCards;
+      IsShownCards = displayShowdownData;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
