@@ -62,5 +62,27 @@ namespace ZenreVex.Common
         {
             return panel.AddChild(new StackPanel { Orientation = Orientation.Horizontal });
         }
+
+        public static ColumnDefinition ToColumnDefinition(this GridLength width)
+        {
+            return new ColumnDefinition { Width = width };
+        }
+
+        public static RowDefinition ToRowDefinition(this GridLength height)
+        {
+            return new RowDefinition { Height = height };
+        }
+
+        public static ColumnDefinition WithMinWidth(this ColumnDefinition column, double minWidth)
+        {
+            column.MinWidth = minWidth;
+            return column;
+        }
+
+        public static RowDefinition WithMinHeight(this RowDefinition row, double minHeight)
+        {
+            row.MinHeight = minHeight;
+            return row;
+        }
     }
 }

@@ -37,6 +37,16 @@ namespace ZenreVex.Config
 		public List<int> RiverGroupsOmaha = new List<int>();
 
 		/// <summary>
+		/// Minimum height of each table row a postflop diagram cell spans, in the HUD and in
+		/// popups (PostflopDiagramViewLogical.MinHeightPerCell by default).
+		/// </summary>
+		[ProtoMember(7)]
+		public double MinHeightPerCellInHud = 15.0;
+
+		[ProtoMember(8)]
+		public double MinHeightPerCellInPopup = 15.0;
+
+		/// <summary>
 		/// The groups of a postflop street (callers pass no preflop).
 		/// </summary>
 		public List<int> GetPostflopGroupsHoldem(Streets street)

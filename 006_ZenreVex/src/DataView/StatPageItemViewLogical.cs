@@ -29,6 +29,28 @@ namespace ZenreVex.DataView
         public NicknameRoom? Player { get; set; }
         public PlayerAliasKey PlayerAliasKey { get; set; }
 
+        /// <summary>
+        /// A HUD panel of one player: the stat page item's table (its content) placed by
+        /// hudDeltaParams; it follows the same panel moved on other tables.
+        /// </summary>
+        public StatPageItemViewLogical(StatPageItem statPageItem, StatisticsViewData data, StatisticsViewContext context, HudDeltaParams hudDeltaParams)
+        {
+            StatPageItem = statPageItem;
+            Data = data;
+            Context = context;
+            HudDeltaParams = hudDeltaParams;
+            SeatNmbInHud = hudDeltaParams.SeatNmb;
+            Player = context.Player;
+            PlayerAliasKey = data.PlayerAliasKey;
+
+            if (statPageItem.Content is StatsTable statsTable)
+            {
+                AddLogicalChild(new StatsTableViewLogical(statsTable, data, context));
+            }
+
+            Workflow.EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(OnStatPageItemMovedInHud);
+        }
+
         public override FrameworkElement GetRootView()
         {
             FrameworkElement rootView = UpdateView(new BorderlessEmptyBorder());

@@ -4,6 +4,7 @@ using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.DataView.LogicalTree.Helpers;
 using ZenreVex.Model;
+using ZenreVex.Model.Interfaces;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Telemetry;
 using MaterialDalronexDesign;
@@ -35,6 +36,61 @@ namespace ZenreVex.DataView
         public List<StatsTableCell> NotShownCells;
 
         public bool HasRemovedCellsDueToPlayerFold { get; private set; } = false;
+
+        /// <summary>
+        /// The cells of the table for one player: cells whose display options miss, or that are
+        /// not shown while statistics are prohibited, wait in NotShownCells.
+        /// </summary>
+        public StatsTableViewLogical(StatsTable statsTable, StatisticsViewData statViewData, StatisticsViewContext statViewContext)
+        {
+            this.statsTable = statsTable;
+            this.statViewData = statViewData;
+            this.statViewContext = statViewContext;
+            ShownCells = new Dictionary<StatsTableCell, FrameworkElementLogical>();
+            NotShownCells = new List<StatsTableCell>();
+
+            for (int column = 0; column < statsTable.ColumnCount; column++)
+                Columns.Add(GridLength.Auto);
+            for (int row = 0; row < statsTable.RowCount; row++)
+                Rows.Add(GridLength.Auto);
+
+            var cellsToShow = new List<StatsTableCell>();
+
+            foreach (StatsTableCell cell in statsTable.Cells)
+            {
+                if (statViewContext.IsStatisticsProhibited && !(cell.Content is IShoudBeShownIfStatisticsProhibited) ||
+                    statViewContext.IsHud && cell.DisplayOptions != null && !HitsDisplayOptions(cell))
+                {
+                    NotShownCells.Add(cell);
+                    continue;
+                }
+
+                cellsToShow.Add(cell);
+            }
+
+            ProcessCellsToShow(cellsToShow, statsTable, addCellToShow, NotShownCells.Add);
+        }
+
+        /// <summary>
+        /// At the start of a hand only the start options are checked; once actions exist, both the
+        /// initial and the dynamic options must hit (as for the HUD's stat page items).
+        /// </summary>
+        private bool HitsDisplayOptions(StatsTableCell cell)
+        {
+            var hand = statViewData.CurrentHand;
+            var player = statViewData.PlayerInHand;
+
+            if (hand == null || player == null)
+                return true;
+
+            if (hand.IsInInitialState)
+                return DisplayOptionsHelper.HitsOnHandStart(hand, player, hand.HeroPlayer, cell.DisplayOptions, statViewData.HandsCount,
+                    !statViewData.IsReg, statViewData.GameTypeStatData, cell.ContentFilterId ?? 0);
+
+            return DisplayOptionsHelper.HitsInitialOptions(hand, player, hand.HeroPlayer, cell.DisplayOptions, statViewData.HandsCount,
+                       !statViewData.IsReg, statViewData.GameTypeStatData, cell.ContentFilterId ?? 0) &&
+                   DisplayOptionsHelper.HitsDynamicOptions(cell.DisplayOptions, statViewData.PlayerDynamicDisplayData);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ProcessCellsToShow(List<StatsTableCell> cells, StatsTable statsTable, Action<StatsTableCell> handleCellToShow, Action<StatsTableCell> handleCellToRemove)
@@ -96,7 +152,7 @@ namespace ZenreVex.DataView
         {
             FrameworkElementLogical contentView = GetContentLogicalView(cell, statViewData, statViewContext);
 
-            BorderLogical borderView = new BorderLogical(contentView)
+            BorderLogical borderView = (BorderLogical)new BorderLogical(contentView)
             {
                 Background = cell.Background?.Value?.Background ?? "Transparent",
                 BorderBrush = cell.BorderThickness.IsDefault() ? null : cell.Border?.Value?.Brush,
@@ -173,7 +229,7 @@ namespace ZenreVex.DataView
 
             List<StatsTableCell> cellsToAdd = new List<StatsTableCell>();
 
-            foreach (StatsTableCell hiddenCell in NotShownCells.Where(x => !x.IsDefault()))
+            foreach (StatsTableCell hiddenCell in NotShownCells.Where(x => !x.IsContentDefault()))
             {
                 if (hiddenCell.DisplayOptions != null)
                 {

@@ -347,6 +347,18 @@ namespace ZenreVex.ParseAndProcess
 
         #endregion
 
+
+        /// <summary>
+        /// A hand without a table window gets the window of its open table (IFindTable); zero
+        /// when no open table matches. Returns the hand.
+        /// </summary>
+        public Hand InitTableHwnd()
+        {
+            if (TableHwnd == IntPtr.Zero)
+                TableHwnd = Workflow.Get<ZenreVex.Import.IFindTable>().FindTable(this);
+            return this;
+        }
+
     }
 
 }

@@ -10,6 +10,12 @@ namespace ZenreVex.DataView
     /// </summary>
     public class GridLogical : FrameworkElementLogical
     {
+        /// <summary>
+        /// Widths of the grid's columns and heights of its rows, in order.
+        /// </summary>
+        public List<GridLength> Columns = new List<GridLength>();
+        public List<GridLength> Rows = new List<GridLength>();
+
         public override FrameworkElement GetRootView()
         {
             return SetProperties(new Grid());
