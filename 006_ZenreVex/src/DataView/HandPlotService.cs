@@ -9,5 +9,10 @@ namespace ZenreVex.DataView
         {
             new HandPlotWindow { DataContext = props.Hand }.Show();
         }
+
+        public static void OpenHandPlotWindow(ParseAndProcess.Hand hand, IHandPlotNavigationProvider navigationProvider)
+        {
+            new HandPlotWindow { DataContext = hand }.Show();
+        }
     }
 }

@@ -7,17 +7,13 @@ namespace ZenreVex.Replayer
     using System.Windows.Input;
     using global::Common;
     using ZenreVex.Common;
-    using Domain.Replayer;
     using ParseAndProcess;
-    using Common.StateMachines.HandViewer;
     using Helpers;
 
-    using PluginInstance;
     using DataView;
     using Database;
     using Database.Interfaces;
     using Database.Providers;
-    using ServiceContracts.HandViewer;
 
     public class ReplayerHandListViewModel : ObservableObject, IReplayerHandListNavigationStateProvider, IReplayerHandListNavigationObserver
     {

@@ -41,6 +41,20 @@ namespace ZenreVex.Replayer
 
         public event Action<ReplayerHandViewModel, ReplayerHandStateChangedEventArgs> HandStateChanged;
 
+        /// <summary>
+        /// The hand from its first state, in the replayer profile chosen for its room.
+        /// </summary>
+        public ReplayerHandViewModel(Hand hand, string nicknameOnPrefferedSeat, bool isMini)
+        {
+            Hand = hand;
+            NicknameOnPrefferedSeat = nicknameOnPrefferedSeat;
+            IsMini = isMini;
+            TableSize = hand.TableSize;
+            ReplayerProfile = ConfigReplayer.I.GetReplayerProfile(hand.Room);
+            HandStates = ReplayerHandStatesBuilder.GetHandStates(hand);
+            SetHandState(HandStates[0], false);
+        }
+
         public Hand Hand { get; set; }
 
         public string NicknameOnPrefferedSeat { get; set; }

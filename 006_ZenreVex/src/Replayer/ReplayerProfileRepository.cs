@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace ZenreVex.Replayer
 {
@@ -17,6 +19,21 @@ namespace ZenreVex.Replayer
         public static ReplayerProfile GetReplayerProfile(string rootDir)
         {
             return Directory.Exists(ProfilesDir + rootDir) ? new ReplayerProfile { RootDir = rootDir } : null;
+        }
+
+        /// <summary>
+        /// One profile per folder under ProfilesDir; none when ProfilesDir does not exist.
+        /// </summary>
+        public static List<ReplayerProfile> GetReplayerProfiles()
+        {
+            if (!Directory.Exists(ProfilesDir))
+            {
+                return new List<ReplayerProfile>();
+            }
+
+            return Directory.GetDirectories(ProfilesDir)
+                .Select(dir => GetReplayerProfile("\\" + Path.GetFileName(dir)))
+                .ToList();
         }
     }
 }

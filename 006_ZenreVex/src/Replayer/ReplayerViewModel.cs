@@ -22,6 +22,20 @@ namespace ZenreVex.Replayer
 
         private readonly Dictionary<Hand, ReplayerHandViewModel> cachedHandsWithPlayersViewProps;
 
+        public ReplayerViewModel(ReplayerViewProps props)
+        {
+            this.props = props;
+            cachedHandsWithPlayersViewProps = new Dictionary<Hand, ReplayerHandViewModel>();
+            showHerosCards = ConfigReplayer.I.ShowHerosCards;
+            showOpponentsCards = ConfigReplayer.I.ShowOpponentsCards;
+            Navigation = new ReplayerNavigationViewModel();
+            SwitchProfileCommand = new RelayCommand<ReplayerProfile>(OnSwitchProfile, ProfileComparer);
+            AvailableProfiles = ReplayerProfileRepository.GetReplayerProfiles();
+
+            CurrentHand = GetHandViewModel(props.HandViewProps.Hand, props.HandViewProps.Heroname);
+            CurrentReplayerProfile = CurrentHand.ReplayerProfile;
+        }
+
         private List<ReplayerProfile> availableProfiles;
         public List<ReplayerProfile> AvailableProfiles
         {

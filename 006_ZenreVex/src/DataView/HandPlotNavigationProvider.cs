@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using ZenreVex.ParseAndProcess;
+
+namespace ZenreVex.DataView
+{
+    /// <summary>
+    /// Hand details navigation through hands already loaded, from the one at index.
+    /// </summary>
+    public class HandPlotNavigationProvider : IHandPlotNavigationProvider
+    {
+        private readonly List<Hand> hands;
+
+        private readonly int index;
+
+        public HandPlotNavigationProvider(List<Hand> hands, int index)
+        {
+            this.hands = hands;
+            this.index = index;
+        }
+    }
+}

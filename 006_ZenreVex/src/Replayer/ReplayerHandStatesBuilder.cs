@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using System.Linq;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Replayer
+{
+    /// <summary>
+    /// Cuts a hand into the states the replayer steps through: the start, one state per action,
+    /// one per board dealt, and the end.
+    /// </summary>
+    public static class ReplayerHandStatesBuilder
+    {
+        public static List<ReplayerHandState> GetHandStates(Hand hand)
+        {
+            var states = new List<ReplayerHandState>();
+            var bets = hand.Players.ToDictionary(p => p.Nickname, p => 0.0);
+            var street = Streets.Preflop;
+            double initialPot = 0;
+
+            states.Add(GetState(hand, states.Count, street, bets, initialPot, null));
+            states[0].IsFirstState = true;
+
+            foreach (var action in hand.GetAllActions())
+            {
+                if (action.Street != street)
+                {
+                    // The bets of the street just played go into the pot before the new cards.
+                    initialPot += bets.Values.Sum();
+                    foreach (var nickname in bets.Keys.ToList())
+                    {
+                        bets[nickname] = 0;
+                    }
+
+                    street = action.Street;
+                    var dealing = GetState(hand, states.Count, street, bets, initialPot, null);
+                    dealing.IsBoardDealingState = true;
+                    states.Add(dealing);
+                }
+
+                if (bets.ContainsKey(action.Nickname))
+                {
+                    // A raise is to an amount; other actions add their amount, as in Hand's own
+                    // AmountInvestedByAction.
+                    bets[action.Nickname] = action.Type == ActionTypes.Raise ? action.Amount : bets[action.Nickname] + action.Amount;
+                }
+
+                states.Add(GetState(hand, states.Count, street, bets, initialPot, action));
+            }
+
+            // At the end every bet has gone into the pot.
+            initialPot += bets.Values.Sum();
+            foreach (var nickname in bets.Keys.ToList())
+            {
+                bets[nickname] = 0;
+            }
+
+            var final = GetState(hand, states.Count, street, bets, initialPot, states.Last().LastActionInHand);
+            final.IsFinalState = true;
+            states.Add(final);
+
+            return states;
+        }
+
+        private static ReplayerHandState GetState(Hand hand, int index, Streets street, Dictionary<string, double> bets, double initialPot, ActionInHand lastAction)
+        {
+            double pot = initialPot + bets.Values.Sum();
+            return new ReplayerHandState
+            {
+                StateIndex = index,
+                Street = street,
+                Seats = bets.Select(b => new ReplayerSeatState { Nickname = b.Key, BetAmount = b.Value, BetAmountInBB = b.Value / hand.BBAmount }).ToList(),
+                BoardCards = hand.GetCardsOnBoard(street),
+                Pot = pot,
+                PotInBB = pot / hand.BBAmount,
+                InitialPot = initialPot,
+                InitialPotInBB = initialPot / hand.BBAmount,
+                LastActionInHand = lastAction
+            };
+        }
+    }
+}
