@@ -44,6 +44,22 @@ namespace ZenreVex.Hud
 
     ReplayerHandViewModel _currentReplayerHandViewModel;
 
+    /// <summary>
+    /// The overlay is drawn over the replayer window as over a table of the first hand's room,
+    /// and follows the hands the replayer switches to.
+    /// </summary>
+    public ReplayerHudController( IntPtr parentWindowHandle, ReplayerViewModel replayerViewModel, HudProfile hudProfile )
+    {
+      _parentWindowHandle = parentWindowHandle;
+      _replayerViewModel = replayerViewModel;
+      HudProfile = hudProfile;
+      LockObject = new object();
+      Name = "Replayer " + parentWindowHandle;
+      _session = LogSessions.Replayer;
+      _tableHudManager = new TableHudManager( parentWindowHandle, replayerViewModel.CurrentHand.Hand.Room, isHudsEditor: false ) { IsReplayer = true };
+      _replayerViewModel.CurrentHandChanged += OnReplayingHandChanged;
+    }
+
 
     [MethodImpl(MethodImplOptions.NoInlining)]
 

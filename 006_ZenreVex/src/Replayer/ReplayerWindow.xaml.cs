@@ -29,6 +29,21 @@ namespace ZenreVex.Replayer
 
         public ReplayerHudController HudController;
 
+        /// <summary>
+        /// needUpdateWindowSize: the window carries a HUD over its hand (ShowHud).
+        /// </summary>
+        public ReplayerWindow(ReplayerViewModel viewModel, bool needUpdateWindowSize, bool openNearMouse)
+        {
+            InitializeComponent();
+            this.viewModel = viewModel;
+            this.needUpdateWindowSize = needUpdateWindowSize;
+            this.openNearMouse = openNearMouse;
+            DataContext = viewModel;
+            Loaded += ReplayerWindow_Loaded;
+            Closing += ReplayerWindow_OnClosing;
+            Closed += ReplayerWindow_OnClosed;
+        }
+
         public static ReplayerWindow Create(ReplayerViewProps props, bool openNearMouse = true)
         {
             return new ReplayerWindow(new ReplayerViewModel(props), props.Options.ShowHud, openNearMouse);
