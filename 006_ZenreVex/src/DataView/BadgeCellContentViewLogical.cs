@@ -20,6 +20,16 @@ namespace ZenreVex.DataView
 
 	    private readonly StatisticsViewData _addContext;
 
+	    /// <summary>
+	    /// The badge of the cell for a player; hidden until the badge is activated for them.
+	    /// </summary>
+	    public BadgeCellContentViewLogical(BadgeCellContent badgeCellContent, PlayerAliasKey playerAliasKey, GameTypeOption gameTypeOption, StatisticsViewContext context, StatisticsViewData data)
+	    {
+	        _badgeCellContent = badgeCellContent;
+	        Context = context;
+	        _addContext = data;
+	    }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnBadgeDeactivated()
 		{

@@ -18,6 +18,14 @@ namespace ZenreVex.DataView
         double? lastExpressionValue;
         private ExpressionStat expressionStat;
 
+        public ExpressionStatCellContentViewLogical(StatCellContent<ExpressionStat> statCellContent, StatisticsViewData statisticsViewData, StatisticsViewContext statisticsViewContext)
+        {
+            this.statCellContent = statCellContent;
+            this.statisticsViewData = statisticsViewData;
+            this.statisticsViewContext = statisticsViewContext;
+            Update();
+        }
+
         public void OnColoraDependancyFilterDataChanged()
         {
             // Colours from the dependency stat's value. Foreground and RequiresUpdate change only

@@ -39,6 +39,22 @@ namespace ZenreVex.DataView
         private double _vsHeroOpacity;
         private bool _isRestrictedByFilter;
 
+        /// <summary>
+        /// The cell of the filter stat at (column, row) with its spans; the spans and position also
+        /// place the stat's note marker.
+        /// </summary>
+        public FilterCellContentViewLogical(StatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context, int column, int row, int columnSpan, int rowSpan)
+        {
+            _pathId1 = column;
+            _pathId2 = row;
+            _pathId3 = columnSpan;
+            _pathId4 = rowSpan;
+            _filter = statCellContent.EntityId.GetEntity<Filter>();
+            Opacity = 1;
+            _vsHeroOpacity = 1;
+            Update(statCellContent, data, context);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Update(StatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context)
         {

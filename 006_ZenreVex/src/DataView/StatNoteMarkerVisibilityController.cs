@@ -6,6 +6,7 @@ using System.Windows.Shapes;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
+using ZenreVex.Model;
 using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
@@ -22,10 +23,29 @@ namespace ZenreVex.DataView
 		private readonly int _row;
 		private readonly int _columnSpan;
 		private readonly int _rowSpan;
-		private readonly NicknameRoom _playerId;
+		private readonly PlayerAliasKey _playerId;
 		private readonly StatisticsViewData _viewData;
 		private bool _isMarkerRendered = false;
 		private Rectangle _markerRectangle = null;
+
+		/// <summary>
+		/// Marks the stat element, in its grid cell, while the player has notes on the stat's
+		/// filter: on load, and again each time notes on that filter are saved.
+		/// </summary>
+		public StatNoteMarkerVisibilityController(FrameworkElement element, StatisticsViewData viewData, int statFilterId, int column, int row, int columnSpan, int rowSpan)
+		{
+			_element = element;
+			_viewData = viewData;
+			_statFilterId = statFilterId;
+			_column = column;
+			_row = row;
+			_columnSpan = columnSpan;
+			_rowSpan = rowSpan;
+			_playerId = viewData.PlayerAliasKey;
+
+			_element.Loaded += OnLoadedController;
+			Workflow.EventAggregator.GetEvent<NotesOnStatSaved>().Subscribe(NotesSaved_Event);
+		}
 
 		public static StatNoteMarkerVisibilityController GetStatNoteMarkerVisibilityController(DependencyObject obj)
 		{

@@ -11,5 +11,10 @@ namespace ZenreVex.Model
     [Serializable]
     public class ExpressionStat : MultiEntity
     {
+        /// <summary>
+        /// The expression over other stats that gives the stat's value.
+        /// </summary>
+        [ProtoMember(1)]
+        public StatisticalExpression Expression;
     }
 }
