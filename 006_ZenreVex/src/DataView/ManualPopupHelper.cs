@@ -47,7 +47,7 @@ namespace ZenreVex.DataView
             SaveNotesInWindowHelper.SetEnabled(window, true);
             SaveNotesInWindowHelper.SetPlayer(window, data.PlayerAliasKey);
 
-            WindowPositionHelper.SetToOpenNearMouseToFitMonitor(window, offsetForWindowLeft: -50, offsetForWindowTop: -75);
+            WindowPositionHelper.SetToOpenNearMouseToFitMonitor(window, dx: -50, dy: -75);
             PopupHelper.SetIsMainPopup(window, true);
             PopupHelper.SetPlayerAliasKey(window, data.PlayerAliasKey);
 

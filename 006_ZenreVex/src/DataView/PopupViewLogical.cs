@@ -13,7 +13,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.DataView
 {
-    public class PopupViewLogical : FrameworkElementLogical
+    public partial class PopupViewLogical : FrameworkElementLogical
     {
         /// <summary>
         /// Styles are looked up on first use, so Application.Current and its resources must be

@@ -19,6 +19,22 @@ namespace ZenreVex.DataView
 
         public string Header;
 
+        /// <summary>
+        /// The page's items, each at its place on the page.
+        /// </summary>
+        public StatPageViewLogical(StatPage statPage, StatisticsViewData data, StatisticsViewContext context)
+        {
+            Header = statPage.Title;
+
+            foreach (var statPageItem in statPage.StatPageItems)
+            {
+                var bounds = statPageItem.Bounds;
+                var itemLogical = new StatPageItemViewLogical(statPageItem, data, context, default(ZenreVex.Hud.HudDeltaParams));
+                itemLogical.WithMargin(bounds.X, bounds.Y, 0, 0).AlignTopLeft();
+                AddLogicalChild(itemLogical);
+            }
+        }
+
         public override FrameworkElement GetRootView() => new Common.StatsPagePanel();
 
         /// <summary>

@@ -59,6 +59,18 @@ namespace ZenreVex.Model
             return result;
         }
 
+        public Popup()
+        {
+        }
+
+        /// <summary>
+        /// A popup of the one page.
+        /// </summary>
+        public Popup(StatPage statPage)
+        {
+            StatPages.Add(statPage);
+        }
+
         /// <summary> A deep copy made through protobuf. </summary>
         public Popup Clone()
         {
