@@ -41,6 +41,55 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
+        /// Appends count auto-sized columns and returns the grid.
+        /// </summary>
+        public static Grid AddColumns(this Grid grid, int count)
+        {
+            return grid.AddColumns(count, GridLength.Auto);
+        }
+
+        /// <summary>
+        /// Appends count columns of the given width, each at least minWidth wide, and returns the grid.
+        /// </summary>
+        public static Grid AddColumns(this Grid grid, int count, GridLength width, double minWidth)
+        {
+            for (int i = 0; i < count; i++)
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = width, MinWidth = minWidth });
+            return grid;
+        }
+
+        /// <summary>
+        /// Appends count rows of the given height (auto-sized by default) and returns the grid.
+        /// </summary>
+        public static Grid AddRows(this Grid grid, int count)
+        {
+            return grid.AddRows(count, GridLength.Auto);
+        }
+
+        public static Grid AddRows(this Grid grid, int count, GridLength height)
+        {
+            for (int i = 0; i < count; i++)
+                grid.RowDefinitions.Add(new RowDefinition { Height = height });
+            return grid;
+        }
+
+        /// <summary>
+        /// Adds the child to the grid cell (column, row), as AddChild does.
+        /// </summary>
+        public static T Add<T>(this Grid grid, T child, int column, int row) where T : UIElement
+        {
+            return grid.AddChild(child, column, row);
+        }
+
+        /// <summary>
+        /// Adds a horizontal stack panel in the grid cell (column, row) and returns it.
+        /// </summary>
+        public static StackPanel AddHorizontalStackPanel(this Grid grid, int column, int row)
+        {
+            return grid.AddChild(new StackPanel { Orientation = Orientation.Horizontal }, column, row);
+        }
+
+        /// <summary>
         /// Adds the children in order, skipping nulls (left out parts), and returns the panel.
         /// </summary>
         public static T WithChildren<T>(this T panel, params UIElement[] children) where T : Panel

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
 using ZenreVex.Poker;
@@ -110,7 +111,7 @@ namespace ZenreVex.DataView
 
 			// Placed in the same cell span as the stat element, at the top-right, with hit testing
 			// off so clicks reach the cell.
-			grid.AddChild(rect, _column, _row, _columnSpan, _rowSpan, 1);
+			grid.AddChild(rect, _column, _row, columnSpan: _columnSpan, rowSpan: _rowSpan, margin: 1);
 
 			_isMarkerRendered = true;
 
