@@ -5,13 +5,14 @@ using System.Runtime.CompilerServices;
 using Common;
 using Gurock.SmartInspect;
 using ZenreVex.Common;
-using static ZenreVex.Common.LogSessions;
 using ZenreVex.ParseAndProcess.Entities;
 using ZenreVex.ParseAndProcess.Parsers;
 
 // ReSharper disable once CheckNamespace
 namespace ZenreVex.ParseAndProcess.Helpers
 {
+	using static ZenreVex.Common.LogSessions;
+
 	public class TournamentSummaryParseHelper
 	{
 		/// <summary>
