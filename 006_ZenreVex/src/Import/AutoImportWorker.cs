@@ -92,7 +92,7 @@ namespace ZenreVex.Import
 							LogSessions.AutoImport.LogWarning("Too many files in auto import folders. Files count = " + filesInAutoImportFolder);
 							DispatcherHelper.InvokeIfNotSTA(new Action(delegate
 							{
-								MessageBox.Show((ConfigLanguage.I.Language == AppLanguage.English) ? $"Too many files ({filesInAutoImportFolder} files) in auto import folders. \nPlease clear the following folders: \n{ConfigAutoImport.I.AutoImportFolders.Where((string x) => !DirectoryHelper.NotExistOrEmpty(x)).AggregateToStr("\n")}" : $"Слишком много файлов ({filesInAutoImportFolder} файлов) в папках авто импорта. \nПожалуйста, очистите следующие папки: \n{ConfigAutoImport.I.AutoImportFolders.Where((string x) => !DirectoryHelper.NotExistOrEmpty(x)).AggregateToStr("\n")}");
+								MessageBox.Show((ConfigLanguage.I.Language == Languages.English) ? $"Too many files ({filesInAutoImportFolder} files) in auto import folders. \nPlease clear the following folders: \n{ConfigAutoImport.I.AutoImportFolders.Where((string x) => !DirectoryHelper.NotExistOrEmpty(x)).AggregateToStr("\n")}" : $"Слишком много файлов ({filesInAutoImportFolder} файлов) в папках авто импорта. \nПожалуйста, очистите следующие папки: \n{ConfigAutoImport.I.AutoImportFolders.Where((string x) => !DirectoryHelper.NotExistOrEmpty(x)).AggregateToStr("\n")}");
 							}), DispatcherPriority.Normal);
 							onlyFreshHands = true;
 						}
@@ -119,7 +119,7 @@ namespace ZenreVex.Import
 							FileStream lockedFile = OpenLockedFile(file, out FileShare fileShare);
 							try
 							{
-								if (TournamentSummaryParseHelper.IsTournamentSummary(file.GetJustFileName()))
+								if (TournamentSummaryParseHelper.IsTournamentSummary(FileHelper.GetJustFileName(file)))
 								{
 									TournamentSummaryParseData tournamentSummaryParseData = _autoImportHelper.ImportTournamentSummary(file);
 									if (tournamentSummaryParseData != null && !onlyFreshHands)
@@ -264,7 +264,7 @@ namespace ZenreVex.Import
 			{
 				using (FileStream fileStream = OpenLockedFile(file, out FileShare fileShare))
 				{
-					if (TournamentSummaryParseHelper.IsTournamentSummary(file.GetJustFileName()))
+					if (TournamentSummaryParseHelper.IsTournamentSummary(FileHelper.GetJustFileName(file)))
 					{
 						_autoImportHelper.ImportTournamentSummary(file);
 						LogSessions.AutoImport.LogMessage("Autoimported tournament summary from " + file);

@@ -41,6 +41,18 @@ namespace ZenreVex.Import
 		static SubscriptionInfo subscribtionInfo;
 		static readonly object saveFileLock = new object();
 
+		public BuildStatsHelper(PsdCache psdCache)
+		{
+			PsdCache = psdCache;
+			buildStatsDataHelper = new BuildStatsDataHelper();
+			preparedFiltersRepository = Workflow.Get<PreparedFiltersRepository>();
+			playersBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+			tournamentInfoRepository = Workflow.Get<TournamentInfoRepository>();
+			processedSummariesProvider = Workflow.Get<ProcessedSummariesProvider>();
+			heroIdProvider = Workflow.Get<HeroIdProvider>();
+			aliasPsdCache = Workflow.Get<AliasPsdCache>();
+		}
+
 		/// <summary>
 		///     Writes datas from hand to provided ReportData
 		/// </summary>
@@ -111,7 +123,7 @@ namespace ZenreVex.Import
 			{
 				// Wraps the failure with the hand so the log shows which hand broke, then rethrows
 				// so the caller sees the failure.
-				var handHandlingException = new HandHandlingException(hand, exception);
+				var handHandlingException = new HandProcessingException(hand, exception);
 				LogSessions.Import.LogExceptionUnique("in BuildStratsHelper.Handlehand", handHandlingException);
 				throw handHandlingException;
 			}
@@ -203,6 +215,7 @@ namespace ZenreVex.Import
 			{
 				DatabaseService.IncrementValue(DatabaseService.BuiltHandsCountKey, HandsBuiltCount);
 				HandsBuiltCount = 0;
+				UnbuiltHandsProvider.SetLastBuiltHandId(MaxImportedHandId);
 			}
 		}
 

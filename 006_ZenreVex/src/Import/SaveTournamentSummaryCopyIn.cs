@@ -9,13 +9,13 @@ namespace ZenreVex.Import
 {
 	public class SaveTournamentSummaryCopyIn : PgCopyIn<TournamentSummarySaveData>
 	{
-		private readonly string _appVersion;
+		private readonly int _appVersion;
 
 		/// <summary>
 		/// Copies into tournament_summaries of the current database; appVersion goes into
 		/// last_import_nmb.
 		/// </summary>
-		public SaveTournamentSummaryCopyIn(string appVersion)
+		public SaveTournamentSummaryCopyIn(int appVersion)
 			: base(ConnectionProvider.IConnectionProvider.ServerConnection, ConnectionProvider.IConnectionProvider.DatabaseName,
 				"COPY tournament_summaries (tournament_id, room_id, summary, data, last_import_nmb) FROM STDIN (FORMAT BINARY)")
 		{
@@ -29,7 +29,6 @@ namespace ZenreVex.Import
 			// Line endings are normalised so the stored text uses LF only.
 			writer.Write(data.SummaryText.Replace("\r\n", "\n"), NpgsqlDbType.Text);
 			writer.Write(ProtoHelper.SerializeToBytes(data.ParseData), NpgsqlDbType.Bytea);
-			// The version string is written into an integer column, so it must be numeric.
 			writer.Write(_appVersion, NpgsqlDbType.Integer);
 		}
 	}

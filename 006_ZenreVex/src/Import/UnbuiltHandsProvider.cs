@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Common;
 using Npgsql;
 using ZenreVex.Database;
@@ -61,6 +62,14 @@ namespace ZenreVex.Import
         public bool HasUnbuiltHands()
         {
             return GetUnbuiltHandsCount() > 0;
+        }
+
+        /// <summary> Hands up to this hh_id count as built. </summary>
+        public static void SetLastBuiltHandId(int hhId)
+        {
+            "UPDATE key_value SET value = @id WHERE key = @key".ExecuteNonQuery(
+                new NpgsqlParameter("id", hhId.ToString(CultureInfo.InvariantCulture)),
+                new NpgsqlParameter("key", LastBuiltHandIdKey));
         }
 
         public static void IncreamentBuiltHandsCount(int count)

@@ -243,5 +243,11 @@ namespace ZenreVex.ParseAndProcess.Entities
     {
         public TournamentSummaryParseData ParseData;
         public string SummaryText;
+
+        public TournamentSummarySaveData(TournamentSummaryParseData parseData, string summaryText)
+        {
+            ParseData = parseData;
+            SummaryText = summaryText;
+        }
     }
 }
