@@ -128,7 +128,7 @@ namespace ZenreVex.Import
 							hand.IdInDatabase = newNextGameId;
 
 							LogSessions.AutoImport.LogMessage("Entry1 #" + hand.GameNumber);
-							session.HandleHand(hand, withStatistics: true, saveToDbSpots: true);
+							session.HandleHand(hand, updateCachedDatas: true, markPsdAsChangedByAutoImport: true);
 							UnbuiltHandsProvider.IncreamentBuiltHandsCount(1);
 
 							LogSessions.AutoImport.IncCounter("Autoimported hands");
@@ -194,7 +194,7 @@ namespace ZenreVex.Import
 				writer.Write(new TournamentSummarySaveData(tournamentSummary, handText));
 			}
 			Workflow.Get<UnbuiltTournamentSummariesProvider>().IncrementSummariesCount(1);
-			TournamentSummariesImportHelper.ImportSingleSummary(tournamentSummary, saveToDb: true);
+			TournamentSummariesImportHelper.ImportSingleSummary(tournamentSummary, markPsdAsChangedByAutoImport: true);
 			Workflow.EventAggregator.GetEvent<TournamentSummaryAutoImported>().Publish(tournamentSummary);
 			return tournamentSummary;
 		}
