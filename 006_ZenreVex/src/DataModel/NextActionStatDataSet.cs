@@ -89,5 +89,18 @@ namespace ZenreVex.DataModel
         public StatValue VillRaisesValue => GetValue(false, ActionTypes.Raise);
         public StatValue VillBetsValue => GetValue(false, ActionTypes.Bet);
         public StatValue VillChecksValue => GetValue(false, ActionTypes.Check);
+
+        /// <summary>
+        /// The villain had a chance to bet or check as his next action.
+        /// </summary>
+        public bool HasVillBetCheckOpps => Datas.Any(x => !x.IsHerosNextAction && (x.ActionType == ActionTypes.Bet || x.ActionType == ActionTypes.Check) && x.Opps > 0);
+
+        /// <summary>
+        /// The big blind's next action against a limp: raise or check, with the opportunities he
+        /// had.
+        /// </summary>
+        public StatValue NextVillOnBBRaiseAgainstLimp => GetValue(false, ActionTypes.Raise);
+        public StatValue NextVillOnBBCheckAgainstLimp => GetValue(false, ActionTypes.Check);
+        public int NextVillOnBBAgainstLimpOpps => Get(false, ActionTypes.Check)?.Opps ?? 0;
     }
 }

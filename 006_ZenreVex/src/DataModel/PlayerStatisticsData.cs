@@ -34,23 +34,23 @@ namespace ZenreVex.DataModel
 
 		#region Isolated Storage Properties
 		[ProtoMember(2)]
-		public Dictionary<int, GameTypeStatData> GameTypeDatas;
+		public Dictionary<int, GameTypeStatData> GameTypeDatas = new Dictionary<int, GameTypeStatData>();
 
 		[ProtoMember(3)]
 		public int TotalHandsCount;
 
 		[ProtoMember(10)]
-		public Dictionary<HerosGameTypeDataKey, GameTypeStatData> HerosGameTypeDatas;
+		public Dictionary<HerosGameTypeDataKey, GameTypeStatData> HerosGameTypeDatas = new Dictionary<HerosGameTypeDataKey, GameTypeStatData>();
 
 		[ProtoMember(6)]
 		public PlayerReportData ReportData;
 
 		[ProtoMember(7)]
 
-		public PlayerWinningsSummary WinnningsSummary;
+		public PlayerWinningsSummary WinnningsSummary = new PlayerWinningsSummary();
 
 		[ProtoMember(9)]
-		public PlayerTournamentSummaries TournamentSummaries;
+		public PlayerTournamentSummaries TournamentSummaries = new PlayerTournamentSummaries();
 		#endregion
 
 		#region Dynamic members for range research

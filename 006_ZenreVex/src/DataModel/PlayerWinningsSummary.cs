@@ -13,9 +13,9 @@ namespace ZenreVex.DataModel
     public class PlayerWinningsSummary
     {
         [ProtoMember(1)]
-        public PlayerStatisticsWinData CashWinData { get; set; }
+        public PlayerStatisticsWinData CashWinData { get; set; } = new PlayerStatisticsWinData();
         [ProtoMember(2)]
-        public TournamentsWinData TournamentsWinData { get; set; }
+        public TournamentsWinData TournamentsWinData { get; set; } = new TournamentsWinData();
 
         public int TotalHandsCount
         {

@@ -21,6 +21,16 @@ namespace ZenreVex.Hud
 	{
 		public nint TableHwnd { get; set; }
 
+		/// <summary>
+		/// The menu of the table's HUD; the toggles start from the shared HUD settings.
+		/// </summary>
+		public HudMenuViewModel(GameTypeOption gameType, int hudProfileId, ISwitchProfileDialogObserver switchProfileDialogObserver, nint tableHwnd)
+		{
+			TableHwnd = tableHwnd;
+			_isPopupsDisabled = ConfigHudGeneral.I.DisablePopups;
+			_isHudLocked = ConfigHudGeneral.I.IsHudLocked;
+		}
+
 		private bool _isPopupsDisabled;
 
 		public bool IsPopupsDisabled
@@ -101,7 +111,7 @@ namespace ZenreVex.Hud
 				if (hand.HasStraddle ? action.Amount / hand.Straddle > 4 : action.Amount / hand.BBAmount > 4)
 					return true;
 
-				if (action.Type == ActionType.Fold)
+				if (action.Type == ActionTypes.Fold)
 					continue;
 
 				if (hadAction)
