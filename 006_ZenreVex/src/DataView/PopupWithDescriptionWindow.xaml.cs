@@ -10,6 +10,17 @@ namespace ZenreVex.DataView
 		{
 			this.InitializeComponent();
 		}
+
+		/// <summary>
+		/// The popup view with the description beside it, shown or hidden as last chosen.
+		/// </summary>
+		public PopupWithDescriptionWindow(UIElement popupView, UIElement descriptionView)
+			: this()
+		{
+			this.PopupViewBorder.Child = popupView;
+			this.DescriptionViewBorder.Child = descriptionView;
+			this.IsDescriptionVisible = ConfigPopupsOnStats.I.IsDescriptionVisible;
+		}
 		#endregion
 
 		#region Properties

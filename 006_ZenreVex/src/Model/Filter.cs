@@ -544,7 +544,7 @@ namespace ZenreVex.Model
 		/// only its title. Default streets and rows are skipped, and streets are listed in street
 		/// order.
 		/// </summary>
-		public StackPanel GetDescriptionView(bool isExpanded)
+		public StackPanel GetDescriptionView(bool isExpanded = false)
 		{
 			ConfigFilterDescription config = ConfigFilterDescription.I;
 
