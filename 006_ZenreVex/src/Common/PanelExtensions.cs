@@ -66,6 +66,15 @@ namespace ZenreVex.Common
             return grid.AddRows(count, GridLength.Auto);
         }
 
+        /// <summary>
+        /// Appends one row of the given unit and value (an auto-sized row by default) and returns the grid.
+        /// </summary>
+        public static Grid AddRow(this Grid grid, GridUnitType unitType = GridUnitType.Auto, double value = 1)
+        {
+            grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(value, unitType) });
+            return grid;
+        }
+
         public static Grid AddRows(this Grid grid, int count, GridLength height)
         {
             for (int i = 0; i < count; i++)

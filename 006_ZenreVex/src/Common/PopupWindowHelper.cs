@@ -51,6 +51,7 @@ namespace ZenreVex.Common
 			public bool PinOnMoved;
 			public bool CloseOnLeftClick;
 			public bool CloseOnRightClick;
+			public System.Action OnClosedByLeftClick;
 			public System.Action OnClosedByRightClick;
 		}
 
@@ -69,7 +70,10 @@ namespace ZenreVex.Common
 				if (behaviour.PinOnMouseClick)
 					window.PinIfPinable();
 				else if (behaviour.CloseOnLeftClick)
+				{
 					CloseIfNotPinned(window);
+					behaviour.OnClosedByLeftClick?.Invoke();
+				}
 			};
 			window.MouseRightButtonUp += (s, e) =>
 			{
@@ -109,9 +113,14 @@ namespace ZenreVex.Common
 			return window;
 		}
 
-		public static T ToCloseOnLeftClick<T>(this T window, bool value = true) where T : Window
+		/// <summary>
+		/// A click closes the window unless it is pinned; onClosed, when given, runs after.
+		/// </summary>
+		public static T ToCloseOnLeftClick<T>(this T window, bool value = true, System.Action onClosed = null) where T : Window
 		{
-			GetClickBehaviour(window).CloseOnLeftClick = value;
+			var behaviour = GetClickBehaviour(window);
+			behaviour.CloseOnLeftClick = value;
+			behaviour.OnClosedByLeftClick = onClosed;
 			return window;
 		}
 

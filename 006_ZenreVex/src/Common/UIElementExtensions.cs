@@ -13,6 +13,16 @@ namespace ZenreVex.Common
     /// </summary>
     public static class UIElementExtensions
     {
+		/// <summary>
+		/// The element inside a new wrap panel.
+		/// </summary>
+		public static WrapPanel PackedIntoWrapPanel(this UIElement el)
+		{
+			var panel = new WrapPanel();
+			panel.Children.Add(el);
+			return panel;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static ScrollViewer PackedIntoDarkScrollViewer(this UIElement el, bool focusable = false)
 		{

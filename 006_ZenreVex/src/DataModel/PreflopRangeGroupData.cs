@@ -19,6 +19,16 @@ namespace ZenreVex.DataModel
         /// </summary>
         public int HandsCount => HandIds.Count;
 
+        /// <summary>
+        /// The group's data with no hands yet.
+        /// </summary>
+        public PreflopRangeGroupData(PreflopRangeGroup group)
+        {
+            Group = group;
+            IntersectionRange = new PreflopRangeHoldem();
+            HandIds = new List<int>();
+        }
+
         public void AddPreflopHand(int handNumber, int handId)
         {
             IntersectionRange.AddHandNumber(handNumber);

@@ -190,6 +190,16 @@ namespace ZenreVex.Model
         List<NicknameRoom> _possibilities { get; set; }
 
         /// <summary>
+        /// Focuses on whichever player of the key (the player, or the alias's players) sits in
+        /// the hand.
+        /// </summary>
+        public PlayerAliasKeyFocusedPlayerProvider(PlayerAliasKey playerAliasKey)
+        {
+            PlayerAliasKey = playerAliasKey;
+            _possibilities = playerAliasKey.PlayersEnumerated.ToList();
+        }
+
+        /// <summary>
         /// Returns the first candidate seated in this hand in the same room, or the default when
         /// none matches.
         /// </summary>
