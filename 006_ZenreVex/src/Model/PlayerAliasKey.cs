@@ -39,14 +39,6 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
-        /// Neither an alias nor a player: the key was never set.
-        /// </summary>
-        public bool IsDefault()
-        {
-            return this.Equals(default(PlayerAliasKey));
-        }
-
-        /// <summary>
         /// Throws when the alias Id no longer resolves to an entity, instead of returning null.
         /// </summary>
         public string TitleUncachedOrThrow
@@ -190,8 +182,7 @@ namespace ZenreVex.Model
         List<NicknameRoom> _possibilities { get; set; }
 
         /// <summary>
-        /// Focuses on whichever player of the key (the player, or the alias's players) sits in
-        /// the hand.
+        /// The candidates are the key's players, read once here.
         /// </summary>
         public PlayerAliasKeyFocusedPlayerProvider(PlayerAliasKey playerAliasKey)
         {
