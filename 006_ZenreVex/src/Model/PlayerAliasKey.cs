@@ -39,6 +39,14 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
+        /// Neither an alias nor a player: the key was never set.
+        /// </summary>
+        public bool IsDefault()
+        {
+            return this.Equals(default(PlayerAliasKey));
+        }
+
+        /// <summary>
         /// Throws when the alias Id no longer resolves to an entity, instead of returning null.
         /// </summary>
         public string TitleUncachedOrThrow
