@@ -104,6 +104,14 @@ namespace ZenreVex.Model
         /// <summary>
         /// The notes containers on every page, those of nested popups included.
         /// </summary>
+        /// <summary>
+        /// The notes containers of the popup, one per note group (the first found).
+        /// </summary>
+        public IEnumerable<NotesContainer> GetAllNotesContainersDistinct()
+        {
+            return GetAllNotesContainers().GroupBy(x => x.Id).Select(x => x.First());
+        }
+
         public IEnumerable<NotesContainer> GetAllNotesContainers()
         {
             foreach (StatPageItem item in AllItems)
