@@ -16,5 +16,14 @@ namespace ZenreVex.Common
             return Workflow.Get<Repository<PlayerAlias>>().ListObjectsThreadSafe
                 .FirstOrDefault(x => x.IntegrateIntoHud && x.Contains(player));
         }
+
+        /// <summary>
+        /// Every alias integrated into the HUD that holds this player.
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<PlayerAlias> IntegratedAliasesContaining(NicknameRoom player)
+        {
+            return Workflow.Get<Repository<PlayerAlias>>().ListObjectsThreadSafe
+                .Where(x => x.IntegrateIntoHud && x.Contains(player));
+        }
     }
 }
