@@ -5,6 +5,7 @@ using ZenreVex.ParseAndProcess;
 using System;
 using System.Windows;
 using System.Windows.Controls.Primitives;
+using Popup = System.Windows.Controls.Primitives.Popup;
 using System.Windows.Input;
 
 namespace ZenreVex.Common
