@@ -24,6 +24,28 @@ namespace ZenreVex.DataView
 		int handsToCheckCount;
 		string background;
 		Brush notesMarkerColor;
+
+		/// <summary>
+		/// The notes icon of a player: whether he has notes and hands to check, coloured by the
+		/// marker the user set; it follows changes of all three.
+		/// </summary>
+		public NotesIconManualViewModel(PlayerAliasKey playerAliasKey, GameTypeOption gameType, StatisticsViewContext context)
+		{
+			PlayerAliasKey = playerAliasKey;
+			GameType = gameType;
+			this.context = context;
+			config = ConfigNotesIcon.I;
+			uncheckedHandsService = Workflow.Get<IUncheckedHandsService>();
+			lastHandsProvider = (LastHandsProvider)Workflow.Get<ILastHandsProvider>();
+
+			HasNotes = !PlayerAliasNotesProvider.GetNotes(playerAliasKey).IsEmptyExceptStatNotes();
+			SetHandsToCheck(uncheckedHandsService.GetUncheckedHandsCount(playerAliasKey));
+			Background = Workflow.Get<IColorMarkersProvider>().GetMarkerSetByUser(playerAliasKey)?.Color;
+
+			Workflow.EventAggregator.GetEvent<ColorMarkerChanged>().Subscribe(OnColorMarkerChanged);
+			Workflow.EventAggregator.GetEvent<UncheckedHandsCountChanged>().Subscribe(OnUncheckedHandsCountChanged);
+			Workflow.EventAggregator.GetEvent<PlayerNotesSaved>().Subscribe(OnPlayerNotesChanged);
+		}
 		public StatisticsViewContext Context
 		{
 			get { return context; }
