@@ -9,7 +9,7 @@ using ZenreVex.Common.Controls.AttachedEvents;
 
 namespace ZenreVex.DataView
 {
-    public class PopupTreeHelper
+    public static class PopupTreeHelper
     {
         /// <summary>
         /// Delay before closing after the pointer leaves. It gives the pointer time to cross the
@@ -56,7 +56,7 @@ namespace ZenreVex.DataView
             obj.GetValue(ParentDrawnElementProperty);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void SetParentDrawnElement(DependencyObject obj, object value) =>
+        public static void SetParentDrawnElement(this DependencyObject obj, object value) =>
             obj.SetValue(ParentDrawnElementProperty, value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -78,14 +78,14 @@ namespace ZenreVex.DataView
             (DependencyObject)obj.GetValue(ParentElementProperty);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void SetParentElement(DependencyObject obj, DependencyObject value) =>
+        public static void SetParentElement(this DependencyObject obj, DependencyObject value) =>
             obj.SetValue(ParentElementProperty, value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Window GetChildPopupWindow(DependencyObject obj) => (Window)obj.GetValue(ChildPopupWindowProperty);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void SetChildPopupWindow(DependencyObject obj, Window value) =>
+        public static void SetChildPopupWindow(this DependencyObject obj, Window value) =>
             obj.SetValue(ChildPopupWindowProperty, value);
 
         #endregion DependencyProperty
@@ -296,7 +296,7 @@ namespace ZenreVex.DataView
         /// <param name="rootElement">Root element.</param>
         /// <param name="popupWindow">Popup window.</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void SetGuid(DependencyObject rootElement, Window popupWindow)
+        public static void SetGuid(this DependencyObject rootElement, Window popupWindow)
         {
             // The tree ID is inherited from the window that hosts the hovered element, so a popup
             // opened from inside another popup joins the same tree; only an element in a window
@@ -335,7 +335,7 @@ namespace ZenreVex.DataView
         /// </summary>
         /// <param name="el"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void CloseAllChildPopupsOfParentWindow(DependencyObject el) =>
+        public static void CloseAllChildPopupsOfParentWindow(this DependencyObject el) =>
             CloseAllChildPopups(el.FindParentWindow());
 
         /// <summary>
