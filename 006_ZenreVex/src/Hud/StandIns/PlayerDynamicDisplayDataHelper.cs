@@ -1,11 +1,14 @@
-// STAND-IN: the engine that reads a player's live table state (street, folds, preflop actions) out of a
-// hand is not in this tree. This plain stand-in gives each player only who they are and the display
-// filters they hit; every state flag stays at its default.
+// STAND-IN (in part): the engine that reads a player's preflop line (open raise, 3-bet and the calls
+// of them), whether the flop was heads-up and the effective stacks at the first action is not in this
+// tree. Those flags stay at their defaults; who the player is, the street, the players left, the
+// folds and the display filters hit are read from the hand.
 namespace ZenreVex.Hud
 {
     using System.Collections.Generic;
+    using System.Linq;
     using ZenreVex.DataModel;
     using ZenreVex.ParseAndProcess;
+    using ZenreVex.Poker;
 
     public static class PlayerDynamicDisplayDataHelper
     {
@@ -14,6 +17,10 @@ namespace ZenreVex.Hud
             return new PlayerDynamicDisplayData
             {
                 Player = player.ToNicknameRoom(hand.Room),
+                CurrentStreet = hand.StreetDatas?.LastOrDefault()?.Street ?? Streets.Preflop,
+                PlayersLeftCount = hand.PlayersLeftCount,
+                IsFolded = player.IsFolded,
+                IsHeroFolded = hand.HeroPlayer?.IsFolded ?? false,
                 HitedDisplayFiltersIds = new HashSet<int>(hitedDisplayFiltersIds ?? new List<int>())
             };
         }
