@@ -9,7 +9,7 @@ namespace ZenreVex.Common
     public static class BitHelper
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static int GetBits(int data, int count, int offset)
+        public static int GetBits(this int data, int count, int offset)
         {
             return (int)GetBits((long)(uint)data, count, offset);
         }
