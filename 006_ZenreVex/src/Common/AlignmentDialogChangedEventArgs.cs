@@ -12,6 +12,20 @@ namespace ZenreVex.Common
 
         public HorizontalAlignment HorizontalAlignment;
 
+        /// <summary> The two alignments an event can be about. </summary>
+        public enum Align
+        {
+            Horizontal,
+            Vertical
+        }
+
+        /// <summary> Which of the two alignments changed. </summary>
+        public Align PropertyName;
+
+        public HorizontalAlignment Horizontal => HorizontalAlignment;
+
+        public VerticalAlignment Vertical => VerticalAlignment;
+
         public AlignmentDialogChangedEventArgs(VerticalAlignment verticalAlignment, HorizontalAlignment horizontalAlignment)
         {
             VerticalAlignment = verticalAlignment;

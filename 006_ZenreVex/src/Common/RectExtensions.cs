@@ -17,6 +17,12 @@ namespace ZenreVex.Common
             return other.Contains(rect);
         }
 
+        /// <summary> True when the two rects share some area (touching edges do not count). </summary>
+        public static bool OverlayedBy(this Rect rect, Rect other)
+        {
+            return rect.Left < other.Right && other.Left < rect.Right && rect.Top < other.Bottom && other.Top < rect.Bottom;
+        }
+
         public static Point Center(this Rect rect)
         {
             return new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
@@ -29,6 +35,17 @@ namespace ZenreVex.Common
         public static Thickness Divide(this Thickness thickness, double left, double top, double right, double bottom)
         {
             return new Thickness(thickness.Left / left, thickness.Top / top, thickness.Right / right, thickness.Bottom / bottom);
+        }
+
+        public static SerializableThickness ToSerializableThickness(this Thickness thickness)
+        {
+            return new SerializableThickness(thickness.Left, thickness.Top, thickness.Right, thickness.Bottom);
+        }
+
+        /// <summary> True when every side is zero. </summary>
+        public static bool IsDefault(this Thickness thickness)
+        {
+            return thickness.Left == 0 && thickness.Top == 0 && thickness.Right == 0 && thickness.Bottom == 0;
         }
     }
 }

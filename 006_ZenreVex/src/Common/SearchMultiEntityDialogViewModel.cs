@@ -28,6 +28,20 @@ namespace ZenreVex.Common
         private Action dialogSuccess;
         private Action dialogCanceled;
 
+        public SearchMultiEntityDialogViewModel(IEnumerable<T> entities, string watermark, bool showItems = false)
+        {
+            ShowItems = showItems;
+            Watermark = watermark;
+            ItemsToSearch = entities.Select(x => new MultiEntityViewModel<T>(x)).ToObservableCollection();
+            Items = ItemsToSearch;
+            // The controller pulls its items back through GetSearchableItems, so the items are set
+            // first.
+            SearchBox = new SearchBoxViewModel(searchController = new SearchController(this, new SearchHitPolicyWordByWord(), null, 300));
+            SearchBox.SearchTextChanged += OnSelectedTagChanged;
+            SearchBox.Watermark = watermark;
+            searchController.SearchResultsUpdated += SetSearchResults;
+        }
+
         public bool ShowItems
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

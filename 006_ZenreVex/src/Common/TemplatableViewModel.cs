@@ -64,6 +64,15 @@ namespace ZenreVex.Common
         /// Uses the template when one is given, else the custom value; undo brings back the value
         /// used before.
         /// </summary>
+        /// <summary>
+        /// Detaches from the template and keeps its current value as a custom one (undoable).
+        /// </summary>
+        public void CancelTemplating()
+        {
+            if (template != null)
+                SetValuesUndoable(Value.GetModel(), null);
+        }
+
         public void SetValuesUndoable(TModel customValue, Template<TModel> template)
         {
             Template<TModel> previousTemplate = this.template;

@@ -56,6 +56,9 @@ namespace ZenreVex.Model
         [ProtoMember(14, IsRequired = true)]
         public VerticalAlignment VerticalAlignment;
 
+        /// <summary> A cell with every setting at its default. </summary>
+        public static readonly StatsTableCell Default = new StatsTableCell();
+
         public StatsTableCell()
         {
         }

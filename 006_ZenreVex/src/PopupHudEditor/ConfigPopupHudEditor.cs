@@ -10,7 +10,7 @@ namespace ZenreVex.PopupHudEditor
     /// hand history last used, recently chosen table sizes and backgrounds.
     /// </summary>
     [Serializable, ProtoContract]
-    public class ConfigPopupHudEditor : global::Common.SingleFileObject<ConfigPopupHudEditor>
+    public partial class ConfigPopupHudEditor : global::Common.SingleFileObject<ConfigPopupHudEditor>
     {
         [ProtoMember(1)]
         public double FiltersTreeWidth;
@@ -43,8 +43,7 @@ namespace ZenreVex.PopupHudEditor
         [ProtoMember(10)]
         public List<string> LastSelectedBackgrounds = new List<string>();
 
-        // ProtoMember 11 is kept for LastPostflopDiagramInfo (the last PostflopDiagramDragInfo),
-        // which StatsTableViewModel.2 reads; it joins once PostflopDiagramDragInfo compiles.
+        // ProtoMember 11 is LastPostflopDiagramInfo, in ConfigPopupHudEditor.PostflopDiagram.cs.
 
         private static ConfigPopupHudEditor _instance;
 

@@ -11,5 +11,11 @@ namespace ZenreVex.PopupHudEditor
     public Point Point;
 
     public TableSize TableSize;
+
+    public CreateTableCommandParameter(double x, double y, int columns, int rows)
+    {
+      Point = new Point(x, y);
+      TableSize = new TableSize { Columns = columns, Rows = rows };
+    }
   }
 }

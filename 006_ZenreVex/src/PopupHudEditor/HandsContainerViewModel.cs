@@ -11,7 +11,7 @@ namespace ZenreVex.PopupHudEditor
 	{
 		#region Constructors
 
-		public HandsContainerViewModel(HandsContainer model, UndoRedoManager undoRedoManager, object parent) 
+		public HandsContainerViewModel(HandsContainer model, UndoRedoManager undoRedoManager, object parent = null) 
 			: base(model, undoRedoManager, parent)
 		{
 		}

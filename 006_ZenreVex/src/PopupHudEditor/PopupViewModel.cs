@@ -21,6 +21,16 @@ namespace ZenreVex.PopupHudEditor
 
         public bool IsRootPopup { get; set; } = false;
 
+        public PopupViewModel(Popup model, object parent = null)
+            : base(model, false, parent)
+        {
+            TabsUndoRedoManager = new UndoRedoManager();
+            BackgroundColorPicker = new ColorPickerViewModel(model.Background);
+            BackgroundColorPicker.SelectedColorChanged += BackgroundColorPickerOnSelectedColorChanged;
+            SetupCommands();
+            SetModel(model);
+        }
+
         public override  void SetModel(Popup model)
         {
             // Raised so the SelectedStatPage setter below does not call GCHelper.CollectAndLog
@@ -265,7 +275,7 @@ namespace ZenreVex.PopupHudEditor
             
             // The buffered page is cloned through its model so the pasted tab shares no state with
             // the copied one.
-            viewModel = new StatPageViewModel(Buffer.GetData<StatPageViewModel>().GetModel().Clone(), new UndoRedoManager(), this);
+            viewModel = new StatPageViewModel(Buffer.GetData<StatPageViewModel>().GetModel().CloneByProto(), new UndoRedoManager(), this);
             InsertStatPage(index, viewModel);
         }
         private void AddNewTabExecute()

@@ -17,6 +17,16 @@ namespace ZenreVex.PopupHudEditor
 
         private readonly IDragObserver dragObserver;
 
+        public PostflopDiagramCellContentViewModel(PostflopDiagramCellContent model, StatsTableCellViewModel parentCell = null, UndoRedoManager undoRedoManager = null, bool setModel = true)
+            : base(model, false, parentCell)
+        {
+            this.undoRedoManager = undoRedoManager;
+            ParentCell = parentCell;
+            dragObserver = new ResizableCellContentController { CellContent = this };
+            if (setModel)
+                SetModel(model);
+        }
+
         private StatsTableCellViewModel parentCell;
         public StatsTableCellViewModel ParentCell
         {

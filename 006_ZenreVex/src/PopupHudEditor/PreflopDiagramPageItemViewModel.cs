@@ -15,6 +15,14 @@ namespace ZenreVex.PopupHudEditor
 	    #endregion
 
         #region Public Methods
+	    public PreflopDiagramPageItemViewModel(StatPageItem model, PreflopDiagramViewModel viewModel, UndoRedoManager undoRedoManager, object parent)
+	        : base(model, viewModel, undoRedoManager, parent)
+	    {
+	        this.viewModel = viewModel;
+	        this.undoRedoManager = undoRedoManager;
+	    }
+
+
 
         public override void Shift(DeltaSize delta)
 	    {

@@ -138,7 +138,7 @@ namespace ZenreVex.PopupHudEditor
 
 		#region Constructors
 
-		public PreflopDiagramViewModel(PreflopDiagramOptions model, UndoRedoManager undoRedoManager, object parent) 
+		public PreflopDiagramViewModel(PreflopDiagramOptions model, UndoRedoManager undoRedoManager, object parent = null) 
 			: base(model, undoRedoManager, parent)
 		{
 			this.undoRedoManager = undoRedoManager;

@@ -5,6 +5,7 @@ using System.Windows;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
+using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
 {
@@ -125,7 +126,7 @@ namespace ZenreVex.PopupHudEditor
 			var cells = new List<StatsTableCellViewModel>();
 
 			Rect controlRect = CellContent.ResizingContainerBounds.GetModel().Shift(cellBoundsWhenDragStarted.X, cellBoundsWhenDragStarted.Y);
-			List<StatsTableCellViewModel> allIntersectingCells = ParentTable.GetCellsIntersectingWith(controlRect);
+			List<StatsTableCellViewModel> allIntersectingCells = ParentTable.GetCellsIntersectingWith(controlRect).ToList();
 
 			foreach (StatsTableCellViewModel statsTableCellViewModel in allIntersectingCells)
 			{

@@ -26,6 +26,11 @@ namespace ZenreVex.PopupHudEditor
         private StatPageViewModel hudContainer;
         private StatPageViewModel oldPage;
 
+        public StatPageItemDragObserver(StatPageItemViewModel item)
+        {
+            this.item = item;
+        }
+
         public void OnDragCompleted()
         {
             try

@@ -38,6 +38,14 @@ namespace ZenreVex.PopupHudEditor
         private UndoTransaction undoTransaction;
         private ICommand copyPageItemCommand;
 
+        public StatPageItemViewModel(StatPageItem model, ViewModelBase content, UndoRedoManager undoRedoManager, object parent)
+            : base(model, false, parent)
+        {
+            UndoRedoManager = undoRedoManager;
+            Content = content;
+            SetModel(model);
+        }
+
         /// <summary>
         /// Bounds are rounded on load; missing display options become a default set, and the marker
         /// is shown only when real, non-default options exist.
@@ -520,7 +528,7 @@ namespace ZenreVex.PopupHudEditor
             }
             else
             {
-                content = EditorFactory.GetViewModel(Content.GetModelBase().CloneByProto(), null, UndoRedoManager);
+                content = EditorFactory.GetViewModel(Content.GetModelBase().CloneByProto(), UndoRedoManager, null);
             }
             // The page item's own fields are written into a fresh model and cloned so the new view
             // model does not share bounds, display options or border with this one.

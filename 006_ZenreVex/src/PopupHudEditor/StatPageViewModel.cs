@@ -40,6 +40,18 @@ namespace ZenreVex.PopupHudEditor
 
         public UndoRedoManager UndoRedoManager { get; set; }
 
+        public StatPageViewModel(StatPage model, UndoRedoManager undoRedoManager, object parent)
+            : base(model, false, parent)
+        {
+            this.UndoRedoManager = undoRedoManager;
+            this.StatPageItems = new ObservableCollection<StatPageItemViewModel>();
+            this.StatPageItems.CollectionChanged += this.StatPageItems_CollectionChanged;
+            this._selectedItems.CollectionChanged += this.SelectedItems_CollectionChanged;
+            this.InitializeCommands();
+            this.SetModel(model);
+            this.IsItemsCollectionEmpty = this.StatPageItems.Count == 0;
+        }
+
         public event Action<StatPageViewModel> Selected;
         public event Action<StatPageViewModel> Unselected;
 

@@ -56,6 +56,108 @@ namespace ZenreVex.PopupHudEditor {
         public bool IsHightlightedUntilMouseLeave = false;
         private bool showOnlyOnHero;
 
+        public StatsTableCellViewModel(StatsTableViewModel parentTable, StatsTableCell model, UndoRedoManager undoRedoManager, bool isHightlightedUntilMouseLeave)
+            : base(model, false, parentTable)
+        {
+            UndoRedoManager = undoRedoManager;
+            ParentTable = parentTable;
+            IsHightlightedUntilMouseLeave = isHightlightedUntilMouseLeave;
+            SetModel(model);
+        }
+
+        /// <summary>
+        /// Cells of the editor's table are always shown: cells under a merged span are removed,
+        /// not hidden.
+        /// </summary>
+        public Visibility Visibility => Visibility.Visible;
+
+        public bool IsMerged => IsWide();
+
+        /// <summary>
+        /// The alignment range the content may take in the cell; the table's alignment dialog
+        /// sets both ends to the chosen alignment.
+        /// </summary>
+        public HorizontalAlignment MaxContentHorizontalAlignment { get; set; }
+
+        public HorizontalAlignment MinContentHorizontalAlignment { get; set; }
+
+        public VerticalAlignment MaxContentVerticalAlignment { get; set; }
+
+        public VerticalAlignment MinContentVerticalAlignment { get; set; }
+
+        public int RowPlusColumn => Row + Column;
+
+        public int ColumnPlusRow => Column + Row;
+
+        /// <summary>
+        /// Content that sizes itself over the cells (a postflop diagram), or null.
+        /// </summary>
+        public IResizableCellContent Tool => Content as IResizableCellContent;
+
+        /// <summary>
+        /// A single, empty cell.
+        /// </summary>
+        public bool IsDefaultCell => IsEmpty() && !IsWide();
+
+        public void IncrementColumnSpan() => IncrementColumnSpan(1);
+
+        public void DecrementColumnSpan() => IncrementColumnSpan(-1);
+
+        public void IncrementRowSpan() => IncrementRowSpan(1);
+
+        public void DecrementRowSpan() => IncrementRowSpan(-1);
+
+        public bool Intersected(StatsTableCellViewModel cell)
+        {
+            return Intersects(cell.Column, cell.Row, cell.ColumnSpan, cell.RowSpan);
+        }
+
+        /// <summary>
+        /// Clears the content (undoable): the cell gets an empty text.
+        /// </summary>
+        public void Delete()
+        {
+            SetContent(new TextCellContentViewModel(new TextCellContent(), UndoRedoManager, this, true));
+        }
+
+        /// <summary>
+        /// A detached copy of the cell's current model.
+        /// </summary>
+        public StatsTableCell GetCopyCell()
+        {
+            return GetModel(Model.CloneByProto()).CloneByProto();
+        }
+
+        public System.Windows.Size GetDefaultSize()
+        {
+            return new System.Windows.Size(MinWidth, MinHeight);
+        }
+
+        public void AddNotesIcon()
+        {
+            SetContent(new NotesIconCellContentViewModel(new NotesIconCellContent(), this));
+        }
+
+        public void AddNickname()
+        {
+            SetContent(new NicknameCellContentViewModel(new NicknameCellContent(), UndoRedoManager, this, true));
+        }
+
+        public void AddCashWinRate()
+        {
+            SetContent(new CashWinRateContentViewModel(new CashWinRateCellContent(), UndoRedoManager, this, true));
+        }
+
+        public void AddStacksize()
+        {
+            SetContent(new StacksizeCellContentViewModel(new StacksizeCellContent(), UndoRedoManager, this, true));
+        }
+
+        public void AddEffStacksize()
+        {
+            SetContent(new EffStacksizeCellContentViewModel(new EffStacksizeCellContent(), UndoRedoManager, this, true));
+        }
+
         public int Column {
             get { return column; }
             set {
@@ -245,7 +347,7 @@ namespace ZenreVex.PopupHudEditor {
         public AlignmentDialogViewModel AlignmentDialog {
             get {
                 if (alignmentContainer == null) {
-                    alignmentContainer = new AlignmentDialogViewModel(Model.VerticalAlignment, Model.HorizontalAlignment);
+                    alignmentContainer = new AlignmentDialogViewModel().Align(Model.VerticalAlignment, Model.HorizontalAlignment);
                     alignmentContainer.PreviewAlignmentChanged += (sender, args) => SetAlignmentPreviewUndoRedo();
                     alignmentContainer.AlignmentChanged +=
                         (sender, args) => SetAlignment(args.HorizontalAlignment, args.VerticalAlignment);

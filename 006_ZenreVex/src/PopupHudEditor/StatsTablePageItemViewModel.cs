@@ -12,6 +12,13 @@ namespace ZenreVex.PopupHudEditor
         private readonly UndoRedoManager _actionManager;
         private UndoTransaction _undoTran;
 
+        public StatsTablePageItemViewModel(ZenreVex.Model.StatPageItem model, StatsTableViewModel statsTable, UndoRedoManager undoRedoManager, object parent)
+            : base(model, statsTable, undoRedoManager, parent)
+        {
+            _statsTable = statsTable;
+            _actionManager = undoRedoManager;
+        }
+
         public override bool CanShift(DeltaSize delta)
         {
             // A pure move never changes padding, so it is always allowed.

@@ -25,12 +25,12 @@ namespace ZenreVex.PopupHudEditor
         public IEnumerable<int> GetFilterIds()
         {
             // Only contents that carry a filter contribute. The same id can appear more than once.
-            return Cells.Select(x => x.Content).OfType<IFilterContainer>().Select(x => x.Filter.FilterId);
+            return Cells.Select(x => x.Content).OfType<IFilterContainer>().Select(x => x.FilterId);
         }
 
         public IEnumerable<int> GetSelectedFilterIds()
         {
-            return SelectedCells.Select(x => x.Content).OfType<IFilterContainer>().Select(x => x.Filter.FilterId);
+            return SelectedCells.Select(x => x.Content).OfType<IFilterContainer>().Select(x => x.FilterId);
         }
 
         public ViewModelBase MassClone(MassCloneDialogResult dialogResult, object parent, MassCloneHelper massCloneHelper)
@@ -70,7 +70,7 @@ namespace ZenreVex.PopupHudEditor
             return false;
         }
 
-        private void toggleHighlighting(StatsTableCellViewModel cellModel)
+        private void Cell_IsHighLightedChanged(StatsTableCellViewModel cellModel)
         {
             if (cellModel.IsHighLighted)
             {
@@ -190,7 +190,7 @@ namespace ZenreVex.PopupHudEditor
             return result;
         }
 
-        private void addColumnsToLeft()
+        private void AddColumnLeftExecute()
         {
             AddColumn(FocusedCell.Column);
         }
@@ -200,7 +200,7 @@ namespace ZenreVex.PopupHudEditor
             return FocusedCell != null && !(FocusedCell.Column > FocusedCell.ParentTable.ColumnsCount);
         }
 
-        private void addColumnsToRight()
+        private void AddColumnRightExecute()
         {
             // Column + 1 + ColumnSpan - 1 is the first column after the cell's span. For Column 2
             // with ColumnSpan 3, the new column is inserted at 5.
@@ -219,11 +219,11 @@ namespace ZenreVex.PopupHudEditor
             return FocusedCell != null && ColumnsCount > 1;
         }
 
-        private void deleteColumns()
+        private void DeleteColumnsExecute()
         {
             // Cells are made distinct by column, so a column is passed once even when several
             // selected cells lie in it.
-            DeleteColumns(SelectedCells.Distinct(x => x.Column).ToList());
+            DeleteColumns(SelectedCells.Select(x => x.Column).Distinct().ToList());
         }
 
         private bool canMergeHorizontally()
@@ -231,7 +231,7 @@ namespace ZenreVex.PopupHudEditor
             return SelectedCells != null && SelectedCells.Count > 1;
         }
 
-        private void addRowsAbove()
+        private void AddRowAboveExecute()
         {
             AddRow(FocusedCell.Row);
         }
@@ -241,7 +241,7 @@ namespace ZenreVex.PopupHudEditor
             return FocusedCell != null && !(FocusedCell.Row > FocusedCell.ParentTable.RowsCount);
         }
 
-        private void addRowsBelow()
+        private void AddRowBelowExecute()
         {
             // This is the first row after the cell's span. For Row 1 with RowSpan 2, the new row
             // is inserted at 3.
@@ -260,10 +260,10 @@ namespace ZenreVex.PopupHudEditor
             return FocusedCell != null && RowsCount > 1;
         }
 
-        private void deleteRows()
+        private void DeleteRowsExecute()
         {
             // Cells are made distinct by row, so each row is passed once.
-            DeleteRows(SelectedCells.Distinct(x => x.Row).ToList());
+            DeleteRows(SelectedCells.Select(x => x.Row).Distinct().ToList());
         }
 
         private bool canMergeVertically()
@@ -271,7 +271,7 @@ namespace ZenreVex.PopupHudEditor
             return SelectedCells != null && SelectedCells.Count > 1;
         }
 
-        private void mergeCells()
+        private void MergeCellsExecute()
         {
             MergeCells(SelectedCells.ToList());
         }
@@ -281,7 +281,7 @@ namespace ZenreVex.PopupHudEditor
             return SelectedCells != null && SelectedCells.Count > 1 && IsCellsMakeRectangle(SelectedCells);
         }
 
-        private void unmergeCells()
+        private void UnmergeCellsExecute()
         {
             UnmergeCells(SelectedCells.ToList());
         }
@@ -291,7 +291,7 @@ namespace ZenreVex.PopupHudEditor
             return !IsSelectionEmpty && SelectedCells.Any(x => x.IsMerged);
         }
 
-        private void copyCells()
+        private void CopyExecute()
         {
             CopyCells(SelectedCells, false);
         }
@@ -301,7 +301,7 @@ namespace ZenreVex.PopupHudEditor
             return SelectedCells.Count > 0;
         }
 
-        private void cutCells()
+        private void CutExecute()
         {
             CopyCells(SelectedCells, true);
         }
@@ -327,7 +327,7 @@ namespace ZenreVex.PopupHudEditor
             return SelectedCells.Count > 0 && Buffer.HasData<CellStyle>();
         }
 
-        private void clearCells()
+        private void ClearExecute()
         {
             ClearCells(SelectedCells);
         }
@@ -362,7 +362,7 @@ namespace ZenreVex.PopupHudEditor
             x.Content = new EffStacksizeCellContentViewModel(new EffStacksizeCellContent(), UndoRedoManager, x, true);
         }
 
-        private void onAddEffStacksizeVsHeroContent(StatsTableCellViewModel x)
+        private void AddEffStacksizeVsHeroExecute(StatsTableCellViewModel x)
         {
             x.Content = new EffStacksizeVsHeroCellContentViewModel(new EffStacksizeVsHeroCellContent(), UndoRedoManager, x, true);
         }

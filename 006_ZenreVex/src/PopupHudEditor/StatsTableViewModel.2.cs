@@ -6,6 +6,7 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
+using Buffer = ZenreVex.Common.Buffer;
 
 namespace ZenreVex.PopupHudEditor
 {
@@ -146,10 +147,10 @@ namespace ZenreVex.PopupHudEditor
 
                     // Cleared cells keep no templated font settings. Templating is cancelled only
                     // for cells whose options support it.
-                    list.Select<StatsTableCellViewModel, ViewModelBase>(c => c.Options).OfType<IHasTemplatableFontOptionsViewModel>().ForEach(c => c.ParentOptions.CancelTemplating());
+                    list.Select<StatsTableCellViewModel, ViewModelBase>(c => c.Content).OfType<IHasTemplatableFontOptionsViewModel>().ForEach(c => c.FontOptions.CancelTemplating());
                     // The shown text blocks are refreshed after the clear, unmerge and template
                     // cancel have changed the options.
-                    list.ForEach(c => c.Options.UpdateShowingTextBlocks());
+                    list.ForEach(c => c.RaisePropertyChanged(nameof(c.Content)));
                     // Resetting the flag makes a later paste of the same buffer act as a copy, so
                     // the source is not cleared twice.
                     cells.ToCut = false;

@@ -217,7 +217,7 @@ namespace ZenreVex.PopupHudEditor
                 // Делаем учет wide ячеек, сдвигаем по 1 вместо 2 - увеличиваем span нужным ячейкам
                 // либо удаляем их в зависимости от индекса
                 GetWideCells().Where(x => x.Column + x.ColumnSpan <= index + 1).ForEach(x => x.DecrementColumnSpan());
-                UndoRedoManager.Push(f => f.DeleteColumn(), this, "");
+                UndoRedoManager.Push(f => f.DeleteColumn(index), this, "");
 
                 // Обновляем ячейки
                 Cells.Where(x => Math.Max(x.Column, index) < Math.Min(x.Column + x.ColumnSpan, index + 2)).ToList()
@@ -298,7 +298,7 @@ namespace ZenreVex.PopupHudEditor
                 // Делаем учет wide ячеек, сдвигаем по 1 вместо 2 - увеличиваем span нужным ячейкам
                 // либо удаляем их в зависимости от индекса
                 GetWideCells().Where(x => x.Row + x.RowSpan <= index + 1).ForEach(x => x.DecrementRowSpan());
-                UndoRedoManager.Push(f => f.DeleteRow(), this, "");
+                UndoRedoManager.Push(f => f.DeleteRow(index), this, "");
 
                 // Обновляем ячейки
                 Cells.Where(x => Math.Max(x.Row, index) < Math.Min(x.Row + x.RowSpan, index + 2))

@@ -291,7 +291,7 @@ namespace ZenreVex.PopupHudEditor
 
         public IEnumerable<StatsTableCellViewModel> GetWideCells()
         {
-            return Cells.Where(c => c.contentCell != null && c.contentCell.OverflowAllowed);
+            return Cells.Where(c => c.IsWide());
         }
 
         public void SetColumnsCount(int count)

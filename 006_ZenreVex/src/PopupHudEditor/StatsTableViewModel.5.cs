@@ -229,7 +229,7 @@ namespace ZenreVex.PopupHudEditor
 		#region Implementation
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void UpdateSelectedCells(StatsTableCellViewModel cell)
+		private void Cell_SelectedChanged(StatsTableCellViewModel cell)
 		{
 			if (cell.IsSelected)
 				SelectedCells.AddIfNotContains(cell);
@@ -244,7 +244,7 @@ namespace ZenreVex.PopupHudEditor
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void UpdateFocusedCell(StatsTableCellViewModel cell)
+		private void Cell_GotFocus(StatsTableCellViewModel cell)
 		{
 			// Only the previous cell loses focus; it stays in SelectedCells.
 			if (FocusedCell != null && FocusedCell.IsFocused)
@@ -256,7 +256,7 @@ namespace ZenreVex.PopupHudEditor
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void UnFocusCell(StatsTableCellViewModel cell)
+		private void Cell_LostFocus(StatsTableCellViewModel cell)
 		{
 			if (FocusedCell == cell)
 				FocusedCell = null;
@@ -347,12 +347,12 @@ namespace ZenreVex.PopupHudEditor
 			
 			var cellsToHighlight = GetCells(rect).ToList();
 			
-			cellsToHighlight.ForEach(c => c.IsHighlighted = true);
+			cellsToHighlight.ForEach(c => c.IsHighLighted = true);
 			
 			// Clears the highlight only on cells from the previous drag-over that fall outside the
 			// new target, so cells still under the drop keep it.
 			hgv.Where(c => cellsToHighlight.Contains(c) == false)
-			   .ForEach(c => c.IsHighlighted = false);
+			   .ForEach(c => c.IsHighLighted = false);
 			
 			// Remembers the highlighted set so the next drag-over or the drop can clear it.
 			hgv = cellsToHighlight;
@@ -384,7 +384,7 @@ namespace ZenreVex.PopupHudEditor
 				cell.SetContent(new PostflopDiagramCellContentViewModel(dragInfo.Diagram, cell, UndoRedoManager, true));
 				// The highlight is cleared inside the undo transaction, after the new content is
 				// set.
-				hgv.ForEach(c => c.IsHighlighted = false);
+				hgv.ForEach(c => c.IsHighLighted = false);
 				cell.SetAlignment(System.Windows.HorizontalAlignment.Stretch, System.Windows.VerticalAlignment.Stretch);
 				cell.SetPadding(new Thickness());
 			}

@@ -20,6 +20,69 @@ namespace ZenreVex.PopupHudEditor
         public event Action<StatsTableCellViewModel> CellRemoved;
         public readonly UndoRedoManager UndoRedoManager;
 
+        public StatsTableViewModel(StatsTable model, UndoRedoManager undoRedoManager, object parent = null)
+            : base(model, false, parent)
+        {
+            UndoRedoManager = undoRedoManager;
+            Cells = new ObservableCollection<StatsTableCellViewModel>();
+            SelectedCells = new ObservableCollection<StatsTableCellViewModel>();
+            SelectedCells.CollectionChanged += OnSelectedCellsCollectionChanged;
+            HighlightedCells = new List<StatsTableCellViewModel>();
+            InitializeCommands();
+            SetModel(model);
+        }
+
+        /// <summary>
+        /// Cells highlighted by the last drag-over of a postflop diagram.
+        /// </summary>
+        private List<StatsTableCellViewModel> hgv = new List<StatsTableCellViewModel>();
+
+        /// <summary>
+        /// Re-entry guard of the alignment dialog handler.
+        /// </summary>
+        private bool hgw;
+
+        private int hgz => ColumnsCount;
+
+        private int hgy => RowsCount;
+
+        /// <summary>
+        /// Runs before a cell leaves the table.
+        /// </summary>
+        private void hgq(StatsTableCellViewModel cell)
+        {
+            PreviewCellDeleted?.Invoke(cell);
+        }
+
+        /// <summary>
+        /// Runs after a cell joined or left the table, and tells which of the two happened.
+        /// </summary>
+        private void hgu(StatsTableCellViewModel cell)
+        {
+            if (Cells.Contains(cell))
+                CellAdded?.Invoke(cell);
+            else
+                CellRemoved?.Invoke(cell);
+        }
+
+        private void Cell_DisplayOptionsChanged(StatsTableCellViewModel cell)
+        {
+            UpdateDisplayOptionsMarkerOnSelection();
+        }
+
+        public List<StatsTableCellViewModel> UnmergeCells(StatsTableCellViewModel cell)
+        {
+            return UnmergeCells(new List<StatsTableCellViewModel> { cell });
+        }
+
+        /// <summary>
+        /// A loaded cell joins the table without an undo step.
+        /// </summary>
+        private void AddCell(StatsTableCell cell)
+        {
+            AddCell(new StatsTableCellViewModel(this, cell, UndoRedoManager, false), false);
+        }
+
         public override void SetModel(StatsTable model)
         {
             // Each cell goes through AddCell rather than a direct assignment to Cells. The row
@@ -42,8 +105,8 @@ namespace ZenreVex.PopupHudEditor
             model.ColumnCount = ColumnsCount;
             model.DisplayAsTableInHud = DisplayAsTableInHud;
             // Must run after Cells is rebuilt above, because it reads model.Cells. The table shows
-            // on the hero whenever at least one cell has any of these four options checked.
-            model.ShowOnHero = model.Cells.Any(c => c.HeroFilter.Checked || c.WonAtShowDown.Checked || c.WonTotal.Checked || c.Fold.Checked);
+            // on the hero whenever at least one of its cells is shown only on the hero.
+            model.ShowOnHero = model.Cells.Any(c => c.ShowOnlyOnHero);
             return model;
         }
 

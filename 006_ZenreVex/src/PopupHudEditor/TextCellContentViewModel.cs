@@ -31,6 +31,14 @@ namespace ZenreVex.PopupHudEditor
 		private string _editableCharBuf;
 		private bool _isInEditMode = false;
 
+		public TextCellContentViewModel(TextCellContent model, UndoRedoManager undoRedoManager, object parent, bool setModel)
+			: base(model, false, parent)
+		{
+			_undoRedoManager = undoRedoManager;
+			if (setModel)
+				SetModel(model);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void SetModel(TextCellContent model)
 		{
