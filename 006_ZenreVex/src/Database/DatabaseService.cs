@@ -107,6 +107,28 @@ namespace ZenreVex.Database
             }
         }
 
+        /// <summary>
+        /// The stored hands whose id is greater than the given one, in id order, read from the
+        /// database as they are enumerated.
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<ParseAndProcess.Hand> GetHandsWithIdGreaterThan(int id)
+        {
+            using (NpgsqlConnection conn = ConnectionProvider.GetOpened())
+            using (var cmd = new NpgsqlCommand("SELECT hh_id, room_id, hh FROM handhistory WHERE hh_id > @id ORDER BY hh_id", conn))
+            {
+                cmd.Parameters.AddWithValue("id", id);
+                using (NpgsqlDataReader reader = cmd.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        ParseAndProcess.Hand hand = ParseAndProcess.Hand.FromDatabaseHh(reader.GetInt32(0), (Rooms)Convert.ToInt32(reader[1]), reader.GetString(2));
+                        if (hand != null)
+                            yield return hand;
+                    }
+                }
+            }
+        }
+
         public static bool IsDatabaseEmpty()
         {
             return GetHandsCount() == 0;

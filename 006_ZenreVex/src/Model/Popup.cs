@@ -90,6 +90,16 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
+        /// The contents that show a filter, page items and table cells alike, those of nested
+        /// popups included.
+        /// </summary>
+        public IEnumerable<IFilterContainer> GetAllFilterContainers()
+        {
+            return GetAllStatPageItems().Select(x => x.Content).OfType<IFilterContainer>()
+                .Concat(GetAllCells().Select(x => x.Content).OfType<IFilterContainer>());
+        }
+
+        /// <summary>
         /// The notes containers on every page, those of nested popups included.
         /// </summary>
         public IEnumerable<NotesContainer> GetAllNotesContainers()
