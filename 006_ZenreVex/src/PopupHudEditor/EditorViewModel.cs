@@ -18,6 +18,17 @@ namespace ZenreVex.PopupHudEditor
         ITemplatedEntityDialogObserver<CellBackground>, ITemplatedEntityDialogObserver<BorderOptions>, IAddTable, IHasUndoRedoCommands, IParentWindowClosingObserver, IKeyboardScope
     {
         protected PlayersRepository PlayersRepository;
+
+        /// <summary>
+        /// The panels open as they were left (see OnParentWindowClosing).
+        /// </summary>
+        public EditorViewModel()
+        {
+            this.PlayersRepository = Workflow.Get<PlayersRepository>();
+            this.IsPropertiesPanelCollapsed = ConfigPopupHudEditor.I.IsPropertiesPanelCollapsed;
+            this.IsFiltersPanelCollapsed = ConfigPopupHudEditor.I.IsFiltersPanelCollapsed;
+            this.InitCommands();
+        }
         private NavigationMenuViewModel navigationMenu;
         /// <summary>
         /// This is null whenever no pop-up or stat page is selected, so every caller checks for
