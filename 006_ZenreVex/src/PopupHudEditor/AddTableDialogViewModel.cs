@@ -23,6 +23,20 @@ namespace ZenreVex.PopupHudEditor
     private TableSizeSelectionGridViewModel tableSizeDialog;
     private ObservableCollection<TableSize> lastTableSizes;
 
+    /// <summary>
+    /// Tables are added to the given owner; the recent sizes come from the config.
+    /// </summary>
+    public AddTableDialogViewModel(IAddTable addTable)
+    {
+      this.addTable = addTable;
+      LastTableSizes = ConfigPopupHudEditor.I.LastAddedTableSizes.ToObservableCollection();
+      TableSizeDialog = new TableSizeSelectionGridViewModel();
+      TableSizeDialog.TableSizeSelected += OnTableSizeSelected;
+      AddLastTableSizeCommand = new RelayCommand<TableSize>(AddLastTableSize);
+      AddFirstPreviousTableCommand = new RelayCommand(() => AddLastTableSize(LastTableSizes[0]), () => LastTableSizes.Count > 0);
+      AddSecondPreviousTableCommand = new RelayCommand(() => AddLastTableSize(LastTableSizes[1]), () => LastTableSizes.Count > 1);
+    }
+
     public ICommand AddFirstPreviousTableCommand { get; set; }
 
     public ICommand AddSecondPreviousTableCommand { get; set; }

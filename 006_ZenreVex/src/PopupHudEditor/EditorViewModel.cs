@@ -27,6 +27,7 @@ namespace ZenreVex.PopupHudEditor
             this.PlayersRepository = Workflow.Get<PlayersRepository>();
             this.IsPropertiesPanelCollapsed = ConfigPopupHudEditor.I.IsPropertiesPanelCollapsed;
             this.IsFiltersPanelCollapsed = ConfigPopupHudEditor.I.IsFiltersPanelCollapsed;
+            this.AddTableDialog = new AddTableDialogViewModel(this);
             this.InitCommands();
         }
         private NavigationMenuViewModel navigationMenu;

@@ -47,6 +47,7 @@ namespace ZenreVex.PopupHudEditor
             this.StatPageItems = new ObservableCollection<StatPageItemViewModel>();
             this.StatPageItems.CollectionChanged += this.StatPageItems_CollectionChanged;
             this._selectedItems.CollectionChanged += this.SelectedItems_CollectionChanged;
+            this.AddTableDialog = new AddTableDialogViewModel(this);
             this.InitializeCommands();
             this.SetModel(model);
             this.IsItemsCollectionEmpty = this.StatPageItems.Count == 0;
