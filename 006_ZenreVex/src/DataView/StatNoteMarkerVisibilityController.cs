@@ -5,7 +5,9 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.DataModel;
+using ZenreVex.Model;
 using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
@@ -22,10 +24,29 @@ namespace ZenreVex.DataView
 		private readonly int _row;
 		private readonly int _columnSpan;
 		private readonly int _rowSpan;
-		private readonly NicknameRoom _playerId;
+		private readonly PlayerAliasKey _playerId;
 		private readonly StatisticsViewData _viewData;
 		private bool _isMarkerRendered = false;
 		private Rectangle _markerRectangle = null;
+
+		/// <summary>
+		/// Marks the stat element, in its grid cell, while the player has notes on the stat's
+		/// filter: on load, and again each time notes on that filter are saved.
+		/// </summary>
+		public StatNoteMarkerVisibilityController(FrameworkElement element, StatisticsViewData viewData, int statFilterId, int column, int row, int columnSpan, int rowSpan)
+		{
+			_element = element;
+			_viewData = viewData;
+			_statFilterId = statFilterId;
+			_column = column;
+			_row = row;
+			_columnSpan = columnSpan;
+			_rowSpan = rowSpan;
+			_playerId = viewData.PlayerAliasKey;
+
+			_element.Loaded += OnLoadedController;
+			Workflow.EventAggregator.GetEvent<NotesOnStatSaved>().Subscribe(NotesSaved_Event);
+		}
 
 		public static StatNoteMarkerVisibilityController GetStatNoteMarkerVisibilityController(DependencyObject obj)
 		{
@@ -90,7 +111,7 @@ namespace ZenreVex.DataView
 
 			// Placed in the same cell span as the stat element, at the top-right, with hit testing
 			// off so clicks reach the cell.
-			grid.AddChild(rect, _column, _row, _columnSpan, _rowSpan, 1);
+			grid.AddChild(rect, _column, _row, columnSpan: _columnSpan, rowSpan: _rowSpan, margin: 1);
 
 			_isMarkerRendered = true;
 

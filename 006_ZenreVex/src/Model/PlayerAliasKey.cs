@@ -39,6 +39,14 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
+        /// Neither an alias nor a player: the key was never set.
+        /// </summary>
+        public bool IsDefault()
+        {
+            return this.Equals(default(PlayerAliasKey));
+        }
+
+        /// <summary>
         /// Throws when the alias Id no longer resolves to an entity, instead of returning null.
         /// </summary>
         public string TitleUncachedOrThrow
@@ -180,6 +188,15 @@ namespace ZenreVex.Model
         }
 
         List<NicknameRoom> _possibilities { get; set; }
+
+        /// <summary>
+        /// The candidates are the key's players, read once here.
+        /// </summary>
+        public PlayerAliasKeyFocusedPlayerProvider(PlayerAliasKey playerAliasKey)
+        {
+            PlayerAliasKey = playerAliasKey;
+            _possibilities = playerAliasKey.PlayersEnumerated.ToList();
+        }
 
         /// <summary>
         /// Returns the first candidate seated in this hand in the same room, or the default when

@@ -59,6 +59,18 @@ namespace ZenreVex.Model
             return result;
         }
 
+        public Popup()
+        {
+        }
+
+        /// <summary>
+        /// A popup of the one page.
+        /// </summary>
+        public Popup(StatPage statPage)
+        {
+            StatPages.Add(statPage);
+        }
+
         /// <summary> A deep copy made through protobuf. </summary>
         public Popup Clone()
         {
@@ -90,8 +102,26 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
+        /// The contents that show a filter, page items and table cells alike, those of nested
+        /// popups included.
+        /// </summary>
+        public IEnumerable<IFilterContainer> GetAllFilterContainers()
+        {
+            return GetAllStatPageItems().Select(x => x.Content).OfType<IFilterContainer>()
+                .Concat(GetAllCells().Select(x => x.Content).OfType<IFilterContainer>());
+        }
+
+        /// <summary>
         /// The notes containers on every page, those of nested popups included.
         /// </summary>
+        /// <summary>
+        /// The notes containers of the popup, one per note group (the first found).
+        /// </summary>
+        public IEnumerable<NotesContainer> GetAllNotesContainersDistinct()
+        {
+            return GetAllNotesContainers().GroupBy(x => x.Id).Select(x => x.First());
+        }
+
         public IEnumerable<NotesContainer> GetAllNotesContainers()
         {
             foreach (StatPageItem item in AllItems)
