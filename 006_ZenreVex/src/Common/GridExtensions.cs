@@ -4,27 +4,14 @@ using System.Windows.Controls;
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// Fluent helpers that lay out a grid in code: rows and columns appended at the end, children
-    /// placed in a cell.
+    /// Fluent helpers that lay out a grid in code (besides those in PanelExtensions): columns and
+    /// auto-sized rows appended at the end, children placed in a cell.
     /// </summary>
     public static class GridExtensions
     {
         public static Grid AddColumn(this Grid grid, GridUnitType unitType = GridUnitType.Star, double value = 1)
         {
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(unitType == GridUnitType.Auto ? 1 : value, unitType) });
-            return grid;
-        }
-
-        public static Grid AddRow(this Grid grid, GridUnitType unitType = GridUnitType.Star, double value = 1)
-        {
-            grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(unitType == GridUnitType.Auto ? 1 : value, unitType) });
-            return grid;
-        }
-
-        public static Grid AddRows(this Grid grid, int count)
-        {
-            for (int i = 0; i < count; i++)
-                grid.AddRow();
             return grid;
         }
 
