@@ -17,5 +17,18 @@ namespace ZenreVex.DataView
         {
             Text = card.Abbreviation;
         }
+
+        /// <summary>
+        /// The card's width; its height follows at HeightToWidthRatio.
+        /// </summary>
+        public double CardWidth
+        {
+            get { return Width; }
+            set
+            {
+                Width = value;
+                Height = value * HeightToWidthRatio;
+            }
+        }
     }
 }

@@ -12,6 +12,13 @@ namespace ZenreVex.DataView
 	{
 		private readonly HandPlotInfo hand;
 
+		public HandPlotCopyButton(HandPlotInfo hand)
+		{
+			this.hand = hand;
+			Content = ZenreVex.Properties.Poker.CopyHandHistory;
+			base.Click += (s, e) => Click();
+		}
+
 		public override void OnApplyTemplate()
 		{
 			base.OnApplyTemplate();

@@ -21,6 +21,13 @@ namespace ZenreVex.DataView
 		private Thickness originalMargin;
 		private bool isPosting;
 
+		public HandPlotLinkButton(HandPlotInfo hand)
+		{
+			this.hand = hand;
+			IsPosting = false;
+			Click += (s, e) => GetLinkExecute();
+		}
+
 		public bool IsPosting
 		{
 			get => isPosting;

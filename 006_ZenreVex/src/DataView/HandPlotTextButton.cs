@@ -9,6 +9,13 @@ namespace ZenreVex.DataView
 	{
 		private readonly HandPlotInfo hand;
 
+		public HandPlotTextButton(HandPlotInfo hand)
+		{
+			this.hand = hand;
+			Content = ZenreVex.Properties.Poker.HandHistory;
+			Click += (s, e) => GetTextExecute();
+		}
+
 		private void GetTextExecute()
 		{
 			// The history is shown and also copied to the clipboard.
