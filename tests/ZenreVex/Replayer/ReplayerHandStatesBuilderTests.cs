@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+using ZenreVex.Replayer;
+
+namespace CalsaLia.Tests.ZenreVex.Replayer
+{
+    public class ReplayerHandStatesBuilderTests
+    {
+        private static ActionInHand Action(string nickname, ActionTypes type, double amount, Streets street)
+            => new ActionInHand { Nickname = nickname, Type = type, Amount = amount, Street = street };
+
+        // Blinds 0.5/1: a raises to 3, b calls 2; on the flop a bets 4 and b folds.
+        private static Hand RaisedPotWithFlop()
+        {
+            return new Hand
+            {
+                BBAmount = 1,
+                LastStreet = Streets.Flop,
+                Players = new List<PlayerInHand> { new PlayerInHand { Nickname = "a" }, new PlayerInHand { Nickname = "b" } },
+                StreetDatas = new List<StreetData>
+                {
+                    new StreetData
+                    {
+                        Street = Streets.Preflop,
+                        Actions =
+                        {
+                            Action("a", ActionTypes.Post, 0.5, Streets.Preflop), Action("b", ActionTypes.Post, 1, Streets.Preflop),
+                            Action("a", ActionTypes.Raise, 3, Streets.Preflop), Action("b", ActionTypes.Call, 2, Streets.Preflop)
+                        }
+                    },
+                    new StreetData
+                    {
+                        Street = Streets.Flop,
+                        StreetBoardCards = new List<Card> { Card.TryParse("Ah"), Card.TryParse("Kd"), Card.TryParse("2c") },
+                        Actions = { Action("a", ActionTypes.Bet, 4, Streets.Flop), Action("b", ActionTypes.Fold, 0, Streets.Flop) }
+                    }
+                }
+            };
+        }
+
+        // The replayer steps through start, each action, the flop being dealt and the end; a raise
+        // is to its amount, the bets of a street go into the pot before the next street's cards.
+        [Fact]
+        public void StatesFollowBetsPotAndBoard()
+        {
+            List<ReplayerHandState> states = ReplayerHandStatesBuilder.GetHandStates(RaisedPotWithFlop());
+
+            Assert.Equal(9, states.Count);
+            Assert.Equal(Enumerable.Range(0, 9), states.Select(s => s.StateIndex));
+            Assert.True(states[0].IsFirstState);
+            Assert.Equal(0, states[0].Pot);
+
+            ReplayerHandState afterRaise = states[3];
+            Assert.Equal(3, afterRaise.GetSeatState("a").BetAmount);
+            Assert.Equal(4, afterRaise.Pot);
+            Assert.Equal(0, afterRaise.InitialPot);
+
+            ReplayerHandState flopDealt = states[5];
+            Assert.True(flopDealt.IsBoardDealingState);
+            Assert.Equal(Streets.Flop, flopDealt.Street);
+            Assert.Equal(3, flopDealt.BoardCards.Count);
+            Assert.Equal(6, flopDealt.InitialPot);
+            Assert.Equal(0, flopDealt.GetSeatState("b").BetAmount);
+
+            Assert.Equal(4, states[6].GetSeatState("a").BetAmountInBB);
+            Assert.Equal(10, states[6].Pot);
+
+            ReplayerHandState end = states.Last();
+            Assert.True(end.IsFinalState);
+            Assert.Equal(10, end.InitialPot);
+            Assert.Same(states[7].LastActionInHand, end.LastActionInHand);
+        }
+    }
+}
