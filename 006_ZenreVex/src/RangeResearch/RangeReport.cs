@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using ProtoBuf;
 using ZenreVex.Common;
 using ZenreVex.Model;
@@ -48,5 +50,25 @@ namespace ZenreVex.RangeResearch
         public bool IsCustomFilterReport => CustomFilter != null;
 
         public bool IsCustomPopupReport => CustomPopup != null;
+
+        /// <summary>
+        /// The stats the report works out over the hands: its custom filter, or the filters of
+        /// its custom popup; none for a report on the popup profile.
+        /// </summary>
+        public IEnumerable<Filter> StatsToCalculate =>
+            IsCustomFilterReport ? new[] { CustomFilter } :
+            IsCustomPopupReport ? CustomPopup.Popup.GetFiltersToImport(new HashSet<int>()).Distinct().Select(id => id.GetFilter()).Where(x => x != null) :
+            Enumerable.Empty<Filter>();
+
+        public bool HasStatsToCalculate => StatsToCalculate.Any();
+
+        /// <summary>
+        /// No condition on the players: every player of the game type is in the report.
+        /// </summary>
+        public bool HitsAllPlayers()
+        {
+            return (BaseStatsRange == null || BaseStatsRangeHelper.IsDefault(BaseStatsRange))
+                   && !IsReg && !IsFish && ColorMarkerId == Guid.Empty && Room == null && AliasId == 0;
+        }
     }
 }

@@ -20,6 +20,11 @@ namespace ZenreVex.RangeResearch
 
         private RangeReportResultData result;
 
+        public RangeReportBuilder(IRangeReportBuildObserver observer)
+        {
+            this.observer = observer;
+        }
+
         public async Task<RangeReportResultData> BuildReportAsync(RangeReport report, CancellationToken cancellationToken) =>
             await Task.Factory.StartNew(() => BuildReport(report, cancellationToken));
 
