@@ -7,7 +7,7 @@ namespace ZenreVex.Replayer
 {
     /// <summary>
     /// Cuts a hand into the states the replayer steps through: the start, one state per action,
-    /// one per board dealt, and the end.
+    /// one per board dealt, and the end (with both boards when the hand was run twice).
     /// </summary>
     public static class ReplayerHandStatesBuilder
     {
@@ -57,6 +57,16 @@ namespace ZenreVex.Replayer
 
             var final = GetState(hand, states.Count, street, bets, initialPot, states.Last().LastActionInHand);
             final.IsFinalState = true;
+            if (hand.RunItTwiceBoard != null)
+            {
+                // A hand run twice ends on both of its boards.
+                final.RunItTwiceBoardState = new ReplayerRunItTwiceBoardState
+                {
+                    FirstRunCards = hand.RunItTwiceBoard.RunnedCards1.GetCards(),
+                    SecondRunCards = hand.RunItTwiceBoard.RunnedCards2.GetCards()
+                };
+            }
+
             states.Add(final);
 
             return states;

@@ -72,6 +72,21 @@ namespace CalsaLia.Tests.ZenreVex.Replayer
             Assert.True(end.IsFinalState);
             Assert.Equal(10, end.InitialPot);
             Assert.Same(states[7].LastActionInHand, end.LastActionInHand);
+            Assert.False(end.IsRunningTwice);
+        }
+
+        // A hand run twice ends on both of its boards.
+        [Fact]
+        public void RunTwiceHandEndsOnBothBoards()
+        {
+            Hand hand = RaisedPotWithFlop();
+            hand.RunItTwiceBoard = new RunItTwiceBoard("AhKd2c7s9h", "AhKd2cTdJc", Streets.Flop);
+
+            ReplayerHandState end = ReplayerHandStatesBuilder.GetHandStates(hand).Last();
+
+            Assert.True(end.IsRunningTwice);
+            Assert.Equal("9h", end.RunItTwiceBoardState.FirstRunCards[4].ToString());
+            Assert.Equal("Jc", end.RunItTwiceBoardState.SecondRunCards[4].ToString());
         }
     }
 }
