@@ -83,11 +83,11 @@ namespace ZenreVex.Hud
 
           var hudData = HudDataHelper.GetHudDataOnHandStart( hand: hand,
                                                              handSource: HandSources.Replayer,
-                                                             userPlayer: hand.FindPlayer( nicknameOnPrefferedSeat ?? hand.Heroname ),
-                                                             session: _session,
-                                                             exception: null,
-                                                             hp: HudProfile,
-                                                             hudPopupProxy: ReplayerViewModel );
+                                                             playerOnPrefferedSeat: hand.FindPlayer( nicknameOnPrefferedSeat ?? hand.Heroname ),
+                                                             logSes: _session,
+                                                             playersInTableStatsMode: null,
+                                                             hudProfile: HudProfile,
+                                                             replayerHandViewModel: ReplayerViewModel );
           if ( hudData != null )
           {
             hudData.IsEditorsPreview = IsEditorsPreview;
@@ -144,11 +144,11 @@ namespace ZenreVex.Hud
 
           var hudData = HudDataHelper.GetHudDataOnActionInHand( partialHand,
                                                                 handSource: HandSources.Replayer,
-                                                                userPlayer: partialHand.FindPlayer( nicknameOnPrefferedSeat ?? hand.Heroname ),
-                                                                session: _session,
-                                                                exception: null,
-                                                                hp: HudProfile,
-                                                                hudPopupProxy: ReplayerViewModel );
+                                                                playerOnPrefferedSeat: partialHand.FindPlayer( nicknameOnPrefferedSeat ?? hand.Heroname ),
+                                                                logSes: _session,
+                                                                playersInTableStatsMode: null,
+                                                                hudProfile: HudProfile,
+                                                                replayerHandViewModel: ReplayerViewModel );
           if ( hudData != null )
           {
             hudData.IsEditorsPreview = IsEditorsPreview;

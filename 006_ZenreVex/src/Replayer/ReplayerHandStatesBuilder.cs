@@ -33,7 +33,8 @@ namespace ZenreVex.Replayer
                     }
 
                     street = action.Street;
-                    var dealing = GetState(hand, states.Count, street, bets, initialPot, null);
+                    // The board comes after the last action, which stays the state's last action.
+                    var dealing = GetState(hand, states.Count, street, bets, initialPot, states.Last().LastActionInHand);
                     dealing.IsBoardDealingState = true;
                     states.Add(dealing);
                 }

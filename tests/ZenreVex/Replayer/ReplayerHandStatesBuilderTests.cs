@@ -64,6 +64,7 @@ namespace CalsaLia.Tests.ZenreVex.Replayer
             Assert.Equal(3, flopDealt.BoardCards.Count);
             Assert.Equal(6, flopDealt.InitialPot);
             Assert.Equal(0, flopDealt.GetSeatState("b").BetAmount);
+            Assert.Same(states[4].LastActionInHand, flopDealt.LastActionInHand);
 
             Assert.Equal(4, states[6].GetSeatState("a").BetAmountInBB);
             Assert.Equal(10, states[6].Pot);
