@@ -7,6 +7,31 @@ namespace ZenreVex
     public static class CollectionExtensions
     {
         /// <summary>
+        /// The items without repeats, in their order: two items are the same when their compare
+        /// keys compare as equal; hashKey gives the hash that equal items share.
+        /// </summary>
+        public static IEnumerable<T> DistinctBy<T, THash>(this IEnumerable<T> items, Func<T, IComparable> compareKey, Func<T, THash> hashKey)
+        {
+            return items.Distinct(new KeysEqualityComparer<T, THash>(compareKey, hashKey));
+        }
+
+        private class KeysEqualityComparer<T, THash> : IEqualityComparer<T>
+        {
+            private readonly Func<T, IComparable> compareKey;
+            private readonly Func<T, THash> hashKey;
+
+            public KeysEqualityComparer(Func<T, IComparable> compareKey, Func<T, THash> hashKey)
+            {
+                this.compareKey = compareKey;
+                this.hashKey = hashKey;
+            }
+
+            public bool Equals(T x, T y) => compareKey(x).CompareTo(compareKey(y)) == 0;
+
+            public int GetHashCode(T obj) => EqualityComparer<THash>.Default.GetHashCode(hashKey(obj));
+        }
+
+        /// <summary>
         /// Removes every item that matches the predicate from a collection (observable collections
         /// raise one change per removed item); returns how many were removed.
         /// </summary>

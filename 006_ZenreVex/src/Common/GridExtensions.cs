@@ -28,11 +28,13 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
-        /// Places the child in the cell (column, row) with the given spans, as AddChild does.
+        /// Places the child in the cell (column, row) with the given spans, as AddChild does, and
+        /// returns the grid for the next Add.
         /// </summary>
-        public static T Add<T>(this Grid grid, T child, int column, int row, double margin, int columnSpan, int rowSpan) where T : UIElement
+        public static Grid Add(this Grid grid, UIElement child, int column, int row, double margin, int columnSpan, int rowSpan)
         {
-            return grid.AddChild(child, column, row, margin, columnSpan, rowSpan);
+            grid.AddChild(child, column, row, margin, columnSpan, rowSpan);
+            return grid;
         }
 
         /// <summary>

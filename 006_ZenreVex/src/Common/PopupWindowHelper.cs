@@ -101,6 +101,14 @@ namespace ZenreVex.Common
 			return window;
 		}
 
+		/// <summary>
+		/// A left click pins the window, as ToPinOnMouseClick.
+		/// </summary>
+		public static T SetPinOnLeftClick<T>(this T window) where T : Window
+		{
+			return window.ToPinOnMouseClick();
+		}
+
 		public static T ToPinOnRightClick<T>(this T window, bool value = true) where T : Window
 		{
 			GetClickBehaviour(window).PinOnRightClick = value;

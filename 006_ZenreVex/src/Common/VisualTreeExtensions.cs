@@ -24,6 +24,18 @@ namespace ZenreVex.Common
             return null;
         }
 
+        /// <summary> The nearest logical ancestor of type T, or null. </summary>
+        public static T FindParentLogical<T>(this DependencyObject child) where T : DependencyObject
+        {
+            for (DependencyObject parent = LogicalTreeHelper.GetParent(child); parent != null; parent = LogicalTreeHelper.GetParent(parent))
+            {
+                if (parent is T found)
+                    return found;
+            }
+
+            return null;
+        }
+
         /// <summary>
         /// The element itself or its nearest ancestor that matches the predicate, or null.
         /// </summary>

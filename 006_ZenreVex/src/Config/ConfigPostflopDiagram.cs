@@ -47,6 +47,21 @@ namespace ZenreVex.Config
 		public double MinHeightPerCellInPopup = 15.0;
 
 		/// <summary>
+		/// Whether diagrams draw the share of hands in weak groups (cells with options of their
+		/// own use theirs), and its font size.
+		/// </summary>
+		[ProtoMember(9)]
+		public bool ShowWeakHandsPercent;
+
+		[ProtoMember(10)]
+		public double WeakHandsPercentFontSize = 11.0;
+
+		/// <summary>
+		/// Text colour of the diagrams shown as text when restrictions apply.
+		/// </summary>
+		public static System.Windows.Media.Brush RestrictedDiagramTextForegound = "White".ToBrush();
+
+		/// <summary>
 		/// The groups of a postflop street (callers pass no preflop).
 		/// </summary>
 		public List<int> GetPostflopGroupsHoldem(Streets street)

@@ -66,6 +66,42 @@ namespace ZenreVex.DataModel
             return this;
         }
 
+        /// <summary>
+        /// The hands by cell, raises and calls apart: only cells set in range (all without one),
+        /// without the hands that faced a raise or bet when excludeIfFacedRaiseOrBet, only the
+        /// hero's (heroId; 0: any hero), newest first when toSort, each hand once per cell list
+        /// when distinctHands (a hand stored under several bet sizings). isRangeResearch and
+        /// maxNopTypes are taken in the callers' form and not read.
+        /// </summary>
+        public PreflopDiagramDataProxy GetDataProxy(bool isRangeResearch, int maxNopTypes, bool toSort, bool[] range, bool excludeIfFacedRaiseOrBet, bool distinctHands, int heroId)
+        {
+            var proxy = new PreflopDiagramDataProxy();
+            IEnumerable<PreflopCellHandData> hands = PreflopCellDatas.Where(x => (range == null || range[x.CellNmb])
+                                                                             && (!excludeIfFacedRaiseOrBet || !x.FacedRaiseOrBet)
+                                                                             && (heroId == 0 || x.HeroId == heroId));
+            if (toSort)
+                hands = hands.OrderByDescending(x => x.HandId);
+
+            foreach (var hand in hands)
+            {
+                var cells = hand.StoresRaisedHand ? proxy.RaiseHands : proxy.CallHands;
+                if (distinctHands && cells.TryGetValue(hand.CellNmb, out var listed) && listed.Contains(hand.HandId))
+                    continue;
+                cells.AddOrAddToList(hand.CellNmb, hand.HandId);
+            }
+
+            return proxy;
+        }
+
+        /// <summary>
+        /// The ids of the diagram's hands, each once: the raised hands (isRaise true), the called
+        /// ones (false) or all (null).
+        /// </summary>
+        public IEnumerable<int> GetHandsIdsAll(bool? isRaise)
+        {
+            return PreflopCellDatas.Where(x => isRaise == null || x.StoresRaisedHand == isRaise.Value).Select(x => x.HandId).Distinct();
+        }
+
         public PreflopDiagramDataMemoryLight Clone()
         {
             return new PreflopDiagramDataMemoryLight().AddData(this);

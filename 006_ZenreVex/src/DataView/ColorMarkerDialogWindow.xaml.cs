@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.Model;
 
@@ -25,6 +26,21 @@ namespace ZenreVex.DataView
 		private ColorMarker colorMarker;
 		private List<ColorMarker> availableColorMarkers;
 		#endregion
+
+		/// <summary>
+		/// The player's colour marker to choose among the configured ones, starting from the one
+		/// the user set before (none: no marker).
+		/// </summary>
+		public ColorMarkerDialogViewModel(PlayerAliasKey player, GameTypeOption gameType, StatisticsViewContext context)
+		{
+			this.player = player;
+			this.gameType = gameType;
+			this.colorMarkersProvider = Workflow.Get<IColorMarkersProvider>();
+			this.initialColorMarker = this.colorMarkersProvider.GetMarkerSetByUser(player);
+			this.availableColorMarkers = ConfigColorMarkers.I.ColorMarkers;
+			this.colorMarker = this.initialColorMarker;
+			this.PropertyChanged += this.ViewModel_PropertyChanged;
+		}
 
 		#region Properties
 		public PlayerAliasKey Player

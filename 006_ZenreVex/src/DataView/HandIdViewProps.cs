@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenreVex.DataView.Controls;
 using ZenreVex.Model;
+using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
@@ -23,6 +24,16 @@ namespace ZenreVex.DataView
         /// research report where hands of many players are listed.
         /// </summary>
         public bool DetectPlayerBasedOnFilter { get; set; }
+
+        /// <summary>
+        /// With DetectPlayerBasedOnFilter: the player is the one who had the filter's
+        /// opportunity, and (when set) who made this action with hole cards of this preflop cell.
+        /// </summary>
+        public bool DetectPlayerIfHeHitedFilterOpps { get; set; }
+
+        public ActionTypes? DetectedByFilterPlayerHitedAction { get; set; }
+
+        public int? DetectedByFilterPlayerPocketHandCellNmb { get; set; }
 
         public FilterGroup Group { get; set; }
 

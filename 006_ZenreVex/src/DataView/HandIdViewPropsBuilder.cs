@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenreVex.DataView.HandList;
 using ZenreVex.Model;
+using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
@@ -38,6 +39,24 @@ namespace ZenreVex.DataView
         public HandIdViewPropsBuilder DetectPlayerBasedOnFilter(bool detectPlayerBasedOnFilter)
         {
             props.DetectPlayerBasedOnFilter = detectPlayerBasedOnFilter;
+            return this;
+        }
+
+        public HandIdViewPropsBuilder DetectPlayerIfHeHitedFilterOpps(bool detectPlayerIfHeHitedFilterOpps)
+        {
+            props.DetectPlayerIfHeHitedFilterOpps = detectPlayerIfHeHitedFilterOpps;
+            return this;
+        }
+
+        public HandIdViewPropsBuilder DetectedByFilterPlayerHitedAction(ActionTypes? action)
+        {
+            props.DetectedByFilterPlayerHitedAction = action;
+            return this;
+        }
+
+        public HandIdViewPropsBuilder DetectedByFilterPlayerPocketHandCellNmb(int cellNmb)
+        {
+            props.DetectedByFilterPlayerPocketHandCellNmb = cellNmb;
             return this;
         }
 

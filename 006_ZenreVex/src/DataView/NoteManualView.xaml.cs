@@ -30,6 +30,23 @@ namespace ZenreVex.DataView
 		public PlayerAliasKey Player { get; set; }
 		public bool ShowSeparator { set => Separator.Visibility = value ? Visibility.Visible : Visibility.Collapsed; }
 
+		/// <summary>
+		/// The note in a box for the player in focus, no wider than maxWidth and no higher than
+		/// maxHeight, with the date it was written below; the separator under it is hidden until
+		/// the container shows it.
+		/// </summary>
+		public NoteManualView(Note note, PlayerAliasKey player, double maxWidth, double maxHeight)
+		{
+			Note = note;
+			Player = player;
+			NoteBox = new NoteBox { PlayerInFocus = player };
+			NoteBox.SetDocument(new NoteDocumentConverter(player).Convert(note.NoteBoxData));
+			TextBlockDate = new TextBlock { Text = note.DateWritten == default(System.DateTime) ? null : note.DateWritten.ToString("g"), Foreground = NotesBrushCache.GetBrush("#7f7f7f") };
+			Border = new Border { MaxWidth = maxWidth, MaxHeight = maxHeight, Child = new StackPanel { Children = { NoteBox, TextBlockDate } } };
+			Separator = new Separator { Visibility = Visibility.Collapsed };
+			Content = new StackPanel { Children = { Border, Separator } };
+		}
+
 		public Note GetNote()
 		{
 			Note.NoteBoxData = new NoteDocumentConverter(Player).Convert(NoteBox.Document);

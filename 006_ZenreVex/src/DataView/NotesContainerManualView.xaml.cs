@@ -38,6 +38,26 @@ namespace ZenreVex.DataView
 
 		private bool _contentLoaded;
 
+		/// <summary>
+		/// The notes of one note group under its title; each note gets at most actionsWidth in
+		/// width and smallStackWidth in height. An empty note to write in is added once loaded.
+		/// </summary>
+		public NotesContainerManualView(string noteGroupTitle, Guid noteGroupId, List<Note> notes, PlayerAliasKey player, double actionsWidth, double smallStackWidth)
+		{
+			_noteGroupTitle = noteGroupTitle;
+			_noteGroupId = noteGroupId;
+			InitialNotes = notes;
+			_player = player;
+			_actionsWidth = actionsWidth;
+			_smallStackWidth = smallStackWidth;
+			tbNoteGroup = new TextBlock { Text = noteGroupTitle };
+			QuickNotesContentControl = new ContentControl();
+			NotesItemsControl = new ItemsControl();
+			NotesBorder = new Border { Child = NotesItemsControl };
+			Content = new StackPanel { Children = { tbNoteGroup, QuickNotesContentControl, NotesBorder } };
+			Loaded += NotesContainerView_OnLoaded;
+		}
+
 		public string NoteGroupTitle
 		{
 			get => _noteGroupTitle;

@@ -37,6 +37,28 @@ namespace ZenreVex.DataView
         readonly         int                              _betSizingFilterId;
         readonly         int                              _boardGroupFilterId;
 
+        public PostflopDiagramViewLogical(Model.PostflopDiagramCellContent postflopDiagramCellContent, StatisticsViewData statisticsViewData, StatisticsViewContext statisticsViewContext)
+            : this(postflopDiagramCellContent, statisticsViewData, statisticsViewContext, false, 0, 0)
+        {
+        }
+
+        /// <summary>
+        /// The diagram of the cell's filter, with the hands limited to those against the hero
+        /// (vsHeroOnly) and to one bet sizing and one board group (0: any).
+        /// </summary>
+        public PostflopDiagramViewLogical(Model.PostflopDiagramCellContent postflopDiagramCellContent, StatisticsViewData statisticsViewData, StatisticsViewContext statisticsViewContext, bool vsHeroOnly, int betSizingFilterId, int boardGroupFilterId)
+        {
+            _postflopDiagramCellContent = postflopDiagramCellContent;
+            _statisticsViewData         = statisticsViewData;
+            _statisticsViewContext      = statisticsViewContext;
+            _vsHeroOnly                 = vsHeroOnly;
+            _betSizingFilterId          = betSizingFilterId;
+            _boardGroupFilterId         = boardGroupFilterId;
+            _seperaterForeground        = "#7f7f7f".ToBrush();
+            Cells                       = new System.Collections.Generic.List<PostflopDiagramCellRenderData>();
+            FillCells();
+        }
+
         public const double MinWidthPerCell  = 25.0;
         public const double MinHeightPerCell = 15.0;
 

@@ -19,6 +19,12 @@ namespace ZenreVex.DataView
         private readonly PostflopDiagramViewLogical logicalView;
         private readonly BrushCache brushCache;
 
+        public PostflopDiagramViewRendered(PostflopDiagramViewLogical logicalView, BrushCache brushCache)
+        {
+            this.logicalView = logicalView;
+            this.brushCache = brushCache;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnRender(DrawingContext dc)
         {

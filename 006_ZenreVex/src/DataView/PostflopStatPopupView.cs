@@ -22,6 +22,33 @@ namespace ZenreVex.DataView
 		private readonly int comparativeColumn;
 		public static Brush SeparatorBrush = "#26ffffff".ToBrush();
 		private readonly bool forComparativeReport;
+
+		/// <summary>
+		/// The stat's values (action profit with its weak groups' part, next actions, frequency),
+		/// its postflop diagram with each group's action profit, then its bet sizings and boards.
+		/// </summary>
+		public PostflopStatPopupView(int filterId, StatisticsViewData data, StatisticsViewContext context, Filter customFilter = null)
+			: base(filterId, data, context, customFilter)
+		{
+			var diagramData = Filter == null ? null : Data.StatData.GetPostlopDiagramDataProxy(Filter, Data.IsOmaha, null, !Context.IsRangeResearchReport, forComparativeReport);
+			var weakProfits = diagramData?.ListCellDataProxies.Where(x => x.FilterGroup != null && x.FilterGroup.IsWeak).SelectMany(x => x.ActionProfitsInHands).ToList() ?? new List<double>();
+			double weakAverage = weakProfits.Count == 0 ? double.NaN : weakProfits.Average();
+			double weakDispersion = weakProfits.Count == 0 ? 0 : Math.Sqrt(weakProfits.Average(x => (x - weakAverage) * (x - weakAverage)));
+
+			var grid = this.AddChild(new Grid().AddColumns(5).AddRows(3));
+			AddActionProfit(Math.Round(weakAverage, 2), weakDispersion, grid, 0);
+			AddNextActionStats(grid, 1);
+			AddFrequency(grid, 2);
+
+			if (diagramData != null)
+			{
+				this.AddChild(ActionProfitGridHeader()).WithMargin(0, 8, 0, 0);
+				this.AddChild(ActionProfitGrid(diagramData.ListCellDataProxies.Select(x => x.FilterGroup).ToList(), () => diagramData, () => new Grid().AddColumns(4))).WithMargin(0, 8, 0, 0);
+			}
+
+			BetSizingSection();
+			BoardsSection();
+		}
 		
 		private Grid ActionProfitGrid(List<FilterGroup> filterGroups, Func<PostflopDiagramDataProxy> getDiagramProxy, Func<Grid> getActionProfitGrid, int startRow = 0)
 		{

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 
@@ -37,6 +38,52 @@ namespace ZenreVex.DataView
         public PreflopDiagramSize Size;
         public double CellEdge;
         public bool HasDataToExport;
+
+        /// <summary>
+        /// The cell cellNmb (0..168) of a diagram of the given size: its raise and call hands,
+        /// each coloured by the config's colour ranges (the diagram config without one) for its
+        /// frequency in percent of the average frequency of its kind (hands per combination).
+        /// A double cell draws raises and calls apart; otherwise a cell with raises is drawn as
+        /// raises only.
+        /// </summary>
+        public PreflopDiagramCellRenderData(byte cellNmb, List<int> raiseHands, List<int> callHands, double callAverage, double raiseAverage, bool? isRaiseFilter,
+            NicknameRoom player, bool isDoubleCell, PreflopDiagramSize size, ConfigPreflopDiagram config)
+        {
+            config = config ?? ConfigPreflopDiagram.I;
+            this.isRaiseFilter = isRaiseFilter;
+            RaiseHands = raiseHands;
+            CallHands = callHands;
+            Player = player;
+            Size = size;
+            Row = PreflopDiagramHelper.GetRow(cellNmb);
+            Column = PreflopDiagramHelper.GetColumn(cellNmb);
+            CellEdge = size.Edge / 13.0;
+            IsDoubleCell = isDoubleCell;
+            IsRaiseOnlyCell = !isDoubleCell && raiseHands.Count > 0;
+            IsCallOnlyCell = !isDoubleCell && raiseHands.Count == 0 && callHands.Count > 0;
+            HasDataToExport = raiseHands.Count + callHands.Count > 0;
+
+            int weight = PreflopDiagramHelper.GetCellWeight(cellNmb);
+            if (raiseHands.Count > 0)
+                RaiseColor = config.RaiseColorRanges.GetColor(100.0 * raiseHands.Count / weight / raiseAverage);
+            if (callHands.Count > 0)
+                CallColor = config.CallColorRanges.GetColor(100.0 * callHands.Count / weight / callAverage);
+            RaiseColor = RaiseColor ?? "Transparent";
+            CallColor = CallColor ?? "Transparent";
+
+            if (size.ShowHandsCounts)
+            {
+                double fontSize = isDoubleCell && size.HandsCountFontSizeReduced > 0 ? size.HandsCountFontSizeReduced : CellEdge / 3;
+                if (raiseHands.Count > 0)
+                    RaiseHandsCountString = FormatHandsCount(raiseHands.Count, isDoubleCell);
+                if (callHands.Count > 0)
+                    CallHandsCountString = FormatHandsCount(callHands.Count, isDoubleCell);
+                RaiseHandsCountBrush = DefaultRaiseForeground;
+                CallHandsCountBrush = DefaultCallForeground;
+                RaiseHandsCountFontSize = fontSize;
+                CallHandsCountFontSize = fontSize;
+            }
+        }
 
         public int CellNmb
         {

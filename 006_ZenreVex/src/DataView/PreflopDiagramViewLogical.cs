@@ -50,6 +50,25 @@ public class PreflopDiagramViewLogical : GridLogical
 
 	private static readonly Brush _textBlockTotalForegound;
 
+	private readonly bool _showDiagramInAlternativeStyle;
+
+	/// <summary>
+	/// The preflop diagram of options.FilterId at options.SizeId; showDiagramInAlternativeStyle
+	/// draws the alternative range (raises and calls apart) whatever the settings say.
+	/// </summary>
+	public PreflopDiagramViewLogical(PreflopDiagramOptions options, StatisticsViewData data, StatisticsViewContext context, bool isRangeResearch, bool showDiagramInAlternativeStyle = false)
+	{
+		_options = options;
+		_data = data;
+		_context = context;
+		_isRangeResearch = isRangeResearch;
+		_showDiagramInAlternativeStyle = showDiagramInAlternativeStyle;
+		_preflopDiagramSize = PreflopDiagramAllowedSizes.GetPreflopDiagramSize(options.SizeId);
+		Cells = new List<PreflopDiagramCellRenderData>();
+		PreflopRangeGroupDatas = new Dictionary<PreflopRangeGroup, PreflopRangeGroupData>();
+		UpdateData();
+	}
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void Update()
 	{
@@ -86,7 +105,7 @@ public class PreflopDiagramViewLogical : GridLogical
 		{
 			return;
 		}
-		bool showAlternativeRange = ShowAlternativeRange(_context, _options, filter);
+		bool showAlternativeRange = _showDiagramInAlternativeStyle || ShowAlternativeRange(_context, _options, filter);
 		// The last-action kind is read from the filter only once and then kept for later rebuilds.
 		// A null value means the filter has no single last action, and every branch below treats
 		// null as "show calls and raises merged".
@@ -104,7 +123,7 @@ public class PreflopDiagramViewLogical : GridLogical
 			{
 				List<int> callHands = data.GetHands(true, cell);
 				List<int> raiseHands = data.GetHands(false, cell);
-				Cells.Add(new PreflopDiagramCellRenderData(cell, callHands, raiseHands, callAverage, raiseAverage, _isLastActionRaise, _data.Player, true, _preflopDiagramSize, null));
+				Cells.Add(new PreflopDiagramCellRenderData(cell, raiseHands, callHands, callAverage, raiseAverage, _isLastActionRaise, _data.Player, true, _preflopDiagramSize, null));
 				if (!_context.IsRestrictionsApplied)
 				{
 					continue;

@@ -12,6 +12,22 @@ namespace ZenreVex.DataView
 {
     public class PreflopStatPopupView : StatPopupView
     {
+        /// <summary>
+        /// The stat's values (action profit, next actions, frequency), its preflop diagram and its
+        /// bet sizings.
+        /// </summary>
+        public PreflopStatPopupView(int filterId, StatisticsViewData data, StatisticsViewContext context, Filter customFilter = null)
+            : base(filterId, data, context, customFilter)
+        {
+            var grid = this.AddChild(new Grid().AddColumns(5).AddRows(4));
+            AddActionProfit(double.NaN, 0, grid, 0);
+            AddNextActionStats(grid, 1);
+            AddNextVillainActionsConsideringLimpFilter(grid, 2);
+            AddFrequency(grid, 3);
+            CreateRootView();
+            AddBetSizing();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private FrameworkElement CreateRootView()
         {

@@ -40,6 +40,23 @@ namespace ZenreVex.DataView
 
         public FontOptions HeaderFontOptions;
 
+        /// <summary>
+        /// The popup of the stat of filterId (customFilter when no filter has that id, as in a
+        /// range research report) for the viewed player's data.
+        /// </summary>
+        public StatPopupView(int filterId, StatisticsViewData data, StatisticsViewContext context, Filter customFilter = null)
+        {
+            Data = data;
+            Context = context;
+            FilterId = filterId;
+            Filter = filterId.GetEntity<Filter>() ?? customFilter;
+            StatTitleFontOptions = new FontOptions { Foreground = "#bfbfbf", FontSize = 12 };
+            StatValueFontOptions = new FontOptions { Foreground = "White", FontSize = 12, IsBold = true };
+            AmountWonPositiveFontOptions = new FontOptions { Foreground = "#4caf50", FontSize = 12, IsBold = true };
+            AmountWonNegativeFontOptions = new FontOptions { Foreground = "#f44336", FontSize = 12, IsBold = true };
+            HeaderFontOptions = new FontOptions { Foreground = "White", FontSize = 12, IsBold = true };
+        }
+
         public int FilterId
         {
             get => _filterId;

@@ -30,5 +30,14 @@ namespace ZenreVex.Model
 
         [ProtoMember(7)]
         public bool DivideValuesByWtsd { get; set; }
+
+        /// <summary>
+        /// True when the cell sets display options of its own; they then stand instead of the
+        /// postflop diagram config.
+        /// </summary>
+        public bool IsOptionsPersonal()
+        {
+            return ShowPercents || ShowHandsCount || ShowWeakHandsPercent || IndicatorsHasEqualSizes;
+        }
     }
 }

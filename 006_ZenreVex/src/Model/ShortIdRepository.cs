@@ -78,6 +78,18 @@ namespace ZenreVex.Model
         }
     }
 
+    public static class FilterGroupsIdExtensions
+    {
+        /// <summary>
+        /// The id of the filter group stored under this short id (the program's filter groups
+        /// repository).
+        /// </summary>
+        public static int GetFilterGroupLongId(this ushort shortId)
+        {
+            return Workflow.Get<FilterGroupsIdRepository>().GetLongId(shortId);
+        }
+    }
+
     /// <summary>
     /// Short ids of filter groups (table filter_groups_ids).
     /// </summary>

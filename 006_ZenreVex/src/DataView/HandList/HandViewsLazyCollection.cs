@@ -11,7 +11,7 @@ namespace ZenreVex.DataView.HandList
     /// The hands of a hand list given by their ids; each hand is read from the database when the
     /// list loads it, and a hand no longer there is skipped.
     /// </summary>
-    public class HandViewsLazyCollection : LazyObservableCollection<HandIdViewProps, HandViewProps>
+    public class HandViewsLazyCollection : LazyObservableCollection<HandIdViewProps, HandViewProps>, IReplayerHandListProvider
     {
         public HandViewsLazyCollection(List<HandIdViewProps> hands, List<HandViewProps> initialValues, SessionAdvanced log) : base(hands, initialValues, log)
         {
