@@ -16,7 +16,13 @@ namespace ZenreVex.Common
         public RangeViewModel(Range model, Range defaultRange = null, object parent = null) : base(model, true, parent)
         {
             DefaultValue = defaultRange;
+            PropertyChanged += (s, e) => Changed?.Invoke(this);
         }
+
+        /// <summary>
+        /// Raised after any of the range's values is edited.
+        /// </summary>
+        public event System.Action<RangeViewModel> Changed;
 
         /// <summary>
         /// The range the caller treats as the default (null when none was given).
