@@ -7,6 +7,22 @@ namespace ZenreVex
     public static class CollectionExtensions
     {
         /// <summary>
+        /// The position of the first item equal to item, or -1 when there is none.
+        /// </summary>
+        public static int IndexOf<T>(this IEnumerable<T> items, T item)
+        {
+            int index = 0;
+            foreach (T current in items)
+            {
+                if (EqualityComparer<T>.Default.Equals(current, item))
+                    return index;
+                index++;
+            }
+
+            return -1;
+        }
+
+        /// <summary>
         /// The items without repeats, in their order: two items are the same when their compare
         /// keys compare as equal; hashKey gives the hash that equal items share.
         /// </summary>
