@@ -1,4 +1,5 @@
 using ZenreVex.Model;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Database
 {
@@ -10,5 +11,7 @@ namespace ZenreVex.Database
 		void SetMarker(PlayerAliasKey playerAliasKey, ColorMarker marker);
 
 		ColorMarker GetMarkerSetByUser(PlayerAliasKey playerAliasKey);
+
+		ColorMarkerResult GetMarker(NicknameRoom player, GameTypeOption gametypeToCheckReg);
 	}
 }

@@ -47,6 +47,12 @@ namespace ZenreVex.RangeResearch
         [ProtoMember(10)]
         public PopupProfile CustomPopup;
 
+        /// <summary>
+        /// The statistical expression written for the report (empty when none).
+        /// </summary>
+        [ProtoMember(11)]
+        public StatisticalExpression Expression;
+
         public bool IsCustomFilterReport => CustomFilter != null;
 
         public bool IsCustomPopupReport => CustomPopup != null;

@@ -23,6 +23,15 @@ namespace ZenreVex.RangeResearch
 		private Action completed;
 		private Action changed;
         
+		/// <summary>
+		/// The progress of finding players is measured against playerCount, the players of the
+		/// database.
+		/// </summary>
+		public RangeReportBuildObserver(int playerCount)
+		{
+			this.playerCount = playerCount;
+		}
+
 		public bool IsFindingPlayers;
 		public bool IsLoadingData;
 		public bool IsSaving;

@@ -51,11 +51,11 @@ namespace ZenreVex.RangeResearch
             {
                 observer?.OnFindingPlayersStarted();
 
-                // Errors raised while enumerating players are logged by EnumerateCatch rather than
+                // Errors raised while enumerating players are logged by CatchExceptions rather than
                 // ending the build.
                 foreach (NicknameRoom nicknameRoom in RangeReportBuildHelper
                     .FindPlayers(report, cancellationToken, observer)
-                    .EnumerateCatch(LogSessions.RangeResearch))
+                    .CatchExceptions(LogSessions.RangeResearch))
                 {
                     // After cancellation the enumeration is still drained but no more players are
                     // added.

@@ -16,6 +16,11 @@ namespace ZenreVex.RangeResearch
 {
     public class RangeReportViewModel : MultiEntityViewModel<RangeReport>, IReportLoadingObserver
     {
+        public RangeReportViewModel(RangeReport model)
+            : base(model)
+        {
+        }
+
         #region Members
 
         private readonly IRangeResearchDbService _rangeResearchDbService = Workflow.Get<IRangeResearchDbService>();
