@@ -6,9 +6,8 @@ using ZenreVex.DataModel;
 namespace ZenreVex
 {
     /// <summary>
-    /// Starts the library's modules in order: the shared services first, then the licence sender
-    /// and the rest. Modules whose files do not compile yet are not called: DatabaseModule,
-    /// ImportModule, HudModule, DataViewModule, RangeResearchModule.
+    /// Starts the library's modules in order: the shared services first, then the licence sender,
+    /// the database and the rest.
     /// </summary>
     public class ZenreVexModule
     {
@@ -19,6 +18,11 @@ namespace ZenreVex
             new Common.CommonModule().Initialize();
             new Model.ModelModule().Initialize();
             new LicenseModule().Initialize();
+            new Database.DatabaseModule().Initialize();
+            new Import.ImportModule().Initialize();
+            new Hud.HudModule().Initialize();
+            new DataView.DataViewModule().Initialize();
+            new RangeResearch.RangeResearchModule().Init();
             new DataModelModule().Initialize();
         }
 
