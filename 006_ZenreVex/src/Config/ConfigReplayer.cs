@@ -49,13 +49,18 @@ namespace ZenreVex.Config
         [ProtoMember(9, IsRequired = true)]
         public bool ReplayerAlwaysOnTop;
 
+        public ConfigReplayer()
+        {
+            ReplayersForRooms = new SerializableDictionary<Rooms, string>();
+        }
+
         public static ConfigReplayer I { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_instance ?? (m_instance = new ConfigReplayer().Load()); } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ReplayerProfile GetReplayerProfile(Rooms room)
         {
             // A room with a mapped profile that the repository returns as null also falls back to
-            // the default profile; if ReplayersForRooms is null this line throws.
+            // the default profile.
             return ReplayersForRooms.ContainsKey(room) ? 
                 ReplayerProfileRepository.GetReplayerProfile(ReplayersForRooms[room]) ?? ReplayerProfileRepository.GetReplayerProfile(DefaultProfileRootDir) : 
                 ReplayerProfileRepository.GetReplayerProfile(DefaultProfileRootDir);
