@@ -21,6 +21,16 @@ namespace ZenreVex.Database
         ColorMarkerViewModel _colorMarker;
 
         /// <summary>
+        /// The row of the player (or alias) of handsData with his base stats; HasNotes tells
+        /// whether notes are kept on him.
+        /// </summary>
+        public PlayerInListViewModel(PlayerHandsData handsData, BaseStats baseStats)
+        {
+            PlayerNotes notes = PlayerAliasNotesProvider.GetNotes(handsData.PlayerAliasKey);
+            Update(handsData, baseStats, notes != null && !notes.IsEmpty());
+        }
+
+        /// <summary>
         /// PlayerAliasKey and PlayerTitle are set without change notification, so bindings see them
         /// only through the HandsData change raised just before.
         /// </summary>
