@@ -35,6 +35,27 @@ namespace ZenreVex.ParseAndProcess
         }
 
         /// <summary>
+        /// A PartyPoker hand as the table shows it while it is played (dynamic), read from the
+        /// table window tableHwnd; null when it can't be parsed (the failure is logged).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Hand FromPartyPokerDynamicHhOrCatch(string hh, IRegHelper iRegHelper, IntPtr tableHwnd)
+        {
+            try
+            {
+                Hand hand = FromHandHistory(new StringBuilder(hh), null, iRegHelper, Rooms.PartyPoker, isDynamic: true);
+                if (hand != null)
+                    hand.TableHwnd = tableHwnd;
+                return hand;
+            }
+            catch (Exception ex)
+            {
+                LogSessions.Main.LogException("in FromPartyPokerDynamicHhOrCatch", ex);
+                return null;
+            }
+        }
+
+        /// <summary>
         /// Sitting-out players who posted no blind take no part in the hand. A hero among them is
         /// kept in HeroPlayerSitOuted, and the hand then has no playing hero.
         /// </summary>
