@@ -150,7 +150,7 @@ namespace ZenreVex.Common
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return new RelayCommand<PlayerAliasViewModel>(new Action<PlayerAliasViewModel>(this.OnSelectAliasExecuted), new Predicate<PlayerAliasViewModel>(this.OnSelectAliasCanExecute));
+				return new RelayCommand<PlayerAliasViewModel>(new Action<PlayerAliasViewModel>(this.OnSelectAliasExecuted), new Func<PlayerAliasViewModel, bool>(this.OnSelectAliasCanExecute));
 			}
 		}
 
@@ -159,7 +159,7 @@ namespace ZenreVex.Common
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return new RelayCommand<NicknameRoom>(new Action<NicknameRoom>(this.OnSelectPlayerExecuted), new Predicate<NicknameRoom>(this.OnSelectPlayerCanExecute));
+				return new RelayCommand<NicknameRoom>(new Action<NicknameRoom>(this.OnSelectPlayerExecuted), new Func<NicknameRoom, bool>(this.OnSelectPlayerCanExecute));
 			}
 		}
 
@@ -220,7 +220,7 @@ namespace ZenreVex.Common
 			this.observer?.OnPlayerSelected(nicknameRoom);
 			// The newly selected player leaves the recent list, because that list only shows
 			// players other than the current one.
-			ListExtensions.RemoveIfExists(this.LastSelectedPlayers, nicknameRoom);
+			LinqExtensions.RemoveIfExists(this.LastSelectedPlayers, nicknameRoom);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -236,7 +236,7 @@ namespace ZenreVex.Common
 		private void OnEditAliasesExecuted()
 		{
 			ContentControl configWindow = (ContentControl)OpenWindowHelper.OpenWindowOrActivate<ConfigWindow>(() => WindowPositionHelper.SetOpenInCenterMouse<ConfigWindow>(new ConfigWindow()));
-			FrameworkElementExtensions.FindChild<ConfigView>(ObjectExtentions.Cast<FrameworkElement>(configWindow.Content)).AliasesTab.IsSelected = true;
+			FrameworkElementExtensions.FindChild<ConfigView>(ObjectExtensions.Cast<FrameworkElement>(configWindow.Content)).AliasesTab.IsSelected = true;
 			// Jumps straight to the aliases tab of the config window, then closes this dropdown.
 			this.IsOpened = false;
 		}

@@ -10,5 +10,9 @@ namespace ZenreVex.Config
     /// </summary>
     public partial class ConfigView : UserControl
     {
+        public ConfigView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -1,0 +1,15 @@
+using System.Windows;
+
+namespace ZenreVex.Config
+{
+    /// <summary>
+    /// The window of the program's settings (ConfigView).
+    /// </summary>
+    public class ConfigWindow : Window
+    {
+        public ConfigWindow()
+        {
+            Content = new ConfigView();
+        }
+    }
+}
