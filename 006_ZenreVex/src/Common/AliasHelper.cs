@@ -1,5 +1,7 @@
 using System.Linq;
 using Common;
+using ZenreVex.Database;
+using ZenreVex.DataModel;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 
@@ -15,6 +17,36 @@ namespace ZenreVex.Common
             var player = new NicknameRoom { Nickname = nickname, Room = room };
             return Workflow.Get<Repository<PlayerAlias>>().ListObjectsThreadSafe
                 .FirstOrDefault(x => x.IntegrateIntoHud && x.Contains(player));
+        }
+
+        /// <summary>
+        /// The statistics of the players taken together (read on a worker thread): one player's
+        /// own, or several players' added up as an alias's are; null for no players or when the
+        /// single player has none.
+        /// </summary>
+        public static System.Threading.Tasks.Task<PlayerStatisticsData> GetPlayersPsdAsync(System.Collections.Generic.List<NicknameRoom> players)
+        {
+            return System.Threading.Tasks.Task.Factory.StartNew(() =>
+            {
+                var psdCache = Workflow.Get<PsdCache>();
+                if (players.Count == 0)
+                    return null;
+                if (players.Count == 1)
+                    return psdCache.GetPsd(players[0]);
+
+                var allPsd = new PlayerStatisticsData { AliasPlayers = players.ToList() };
+                foreach (var player in players)
+                {
+                    var playerPsd = psdCache.GetPsd(player);
+                    if (playerPsd != null)
+                    {
+                        allPsd.AddData(playerPsd, false);
+                        allPsd.AddReportData(playerPsd);
+                    }
+                }
+
+                return allPsd;
+            });
         }
 
         /// <summary>
