@@ -94,8 +94,9 @@ namespace Common
         {
             try
             {
-                // Close ends the COPY; the finally block still closes the connection if Close
-                // throws.
+                // Complete commits the rows (Npgsql cancels a COPY that is closed without it); the
+                // finally block still closes the connection if either throws.
+                _bulk?.Complete();
                 _bulk?.Close();
                 _bulk?.Dispose();
             }

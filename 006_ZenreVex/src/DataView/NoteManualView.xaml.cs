@@ -31,18 +31,19 @@ namespace ZenreVex.DataView
 		public bool ShowSeparator { set => Separator.Visibility = value ? Visibility.Visible : Visibility.Collapsed; }
 
 		/// <summary>
-		/// The note in a box for the player in focus, no wider than maxWidth and no higher than
-		/// maxHeight, with the date it was written below; the separator under it is hidden until
-		/// the container shows it.
+		/// The note in a box for the player in focus, with the date it was written below; the
+		/// separator under it is hidden until the container shows it. The two sizes are not read:
+		/// the callers pass different things in them (widths of the notes container, two fields of
+		/// the stat notes list that are never set), and nothing says what they size.
 		/// </summary>
-		public NoteManualView(Note note, PlayerAliasKey player, double maxWidth, double maxHeight)
+		public NoteManualView(Note note, PlayerAliasKey player, double width1, double width2)
 		{
 			Note = note;
 			Player = player;
 			NoteBox = new NoteBox { PlayerInFocus = player };
 			NoteBox.SetDocument(new NoteDocumentConverter(player).Convert(note.NoteBoxData));
 			TextBlockDate = new TextBlock { Text = note.DateWritten == default(System.DateTime) ? null : note.DateWritten.ToString("g"), Foreground = NotesBrushCache.GetBrush("#7f7f7f") };
-			Border = new Border { MaxWidth = maxWidth, MaxHeight = maxHeight, Child = new StackPanel { Children = { NoteBox, TextBlockDate } } };
+			Border = new Border { Child = new StackPanel { Children = { NoteBox, TextBlockDate } } };
 			Separator = new Separator { Visibility = Visibility.Collapsed };
 			Content = new StackPanel { Children = { Border, Separator } };
 		}
