@@ -161,6 +161,8 @@ namespace Gurock.SmartInspect
 
         public void LogStackTrace(string title) => Write(Level.Debug, LogEntryType.Text, title, Environment.StackTrace);
 
+        public void LogStackTrace(string title, System.Diagnostics.StackTrace stackTrace) => Write(Level.Debug, LogEntryType.Text, title, stackTrace.ToString());
+
         public void EnterMethod(string methodName) => Write(Parent.DefaultLevel, LogEntryType.EnterMethod, methodName);
 
         public void LeaveMethod(string methodName) => Write(Parent.DefaultLevel, LogEntryType.LeaveMethod, methodName);

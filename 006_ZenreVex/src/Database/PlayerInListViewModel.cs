@@ -20,6 +20,14 @@ namespace ZenreVex.Database
 
         ColorMarkerViewModel _colorMarker;
 
+        public PlayerInListViewModel(PlayerHandsData handsData, BaseStats baseStats)
+        {
+            HandsData = handsData;
+            BaseStats = baseStats;
+            PlayerAliasKey = handsData.PlayerAliasKey;
+            PlayerTitle = handsData.PlayerTitle;
+        }
+
         /// <summary>
         /// PlayerAliasKey and PlayerTitle are set without change notification, so bindings see them
         /// only through the HandsData change raised just before.
