@@ -1,4 +1,5 @@
 using Common;
+using Common.CompositeEvents;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
@@ -53,6 +54,38 @@ namespace ZenreVex.Import
 			{
 				_isStarted = value;
 			}
+		}
+
+		/// <summary>
+		/// How often, in file mode, changed players are saved and new auto-import folders are
+		/// looked for.
+		/// </summary>
+		private const int SavePlayersIntervalMs = 60 * 1000;
+		private const int AutoImportDirectoriesUpdateIntervalMs = 60 * 1000;
+
+		/// <summary>
+		/// Starts once the application has loaded and again after a manual import; stops while a
+		/// manual import runs and when the application closes. Both starts are published off the
+		/// UI thread, as Start requires.
+		/// </summary>
+		public AutoImportWorker()
+		{
+			_startStopSyncObj = new object();
+			_autoImportHelper = new AutoImportHelper();
+			_checkNewHandsTimer = new Timer(ConfigAutoImport.I.MonitorNewHandsIntervalMs);
+			_checkNewHandsTimer.Elapsed += OnCheckHandsTimerEllapsed;
+			_archiveTimer = new Timer(ConfigAutoImport.I.ArchiveHandsIntervalMs);
+			_archiveTimer.Elapsed += OnArchiveTimerEllapsed;
+			_savePlayersTimer = new Timer(SavePlayersIntervalMs);
+			_savePlayersTimer.Elapsed += OnSavePlayersTimerEllapsed;
+			_autoImportDirectoriesUpdateTimer = new Timer(AutoImportDirectoriesUpdateIntervalMs);
+			_autoImportDirectoriesUpdateTimer.Elapsed += OnAutoimportDirectoriesUpdateTimerEllapsed;
+
+			Workflow.EventAggregator.GetEvent<ApplicationLoaded>().Subscribe(OnStartRequested);
+			Workflow.EventAggregator.GetEvent<ManualImportStarted>().Subscribe(OnStopRequested);
+			Workflow.EventAggregator.GetEvent<ManualImportStopped>().Subscribe(OnSecondaryStartRequested);
+			Workflow.EventAggregator.GetEvent<ApplicationClosing>().Subscribe(OnSecondaryStopRequested);
+			Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigAutoImport>>().Subscribe(OnConfigAutoImportSaved);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
