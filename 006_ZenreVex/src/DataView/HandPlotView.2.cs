@@ -1,3 +1,4 @@
+// STAND-IN (in part): Populate, the expanded layout of the hand plot (see below); the constructor is real.
 namespace ZenreVex.DataView
 {
     public partial class HandPlotView
