@@ -39,7 +39,7 @@ namespace ZenreVex.Common
         public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register(
             "Header", typeof(object), typeof(SidePanel), new PropertyMetadata(null));
 
-        private TranslateTransform translateTransform;
+        private TranslateTransform translateTransform = new TranslateTransform();
 
         public bool IsCollapsed
         {

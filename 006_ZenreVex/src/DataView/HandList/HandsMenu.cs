@@ -23,7 +23,7 @@ namespace ZenreVex.DataView.HandList
         /// Game numbers already shown in the popup; it keeps repeat clicks from adding the same
         /// hand twice.
         /// </summary>
-        public List<long> _addedHandsToPopup;
+        public List<long> _addedHandsToPopup = new List<long>();
         private Button _rootButton;
 
         private HandListViewManual _handListView;
