@@ -6,6 +6,13 @@ namespace Common
    public class ActionTimer : Timer
    {
       private readonly Action _action;
+
+      public ActionTimer(double interval, Action action) : base(interval)
+      {
+         _action = action;
+         Elapsed += ActionInternal;
+      }
+
       public ActionTimer Launch()
       {
          Start();

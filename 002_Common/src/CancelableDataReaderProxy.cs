@@ -8,6 +8,12 @@ namespace Common
       private readonly NpgsqlCommand cmd;
       public readonly NpgsqlDataReader Dr;
 
+      public CancelableDataReaderProxy(NpgsqlCommand cmd)
+      {
+         this.cmd = cmd;
+         Dr = cmd.ExecuteReader();
+      }
+
       public void Dispose()
       {
          // A further row is left unread, so the command is cancelled before the reader is closed,

@@ -19,6 +19,11 @@ namespace Common
 
         private string current;
 
+        public LinesFromFileEnumerator(string path)
+        {
+            this.path = path;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {

@@ -38,11 +38,18 @@ namespace Common
         private System.Nullable<float> prevAvailableMemory;
         private Timer timer;
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public MemoryMonitor(IMemoryLimitReachedPolicy memoryLimitReachedPolicy, double interval)
+        {
+            this.memoryLimitReachedPolicy = memoryLimitReachedPolicy;
+            MemoryProvider = new MemoryProvider(session);
+            timer = new Timer(interval);
+            timer.Elapsed += OnMonitorTimerTick;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MemoryMonitor Start()
         {
-            // Throws if no timer has been assigned.
             timer.Start();
 
             return this;

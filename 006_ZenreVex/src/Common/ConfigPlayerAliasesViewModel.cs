@@ -11,7 +11,7 @@ namespace ZenreVex.Common {
     /// and IsAliasesColectionChanged picks between a full sync and a changed-only update.
     /// </summary>
     public class ConfigPlayerAliasesViewModel : ObservableObject {
-        private Repository<PlayerAlias> _repository;
+        private Repository<PlayerAlias> _repository = global::Common.Workflow.Get<Repository<PlayerAlias>>();
         public bool IsAliasesColectionChanged;
 
         private ObservableCollection<PlayerAliasViewModel> _aliases;

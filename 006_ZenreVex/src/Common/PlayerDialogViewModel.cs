@@ -38,6 +38,14 @@ namespace ZenreVex.Common
 
 		private ImportStateProvider importStateProvider;
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public PlayerDialogViewModel(IPlayerDialogObserver observer)
+		{
+			this.observer = observer;
+			this.playersRepository = Workflow.Get<PlayersRepository>();
+			this.importStateProvider = Workflow.Get<ImportStateProvider>();
+		}
+
 		public ObservableCollection<PlayerAliasViewModel> Aliases
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

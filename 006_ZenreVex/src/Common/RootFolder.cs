@@ -22,7 +22,7 @@ namespace ZenreVex.Common
         private ICommand deleteSelectionCommand;
         private ICommand undoCommand;
         private ICommand redoCommand;
-        private List<ITreeItem> selectedElements;
+        private List<ITreeItem> selectedElements = new List<ITreeItem>();
         private ITreeItem selectedViewModelClose;
 
         [CompareIgnore]

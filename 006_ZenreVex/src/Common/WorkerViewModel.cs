@@ -27,6 +27,13 @@ namespace ZenreVex.Common
         private ICommand startCommand;
         private ICommand stopCommand;
 
+        public WorkerViewModel()
+        {
+            progressTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(progressUpdateIntervalMs) };
+            progressTimer.Tick += OnProgressTimerTick;
+            InitializeCommands();
+        }
+
         public Import.Worker Worker { get => worker; set => worker = value; }
         public IWorkerProgressProvider IWorkerProgressProvider { get => progressProvider; set => progressProvider = value; }
         public double ProgressPercents { get => progressPercents; set { progressPercents = value; RaisePropertyChanged(nameof(ProgressPercents)); } }

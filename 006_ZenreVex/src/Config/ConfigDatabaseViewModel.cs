@@ -11,7 +11,7 @@ namespace ZenreVex.Config
     public class ConfigDatabaseViewModel : ObservableObject
     {
         private string _databaseName;
-        private ImportStateProvider _importStateProvider;
+        private ImportStateProvider _importStateProvider = Workflow.Get<ImportStateProvider>();
 
         public string DatabaseName
         {

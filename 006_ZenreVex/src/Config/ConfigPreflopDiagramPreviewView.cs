@@ -34,7 +34,7 @@ namespace ZenreVex.Config
 		/// </summary>
 		public static BrushCache PreflopDiagramBrushCache;
 
-		private List<PreflopDiagramCellRenderData> Cells;
+		private List<PreflopDiagramCellRenderData> Cells = new List<PreflopDiagramCellRenderData>();
 
 		public bool IsDoubleDiagram
 		{

@@ -15,14 +15,19 @@ namespace ZenreVex.DataModel
         private Lazy<double> lazyVpip;
 
         /// <summary>
-        /// Reads lazyVpip, so it throws if that Lazy was never assigned; once read, the value stays
-        /// fixed even if Hands or HandsVpip change later.
+        /// Once read, the value stays fixed even if Hands or HandsVpip change later.
         /// </summary>
         public double Vpip => lazyVpip.Value;
 
         public double Pfr => lazyPfr.Value;
 
         public Lazy<double> lazyPfr;
+
+        public RegDefineStats()
+        {
+            lazyVpip = new Lazy<double>(getVpip);
+            lazyPfr = new Lazy<double>(getPfr);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private double getVpip()

@@ -21,7 +21,7 @@ namespace ZenreVex.DataView
 		#region Fields
 
 		public IPlayersProvider Players;
-		private PlayersBaseStatsRepository _statsRepository;
+		private PlayersBaseStatsRepository _statsRepository = Workflow.Get<PlayersBaseStatsRepository>();
 
 		#endregion Fields
 

@@ -14,6 +14,12 @@ namespace ZenreVex.Common.Infrastructure
         private readonly ObservableCollection<TIn> _mIn;
         public IConverter<TIn, TOut> Converter;
 
+        public SyncObservableCollection(ObservableCollection<TIn> mIn)
+        {
+            _mIn = mIn;
+            _mIn.CollectionChanged += _mIn_CollectionChanged;
+        }
+
         private void _mIn_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             switch (e.Action)
