@@ -30,6 +30,12 @@ namespace ZenreVex.DataView
         private readonly PlayerStatisticsData _ds;
         private readonly bool _isTourneyGraphs;
 
+        public GraphsTabItemLogical(PlayerStatisticsData ds, bool isTourneyGraphs)
+        {
+            _ds = ds;
+            _isTourneyGraphs = isTourneyGraphs;
+        }
+
         public override FrameworkElement GetRootView()
         {
             var computedPlayerStatisticsItemHeader = new TabItem

@@ -31,6 +31,16 @@ namespace ZenreVex.DataView
         private readonly List<int> _lastHandIdsAdded = new List<int>();
         private const int CUSTOM_FIRST_HANDS_COUNT = 500;
 
+        public HandsContainerViewLogical(StatisticsViewData statData, StatisticsViewContext statContext, Size requiredSize, Filter filter, bool isPreflopChart, bool? isPostflopChart)
+        {
+            _statData = statData;
+            _statContext = statContext;
+            _requiredSize = requiredSize;
+            _filter = filter;
+            _isPreflopChart = isPreflopChart;
+            _isPostflopChart = isPostflopChart;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnFilterStatDataChanged()
         {

@@ -12,6 +12,14 @@ namespace ZenreVex.DataView
 		private readonly StatisticsViewContext _viewContext;
 		private readonly double _width;
 
+		public NotesContainerViewLogical(NotesContainer container, StatisticsViewData viewData, StatisticsViewContext viewContext, double width)
+		{
+			_container = container;
+			_viewData = viewData;
+			_viewContext = viewContext;
+			_width = width;
+		}
+
 		public override FrameworkElement GetRootView()
 		{
 			// Without player notes the view gets an empty list rather than null.

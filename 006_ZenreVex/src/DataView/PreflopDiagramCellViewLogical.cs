@@ -55,6 +55,13 @@ public class PreflopDiagramCellViewLogical : FrameworkElementLogical
 
 	public double CallOppsFontSize;
 
+	public PreflopDiagramCellViewLogical(PreflopDiagramSize diagramSize)
+	{
+		this.diagramSize = diagramSize;
+		// One cell of the 13 by 13 hand grid, as the diagram lays it out.
+		cellSize = diagramSize.Edge / 13.0;
+	}
+
 	public List<int> RaiseHands
 	{
 		get

@@ -1,4 +1,5 @@
 using System;
+using Common;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using ZenreVex.Common;
@@ -19,6 +20,18 @@ namespace ZenreVex.DataView
         private TournamentInfoRepository _tournamentInfoRepository;
         private TimeSpan _currentSessionLength;
         private DateTime _lastHandDate;
+
+        public ReportFilterHelper(ReportFilter reportFilter, bool filterTournaments, PlayerStatisticsData playerStatistics)
+        {
+            _reportFilter = reportFilter;
+            _filterTournaments = filterTournaments;
+            _playerStatistics = playerStatistics;
+            // A check is skipped where the filter leaves that part open.
+            _ignoreSessionLength = reportFilter.ReportHandDataFilter.CurrentSessionLengthMinutes.Overlaps(new ReportHandDataFilter().CurrentSessionLengthMinutes);
+            _ignoreTournamentInfo = reportFilter.TournamentInfoFilter.HitsAllHands();
+            _ignoreRebuys = reportFilter.IsRebuysRangeDefault;
+            _tournamentInfoRepository = Workflow.Get<TournamentInfoRepository>();
+        }
 
         public ReportFilter ReportFilter
         {

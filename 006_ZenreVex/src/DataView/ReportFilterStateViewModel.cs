@@ -26,6 +26,12 @@ namespace ZenreVex.DataView
         private bool isPopupOpened;
         private RelayCommand<ReportFilterCellViewModel> removeFilterCellCommand;
         
+        public ReportFilterStateViewModel(IReportFiltersStateChangedObserver reportFiltersStateChangedObserver)
+        {
+            this.reportFiltersStateChangedObserver = reportFiltersStateChangedObserver;
+            FileDialog = new ReportFilterFileDialogViewModel(this);
+        }
+
         public bool IsCustomFilterSelected => ActiveFileFilter == null;
 
         public ReportFilterFileInfo ActiveFileFilter

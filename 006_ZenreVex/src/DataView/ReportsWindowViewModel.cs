@@ -20,7 +20,7 @@ namespace ZenreVex.DataView
 	{
 		#region Fields
 
-		private TournamentInfoRepository tournamentInfoRepository;
+		private TournamentInfoRepository tournamentInfoRepository = Workflow.Get<TournamentInfoRepository>();
 		private PlayersRepository playersRepository;
 		private bool isRefreshRequired;
 		private ObservableCollection<ReportViewModel> cashReports;

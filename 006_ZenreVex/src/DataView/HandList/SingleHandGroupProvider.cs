@@ -10,6 +10,11 @@ namespace ZenreVex.DataView.HandList
     {
         private readonly FilterGroup _filterGroup;
 
+        public SingleHandGroupProvider(FilterGroup filterGroup)
+        {
+            _filterGroup = filterGroup;
+        }
+
         public FilterGroup GetGroup(Hand hand)
         {
             return _filterGroup;

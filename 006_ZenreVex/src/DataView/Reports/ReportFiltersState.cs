@@ -73,6 +73,13 @@ namespace ZenreVex.DataView.Reports {
         public System.Windows.Input.ICommand SaveFilterAsCommand { get; set; }
         public System.Windows.Input.ICommand LoadFiltersCommand { get; set; }
 
+        public ReportFilterFileDialogViewModel(IActiveReportFilterProvider activeReportFilterProvider) {
+            _activeReportFilterProvider = activeReportFilterProvider;
+            SaveFilterCommand = new RelayCommand(SaveFilter, CanSaveFilter);
+            SaveFilterAsCommand = new RelayCommand(SaveFilterAs, CanSaveFilterAs);
+            LoadFiltersCommand = new RelayCommand(LoadFilters);
+        }
+
         private void SaveFilter() {
             if (_activeReportFilterProvider.ActiveFilter == null)
                 return;
