@@ -18,7 +18,7 @@ namespace ZenreVex.DataView
         protected object LockObject = new object();
         private readonly object syncLock = new object();
         private bool disposed;
-        private ManualResetEvent Loaded;
+        private ManualResetEvent Loaded = new ManualResetEvent(true);
         private ObservableCollection<TViewModel> sessions;
         private ListCollectionView sessionsView;
         private TViewModel selectedSession;

@@ -77,6 +77,7 @@ namespace ZenreVex.Database
             Workflow.RegisterInstance(new GamenumbersDatabaseProvider());
             Workflow.RegisterInstance(new CheckDuplicates());
             
+            Workflow.RegisterInstance(new ProcessedSummariesProvider());
             var playersRepo = new PlayersRepository();
             Workflow.RegisterInstance(playersRepo);
             if (LoadPlayersBaseStats)
@@ -104,7 +105,6 @@ namespace ZenreVex.Database
                 });
             }
 
-            Workflow.RegisterInstance(new ProcessedSummariesProvider());
             Workflow.RegisterInstance(new HandsSaveService());
             Workflow.RegisterInstance<IDatabaseDialogService>(new DatabaseDialogServiceService());
             

@@ -13,7 +13,7 @@ namespace ZenreVex.Database
        
 
         private Dictionary<NicknameRoom, byte> _heroIds;
-        private readonly object _lock;
+        private readonly object _lock = new object();
         private bool _isLoaded;
 
 #if DEBUG

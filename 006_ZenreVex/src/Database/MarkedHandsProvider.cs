@@ -21,8 +21,8 @@ namespace ZenreVex.Database
     {
         #region Fields
 
-        private readonly object locker;
-        private readonly HashSet<long> markedGameNumbers;
+        private readonly object locker = new object();
+        private readonly HashSet<long> markedGameNumbers = new HashSet<long>();
 
         #endregion
 

@@ -26,10 +26,10 @@ namespace ZenreVex.Database
     {
 
         private CancellationTokenSource _cts;
-        private PlayersRepository _playersRepository;
-        private PlayersBaseStatsRepository _baseStatsRepository;
+        private PlayersRepository _playersRepository = Workflow.Get<PlayersRepository>();
+        private PlayersBaseStatsRepository _baseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
         private PlayerNotesProvider _noteProv;
-        private SemaphoreSlim _sema;
+        private SemaphoreSlim _sema = new SemaphoreSlim(1, 1);
 
         #region Constants
 
@@ -40,7 +40,7 @@ namespace ZenreVex.Database
         #region Parameters
 
         public bool _isProcessingStatiscsCleared = false;
-        private ZenreVex.Common.Repository<PlayerAlias> _aliasesRepository;
+        private ZenreVex.Common.Repository<PlayerAlias> _aliasesRepository = Workflow.Get<ZenreVex.Common.Repository<PlayerAlias>>();
 
         #endregion
 

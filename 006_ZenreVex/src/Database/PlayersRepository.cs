@@ -31,7 +31,7 @@ namespace ZenreVex.Database
         readonly HashSet<long> AddedTournaments = new HashSet<long>();
         readonly Dictionary<long, Dictionary<string, TourneySummaryData>> summaryDatas = new Dictionary<long, Dictionary<string, TourneySummaryData>>();
 
-        readonly ProcessedSummariesProvider summariesProvider;
+        readonly ProcessedSummariesProvider summariesProvider = Workflow.Get<ProcessedSummariesProvider>();
 
         /// <summary>
         /// Lock object

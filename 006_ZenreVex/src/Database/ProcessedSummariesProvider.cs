@@ -11,12 +11,12 @@ namespace ZenreVex.Database
 {
     public class ProcessedSummariesProvider
     {
-        private HashSet<long> _tournamentIds;
+        private HashSet<long> _tournamentIds = new HashSet<long>();
         private readonly ManualResetEvent _canWorkWithPsdMre = new ManualResetEvent(true);
 
         private bool IsLoaded;
         private bool IsLoading;
-        private readonly object _lockObject;
+        private readonly object _lockObject = new object();
 
 #if DEBUG
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -9,7 +9,7 @@ namespace ZenreVex.Hud
 {
     public class ActionHelperIndicatorByTableHwnd : ActionHelperIndicatorViewModel
     {
-        private IFindTable tableFinder;
+        private IFindTable tableFinder = global::Common.Workflow.Get<IFindTable>();
         private HashSet<IntPtr> ignoredHwnds = new HashSet<IntPtr>();
 
         private object _locker = new object();

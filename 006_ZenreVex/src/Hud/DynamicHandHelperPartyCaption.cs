@@ -18,13 +18,13 @@ namespace ZenreVex.Hud
     /// </summary>
     public class DynamicHandHelperPartyCaption : IDynamicHandHelper
     {
-        private readonly IHeronameProvider heronameProvider;
+        private readonly IHeronameProvider heronameProvider = HeronameProviderFactory.GetHeronameProvider(Rooms.PartyPoker);
 
-        private object sync;
+        private object sync = new object();
 
-        private ExpirableHashSet<long> parsedBeginHands;
+        private ExpirableHashSet<long> parsedBeginHands = new ExpirableHashSet<long>();
 
-        private IRegHelper regHelper;
+        private IRegHelper regHelper = Workflow.Get<IRegHelper>();
 
         /// <summary>
         /// Обработка одного полученного сообщения для получения из динамической руки раздачи с дополнительными полями, чтобы к ней можно было обращаться как к обычной. 
