@@ -10,7 +10,7 @@ namespace ZenreVex.Live
     {
         private readonly IHandToHhConverter _handToHhConverter;        
         private readonly ILiveHandsSaver _liveHandsSaver;
-        private readonly LiveAutoImportService _liveAutoImportService;
+        private readonly LiveAutoImportService _liveAutoImportService = Workflow.Get<LiveAutoImportService>();
         private readonly Session _session;
 
         private object _convertionLock = new object();

@@ -16,7 +16,7 @@ namespace ZenreVex.Model
     {
         #region Fields
 
-        private ActionInFilter _action;
+        private ActionInFilter _action = new ActionInFilter();
 
         #endregion
 

@@ -12,10 +12,10 @@ namespace ZenreVex.Model
 {
     public class PreflopChartsDetectionManager
     {
-        private readonly Dictionary<Guid, bool> _preflopChartedStatPageItemGuidToContainsPreflopChart;
-        private readonly object _lock;
-        private readonly ManualResetEvent _readyEvent;
-        private bool _shouldBePrepared;
+        private readonly Dictionary<Guid, bool> _preflopChartedStatPageItemGuidToContainsPreflopChart = new Dictionary<Guid, bool>();
+        private readonly object _lock = new object();
+        private readonly ManualResetEvent _readyEvent = new ManualResetEvent(false);
+        private bool _shouldBePrepared = true;
         private bool _isWarningShown;
 
         public bool StatPageItemContainsPreflopChart(Guid statPageItemGuid)

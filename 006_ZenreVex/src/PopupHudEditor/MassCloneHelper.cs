@@ -15,8 +15,8 @@ namespace ZenreVex.PopupHudEditor
         private const Positions AllPositions = Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP
                                                | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB;
 
-        private List<Tuple<int, int>> cloneFilterHashs;
-        private Repository<Filter> filtersRepository;
+        private List<Tuple<int, int>> cloneFilterHashs = new List<Tuple<int, int>>();
+        private Repository<Filter> filtersRepository = Workflow.Get<Repository<Filter>>();
 
         #region Public methods
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -22,8 +22,8 @@ namespace ZenreVex.Replayer
         private bool isNotUpdatingMarks;
         private bool isLoadingHands = false;
         private bool isHandDeleteInProgress = false;
-        private readonly IMarkedHandsProvider markedHandsProvider;
-        private List<HandIdViewProps> allAviableIds;
+        private readonly IMarkedHandsProvider markedHandsProvider = Workflow.Get<IMarkedHandsProvider>();
+        private List<HandIdViewProps> allAviableIds = new List<HandIdViewProps>();
         private ReplayerHandsCollection hands;
         private ReplayerHandListItemViewModel selectedHand;
 
