@@ -18,6 +18,12 @@ namespace ZenreVex.Model
         private bool _shouldBePrepared = true;
         private bool _isWarningShown;
 
+        public PreflopChartsDetectionManager()
+        {
+            Workflow.EventAggregator.GetEvent<MultiEntitySaved<HudProfile>>().Subscribe(OnHudProfileChanged);
+            Workflow.EventAggregator.GetEvent<MultiEntitySaved<PopupProfile>>().Subscribe(OnPopupProfileChanged);
+        }
+
         public bool StatPageItemContainsPreflopChart(Guid statPageItemGuid)
         {
             lock (_lock)
