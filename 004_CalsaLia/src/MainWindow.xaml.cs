@@ -54,6 +54,7 @@ namespace CalsaLia
 			// The HUD and the database module have registered these during loading.
 			_hudManager = Workflow.Get<HudManager>();
 			_regHelper = Workflow.Get<IRegHelper>();
+			_partypokerEngine = new DynamicHandHelperPartyCaption();
 
 			Closing += MainWindow_Closing;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Poker;
 using ZenreVex.Telemetry;
 
@@ -106,6 +107,7 @@ namespace ZenreVex.Database
             }
 
             Workflow.RegisterInstance(new HandsSaveService());
+            Workflow.RegisterInstance<IMarkedHandsProvider>(new MarkedHandsProvider().Load());
             Workflow.RegisterInstance<IDatabaseDialogService>(new DatabaseDialogServiceService());
             
             // This counts every hand once on each startup and adds to startup time.

@@ -18,6 +18,15 @@ namespace ZenreVex.Import
 	{
 		private int _timeMs;
 
+		/// <summary>
+		/// The cards start above the enclosing border (by its height) and fall in once loaded.
+		/// </summary>
+		public ImportAnimatedCardsView()
+		{
+			InitializeComponent();
+			Loaded += OnLoaded;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnLoaded(object sender, RoutedEventArgs e)
 		{
