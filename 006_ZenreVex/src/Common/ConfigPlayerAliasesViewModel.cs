@@ -20,6 +20,7 @@ namespace ZenreVex.Common {
             get { return _aliases; }
             set {
                 _aliases = value;
+                _aliases.CollectionChanged += Aliases_CollectionChanged;
                 RaisePropertyChanged("Aliases");
             }
         }

@@ -34,7 +34,18 @@ namespace ZenreVex.Common
             InitializeCommands();
         }
 
-        public Import.Worker Worker { get => worker; set => worker = value; }
+        public Import.Worker Worker
+        {
+            get => worker;
+            set
+            {
+                worker = value;
+                // The worker raises no stopping event: StopExecute sets IsStopping itself.
+                worker.Started += w => WorkerStarted();
+                worker.Stopped += w => WorkerStopped();
+                worker.Completed += w => WorkerCompleted();
+            }
+        }
         public IWorkerProgressProvider IWorkerProgressProvider { get => progressProvider; set => progressProvider = value; }
         public double ProgressPercents { get => progressPercents; set { progressPercents = value; RaisePropertyChanged(nameof(ProgressPercents)); } }
         public string ProgressDetails { get => progressDetails; set { progressDetails = value; RaisePropertyChanged(nameof(ProgressDetails)); } }

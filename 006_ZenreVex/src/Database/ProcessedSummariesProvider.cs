@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Import;
 
 namespace ZenreVex.Database
 {
@@ -17,6 +18,14 @@ namespace ZenreVex.Database
         private bool IsLoaded;
         private bool IsLoading;
         private readonly object _lockObject = new object();
+
+        public ProcessedSummariesProvider()
+        {
+            // A manual import rebuilds the stats: the built summaries are dropped when it starts
+            // and read again from the database once it has stopped.
+            Workflow.EventAggregator.GetEvent<ManualImportStarted>().Subscribe(OnUnload);
+            Workflow.EventAggregator.GetEvent<ManualImportStopped>().Subscribe(OnLoad);
+        }
 
 #if DEBUG
         [MethodImpl(MethodImplOptions.NoInlining)]
