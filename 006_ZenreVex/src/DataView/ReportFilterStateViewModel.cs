@@ -30,6 +30,13 @@ namespace ZenreVex.DataView
         {
             this.reportFiltersStateChangedObserver = reportFiltersStateChangedObserver;
             FileDialog = new ReportFilterFileDialogViewModel(this);
+            FileDialog.FilterSaved += OnReportFilterFileUpdated;
+            FileDialog.FilterSavedAs += OnReportFilterSavedAs;
+            FileDialog.FiltersLoaded += OnLastFiltersLoaded;
+            LastFiltersDialog = new ReportLastFiltersDialogViewModel();
+            FilterCells = new ObservableCollection<ReportFilterCellViewModel>();
+            RemoveFilterCellCommand = new RelayCommand<ReportFilterCellViewModel>(RemoveFilterCell);
+            UpdateReportFilter(null);
         }
 
         public bool IsCustomFilterSelected => ActiveFileFilter == null;

@@ -14,6 +14,13 @@ namespace ZenreVex.DataView
 	/// </summary>
 	public abstract class ReportViewModel : ObservableObject, IReportFiltersStateChangedObserver
 	{
+		protected ReportViewModel()
+		{
+			FilterState = new ReportFilterStateViewModel(this);
+			DateRangeDialog = new ReportDateRangeViewModel();
+			DateRangeDialog.DateRangeChanged += DateRangeDialog_DateRangeChanged;
+		}
+
 		public abstract void Update();
 
 		#region	properties 

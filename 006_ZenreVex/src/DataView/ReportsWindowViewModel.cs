@@ -191,6 +191,17 @@ namespace ZenreVex.DataView
 
         #region Public Methods
 
+		public ReportsWindowViewModel()
+		{
+			playersRepository = Workflow.Get<PlayersRepository>();
+			PlayerDialog = new PlayerDialogViewModel(this);
+			CashReports = new ObservableCollection<ReportViewModel>();
+			TournamentReports = new ObservableCollection<ReportViewModel>();
+			RefreshCommand = new RelayCommand<object>(OnRefreshed, _ => IsRefreshRequiredPredicate());
+			IsCashReportsSelected = ConfigReports.I.IsCashReportsSelected;
+			Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(OnHandRecieved);
+		}
+
 
         bool IsRefreshRequiredPredicate()
         {

@@ -18,6 +18,22 @@ namespace ZenreVex.DataView
     {
         private PlayersRepository _players;
 
+        public SessionsWindowViewModel()
+        {
+            _players = Workflow.Get<PlayersRepository>();
+            PlayerDialog = new PlayerDialogViewModel(this);
+            CashSessions = new CashSessionsViewModel();
+            TournamentSessions = new TournamentSessionsViewModel();
+            DateRange = new ReportDateRangeViewModel();
+            // As ConfigReports.GetDateRange does, a range never saved falls back to all time.
+            DateRange.LastAppliedDateRange = ConfigSessions.I.DateRange ?? new ReportDateRange { AllTime = true };
+            DateRange.SetModel(DateRange.LastAppliedDateRange);
+            CashSessions.ReportDateRange = DateRange.LastAppliedDateRange;
+            TournamentSessions.ReportDateRange = DateRange.LastAppliedDateRange;
+            DateRange.DateRangeChanged += OnDateRangeSelected;
+            IsTourneysMode = ConfigSessions.I.IsTourniesSessionsSelected;
+        }
+
         private ReportDateRangeViewModel _dateRange;
         public ReportDateRangeViewModel DateRange
         {
