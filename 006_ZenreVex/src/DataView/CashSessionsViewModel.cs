@@ -25,6 +25,11 @@ namespace ZenreVex.DataView
 
 		#endregion Fields
 
+		public CashSessionsViewModel()
+		{
+			Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(OnHandAutoImported);
+		}
+
 		#region Methods
 
 		protected override IEnumerable<CashSessionViewModel> GetSessions(PlayerStatisticsData psd, out SessionsSummary summary)

@@ -54,6 +54,11 @@ namespace ZenreVex.DataView
         /// </summary>
         public static string DateFormat = "dd.MM.yyyy";
 
+        public ReportDateRangeViewModel()
+        {
+            PropertyChanged += OnOwnPropertyChanged;
+        }
+
         public void SetModel(ReportDateRange model)
         {
             // This flag makes OnOwnPropertyChanged ignore the assignments below. Otherwise setting

@@ -25,8 +25,9 @@ namespace ZenreVex.DataView
             CashSessions = new CashSessionsViewModel();
             TournamentSessions = new TournamentSessionsViewModel();
             DateRange = new ReportDateRangeViewModel();
-            // As ConfigReports.GetDateRange does, a range never saved falls back to all time.
-            DateRange.LastAppliedDateRange = ConfigSessions.I.DateRange ?? new ReportDateRange { AllTime = true };
+            // As ConfigReports.GetDateRange does, a range never saved falls back to all time (ending now,
+            // as GetModel gives it, so SetModel can show it).
+            DateRange.LastAppliedDateRange = ConfigSessions.I.DateRange ?? new ReportDateRange { AllTime = true, DateEnds = DateTime.Now };
             DateRange.SetModel(DateRange.LastAppliedDateRange);
             CashSessions.ReportDateRange = DateRange.LastAppliedDateRange;
             TournamentSessions.ReportDateRange = DateRange.LastAppliedDateRange;
