@@ -291,10 +291,9 @@ namespace ZenreVex.DataView
 
 		void OnHandRecieved(Hand hand)
 		{
-			// A refresh is flagged only if a player is chosen (as UpdateReports checks; hands can be
-			// auto-imported before any choice), the hand is from a selected player's room and that
+			// A refresh is flagged only if the hand is from a selected player's room and that
 			// nickname appears in it.
-			if (PlayerDialog.SelectedPlayersProvider?.GetPlayers().Any(x => x.Room == hand.Room && hand.FindPlayer(x.Nickname) != null) == true)
+			if (PlayerDialog.SelectedPlayersProvider.GetPlayers().Any(x => x.Room == hand.Room && hand.FindPlayer(x.Nickname) != null))
 				IsRefreshRequired = true;
 		}
 
