@@ -4,7 +4,7 @@ using Xunit;
 using ZenreVex.Config;
 using ZenreVex.DataView;
 
-namespace CalsaLia.Tests.X9A
+namespace CalsaLia.Tests.ZenreVex.DataView
 {
     // A report: a date range applied in its dialog is saved for its report type and the report
     // is rebuilt.

@@ -1,11 +1,11 @@
 using Xunit;
 using ZenreVex.DataView;
 
-namespace CalsaLia.Tests.X9A
+namespace CalsaLia.Tests.ZenreVex.DataView
 {
     // The date range dialog: editing a count turns on its own option, and an applied range is
     // handed out with that option.
-    public class ReportDateRangeTests
+    public class ReportDateRangeDialogTests
     {
         [Fact]
         public void EditingTheDaysCountSelectsLastDays()
