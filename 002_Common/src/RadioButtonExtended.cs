@@ -12,6 +12,12 @@ namespace Common
         public static readonly DependencyProperty IsCheckedExtProperty = DependencyProperty.Register("IsCheckedExt", typeof(bool?), typeof(RadioButtonExtended),
                                                                             new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault | FrameworkPropertyMetadataOptions.Journal, IsCheckedRealChanged));
 
+        public RadioButtonExtended()
+        {
+            Click += OnButton_Click;
+            Checked += OnButton_Checked;
+        }
+
         public bool? IsCheckedExt { get { return (bool?)GetValue(IsCheckedExtProperty); } set { SetValue(IsCheckedExtProperty, value); } }
 
         /// <summary>

@@ -55,6 +55,11 @@ namespace MaterialDalronexDesign {
         public static readonly DependencyProperty ExpanderArrowBrushProperty = DependencyProperty.Register("ExpanderArrowBrush", typeof(Brush), typeof(MaterialExpander), new PropertyMetadata(Brushes.Black));
         public static readonly DependencyProperty ClippingBorderPaddingProperty = DependencyProperty.Register("ClippingBorderPadding", typeof(Thickness), typeof(MaterialExpander), new PropertyMetadata(default(Thickness)));
         public static readonly DependencyProperty ArrowDockProperty = DependencyProperty.Register("ArrowDock", typeof(Dock), typeof(MaterialExpander), new PropertyMetadata(Dock.Right));
+        public MaterialExpander()
+        {
+            Expanded += ExpanderExpandedStateChanged;
+            Collapsed += ExpanderExpandedStateChanged;
+        }
         public Brush ExpanderArrowBrush
         {
             get => (Brush)GetValue(ExpanderArrowBrushProperty);

@@ -11,6 +11,12 @@ namespace ZenreVex.Common;
 //Badge controls aren't loaded from xaml file because it works too slow
 public partial class BadgePreviewView
 {
+	public BadgePreviewView()
+	{
+		InitializeComponent();
+		DataContextChanged += OnDataContextChange;
+	}
+
 	private BadgeViewModel model => DataContext.Cast<BadgeViewModel>();
 
 	/// <summary>

@@ -6,6 +6,11 @@ namespace ZenreVex.Common
 {
 	public class DataGridExtended : DataGrid
 	{
+		public DataGridExtended()
+		{
+			SelectionChanged += _UIGridSelected_SelectionChanged;
+		}
+
 		private void _UIGridSelected_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			// The same collection instance is assigned on every change, so bindings see a property

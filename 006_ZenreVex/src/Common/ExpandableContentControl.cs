@@ -24,6 +24,11 @@ namespace ZenreVex.Common
                 typeof(UIElement), typeof(ExpandableContentControl), new PropertyMetadata(null));
         }
 
+		public ExpandableContentControl()
+		{
+			SizeChanged += HandleSizeChanged;
+		}
+
 		public UIElement BaseContent
 		{
 			get => (UIElement)GetValue(BaseContentProperty);

@@ -12,6 +12,7 @@ namespace ZenreVex.Common {
         private bool _isChanged;
 
         public PlayerAliasViewModel(PlayerAlias model) : base(model) {
+            PropertyChanged += _model_PropertyChanged;
         }
 
         public bool IsChanged {
@@ -32,6 +33,7 @@ namespace ZenreVex.Common {
             PlayersCount = Players.Count;
             // Keeps PlayersCount, and through it Title, in step with adds and removes.
             Players.CollectionChanged += Players_CollectionChanged;
+            Players.CollectionChanged += Players_PropertyChanged;
             IntegrateIntoHud = model.IntegrateIntoHud;
             IsSettingModel = false;
         }

@@ -13,6 +13,13 @@ namespace ZenreVex.Common
 	{
 		public List<MultiEntityRootFolder<T>> Trees;
 
+		public TreesSyncManager()
+		{
+			Workflow.EventAggregator.GetEvent<MultiEntityDeleted<T>>().Subscribe(OnEntityDeleted);
+			Workflow.EventAggregator.GetEvent<MultiEntityCloned<T>>().Subscribe(OnEntityCloned);
+			Workflow.EventAggregator.GetEvent<MultiEntityCreated<T>>().Subscribe(OnEntityCreted);
+		}
+
 		public void Add(MultiEntityRootFolder<T> tree)
 		{
 			Trees.Add(tree);

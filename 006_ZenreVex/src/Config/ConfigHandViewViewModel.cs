@@ -56,6 +56,11 @@ namespace ZenreVex.Config
         private HandView _hand;
         private bool _autoReplay;
 
+        public ConfigHandViewViewModel()
+        {
+            PropertyChanged += ConfigHandView_PropertyChanged;
+        }
+
         /// <summary>
         /// Loads every setting from the stored model into this screen. Each color is wrapped in a
         /// new picker that is subscribed to redraw the preview, so calling this again replaces the

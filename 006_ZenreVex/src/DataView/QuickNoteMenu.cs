@@ -97,6 +97,7 @@ namespace ZenreVex.DataView
 
         public QuickNoteMenu()
         {
+            Workflow.EventAggregator.GetEvent<global::Common.CompositeEvents.ObjectSaved<NoteGroupQuickNotes>>().Subscribe(OnQuickNotesChanged);
         }
 
         /// <summary>
