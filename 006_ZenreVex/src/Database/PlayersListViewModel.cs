@@ -15,6 +15,7 @@ using ZenreVex.Common;
 using ZenreVex.Common.SearchDialog;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
+using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Entities;
@@ -43,6 +44,17 @@ namespace ZenreVex.Database
         private ZenreVex.Common.Repository<PlayerAlias> _aliasesRepository = Workflow.Get<ZenreVex.Common.Repository<PlayerAlias>>();
 
         #endregion
+
+        public PlayersListViewModel()
+        {
+            _playersRepository.PlayerUpdated += OnPlayerUpdated;
+            Workflow.EventAggregator.GetEvent<PlayersrRepositoryReloaded>().Subscribe(OnRepositoryLoaded);
+            Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(OnHandProcessed);
+            Workflow.EventAggregator.GetEvent<TournamentSummaryAutoImported>().Subscribe(OnTournamentSummaryProcessed);
+            Workflow.EventAggregator.GetEvent<MultiEntityCreated<PlayerAlias>>().Subscribe(OnAliasAdded);
+            Workflow.EventAggregator.GetEvent<MultiEntitySaved<PlayerAlias>>().Subscribe(OnAliasChanged);
+            Workflow.EventAggregator.GetEvent<MultiEntityDeleted<PlayerAlias>>().Subscribe(OnAliasRemoved);
+        }
 
         #region Public Properties
 

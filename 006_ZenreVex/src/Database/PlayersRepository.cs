@@ -25,7 +25,7 @@ namespace ZenreVex.Database
     /// </summary>
     public class PlayersRepository
     {
-        private List<PlayerHandsData> Players;
+        private List<PlayerHandsData> Players = new List<PlayerHandsData>();
 
         readonly Dictionary<NicknameRoom, PlayerHandsData> playersGuidIndex = new Dictionary<NicknameRoom, PlayerHandsData>();
         readonly HashSet<long> AddedTournaments = new HashSet<long>();
@@ -49,6 +49,12 @@ namespace ZenreVex.Database
         {
             // Ties count as cash, so with no hands loaded this is true.
             get => this.CashHandsCount >= this.TourneyHandsCount;
+        }
+
+        public PlayersRepository()
+        {
+            Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(OnNewHand);
+            Workflow.EventAggregator.GetEvent<Import.TournamentSummaryAutoImported>().Subscribe(OnTournamentResult);
         }
 
         public int PlayersCount
