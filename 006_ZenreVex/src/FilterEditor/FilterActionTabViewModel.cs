@@ -14,6 +14,12 @@ namespace ZenreVex.FilterEditor
             : base(model, false, parent)
         {
             UndoRedoManager = undoRedoManager;
+            Workflow.EventAggregator.GetEvent<ActionRowSelected>().Subscribe(OnActionRowSelectionInitiated);
+            Workflow.EventAggregator.GetEvent<ActionRowUnselected>().Subscribe(OnActionRowSelected);
+            Workflow.EventAggregator.GetEvent<ActionInFilterSelected>().Subscribe(OnActionSelectionInitiated);
+            Workflow.EventAggregator.GetEvent<ActionInFilterUnselected>().Subscribe(OnActionSelected);
+            Workflow.EventAggregator.GetEvent<ActionAdded>().Subscribe(OnActionAdded);
+            Workflow.EventAggregator.GetEvent<ActionRemoved>().Subscribe(OnActionRemoved);
             if (setModel)
                 SetModel(model);
         }

@@ -28,6 +28,7 @@ namespace ZenreVex.FilterEditor
             Street = street;
             IsPreflopStreet = street == Streets.Preflop;
             ActionRows = new ObservableCollection<ActionRowViewModel>();
+            ActionRows.CollectionChanged += OnActionRowsCollectionChange;
             RemoveActionRowCommand = new RelayCommand<ActionRowViewModel>(RemoveActionRow);
             SetModel(model);
         }

@@ -19,6 +19,7 @@ namespace ZenreVex.Hud
 		public HudMenuLogical(StatisticsViewContext context)
 		{
 			_context = context;
+			Workflow.EventAggregator.GetEvent<HudMenuMoved>().Subscribe(OnMenuMovedEvent);
 		}
 
 		public GameTypeOption GameType { get; set; }

@@ -37,6 +37,7 @@ namespace ZenreVex.Hud.Controls
             _board = board;
             _viewContext = viewContext;
             _deltaParams = deltaParams;
+            EventAggregator.GetEvent<ShowdownBoardViewMoved>().Subscribe(ShowdownBoardViewMoved);
         }
 
         #region Methods

@@ -29,6 +29,7 @@ namespace ZenreVex.Hud.Controls
             this.statisticsViewContext = statisticsViewContext;
             HudDeltaParams = hudDeltaParams;
             this.showdownSeatHudInfo = showdownSeatHudInfo;
+            Workflow.EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(OnShowdownSeatViewMoved);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
