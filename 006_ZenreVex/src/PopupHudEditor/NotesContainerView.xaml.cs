@@ -14,6 +14,11 @@ namespace ZenreVex.PopupHudEditor
     internal TextBox tbGroupName;
     private bool m_contentLoaded;
 
+    public NotesContainerView()
+    {
+      GotFocus += OnGotFocus;
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     [DebuggerNonUserCode]
     [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]

@@ -34,6 +34,7 @@ namespace ZenreVex.PopupHudEditor
       {
          CheckAllCommand = new RelayCommand( CheckAllCommandExecuted );
          UncheckAllCommand = new RelayCommand( UncheckAllCommandExecuted );
+         PropertyChanged += OnPositionDialogViewModelPropertyChanged;
       }
 
       [MethodImpl( MethodImplOptions.NoInlining )]

@@ -19,6 +19,7 @@ namespace ZenreVex.RangeResearch
         public RangeReportViewModel(RangeReport model)
             : base(model)
         {
+            PropertyChanged += HandleViewModelPropertyChange;
         }
 
         #region Members
@@ -577,6 +578,7 @@ namespace ZenreVex.RangeResearch
             base.SetModel(model);
 
             BaseStatsRange = new BaseStatsRangeViewModel(model.BaseStatsRange);
+            BaseStatsRange.PropertyChanged += HandleBaseStatsPropertyChange;
             Expression = new StatisticalExpressionViewModel(model.Expression)
             {
                 ShouldBeBoolean = true

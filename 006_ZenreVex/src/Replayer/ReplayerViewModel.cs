@@ -75,6 +75,7 @@ namespace ZenreVex.Replayer
             set
             {
                 handList = value;
+                handList.SelectedHandChanged += OnHandClicked;
                 RaisePropertyChanged("HandList");
             }
         }
