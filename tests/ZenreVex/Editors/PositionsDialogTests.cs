@@ -2,10 +2,10 @@ using Xunit;
 using ZenreVex.Poker;
 using ZenreVex.PopupHudEditor;
 
-namespace CalsaLia.Tests.ZenreVex.Y9D
+namespace CalsaLia.Tests.ZenreVex.Editors
 {
     // The positions dialog's select-all box follows the seat ticks through its own PropertyChanged.
-    public class HookedHandlersTests
+    public class PositionsDialogTests
     {
         [Fact]
         public void SelectAllFollowsSeatTicks()
