@@ -9,6 +9,11 @@ namespace ZenreVex.Common;
 
 public partial class ImageSelectionDialogView : UserControl
 {
+	public ImageSelectionDialogView()
+	{
+		InitializeComponent();
+	}
+
     #region Depedendency properties
 
     public static readonly DependencyProperty ImagePathProperty =

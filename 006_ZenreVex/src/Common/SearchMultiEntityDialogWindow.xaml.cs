@@ -7,5 +7,10 @@ namespace ZenreVex.Common
     /// </summary>
     public partial class SearchMultiEntityDialogWindow : Window
     {
+        public SearchMultiEntityDialogWindow()
+        {
+            InitializeComponent();
+        }
+
     }
 }

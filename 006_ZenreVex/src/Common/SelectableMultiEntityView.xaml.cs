@@ -7,5 +7,10 @@ namespace ZenreVex.Common
     /// </summary>
     public partial class SelectableMultiEntityView : UserControl
     {
+        public SelectableMultiEntityView()
+        {
+            InitializeComponent();
+        }
+
     }
 }

@@ -4,5 +4,10 @@ namespace ZenreVex.Common
 {
     public partial class ShutDownWindow : Window
     {
+        public ShutDownWindow()
+        {
+            InitializeComponent();
+        }
+
     }
 }

@@ -10,6 +10,11 @@ namespace ZenreVex.DataView
 {
 	public partial class NotesIconManualView : UserControl
 	{
+		public NotesIconManualView()
+		{
+			InitializeComponent();
+		}
+
 		/// <summary>
 		/// Recent hands listed below the colour markers.
 		/// </summary>

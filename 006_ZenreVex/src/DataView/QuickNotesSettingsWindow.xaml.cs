@@ -7,6 +7,11 @@ namespace ZenreVex.DataView
 {
     public partial class QuickNotesSettingsWindow : MaterialWindow
     {
+        public QuickNotesSettingsWindow()
+        {
+            InitializeComponent();
+        }
+
       /// <summary>
       /// Backs NoteGroupName so that it can be bound from XAML.
       /// </summary>

@@ -16,6 +16,11 @@ namespace ZenreVex.DataView
 {
 	public partial class StatNotesListView
 	{
+		public StatNotesListView()
+		{
+			InitializeComponent();
+		}
+
 		private readonly int filterId;
 		private readonly StatisticsViewData statisticsViewData;
 		private readonly StatisticsViewContext viewContext;

@@ -12,6 +12,11 @@ namespace ZenreVex.DataView
     /// </summary>
     public partial class HandsDataGrid : UserControl
     {
+        public HandsDataGrid()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Runs when a binding on the grid updates its target. The cast requires ItemsSource to be
         /// an ObservableCollection&lt;HandInTabsData&gt;.

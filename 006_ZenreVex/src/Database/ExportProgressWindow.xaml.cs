@@ -9,5 +9,10 @@ namespace ZenreVex.Database
     /// </summary>
     public partial class ExportProgressWindow : Window
     {
+        public ExportProgressWindow()
+        {
+            InitializeComponent();
+        }
+
     }
 }

@@ -5,6 +5,11 @@ namespace ZenreVex.Database
 {
 	public partial class PlayersCashFilterView : UserControl
 	{
+		public PlayersCashFilterView()
+		{
+			InitializeComponent();
+		}
+
 		
 	}
 }

@@ -9,6 +9,11 @@ namespace ZenreVex.FilterEditor
 {
     public partial class FilterActionAddButton
     {
+        public FilterActionAddButton()
+        {
+            InitializeComponent();
+        }
+
         const int ButtonAnimationTimeMs = 100;
         const int BackAnimationTimeMs = 50;
 

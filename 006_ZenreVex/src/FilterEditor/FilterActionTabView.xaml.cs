@@ -4,5 +4,10 @@ namespace ZenreVex.FilterEditor
 {
     public partial class FilterActionTabView
     {
+        public FilterActionTabView()
+        {
+            InitializeComponent();
+        }
+
     }
 }

@@ -9,6 +9,11 @@ namespace ZenreVex.FilterEditor
 {
     public partial class FilterView:UserControl
     {
+        public FilterView()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Lower bound for both the width and the max width of the details panel while dragging.
         /// </summary>

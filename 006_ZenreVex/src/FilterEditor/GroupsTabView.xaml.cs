@@ -4,5 +4,10 @@ namespace ZenreVex.FilterEditor
 {
     public partial class GroupsTabView : UserControl
     {
+        public GroupsTabView()
+        {
+            InitializeComponent();
+        }
+
     }
 }

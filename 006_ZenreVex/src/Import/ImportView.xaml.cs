@@ -3,6 +3,11 @@ using CalsaLia;
 
 namespace ZenreVex.Import {
     public partial class ImportView {
+        public ImportView()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Button toggles the import menu's submenu: opens it when closed, closes it when open.
         /// </summary>

@@ -4,5 +4,10 @@ namespace ZenreVex.PopupHudEditor
 
 	public partial class DisplayOptionsView : UserControl
 	{
+		public DisplayOptionsView()
+		{
+			InitializeComponent();
+		}
+
 	}
 }

@@ -12,6 +12,11 @@ namespace ZenreVex.PopupHudEditor
 {
     public partial class StatPageItemView
     {
+        public StatPageItemView()
+        {
+            InitializeComponent();
+        }
+
         public static readonly DependencyProperty IsMouseOverThumbProperty =
             DependencyProperty.Register("IsMouseOverThumb", typeof(bool), typeof(StatPageItemView), new PropertyMetadata(false));
 

@@ -11,6 +11,11 @@ namespace ZenreVex.PopupHudEditor
 {
     public partial class StatPageStartingDialogView
     {
+        public StatPageStartingDialogView()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Duration in milliseconds of each option button's slide and fade; AnimatePopupButton
         /// takes it as its "from" argument.

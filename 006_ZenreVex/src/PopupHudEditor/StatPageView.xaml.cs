@@ -4,5 +4,10 @@ namespace ZenreVex.PopupHudEditor
 {
     public partial class StatPageView : UserControl
     {
+        public StatPageView()
+        {
+            InitializeComponent();
+        }
+
     }
 }

@@ -5,6 +5,11 @@ namespace ZenreVex.Common.SearchDialog
 {
     public partial class SearchBoxView : UserControl
     {
+        public SearchBoxView()
+        {
+            InitializeComponent();
+        }
+
         public static readonly DependencyProperty WatermarkProperty;
 
         public static readonly DependencyProperty FocusOnLoadProperty;

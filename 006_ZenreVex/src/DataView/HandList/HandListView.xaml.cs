@@ -11,6 +11,11 @@ namespace ZenreVex.DataView.HandList
     /// </summary>
     public partial class HandListView : UserControl
     {
+        public HandListView()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Height in device-independent units applied by RestrictHeight.
         /// </summary>
