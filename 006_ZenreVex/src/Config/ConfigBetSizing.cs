@@ -29,7 +29,7 @@ namespace ZenreVex.Config
         /// Loaded lazily on first access and cached; there is no locking, so two threads reaching
         /// here first can each load a copy.
         /// </summary>
-        public static ConfigBetSizing I { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_instance ?? (m_instance = new ConfigBetSizing().Load()); } }
+        public static ConfigBetSizing I { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_instance ?? (m_instance = new ConfigBetSizing().Default().Load()); } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Equals(ConfigBetSizing other)

@@ -17,6 +17,7 @@ namespace ZenreVex.Hud
       Workflow.RegisterInstance( new TableByGamenumberProvider() );
       Workflow.RegisterInstance( new DeanonimManager() );
       Workflow.RegisterInstance( new ZoomTablesProvider() );
+      Workflow.RegisterInstance<IProfileForGametypeProvider>( new ProfileForGametypeProvider() );
       Workflow.RegisterInstance( new TablesPsdCache() );
       Workflow.RegisterInstance( new HudManager( findTable ) );
       Workflow.RegisterInstance( new RemoteTitleHelperPSOnce() );

@@ -29,9 +29,9 @@ namespace ZenreVex.Model
 			{
 				if (mai == null)
 				{
-					// Loads once on first access and caches the instance in mai; later reads
+					// Loads once on first access (the defaults when nothing is saved) and caches the instance in mai; later reads
 					// return the cached object until the setter replaces it.
-					mai = new ConfigGameTypes().Load();
+					mai = new ConfigGameTypes().Default().Load();
 					if (!IsOk(mai))
 					{
 						mai.Save();
