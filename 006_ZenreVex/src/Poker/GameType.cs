@@ -72,8 +72,23 @@ namespace ZenreVex.Poker
         public Rooms? Room;
 
         /// <summary>
+        /// A new kind is Hold'em no-limit or pot-limit cash, and its ranges are the full ones that
+        /// let any hand through: 2 to 10 players and seats, any big blind and any ante.
+        /// </summary>
+        public GameType()
+        {
+            IsHoldem = true;
+            IsCash = true;
+            IsNoLimitOrPotLimit = true;
+            PlayersInHandRange = new Range(2, 10);
+            TableSizeRange = new Range(2, 10);
+            BBAmountRange = new Range(0, double.PositiveInfinity);
+            AnteRange = new Range(0, double.PositiveInfinity);
+        }
+
+        /// <summary>
         /// Returns a new instance on each call, so callers may change it without affecting others;
-        /// all its flags are false and its ranges stay unset.
+        /// all its flags are false and its ranges stay the full ones.
         /// </summary>
         public static GameType Empty
         {
