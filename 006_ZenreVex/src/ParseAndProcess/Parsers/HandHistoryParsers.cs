@@ -7,7 +7,11 @@ using ZenreVex.ParseAndProcess.Interfaces;
 
 namespace ZenreVex.ParseAndProcess
 {
-    public class PokerStarsParser : IHHParser
+    /// <summary>
+    /// What every room parser here answers; the rooms differ only by type, which ParserSelector
+    /// maps to and from rooms.
+    /// </summary>
+    public abstract class HandHistoryParserStandIn : IHHParser
     {
         public bool CanParse(StringBuilder hh, IList<string> strokes)
         {
@@ -21,101 +25,34 @@ namespace ZenreVex.ParseAndProcess
 
         public IHHParser Clone()
         {
-            return new PokerStarsParser();
+            return (IHHParser)MemberwiseClone();
         }
     }
 
-    public class PacificParser : IHHParser
+    public class PokerStarsParser : HandHistoryParserStandIn
     {
-        public bool CanParse(StringBuilder hh, IList<string> strokes)
-        {
-            return false;
-        }
-
-        public HandLightParseResult LightParse(StringBuilder hh, IList<string> strokes)
-        {
-            return null;
-        }
-
-        public IHHParser Clone()
-        {
-            return new PacificParser();
-        }
     }
 
-    public class PartyPokerParser : IHHParser
+    public class PacificParser : HandHistoryParserStandIn
+    {
+    }
+
+    public class PartyPokerParser : HandHistoryParserStandIn
     {
         public PartyPokerParser(bool value)
         {
         }
-
-        public bool CanParse(StringBuilder hh, IList<string> strokes)
-        {
-            return false;
-        }
-
-        public HandLightParseResult LightParse(StringBuilder hh, IList<string> strokes)
-        {
-            return null;
-        }
-
-        public IHHParser Clone()
-        {
-            return new PartyPokerParser(false);
-        }
     }
 
-    public class IPokerParser : IHHParser
+    public class IPokerParser : HandHistoryParserStandIn
     {
-        public bool CanParse(StringBuilder hh, IList<string> strokes)
-        {
-            return false;
-        }
-
-        public HandLightParseResult LightParse(StringBuilder hh, IList<string> strokes)
-        {
-            return null;
-        }
-
-        public IHHParser Clone()
-        {
-            return new IPokerParser();
-        }
     }
 
-    public class WinamaxParser : IHHParser
+    public class WinamaxParser : HandHistoryParserStandIn
     {
-        public bool CanParse(StringBuilder hh, IList<string> strokes)
-        {
-            return false;
-        }
-
-        public HandLightParseResult LightParse(StringBuilder hh, IList<string> strokes)
-        {
-            return null;
-        }
-
-        public IHHParser Clone()
-        {
-            return new WinamaxParser();
-        }
     }
 
-    public class WPNParser : IHHParser
+    public class WPNParser : HandHistoryParserStandIn
     {
-        public bool CanParse(StringBuilder hh, IList<string> strokes)
-        {
-            return false;
-        }
-
-        public HandLightParseResult LightParse(StringBuilder hh, IList<string> strokes)
-        {
-            return null;
-        }
-
-        public IHHParser Clone()
-        {
-            return new WPNParser();
-        }
     }
 }

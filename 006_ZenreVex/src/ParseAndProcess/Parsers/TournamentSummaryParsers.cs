@@ -7,7 +7,10 @@ using ZenreVex.ParseAndProcess.Entities;
 
 namespace ZenreVex.ParseAndProcess.Parsers
 {
-    public class PokerStarsSummaryParser : ITournamentSummaryParser
+    /// <summary>
+    /// What every summary parser here answers; the rooms differ only by type.
+    /// </summary>
+    public abstract class TournamentSummaryParserStandIn : ITournamentSummaryParser
     {
         public bool CanParse(string summaryText)
         {
@@ -30,72 +33,19 @@ namespace ZenreVex.ParseAndProcess.Parsers
         }
     }
 
-    public class PacificSummaryParser : ITournamentSummaryParser
+    public class PokerStarsSummaryParser : TournamentSummaryParserStandIn
     {
-        public bool CanParse(string summaryText)
-        {
-            return false;
-        }
-
-        public bool IsTournamentSummary(string fileName)
-        {
-            return false;
-        }
-
-        public TournamentSummaryParseData Parse(List<string> strokes)
-        {
-            return null;
-        }
-
-        public DateTime? ParseDateTime(string summaryText)
-        {
-            return null;
-        }
     }
 
-    public class WinamaxSummaryParser : ITournamentSummaryParser
+    public class PacificSummaryParser : TournamentSummaryParserStandIn
     {
-        public bool CanParse(string summaryText)
-        {
-            return false;
-        }
-
-        public bool IsTournamentSummary(string fileName)
-        {
-            return false;
-        }
-
-        public TournamentSummaryParseData Parse(List<string> strokes)
-        {
-            return null;
-        }
-
-        public DateTime? ParseDateTime(string summaryText)
-        {
-            return null;
-        }
     }
 
-    public class PokerTrackerSummaryParser : ITournamentSummaryParser
+    public class WinamaxSummaryParser : TournamentSummaryParserStandIn
     {
-        public bool CanParse(string summaryText)
-        {
-            return false;
-        }
+    }
 
-        public bool IsTournamentSummary(string fileName)
-        {
-            return false;
-        }
-
-        public TournamentSummaryParseData Parse(List<string> strokes)
-        {
-            return null;
-        }
-
-        public DateTime? ParseDateTime(string summaryText)
-        {
-            return null;
-        }
+    public class PokerTrackerSummaryParser : TournamentSummaryParserStandIn
+    {
     }
 }
