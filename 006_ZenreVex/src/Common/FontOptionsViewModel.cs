@@ -3,6 +3,7 @@ namespace ZenreVex.Common {
 	using System.ComponentModel;
 	using System.Collections.Generic;
 	using global::Common;
+	using ZenreVex.Model;
 	
 	/// <summary>
 	/// Editable copy of a FontOptions model; the setters only store and notify, so values are
@@ -157,6 +158,23 @@ namespace ZenreVex.Common {
 				26,
 				30
 			};
+		}
+
+		/// <summary>
+		/// The templatable font options editor of a cell: the stored options when they are valid,
+		/// otherwise (and when building from the stored ones throws InvalidOperationException) the
+		/// defaults.
+		/// </summary>
+		public static TemplatableViewModel<FontOptions, FontOptionsViewModel> ForCell(Templatable<FontOptions> stored, UndoRedo.Zenmenia.UndoRedoManager undoRedoManager)
+		{
+			try
+			{
+				return new TemplatableViewModel<FontOptions, FontOptionsViewModel>(stored?.IsValid() == true ? stored : new Templatable<FontOptions>(FontOptions.Default), x => new FontOptionsViewModel(x), undoRedoManager);
+			}
+			catch (InvalidOperationException)
+			{
+				return new TemplatableViewModel<FontOptions, FontOptionsViewModel>(new Templatable<FontOptions>(FontOptions.Default), x => new FontOptionsViewModel(x), undoRedoManager);
+			}
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 using Common;
 using ZenreVex.Common;
@@ -68,14 +67,7 @@ namespace ZenreVex.PopupHudEditor
 		public override void SetModel(HandsCounterCellContent model)
 		{
 			FilterId = model.FilterId;
-			try
-			{
-				FontOptions = new TemplatableViewModel<FontOptions, FontOptionsViewModel>(model.TemplatableFontOptions?.IsValid() == true ? model.TemplatableFontOptions : new Templatable<FontOptions>(Common.FontOptions.Default), x => new FontOptionsViewModel(x), undoRedoManager);
-			}
-			catch (InvalidOperationException)
-			{
-				FontOptions = new TemplatableViewModel<FontOptions, FontOptionsViewModel>(new Templatable<FontOptions>(Common.FontOptions.Default), x => new FontOptionsViewModel(x), undoRedoManager);
-			}
+			FontOptions = FontOptionsViewModel.ForCell(model.TemplatableFontOptions, undoRedoManager);
 			HorizontalAlignment = model.HorizontalAlignment;
 			VerticalAlignment = model.VerticalAlignment;
 		}

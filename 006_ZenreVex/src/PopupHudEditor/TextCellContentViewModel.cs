@@ -47,20 +47,8 @@ namespace ZenreVex.PopupHudEditor
 			// be lost from undo history.
 			_isInUnitializedStage = true;
 			this.Text = model?.Text;
-			try
-			{
-#pragma warning disable
-				// Stored font options are used only when IsValid() is true; otherwise defaults are
-				// used.
-				this.FontOptions = new TemplatableViewModel<FontOptions, FontOptionsViewModel>(model?.TemplatableFontOptions?.IsValid() == true ? model.TemplatableFontOptions : new Templatable<FontOptions>(Common.FontOptions.Default), x => new FontOptionsViewModel(x), _undoRedoManager);
-#pragma warning restore
-			}
-			catch (System.InvalidOperationException)
-			{
-				// Same construction with default font options, used when building from the model's
-				// options throws InvalidOperationException.
-				this.FontOptions = new TemplatableViewModel<FontOptions, FontOptionsViewModel>(new Templatable<FontOptions>(Common.FontOptions.Default), x => new FontOptionsViewModel(x), _undoRedoManager);
-			}
+			// Stored font options are used only when IsValid() is true; otherwise defaults are used.
+			this.FontOptions = FontOptionsViewModel.ForCell(model?.TemplatableFontOptions, _undoRedoManager);
 			if (model != null)
 			{
 				HorizontalAlignment = model.HorizontalAlignment;
