@@ -55,7 +55,8 @@ namespace ZenreVex.Hud
 
 		/// <summary>
 		/// Takes the table finder the HUD module registers and the table players' cache registered before it;
-		/// the overlay items' moves are saved as HUD offsets.
+		/// the overlay items' moves are saved as HUD offsets, auto-imported hands go to their tables' HUDs,
+		/// and a table window that closes takes its HUD with it.
 		/// </summary>
 		public HudManager(IFindTable findTable)
 		{
@@ -67,6 +68,8 @@ namespace ZenreVex.Hud
 			EventAggregator.GetEvent<HudMenuMoved>().Subscribe(OnHudMenuMoved, true);
 			EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(OnShowdownSeatViewMoved, true);
 			EventAggregator.GetEvent<ShowdownBoardViewMoved>().Subscribe(OnShowdownBoardViewMoved, true);
+			EventAggregator.GetEvent<HandAutoImported>().Subscribe(HandleHandAutoImported, true);
+			HudBase.HudBaseController.WindowClosed += OnTableClosed;
 		}
 
 		#region Methods

@@ -33,9 +33,9 @@ namespace ZenreVex.Hud
                 IsHoldem = !tableTitle.Contains("PLO")
             };
 
-            // BUYIN
+            // BUYIN, in cents: "$5" gives 500 and "50¢" gives 50.
             if (data.IsTourney)
-                data.BuyinInCents = tableTitle.ParseDouble(0, null) / (tableTitle.Contains("¢") ? 100 : 1);
+                data.BuyinInCents = tableTitle.ParseDouble(0, null) * (tableTitle.Contains("¢") ? 1 : 100);
             
             return data;
         }

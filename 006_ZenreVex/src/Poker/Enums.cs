@@ -81,13 +81,14 @@ namespace ZenreVex.Poker
         [Name("Winamax")]
         [ClassName("ApolloRuntimeContentWindow")]
         [Abbreviation("WNX")]
+        [SideSoftware(SideSoftware.WINAMAX)]
         Winamax = 9,
 
         [Supported]
         [Name("PokerStars")]
         [ClassName("PokerStarsTableFrameClass")]
         [Abbreviation("PS")]
-        [SideSoftware(SideSoftware.StarsHelper, SideSoftware.SessionLord, SideSoftware.StarsCaption, SideSoftware.TableOptimizer)]
+        [SideSoftware(SideSoftware.StarsHelper, SideSoftware.SessionLord, SideSoftware.StarsCaption, SideSoftware.TableOptimizer, SideSoftware.PokerStars)]
         PokerStars = 10,
 
         /// <summary>
@@ -112,7 +113,7 @@ namespace ZenreVex.Poker
         [Name("Pacific")]
         [ClassName("#32770")]
         [Abbreviation("PAC")]
-        [SideSoftware(SideSoftware.PacificCaption, SideSoftware.PacificCaption2)]
+        [SideSoftware(SideSoftware.PacificCaption, SideSoftware.PacificCaption2, SideSoftware._888poker)]
         Pacific = 14,
 
         [Supported]

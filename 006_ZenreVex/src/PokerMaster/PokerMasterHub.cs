@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using CalsaLia.PokerMasterCore;
 using CalsaLia.PokerMasterCore.Helpers;
@@ -19,7 +21,8 @@ namespace ZenreVex.PokerMaster
     /// Captures the TCP traffic of the PokerMaster client on every network device and carries it
     /// through the PokerMaster pipeline: captured payload -> PacketReceivedEventArgs -> concat
     /// service (whole SCPacket) -> body opened with the session's key -> table state ->
-    /// LiveDataFlowManager (live hand actions) -> live actions hub (HUD, hand history, import).
+    /// LiveDataFlowManager (live hand actions) -> live actions hub (HUD over the emulator's table
+    /// window, hand history, import).
     /// </summary>
     public class PokerMasterHub
     {
@@ -28,6 +31,15 @@ namespace ZenreVex.PokerMaster
         private readonly IPokerMasterConcatService concatService;
         private readonly LiveDataFlowManager<SCGameRoomStateChange> flowManager;
         private readonly PokerMasterLiveActionsHub liveActionsHub;
+
+        /// <summary>
+        /// One provider per emulator the client may run in.
+        /// </summary>
+        private readonly List<TableHwndProvider> tableHwndProviders = new List<TableHwndProvider>
+        {
+            new MemuTableHwndProvider { _LocalIpAdressHelper = new LocalIpAdressHelper() },
+            new MomoTableHwndProvider()
+        };
 
         /// <summary>
         /// Made by the live module after it has registered the PokerMaster session service.
@@ -131,7 +143,7 @@ namespace ZenreVex.PokerMaster
             if (key == null)
             {
                 log.LogWarning($"No key for user {packet.Uuid}");
-                Workflow.GetEvent<PokerMasterKeyNotFound>().Publish(packet.Uuid);
+                Workflow.EventAggregator.GetEvent<PokerMasterKeyNotFound>().Publish(packet.Uuid);
                 return;
             }
 
@@ -151,7 +163,7 @@ namespace ZenreVex.PokerMaster
 
             try
             {
-                this.liveActionsHub.HandleLiveHandActions(actions, IntPtr.Zero);
+                this.liveActionsHub.HandleLiveHandActions(actions, this.FindTableHwnd(e, log));
             }
             finally
             {
@@ -159,6 +171,26 @@ namespace ZenreVex.PokerMaster
                 {
                     this.flowManager.RemoveFromCache(state.GameNumber);
                 }
+            }
+        }
+
+        /// <summary>
+        /// The window of the table whose traffic this is: the process that holds the connection is
+        /// an emulator, and the first provider that knows it finds the table window it shows. Zero
+        /// (no HUD for the hand) when no provider knows the process or its window is not found.
+        /// </summary>
+        private IntPtr FindTableHwnd(PacketReceivedEventArgs e, SessionAdvanced log)
+        {
+            try
+            {
+                var connection = new LocalConnectionsProvider().GetLocalConnectionsList().FirstOrDefault(x => x.Connects(e.Source, e.Destination));
+                var provider = connection == null ? null : this.tableHwndProviders.FirstOrDefault(x => x.CanProvide(connection.ProcessId));
+                return provider?.LoadItem(connection.ProcessId) ?? IntPtr.Zero;
+            }
+            catch (Exception ex)
+            {
+                log.LogException("Can't find the table window of the emulator", ex);
+                return IntPtr.Zero;
             }
         }
     }
