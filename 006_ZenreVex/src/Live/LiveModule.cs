@@ -36,6 +36,7 @@ namespace ZenreVex.Live
                 WinPCapInstallHelper.Install();
             }
 
+            Workflow.RegisterInstance(new Hud.Indicators.PokerMasterReloginRequiredIndicator());
             Workflow.RegisterInstance(new PokerMasterSessionService(ConfigPokerMaster.I, new PokerMasterBodyDecryptor(), new PokerMasterLogger(LogSessions.PokerMaster)));
             var pokerMasterHub = new PokerMasterHub();
             // Start runs on a pool thread so Initialize does not block; the hub is registered

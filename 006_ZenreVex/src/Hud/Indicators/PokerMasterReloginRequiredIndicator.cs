@@ -13,7 +13,18 @@ namespace ZenreVex.Hud.Indicators
   {
     private DateTime? _noCommunicationWithTableSince = null;
 
-    
+    private readonly System.Threading.Timer _checkTimer;
+
+    /// <summary>
+    /// A table's traffic that no known key opens (PokerMasterKeyNotFound) asks for a relogin; a
+    /// login hides the warning, and a check each second hides it once the reports stop.
+    /// </summary>
+    public PokerMasterReloginRequiredIndicator()
+    {
+      Workflow.EventAggregator.GetEvent<PokerMaster.PokerMasterKeyNotFound>().Subscribe( MakeIndicatorVisible, true );
+      Workflow.EventAggregator.GetEvent<PokerMaster.PokerMasterLogin>().Subscribe( IndicatorHideTimerTick, true );
+      _checkTimer = new System.Threading.Timer( CheckNoCommunicationFromTableTimerTick, null, 1000, 1000 );
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
 
