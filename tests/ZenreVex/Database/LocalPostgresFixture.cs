@@ -44,7 +44,7 @@ namespace CalsaLia.Tests.ZenreVex.Database
             Port = port,
             User = "postgres",
             Password = Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres",
-            Timeout = "5",
+            Timeout = "30",
             CommandTimeout = "60",
             PoolSize = 10
         };
