@@ -20,8 +20,8 @@ namespace ClientServerCommon
   #region VersionInfo
 
   /// <summary>
-  /// The server's word on the client's version: the current one, and whether the client's is no
-  /// longer supported or must be updated.
+  /// The server's word on the client's version: the current one, whether the client's is no
+  /// longer supported or must be updated, and the web addresses of the news and of the installer.
   /// </summary>
   [ProtoContract]
   [PacketType( PacketTypes.VersionInfo )]
@@ -35,6 +35,12 @@ namespace ClientServerCommon
 
     [ProtoMember( 3 )]
     public bool IsUnsupported;
+
+    [ProtoMember( 4 )]
+    public string NewsFeedUrl;
+
+    [ProtoMember( 5 )]
+    public string UpdateUrl;
   }
 
   #endregion

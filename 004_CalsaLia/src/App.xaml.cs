@@ -211,7 +211,8 @@ namespace CalsaLia
             if (await ZenreVex.Loader.LoadAsync((ILoadStatusObserver)window.DataContext))
             {
                 window.Close();
-                new MainWindow { DataContext = new MainWindowViewModel() }.Show();
+                // The application's MainWindow, which the navigation menus bring back to the front.
+                (MainWindow = new MainWindow { DataContext = new MainWindowViewModel() }).Show();
                 return;
             }
 

@@ -30,6 +30,7 @@ namespace CalsaLia
 	{
 		private readonly Timer _timer = new Timer();
 		bool _isLoadCompleted = false;
+		bool _isCloseConfirmed = false;
 		public const int WM_COPYDATA = 0x004A;
 		private static IntPtr ElliTakeIntPtr = new IntPtr(0x101);
 		private static IntPtr SnapShotIntPtr = new IntPtr(0x101);
@@ -85,10 +86,23 @@ namespace CalsaLia
             LogSessions.Main.LogMessage("MAIN WINDOW LOADED");
         }
 
+        /// <summary>
+        /// Closing the main window ends the program. The window's close first goes through
+        /// CloseThisWindow, which asks while an import runs or editors are open and closes the
+        /// window again once the user agrees; the program then shuts down behind ShutDownWindow.
+        /// </summary>
         private void MainWindow_Closing(object sender, CancelEventArgs e)
 		{
 			if (ApplicationHelper.IsShuttingDown == false)
 			{
+				if (!_isCloseConfirmed)
+				{
+					e.Cancel = true;
+					Dispatcher.BeginInvoke(new Action(CloseThisWindow));
+					return;
+				}
+
+				new ShutDownWindow().Show();
 				ApplicationHelper.ShutDown();
 			}
 		}
@@ -101,6 +115,7 @@ namespace CalsaLia
 			bool hasOpenEditors = AppWindowsHelper.FindWindows(x => x is EditorWindow || x is FilterEditorWindow || x is MultiEntityEditorWindow).Any();
 			if (!(isManualImportRunning | hasOpenEditors) || Workflow.Get<IMessageDialogService>().ShowYesNoCancelDialog(ZenreVex.Properties.MainWindow.AreYouSureYouWantCloseApp, false) == MessageBoxResult.Yes)
 			{
+				_isCloseConfirmed = true;
 				Close();
 			}
 		}

@@ -18,13 +18,11 @@ namespace ZenreVex
         /// </summary>
         public static string NewsFeedUrl;
 
-        /// <summary>
-        /// The version answer of this protocol (ClientServerCommon.VersionInfo) carries no links
-        /// yet, so there is nothing to take from it: the addresses stay as they are.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ReadLinksFromVersionInfo(VersionInfo versionInfo)
         {
+            NewsFeedUrl = versionInfo.NewsFeedUrl;
+            UpdateUrl = versionInfo.UpdateUrl;
         }
     }
 }

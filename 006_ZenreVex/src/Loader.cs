@@ -72,6 +72,7 @@ namespace ZenreVex
             await Task.Factory.StartNew(() =>
             {
                 new ZenreVexModule().Initialize();
+                PacksProvider.ReadUsedPacksIds();
                 UpdateFirstRunner.Run(new Update3_2_1_208());
             });
 

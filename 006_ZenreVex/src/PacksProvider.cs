@@ -1,4 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Common;
+using ZenreVex.Common;
+using ZenreVex.Model;
 
 namespace ZenreVex
 {
@@ -15,5 +20,37 @@ namespace ZenreVex
         public static readonly byte[] IVObsolete = new byte[16]; // init vector placeholder
 
         public static List<string> UsedPacksIds = new List<string>();
+
+        /// <summary>
+        /// Adds the packs of the locked entities loaded to UsedPacksIds (the list the requests'
+        /// header holds); run once the repositories are loaded, before the first request.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void ReadUsedPacksIds()
+        {
+            UsedPacksIds.AddRange(LockedEntities().Select(x => x.PackId).Distinct().Except(UsedPacksIds).ToList());
+        }
+
+        /// <summary>
+        /// The name the pack's entities carry, or its id when none of them is loaded.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetPackName(string packId)
+        {
+            return LockedEntities().FirstOrDefault(x => x.PackId == packId)?.PackName ?? packId;
+        }
+
+        /// <summary>
+        /// The locked ones of the kinds that packs are made of (LockConfig locks filters, stats, HUD
+        /// and pop-up profiles).
+        /// </summary>
+        private static IEnumerable<MultiEntity> LockedEntities()
+        {
+            return Workflow.Get<Repository<Filter>>().ListObjectsThreadSafe.Cast<MultiEntity>()
+                .Concat(Workflow.Get<Repository<ExpressionStat>>().ListObjectsThreadSafe)
+                .Concat(Workflow.Get<Repository<HudProfile>>().ListObjectsThreadSafe)
+                .Concat(Workflow.Get<Repository<PopupProfile>>().ListObjectsThreadSafe)
+                .Where(x => x.IsLocked);
+        }
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
@@ -7,6 +9,7 @@ using ClientServerCommon;
 using Common;
 using Gurock.SmartInspect;
 using ZenreVex.Common;
+using ZenreVex.License;
 using Microsoft.Practices.Prism.Events;
 
 namespace ZenreVex
@@ -150,6 +153,13 @@ namespace ZenreVex
         }
 
         /// <summary>
+        /// The packs bought or subscribed to, from the licence answer.
+        /// </summary>
+        public PurchasedPackagesViewModel PurchasedPackages { get; }
+
+        public PokerMasterSubscriptionViewModel PokerMasterSubscription { get; }
+
+        /// <summary>
         /// Shows the licence answers the start-up has read; with no trial answer the trial counts
         /// as ended long ago.
         /// </summary>
@@ -159,6 +169,23 @@ namespace ZenreVex
             InitCommands();
             Update(LicenseProvider.LicenseInfoAnswer?.SubscriptionInfo(LicenseProvider.Decryptor),
                 LicenseProvider.TrialInfoAnswer?.TrialInfo(LicenseProvider.Decryptor)?.DateEnds ?? DateTime.MinValue);
+            PurchasedPackages = new PurchasedPackagesViewModel(PurchasedPackagesOf(LicenseProvider.LicenseInfoAnswer?.PurchasedPacksInfo(LicenseProvider.Decryptor)));
+            PokerMasterSubscription = new PokerMasterSubscriptionViewModel();
+        }
+
+        /// <summary>
+        /// Bought packs are for life; subscribed ones count their days while they last.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static List<PurchasedPackageInfo> PurchasedPackagesOf(PurchasedPacksInfo packs)
+        {
+            if (packs == null)
+                return new List<PurchasedPackageInfo>();
+
+            return packs.PurchasedPacksIds.Select(x => new PurchasedPackageInfo { Name = PacksProvider.GetPackName(x), IsLifetime = true })
+                .Concat(packs.SubscribedPacks.Where(x => x.IsActiveNow)
+                    .Select(x => new PurchasedPackageInfo { Name = PacksProvider.GetPackName(x.PackId), DaysLeft = x.DaysLeft }))
+                .ToList();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -12,7 +12,16 @@ namespace ZenreVex.Common
         /// </summary>
         public static T OpenWindowOrActivate<T>(Func<T> create) where T : Window
         {
-            T window = Application.Current.Windows.OfType<T>().FirstOrDefault();
+            return OpenWindowOrActivate(x => true, create);
+        }
+
+        /// <summary>
+        /// As above, for the open window of type T that isIt picks (windows of one type that show
+        /// different things, as the editor window does).
+        /// </summary>
+        public static T OpenWindowOrActivate<T>(Func<T, bool> isIt, Func<T> create) where T : Window
+        {
+            T window = Application.Current.Windows.OfType<T>().FirstOrDefault(isIt);
             if (window != null)
             {
                 window.Activate();

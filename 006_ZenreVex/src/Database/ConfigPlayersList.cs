@@ -24,6 +24,15 @@ namespace ZenreVex.Database
 		public bool? IsCashSelected;
 
 		/// <summary>
+		/// Until a choice is saved both filters are the default ones.
+		/// </summary>
+		public ConfigPlayersList()
+		{
+			PlayersCashFilter = new PlayersCashFilter();
+			PlayersTournamentsFilter = new PlayersTournametnsFilter();
+		}
+
+		/// <summary>
 		/// Loaded lazily from its file on first access and then shared.
 		/// </summary>
 		public static ConfigPlayersList I => instance ?? (instance = new ConfigPlayersList().Load());

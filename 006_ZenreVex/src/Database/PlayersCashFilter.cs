@@ -32,6 +32,21 @@ namespace ZenreVex.Database
 		public Range WonFromHeroRange;
 
 		/// <summary>
+		/// A new filter is the default one (see IsDefault), which lets every player through.
+		/// </summary>
+		public PlayersCashFilter()
+		{
+			HandsRange = new Range(0, double.PositiveInfinity);
+			VpipRange = new Range(0, 100);
+			PfrRange = new Range(0, 100);
+			WonRange = new Range(double.NegativeInfinity, double.PositiveInfinity);
+			WonEvRange = new Range(double.NegativeInfinity, double.PositiveInfinity);
+			WinRateRange = new Range(double.NegativeInfinity, double.PositiveInfinity);
+			EvWinRateRange = new Range(double.NegativeInfinity, double.PositiveInfinity);
+			WonFromHeroRange = new Range(double.NegativeInfinity, double.PositiveInfinity);
+		}
+
+		/// <summary>
 		/// Default means hands 0 to infinity, VPIP and PFR 0 to 100, and every money or winrate
 		/// range open on both sides.
 		/// </summary>

@@ -54,6 +54,19 @@ namespace ZenreVex.Database
             Workflow.EventAggregator.GetEvent<MultiEntityCreated<PlayerAlias>>().Subscribe(OnAliasAdded);
             Workflow.EventAggregator.GetEvent<MultiEntitySaved<PlayerAlias>>().Subscribe(OnAliasChanged);
             Workflow.EventAggregator.GetEvent<MultiEntityDeleted<PlayerAlias>>().Subscribe(OnAliasRemoved);
+
+            SearchBox = new SearchBoxViewModel(this);
+            CashFilter = new PlayersCashFilterViewModel(ConfigPlayersList.I.PlayersCashFilter);
+            CashFilter.FilterChanged += OnCashFilterChangedHandler;
+            TournamentsFiter = new PlayersTournamentsFilterViewModel(ConfigPlayersList.I.PlayersTournamentsFilter);
+            TournamentsFiter.FilterChanged += OnTournamentsFilterChangedHandler;
+            RefreshCommand = new RelayCommand(RefreshExecute);
+            _isExpanded = ConfigPlayersList.I.IsExpanded;
+
+            // The repository loads in the background from the start; a list made after it has
+            // loaded reads it now, as OnRepositoryLoaded would have.
+            if (_playersRepository.IsLoaded)
+                OnRepositoryLoaded(null);
         }
 
         #region Public Properties

@@ -25,6 +25,19 @@ namespace ZenreVex.Database
     public Range WonRange;
 
     /// <summary>
+    /// A new filter is the default one (see IsDefault), which lets every player through.
+    /// </summary>
+    public PlayersTournametnsFilter()
+    {
+      HandsRange = new Range(0, double.PositiveInfinity);
+      VpipRange = new Range(0, 100);
+      PfrRange = new Range(0, 100);
+      TournamentsCountRange = new Range(0, double.PositiveInfinity);
+      RoiRange = new Range(double.NegativeInfinity, double.PositiveInfinity);
+      WonRange = new Range(double.NegativeInfinity, double.PositiveInfinity);
+    }
+
+    /// <summary>
     /// Reads every range without a null check, so a filter with any range unset throws here.
     /// </summary>
     public bool IsDefault()

@@ -266,6 +266,22 @@ namespace ZenreVex.Import
 				LanguageHelper.GetNumericSuffix(monthsCount, NumericStringKeys.Months, ConfigLanguage.I.Language));
 		}
 
+		/// <summary>
+		/// The import screen of the main window: its commands, the periods to import (all hands,
+		/// then the last 1 to 12 months; the index is the months count), the saved period, and the
+		/// state of the database.
+		/// </summary>
+		public ImportViewModel()
+		{
+			InitializeCommands();
+
+			AvailableImportPeriods = new[] { Properties.Common.AllTime }
+				.Concat(Enumerable.Range(1, 12).Select(GetImportPeriodName)).ToList();
+			_importPeriod = AvailableImportPeriods.ElementAtOrDefault(ConfigImport.I.LastMonthsToImport) ?? AvailableImportPeriods[0];
+
+			ClearStats();
+		}
+
 		private void InitializeCommands()
 		{
 			ImportFromDirectoryCommand = new RelayCommand(ImportFromDirectoryExecute, ImportCommandIsEnabled);

@@ -1,5 +1,7 @@
 using System.Windows.Input;
+using ClientServerCommon;
 using Common;
+using Common.CompositeEvents;
 using Common.Helpers;
 using ZenreVex.Common;
 using ZenreVex.PokerMaster;
@@ -15,6 +17,25 @@ namespace ZenreVex.License
         private bool isTrial;
         private ICommand extendCommand;
         private ICommand purchaseCommand;
+
+        /// <summary>
+        /// The add-on's licence as the start-up read it: its subscription (package and days left),
+        /// or else its trial. The panel shows once the add-on concerns the user (ConfigPokerMaster).
+        /// </summary>
+        public PokerMasterSubscriptionViewModel()
+        {
+            PokerMasterLicenseAnswer answer = PokerMasterLicenseProvider.PokerMasterLicenseAnswer;
+            PokerMasterSubscriptionInfo subscription = answer?.PokerMasterSubscriptionInfo(LicenseProvider.Decryptor);
+            PokerMasterTrialInfo trial = answer?.TrialInfo(LicenseProvider.Decryptor);
+
+            this.IsTrial = subscription == null;
+            this.DaysLeft = subscription?.DaysLeft ?? trial?.DaysLeft ?? 0;
+            this.PackageName = subscription == null ? null : subscription.IsHyper ? "HYPER" : "STANDARD";
+            this.ExtendCommand = new RelayCommand(this.ExtendExecute, this.CanExecuteExtend);
+            this.PurchaseCommand = new RelayCommand(this.PurchaseExecute, this.CanExecutePurchase);
+            this.IsRelevantToUser = ConfigPokerMaster.I.IsRelevantToUser;
+            Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigPokerMaster>>().Subscribe(this.PokerMasterConfigUpdated);
+        }
 
         /// <summary>
         /// Raises change notification so the view shows or hides the subscription panel.

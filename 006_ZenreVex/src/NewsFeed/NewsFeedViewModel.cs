@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Common;
@@ -7,11 +9,13 @@ using ZenreVex.Common;
 namespace ZenreVex.NewsFeed
 {
     /// <summary>
-    /// The news shown in the main window, read from the address the server gives.
+    /// The news shown in the main window, read from the address the server gives. News with an id
+    /// above ConfigNewsFeed.LastViewedNewsId are new until the panel is opened.
     /// </summary>
     public class NewsFeedViewModel : ObservableObject
     {
         private List<NewsItem> _news = new List<NewsItem>();
+        private bool _isOpened;
 
         public List<NewsItem> News
         {
@@ -20,11 +24,34 @@ namespace ZenreVex.NewsFeed
             {
                 _news = value;
                 RaisePropertyChanged(nameof(News));
+                RaisePropertyChanged(nameof(NewNewsCount));
+            }
+        }
+
+        public int NewNewsCount => News.Count(x => x.Id > ConfigNewsFeed.I.LastViewedNewsId);
+
+        /// <summary>
+        /// Opening the panel marks every news shown as viewed.
+        /// </summary>
+        public bool IsOpened
+        {
+            get { return _isOpened; }
+            set
+            {
+                _isOpened = value;
+                if (value && NewNewsCount > 0)
+                {
+                    ConfigNewsFeed.I.LastViewedNewsId = News.Max(x => x.Id);
+                    ConfigNewsFeed.I.Save();
+                    RaisePropertyChanged(nameof(NewNewsCount));
+                }
+                RaisePropertyChanged(nameof(IsOpened));
             }
         }
 
         /// <summary>
-        /// Without a news address nothing is read and the list stays empty.
+        /// Without a news address nothing is read and the list stays empty; a list that can't be
+        /// read is logged and leaves the list as it was.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task LoadAsync()
@@ -32,7 +59,14 @@ namespace ZenreVex.NewsFeed
             if (ExternalUrlProvider.NewsFeedUrl == null)
                 return;
 
-            News = await HttpHelper.GetJsonAsync<List<NewsItem>>(ExternalUrlProvider.NewsFeedUrl);
+            try
+            {
+                News = await HttpHelper.GetJsonAsync<List<NewsItem>>(ExternalUrlProvider.NewsFeedUrl);
+            }
+            catch (Exception e)
+            {
+                LogSessions.Main.LogException("News can't be read from " + ExternalUrlProvider.NewsFeedUrl, e);
+            }
         }
     }
 

@@ -1,53 +1,72 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
+using System.Collections.Generic;
 using System.Threading.Tasks;
+using ClientServerCommon;
 using ZenreVex;
 using ZenreVex.NewsFeed;
 using Xunit;
 
 namespace CalsaLia.Tests.Start
 {
-    public class NewsFeedTests
+    /// <summary>
+    /// The news and installer addresses of the version answer (the licence-server stand-in gives
+    /// its own), and the main window's news read from there.
+    /// </summary>
+    public class NewsFeedTests : StandInTests
     {
-        [Fact]
-        public async Task NewsAreReadFromTheGivenAddressAndNotWithoutOne()
+        public override void Dispose()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            ExternalUrlProvider.NewsFeedUrl = null;
+            ExternalUrlProvider.UpdateUrl = null;
+            base.Dispose();
+        }
 
-            using (var server = new HttpListener())
+        [Fact]
+        public async Task TheNewsListLoadsFromTheAddressOfTheVersionAnswer()
+        {
+            using (var server = new LicenseServer.Server(0))
             {
-                server.Prefixes.Add($"http://127.0.0.1:{port}/");
                 server.Start();
-                Task serve = server.GetContextAsync().ContinueWith(t =>
-                {
-                    byte[] body = Encoding.UTF8.GetBytes("[{\"Id\":7,\"Title\":\"New\",\"Body\":\"See [here](http://example.org)\"}]");
-                    t.Result.Response.OutputStream.Write(body, 0, body.Length);
-                    t.Result.Response.Close();
-                });
+                ExternalUrlProvider.ReadLinksFromVersionInfo(Connect(server).Request(new VersionInfoRequest { CurrentClientVersion = VersionProvider.VersionString }));
 
-                try
-                {
-                    var feed = new NewsFeedViewModel();
-                    ExternalUrlProvider.NewsFeedUrl = null;
-                    await feed.LoadAsync();
-                    Assert.Empty(feed.News);
+                Assert.Equal(server.WebAddress + "news.json", ExternalUrlProvider.NewsFeedUrl);
+                Assert.Equal(server.WebAddress + "CalsaLiaSetup.exe", ExternalUrlProvider.UpdateUrl);
+                // With an installer address the main window's update button can work.
+                Assert.True(new VersionDialogViewModel().UpdateCommand.CanExecute(null));
 
-                    ExternalUrlProvider.NewsFeedUrl = $"http://127.0.0.1:{port}/news";
-                    await feed.LoadAsync();
-                    await serve;
+                var feed = new NewsFeedViewModel();
+                await feed.LoadAsync();
 
-                    Assert.Equal(7, Assert.Single(feed.News).Id);
-                    Assert.Equal("See [here](http://example.org)", feed.News[0].Body);
-                }
-                finally
-                {
-                    ExternalUrlProvider.NewsFeedUrl = null;
-                }
+                // The list is news.json beside the stand-in.
+                NewsItem news = Assert.Single(feed.News);
+                Assert.Equal(1, news.Id);
+                Assert.Contains("news.json", news.Body);
             }
+        }
+
+        [Fact]
+        public async Task NewsAreNewUntilThePanelIsOpened()
+        {
+            var feed = new NewsFeedViewModel
+            {
+                News = { new NewsItem { Id = 3 }, new NewsItem { Id = 5 } }
+            };
+            Assert.Equal(2, feed.NewNewsCount);
+
+            feed.IsOpened = true;
+
+            Assert.Equal(0, feed.NewNewsCount);
+            Assert.Equal(5, new ConfigNewsFeed().Load().LastViewedNewsId);
+            feed.News = new List<NewsItem> { new NewsItem { Id = 5 }, new NewsItem { Id = 6 } };
+            Assert.Equal(1, feed.NewNewsCount);
+
+            // A news server that no longer runs leaves the list as it was.
+            using (var server = new LicenseServer.Server(0))
+            {
+                server.Start();
+                ExternalUrlProvider.NewsFeedUrl = server.WebAddress + "news.json";
+            }
+            await feed.LoadAsync();
+            Assert.Equal(2, feed.News.Count);
         }
     }
 }
