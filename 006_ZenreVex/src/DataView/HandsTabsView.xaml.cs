@@ -8,5 +8,9 @@ namespace ZenreVex.DataView
     /// </summary>
     public partial class HandsTabsView : UserControl
     {
+        public HandsTabsView()
+        {
+            InitializeComponent();
+        }
     }
 }

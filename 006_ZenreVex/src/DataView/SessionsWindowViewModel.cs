@@ -22,6 +22,7 @@ namespace ZenreVex.DataView
         {
             _players = Workflow.Get<PlayersRepository>();
             PlayerDialog = new PlayerDialogViewModel(this);
+            NavigationMenu = new NavigationMenuViewModel("Sessions");
             CashSessions = new CashSessionsViewModel();
             TournamentSessions = new TournamentSessionsViewModel();
             DateRange = new ReportDateRangeViewModel();

@@ -31,6 +31,15 @@ namespace ZenreVex.DataView
         }
 
         /// <summary>
+        /// A double-clicked hand opens in the hand details window.
+        /// </summary>
+        void OnHandDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            if (RootDataGrid.SelectedItem is HandInTabsData hand)
+                HandPlotService.OpenFromHandViewProps(hand.HandViewProps);
+        }
+
+        /// <summary>
         /// Shrinking the first column to zero, forcing layout, then restoring star width makes the
         /// column re-measure against the changed rows.
         /// </summary>
