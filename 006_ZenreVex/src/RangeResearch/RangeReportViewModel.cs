@@ -20,6 +20,18 @@ namespace ZenreVex.RangeResearch
             : base(model)
         {
             PropertyChanged += HandleViewModelPropertyChange;
+
+            // The drop downs list what the settings and repositories hold now, and follow their
+            // changes.
+            AvailableRooms = RoomsHelper.AllRooms;
+            UpdateGameTypes(ConfigGameTypes.I);
+            UpdateColorMarkersDropDown();
+            UpdatePopupProfilesDropDown();
+            UpdateAliasDropDown();
+            Workflow.EventAggregator.GetEvent<global::Common.CompositeEvents.SingletonChanged<ConfigGameTypes>>().Subscribe(UpdateGameTypes);
+            Workflow.EventAggregator.GetEvent<global::Common.CompositeEvents.SingletonChanged<ConfigColorMarkers>>().Subscribe(UpdateColorMarkers);
+            Workflow.EventAggregator.GetEvent<MultiEntitySaved<PopupProfile>>().Subscribe(UpdateProfiles);
+            Workflow.EventAggregator.GetEvent<MultiEntitySaved<PlayerAlias>>().Subscribe(UpdateAliases);
         }
 
         #region Members
