@@ -8,6 +8,7 @@ using ZenreVex.Database;
 using ZenreVex.DataView;
 using ZenreVex.Model;
 using ZenreVex.PopupHudEditor;
+using ZenreVex.RangeResearch;
 
 namespace ZenreVex.Common
 {
@@ -29,6 +30,10 @@ namespace ZenreVex.Common
 
         public ICommand OpenReportsCommand { get; }
 
+        public ICommand OpenSessionsCommand { get; }
+
+        public ICommand OpenRangeResearchCommand { get; }
+
         public ICommand OpenSettingsCommand { get; }
 
         public NavigationMenuViewModel(string title)
@@ -39,6 +44,8 @@ namespace ZenreVex.Common
             OpenHudEditorCommand = new RelayCommand(OpenHudEditor);
             OpenPopupEditorCommand = new RelayCommand(OpenPopupEditor);
             OpenReportsCommand = new RelayCommand(OpenReports);
+            OpenSessionsCommand = new RelayCommand(OpenSessions);
+            OpenRangeResearchCommand = new RelayCommand(OpenRangeResearch);
             OpenSettingsCommand = new RelayCommand(OpenSettings);
         }
 
@@ -85,10 +92,33 @@ namespace ZenreVex.Common
                 () => new EditorWindow { DataContext = new PopupEditorViewModel(profile) { NavigationMenu = new NavigationMenuViewModel(Properties.Common.PopupEditor) } });
         }
 
+        /// <summary>
+        /// The reports window makes its own ReportsWindowViewModel, menu included.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void OpenReports()
         {
-            OpenWindowHelper.OpenWindowOrActivate(() => new ReportsWindow { DataContext = new ReportsWindowViewModel() });
+            OpenWindowHelper.OpenWindowOrActivate(() => new ReportsWindow());
+        }
+
+        /// <summary>
+        /// The sessions window makes its own SessionsWindowViewModel; it gets its menu here.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void OpenSessions()
+        {
+            OpenWindowHelper.OpenWindowOrActivate(() =>
+            {
+                var window = new SessionsWindow();
+                ((SessionsWindowViewModel)window.DataContext).NavigationMenu = new NavigationMenuViewModel(Properties.Common.Sessions);
+                return window;
+            });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void OpenRangeResearch()
+        {
+            OpenWindowHelper.OpenWindowOrActivate(() => new RangeResearchWindow());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
