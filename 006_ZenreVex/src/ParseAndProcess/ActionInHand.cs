@@ -122,7 +122,10 @@ namespace ZenreVex.ParseAndProcess
 
         public Range PossibleBetAmountRange { get; set; }
 
-        public Range PossibleRaiseAmountRange { get; set; }
+        /// <summary>
+        /// Empty (0 to 0) when no raise is possible; Hand.Process reads IsRaisePossible from it.
+        /// </summary>
+        public Range PossibleRaiseAmountRange { get; set; } = new Range(0, 0);
 
         public bool IsFirstPlayersActionOnStreet { get; set; }
 

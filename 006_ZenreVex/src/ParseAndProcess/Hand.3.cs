@@ -411,6 +411,9 @@ namespace ZenreVex.ParseAndProcess
                             action.InitialPotOnStreet = street.InitialPot;
                             action.ShortAbbr = action.Type.ToShortAbr();
                             action.IndexOnStreet = index;
+                            // The position is read below (in position to the players in the pot),
+                            // so it is set first.
+                            action.Position = playerInHandData.Position;
                             
                             CurrentActionData actionVillainData = curPlayerDataDict[action.Nickname];
                             action.Stacksize = actionVillainData.Stacksize;
@@ -569,8 +572,6 @@ namespace ZenreVex.ParseAndProcess
                             action.IsRaiseNotAllinPossible = action.IsRaisePossible && action.PossibleRaiseAmountRange.Left < action.EffStacksize;
                             action.IsCallAllinPossible = (action.BetAmountEff + action.AmountToCall).IsAlmostEqual(action.EffStacksize, 1e-06);
                             action.IsCallNotAllinPossible = !action.IsCallAllinPossible;
-
-                            action.Position = playerInHandData.Position;
 
                             if (action.Type == ActionTypes.Fold)
                                 playerInHandData.FoldedBeforeShowdown = true;

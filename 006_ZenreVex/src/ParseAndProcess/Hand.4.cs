@@ -333,7 +333,7 @@ namespace ZenreVex.ParseAndProcess
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public Hand CloneByParsingHh() => FromHandHistory(this.HH, this.HH.GetStrokes(), (IRegHelper)null, HhFormatRoom, false, false);
+        public Hand CloneByParsingHh() => ParseHandHistory(this.HH, this.HH.GetStrokes(), Room, false, false);
 
         #region RemoveActions
 

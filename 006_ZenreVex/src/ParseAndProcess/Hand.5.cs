@@ -6,6 +6,9 @@ using System.Text;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Database;
+using ZenreVex.DataView;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess.Interfaces;
 using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
@@ -24,14 +27,49 @@ namespace ZenreVex.ParseAndProcess
         public static Hand FromHandHistory(string hh) => FromHandHistory(new StringBuilder(hh), null, null, null);
 
         /// <summary>
-        /// Null when the text can't be parsed; the failure is logged. The room-specific hand-history
-        /// parsers are not in this build, so every history fails here for now.
+        /// The hand parsed and processed (with iRegHelper, else the registered one, else one that
+        /// takes everyone for a fish). Null when no parser takes the text or it can't be parsed;
+        /// the failure is logged. A hand that can't be processed throws (HandProcessingException).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Hand FromHandHistory(StringBuilder hh, List<string> strokes, IRegHelper iRegHelper, Rooms? room, bool isDynamic = false, bool isLive = false)
         {
-            LogSessions.Main.LogExceptionUnique("in FromHandHistory", new NotSupportedException($"No hand-history parser for room {room?.ToString() ?? "detected from the text"}"));
-            return null;
+            Hand hand = ParseHandHistory(hh, strokes, room, isDynamic, isLive);
+            return hand?.Process(iRegHelper ?? Workflow.Get<IRegHelper>() ?? new RegHelper_EveryoneFish());
+        }
+
+        /// <summary>
+        /// The hand parsed, not processed yet. The room's parser reads it when it takes the text,
+        /// and the hand is then of that room (PokerMaster hands are PokerStars text); otherwise the
+        /// parser is found from the text. Null, logged, when no parser takes it or it fails.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Hand ParseHandHistory(StringBuilder hh, List<string> strokes, Rooms? room, bool isDynamic, bool isLive)
+        {
+            try
+            {
+                strokes = strokes ?? hh.GetStrokes();
+                IHHParser roomParser = room == null ? null : ParserSelector.GetParserOrNull(room.Value);
+                IHHParser parser = roomParser == null ? ParserSelector.GetParser(hh, strokes) : ParserSelector.GetParser(hh, strokes, roomParser);
+                HandParseResult parsed = parser?.Parse(hh, strokes);
+                if (parsed == null)
+                    throw new HandParsingException($"No parser for the hand history (room {room?.ToString() ?? "detected from the text"})", hh.ToString());
+
+                if (parser == roomParser)
+                    parsed.Room = room.Value;
+                parsed.CheckPlanetConverter();
+
+                var hand = new Hand { ParseResult = parsed, IsDynamic = isDynamic, IsLive = isLive };
+                hand.FillFromHandParseResult(parsed);
+                hand.Players.ForEach(x => x.IsDealer = x.SeatNmb == hand.ButtonSeatNmb);
+                hand.GameTypeOption = GameTypeHelper.GetGameTypeOption(hand) ?? GameTypeOption.Unrecognized;
+                return hand;
+            }
+            catch (Exception ex)
+            {
+                LogSessions.Main.LogExceptionUnique("in FromHandHistory", ex is HandParsingException ? ex : new HandParsingException("in FromHandHistory", hh?.ToString(), ex));
+                return null;
+            }
         }
 
         /// <summary>

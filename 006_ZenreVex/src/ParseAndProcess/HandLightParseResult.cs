@@ -49,6 +49,30 @@ namespace ZenreVex.ParseAndProcess
         }
 
         /// <summary>
+        /// From a parsed hand history, as it is stored: the room the hand was played in (planet
+        /// converter tables named by their room), the time shifted as Hand.Process shifts it, and
+        /// the players dealt in (a cash player sitting out without a blind isn't).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static HandLightParseResult FromParseResult(HandParseResult parsed)
+        {
+            parsed.CheckPlanetConverter();
+            return new HandLightParseResult
+            {
+                HH = parsed.Hh,
+                Room = parsed.Room,
+                HhFormatRoom = parsed.HhFormatRoom,
+                GameNumber = parsed.GameNumber,
+                DatePlayed = parsed.DatePlayed == null ? (DateTime?)null : TimeShiftHelper.GetShifted(parsed.DatePlayed.Value, parsed.Room),
+                PlayersParseData = parsed.PlayersParseData
+                    .Where(x => parsed.IsTourney == true || x.IsSittingOut != true || x.PostedSmallBlind == true || x.PostedBigBlind == true
+                                || x.PostedSmallBlindOutOfQueue == true || x.PostedBigBlindOutOfQueue == true)
+                    .Select(x => PlayerLightParseData.FromParsedData(x, parsed))
+                    .ToList()
+            };
+        }
+
+        /// <summary>
         /// Case-sensitive exact match. The first entry wins on duplicate nicknames, and null is
         /// returned when none matches. PlayersParseData must already be set.
         /// </summary>

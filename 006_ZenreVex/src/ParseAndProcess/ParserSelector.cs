@@ -25,9 +25,22 @@ namespace ZenreVex.ParseAndProcess
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static IHHParser GetParser(Rooms room)
         {
+            // Rooms without a parser throw rather than returning null, unlike content detection.
+            return GetParserOrNull(room) ?? throw new InvalidOperationException($"No parser for room {room}");
+        }
+
+        /// <summary>
+        /// The room's parser; null for a room without one (its hands come converted into another
+        /// room's text).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static IHHParser GetParserOrNull(Rooms room)
+        {
             switch (room)
             {
                 case Rooms.PokerStars:
+                // PokerMaster hands are written as PokerStars text (PokerStarsLiveHhConverter).
+                case Rooms.PokerMaster:
                     return new PokerStarsParser();
 
                 case Rooms.Pacific:
@@ -45,15 +58,10 @@ namespace ZenreVex.ParseAndProcess
                     return new WinamaxParser();
 
                 case Rooms.WinningPokerNetwork:
-                // PokerMaster shares the WPN parser, so GetRoom maps that parser back to
-                // WinningPokerNetwork, not PokerMaster.
-                case Rooms.PokerMaster:
                     return new WPNParser();
 
-                // Rooms without a parser throw rather than returning null, unlike content
-                // detection.
                 default:
-                    throw new InvalidOperationException($"No parser for room {room}");
+                    return null;
             }
         }
 

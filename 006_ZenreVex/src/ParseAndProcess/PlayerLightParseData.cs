@@ -19,26 +19,48 @@ namespace ZenreVex.ParseAndProcess
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static PlayerLightParseData FromLivePlayerInfo(PlayerInHand player, Hand hand)
         {
-            List<ActionInHand> preflopActions = hand.StreetDatas
+            var preflopActions = hand.StreetDatas
                 .Where(x => x.Street == Streets.Preflop)
                 .SelectMany(x => x.Actions)
                 .Where(x => x.Type != ActionTypes.Post && x.Type != ActionTypes.POSTSTRADDLE)
-                .ToList();
+                .Select(x => (x.Nickname, (ActionTypes?)x.Type));
 
-            List<ActionInHand> playerActions = preflopActions.Where(x => x.Nickname == player.Nickname).ToList();
-            ActionInHand firstAction = playerActions.FirstOrDefault();
+            PlayerLightParseData data = FromPreflopActions(player.Nickname, preflopActions);
+            data.DidVpip = player.DidVpip;
+            return data;
+        }
 
-            bool limpOpp = firstAction != null &&
-                           preflopActions.TakeWhile(x => x != firstAction).All(x => x.Type != ActionTypes.Raise && x.Type != ActionTypes.Bet);
+        /// <summary>
+        /// From a parsed hand, by the same rules; VPIP is money put in: a call, bet or raise, or an
+        /// all-in the room writes without its type.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static PlayerLightParseData FromParsedData(PlayerParsedData player, HandParseResult hand)
+        {
+            var preflopActions = hand.StreetsParseData
+                .Where(x => x.Street == Streets.Preflop)
+                .SelectMany(x => x.Actions)
+                .Select(x => (x.Nickname, x.Type));
+
+            return FromPreflopActions(player.Nickname, preflopActions);
+        }
+
+        private static PlayerLightParseData FromPreflopActions(string nickname, IEnumerable<(string Nickname, ActionTypes? Type)> preflopActions)
+        {
+            var actions = preflopActions.ToList();
+            var playerActions = actions.Where(x => x.Nickname == nickname).ToList();
+            bool vpipOpp = playerActions.Count > 0;
+
+            bool limpOpp = vpipOpp && actions.TakeWhile(x => x != playerActions[0]).All(x => x.Type != ActionTypes.Raise && x.Type != ActionTypes.Bet);
 
             return new PlayerLightParseData
             {
-                Nickname = player.Nickname,
-                VpipOpp = firstAction != null,
-                DidVpip = player.DidVpip,
+                Nickname = nickname,
+                VpipOpp = vpipOpp,
+                DidVpip = playerActions.Any(x => x.Type != ActionTypes.Fold && x.Type != ActionTypes.Check),
                 DidPfr = playerActions.Any(x => x.Type == ActionTypes.Raise || x.Type == ActionTypes.Bet),
                 LimpOpp = limpOpp,
-                DidLimp = limpOpp && firstAction.Type == ActionTypes.Call
+                DidLimp = limpOpp && playerActions[0].Type == ActionTypes.Call
             };
         }
     }

@@ -17,7 +17,7 @@ namespace CalsaLia.Tests.ZenreVex.Parse
         [InlineData(Rooms.IPoker, Rooms.IPoker)]
         [InlineData(Rooms.Winamax, Rooms.Winamax)]
         [InlineData(Rooms.WinningPokerNetwork, Rooms.WinningPokerNetwork)]
-        [InlineData(Rooms.PokerMaster, Rooms.WinningPokerNetwork)]
+        [InlineData(Rooms.PokerMaster, Rooms.PokerStars)]
         public void RoomsParserMapsBackToItsRoom(Rooms room, Rooms parserRoom)
         {
             Assert.Equal(parserRoom, ParserSelector.GetRoom(ParserSelector.GetParser(room)));

@@ -1,6 +1,6 @@
-// STAND-IN: the room hand-history parsers (PokerStars, Pacific, PartyPoker, iPoker, Winamax, WPN).
-// Their parsing engines are not in this tree and no package serves them, so each parser here
-// recognises no hand history (CanParse false) and light-parses to nothing (null).
+// STAND-IN: the room hand-history parsers not written yet (Pacific, PartyPoker, iPoker, Winamax, WPN).
+// Each parser here recognises no hand history (CanParse false) and parses and light-parses to
+// nothing (null). The written rooms derive from HandHistoryParser, each in its own file.
 using System.Collections.Generic;
 using System.Text;
 using ZenreVex.ParseAndProcess.Interfaces;
@@ -23,14 +23,15 @@ namespace ZenreVex.ParseAndProcess
             return null;
         }
 
+        public HandParseResult Parse(StringBuilder hh, IList<string> strokes)
+        {
+            return null;
+        }
+
         public IHHParser Clone()
         {
             return (IHHParser)MemberwiseClone();
         }
-    }
-
-    public class PokerStarsParser : HandHistoryParserStandIn
-    {
     }
 
     public class PacificParser : HandHistoryParserStandIn
