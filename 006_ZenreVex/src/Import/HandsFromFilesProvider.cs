@@ -1,13 +1,16 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
+using Common;
+using ZenreVex.Common;
 using ZenreVex.Import.Providers.HandsFromFiles;
 using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Import
 {
     /// <summary>
-    /// The hand-history files of a folder, its subfolders included, and the hands kept one per file.
+    /// The hand-history files of a folder, its subfolders included, and the hands they hold.
     /// </summary>
     public static class HandsFromFilesProvider
     {
@@ -22,18 +25,68 @@ namespace ZenreVex.Import
             return GetHhFiles(directory).Where(x => !x.Contains(@"\History\TempData\"));
         }
 
-        /// <summary> The file read as one hand and light-parsed; nothing when it can't be parsed. </summary>
+        /// <summary>
+        /// The file's hands light-parsed, each in the file's order; a hand that can't be parsed is
+        /// left out (ParseLightOrCatch logs it), and a file without any hand is reported in the log.
+        /// </summary>
         public static IEnumerable<HandLightParseResult> GetHandsLightFromFile(string file)
         {
-            var hand = ParseLightHelper.ParseLightOrCatch(File.ReadAllText(file));
-            if (hand != null)
+            string text = File.ReadAllText(file);
+            bool any = false;
+            foreach (string hh in SplitHands(text))
+            {
+                var hand = ParseLightHelper.ParseLightOrCatch(hh);
+                if (hand == null)
+                    continue;
+                any = true;
                 yield return hand;
+            }
+
+            if (!any)
+                LogSessions.Import.LogExceptionUnique("in HandsFromFilesProvider.GetHandsLightFromFile", new HandParsingException("No hand history in " + file, text));
         }
 
-        /// <summary> Each file of the folder read as one hand; null where a hand can't be parsed. </summary>
+        /// <summary>
+        /// The hands of each file of the folder, parsed and processed; null where a hand can't be
+        /// parsed or processed (both are logged).
+        /// </summary>
         public static IEnumerable<Hand> GetHandsFromDirectory(string directory)
         {
-            return Directory.GetFiles(directory, "*", SearchOption.AllDirectories).Select(x => Hand.FromHandHistory(File.ReadAllText(x)));
+            foreach (string hh in Directory.GetFiles(directory, "*", SearchOption.AllDirectories).SelectMany(x => SplitHands(File.ReadAllText(x))))
+            {
+                Hand hand;
+                try
+                {
+                    hand = Hand.FromHandHistory(hh);
+                }
+                catch (HandProcessingException)
+                {
+                    hand = null;
+                }
+                yield return hand;
+            }
+        }
+
+        /// <summary>
+        /// The hands of a hand-history file: the rooms write one hand after another, with blank
+        /// lines between them.
+        /// </summary>
+        public static IEnumerable<string> SplitHands(string text)
+        {
+            var hand = new StringBuilder();
+            foreach (string line in text.GetStrokes())
+            {
+                if (line.Trim('\uFEFF', ' ', '\t', '\r').Length > 0)
+                    hand.Append(line).Append('\n');
+                else if (hand.Length > 0)
+                {
+                    yield return hand.ToString();
+                    hand.Clear();
+                }
+            }
+
+            if (hand.Length > 0)
+                yield return hand.ToString();
         }
     }
 }

@@ -35,6 +35,7 @@ namespace CalsaLia.Tests.ZenreVex.Parse
         {
             Assert.Throws<HandParsingException>(() => ParseLightHelper.ParseLight(new System.Text.StringBuilder("not a hand history")));
             Assert.Null(ParseLightHelper.ParseLightOrCatch("not a hand history"));
+            Assert.Null(Hand.FromHandHistory("not a hand history"));
         }
     }
 }

@@ -151,5 +151,93 @@ Seat 7: Hero (big blind) showed [9c 9d] and won (2700) with a pair of Nines";
             Assert.Equal(0.25, hand.FindPlayer("Hero").TournamentInfo.Bounty, 6);
             Assert.Equal(0, hand.Rake);
         }
+
+        [Fact]
+        public void OmahaHandWithStraddleBlindsOutOfQueueAndTwoRunsIsRead()
+        {
+            Hand hand = Hand.FromHandHistory(@"PokerStars Zoom Hand #240000000001:  Omaha Pot Limit ($0.10/$0.25) - 2021/01/14 20:15:30 ET
+Table 'Diotima' 6-max Seat #1 is the button
+Seat 1: Aa ($25 in chips)
+Seat 2: Bb ($30 in chips)
+Seat 3: Cc ($12 in chips)
+Seat 4: Dd ($40 in chips)
+Seat 5: Ee ($25 in chips)
+Bb: posts small blind $0.10
+Cc: posts big blind $0.25
+Ee: posts small & big blinds $0.35
+Dd: posts straddle $0.50
+*** HOLE CARDS ***
+Dealt to Aa [Ah Kh Qd Jd]
+Ee: calls $0.25
+Aa: raises $1.25 to $1.75
+Bb: folds
+Cc: raises $10.25 to $12 and is all-in
+Dd: folds
+Ee: folds
+Aa: calls $10.25
+*** FIRST FLOP *** [2c 3d 4h]
+*** FIRST TURN *** [2c 3d 4h] [5s]
+*** FIRST RIVER *** [2c 3d 4h 5s] [6s]
+*** SECOND FLOP *** [7c 8d 9h]
+*** SECOND TURN *** [7c 8d 9h] [Ts]
+*** SECOND RIVER *** [7c 8d 9h Ts] [Js]
+*** FIRST SHOW DOWN ***
+Cc: shows [As Ad 3c 3s] (a straight)
+Aa: shows [Ah Kh Qd Jd] (a straight)
+Cc collected $12.30 from pot
+*** SECOND SHOW DOWN ***
+Aa collected $12.30 from pot
+*** SUMMARY ***
+Total pot $25.60 | Rake $1
+Hand was run twice
+FIRST Board [2c 3d 4h 5s 6s]
+SECOND Board [7c 8d 9h Ts Js]
+Seat 1: Aa (button) showed [Ah Kh Qd Jd] and won ($12.30)
+Seat 3: Cc (big blind) showed [As Ad 3c 3s] and won ($12.30)");
+
+            Assert.True(hand.IsOmaha && hand.IsPotLimit && hand.IsZoom);
+            Assert.Equal("AhKhQdJd", hand.HeroPlayer.PocketCards.AbbreviationAhJs);
+            // Dd straddles after the big blind; Ee comes back posting both blinds, the small one dead.
+            Assert.Equal((0.5, Positions.Straddle), (hand.Straddle, hand.FindPlayer("Dd").Position));
+            Assert.True(hand.FindPlayer("Ee").PostedBigBlindOutOfQueue && hand.FindPlayer("Ee").PostedSmallBlindOutOfQueue);
+            Assert.Equal(new object[] { "Ee Call 0.25", "Aa Raise 1.75", "Bb Fold 0", "Cc Raise 12", "Dd Fold 0", "Ee Fold 0", "Aa Call 10.25" }, Actions(hand, Streets.Preflop));
+
+            Assert.True(hand.ContainsRunItTwice);
+            Assert.Equal(("2c3d4h5s6s", "7c8d9hTsJs", Streets.Preflop), (hand.RunItTwiceBoard.RunnedCards1, hand.RunItTwiceBoard.RunnedCards2, hand.RunItTwiceBoard.RunItTwiceStreet));
+            Assert.Equal((12.3, 12.3), (hand.FindPlayer("Aa").PotWonAtSd, hand.FindPlayer("Cc").PotWonAtSd));
+            Assert.Equal(1, hand.Rake, 6);
+        }
+
+        // A limit game's header gives the small and big bets; the big blind is the small bet.
+        [Fact]
+        public void LimitHandTakesItsBlindsFromTheBets()
+        {
+            Hand hand = Hand.FromHandHistory(@"PokerStars Hand #240000000002:  Hold'em Limit ($0.10/$0.20 USD) - 2021/01/14 20:15:30 ET
+Table 'Lim' 9-max Seat #1 is the button
+Seat 1: Aa ($5 in chips)
+Seat 2: Bb ($5 in chips)
+Seat 3: Cc ($5 in chips)
+Bb: posts small blind $0.05
+Cc: posts big blind $0.10
+*** HOLE CARDS ***
+Aa: raises $0.10 to $0.20
+Bb: folds
+Cc: calls $0.10
+*** FLOP *** [2c 3d 4h]
+Cc: checks
+Aa: bets $0.10
+Cc: folds
+Uncalled bet ($0.10) returned to Aa
+Aa collected $0.45 from pot
+Aa: doesn't show hand
+*** SUMMARY ***
+Total pot $0.45 | Rake $0
+Board [2c 3d 4h]
+Seat 1: Aa (button) collected ($0.45)");
+
+            Assert.True(hand.IsLimit);
+            Assert.Equal((0.05, 0.1, (double?)0.2), (hand.SBAmount, hand.BBAmount, hand.BigBetAmount));
+            Assert.Equal(0.25, hand.FindPlayer("Aa").AmountWonInHand, 6);
+        }
     }
 }

@@ -44,7 +44,7 @@ namespace ZenreVex.ParseAndProcess
             };
             result.HhFormatRoom = result.Room;
 
-            List<string> lines = (strokes ?? hh.GetStrokes()).Select(x => x.Trim('\uFEFF', ' ', '\t')).Where(x => x.Length > 0).ToList();
+            List<string> lines = Lines(strokes ?? hh.GetStrokes()).ToList();
             if (lines.Count == 0)
                 throw new InvalidHandDataException("The hand history is empty");
 
@@ -59,6 +59,14 @@ namespace ZenreVex.ParseAndProcess
                 result.FillRunItTwiceStreets(result.RunItTwiceStreet);
 
             return result;
+        }
+
+        /// <summary>
+        /// The lines of the text that hold something, trimmed (of a byte-order mark too).
+        /// </summary>
+        protected static IEnumerable<string> Lines(IList<string> strokes)
+        {
+            return strokes.Select(x => x.Trim('\uFEFF', ' ', '\t', '\r')).Where(x => x.Length > 0);
         }
 
         public HandLightParseResult LightParse(StringBuilder hh, IList<string> strokes)
@@ -142,6 +150,15 @@ namespace ZenreVex.ParseAndProcess
         protected static void Collect(PlayerParsedData player, double amount)
         {
             player.PotWonAtSd = ((player.PotWonAtSd ?? 0) + amount).RoundDeviation();
+        }
+
+        /// <summary>
+        /// "Uncalled bet ($2) returned to Alice", as PokerStars and WPN write it.
+        /// </summary>
+        protected static void ReadUncalledBet(StringReader line, StrokesReader reader)
+        {
+            double amount = line.ReadDouble();
+            line.SkipAfter("returned to ").ReadPlayer(reader.PlayersSorted).ReturnedBet = amount;
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace ZenreVex.ParseAndProcess
 
         public override bool CanParse(StringBuilder hh, IList<string> strokes)
         {
-            string first = strokes.FirstOrDefault(x => x.Trim('\uFEFF', ' ').Length > 0)?.TrimStart('\uFEFF', ' ');
+            string first = Lines(strokes).FirstOrDefault();
             return first != null && first.StartsWith("PokerStars ") && (first.Contains(" Hand #") || first.Contains(" Game #"));
         }
 
@@ -47,10 +47,7 @@ namespace ZenreVex.ParseAndProcess
                 else if (stroke.StartsWith("Dealt to ") && stroke.Contains("["))
                     line.Skip("Dealt to ".Length).ReadHeroPlayer(reader.PlayersSorted).PocketCards = ReadPocketCards(line);
                 else if (stroke.StartsWith("Uncalled bet ("))
-                {
-                    double amount = line.ReadDouble();
-                    line.SkipAfter("returned to ").ReadPlayer(reader.PlayersSorted).ReturnedBet = amount;
-                }
+                    ReadUncalledBet(line, reader);
                 else
                 {
                     PlayerParsedData player = line.ReadPlayer(reader.PlayersSorted);

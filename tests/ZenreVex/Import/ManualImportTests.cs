@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Common;
+using Xunit;
+using ZenreVex.Import;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+using CalsaLia.Tests.ZenreVex.Database;
+using CalsaLia.Tests.ZenreVex.Parse;
+
+namespace CalsaLia.Tests.ZenreVex.Import
+{
+    /// <summary>
+    /// Manual import of a folder of hand-history files into the database (local PostgreSQL).
+    /// </summary>
+    [Collection(nameof(LocalPostgresCollection))]
+    public class ManualImportTests : LocalPostgresTests
+    {
+        private static LightImportObserver Import(string folder)
+        {
+            var observer = new LightImportObserver();
+            ImportHelper.ImportLightFromFiles(HandsFromFilesProvider.GetHhFiles(folder).OrderBy(x => x).ToList(), CancellationToken.None, observer, DateTime.MinValue);
+            return observer;
+        }
+
+        private static (int Hands, int Vpip, int Pfr, int VpipOpps)[] Stats(Rooms room, string nickname)
+        {
+            return "select room_id, nickname, hands, vpip_cases, pfr_cases, vpip_opps from players"
+                .ExecuteQuery(dr => (Room: (Rooms)dr[0].ToInt(), Nickname: dr[1].ToString(), Stats: (dr[2].ToInt(), dr[3].ToInt(), dr[4].ToInt(), dr[5].ToInt())))
+                .Where(x => x.Room == room && x.Nickname == nickname).Select(x => x.Stats).ToArray();
+        }
+
+        [Fact]
+        public void FolderOfHandFilesIsStoredOnceWithBaseStatsAndHandsComeBackProcessed()
+        {
+            UseNewDatabase();
+            string folder = Path.Combine(Environment.CurrentDirectory, "hh");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "stars.txt"), PokerStarsParserTests.CashHand + "\r\n\r\n\r\n" + PokerStarsParserTests.TournamentHand + "\r\n");
+            File.WriteAllText(Path.Combine(folder, "wpn.txt"), WPNParserTests.CashHand + "\n\n" + WPNParserTests.CashHand.Replace("Game ID: 812345678", "Game ID: 812345679"));
+            File.WriteAllText(Path.Combine(folder, "notes.txt"), "Not a hand history.\nJust notes.");
+
+            LightImportObserver observer = Import(folder);
+
+            Assert.Equal((3, 4, 0), (observer.FilesProcessedCount, observer.HandsProcessedCount, observer.DuplicatesCount));
+            Assert.True(observer.IsCompleted);
+            Assert.Equal(4, "select count(*) from handhistory".ExecuteInt());
+            Assert.Equal(new[] { (2, 2, 1, 2) }, Stats(Rooms.PokerStars, "Hero"));
+            Assert.Equal(new[] { (2, 2, 2, 2) }, Stats(Rooms.WinningPokerNetwork, "Hero"));
+            // Players not dealt in (sitting out) have no hand counted.
+            Assert.Empty(Stats(Rooms.PokerStars, "Cid"));
+            Assert.Empty(Stats(Rooms.WinningPokerNetwork, "Ned"));
+
+            var hands = "select hh_id, room_id, hh from handhistory order by gamenumber"
+                .ExecuteQuery(dr => Hand.FromDatabaseHh(dr[0].ToInt(), (Rooms)dr[1].ToInt(), dr[2].ToString()));
+            Assert.All(hands, x => Assert.True(x.IsProcessed && x.IdInDatabase > 0));
+            Assert.Equal(new[] { 812345678L, 812345679, 230000000001, 231000000002 }, hands.Select(x => x.GameNumber));
+            Assert.Equal(12.2, hands[2].HeroPlayer.AmountWonInHand, 6);
+
+            // The same files again are skipped; the same hands under another file are duplicates.
+            File.Copy(Path.Combine(folder, "stars.txt"), Path.Combine(folder, "stars copy.txt"));
+            observer = Import(folder);
+            Assert.Equal((0, 2), (observer.HandsProcessedCount, observer.DuplicatesCount));
+            Assert.Equal(4, "select count(*) from handhistory".ExecuteInt());
+            Assert.Equal(new[] { (2, 2, 1, 2) }, Stats(Rooms.PokerStars, "Hero"));
+        }
+    }
+}
