@@ -17,7 +17,7 @@ namespace CalsaLia.Tests.ZenreVex.Parse
         [InlineData(Rooms.IPoker, Rooms.IPoker)]
         [InlineData(Rooms.Winamax, Rooms.Winamax)]
         [InlineData(Rooms.WinningPokerNetwork, Rooms.WinningPokerNetwork)]
-        [InlineData(Rooms.PokerMaster, Rooms.WinningPokerNetwork)]
+        [InlineData(Rooms.PokerMaster, Rooms.PokerStars)]
         public void RoomsParserMapsBackToItsRoom(Rooms room, Rooms parserRoom)
         {
             Assert.Equal(parserRoom, ParserSelector.GetRoom(ParserSelector.GetParser(room)));
@@ -35,6 +35,7 @@ namespace CalsaLia.Tests.ZenreVex.Parse
         {
             Assert.Throws<HandParsingException>(() => ParseLightHelper.ParseLight(new System.Text.StringBuilder("not a hand history")));
             Assert.Null(ParseLightHelper.ParseLightOrCatch("not a hand history"));
+            Assert.Null(Hand.FromHandHistory("not a hand history"));
         }
     }
 }
