@@ -11,6 +11,15 @@ namespace ZenreVex.FilterEditor
     public class FilterEditorViewModel : MultiEntityEditorViewModel<Filter, FilterViewModel>
     {
         /// <summary>
+        /// The filters panel opens as it was left.
+        /// </summary>
+        public FilterEditorViewModel()
+        {
+            IsFiltersPanelCollapsed = ConfigFilterEditorWindow.I.IsFitersTreeCollapsed;
+            SwitchIsCollapsedFiltersCommand = new RelayCommand(SwitchIsCollapsedFilters);
+        }
+
+        /// <summary>
         /// <see cref="IsFiltersPanelCollapsed"/>
         /// </summary>
         bool isFiltersPanelCollapsed;

@@ -16,10 +16,19 @@ namespace ZenreVex.FilterEditor
 
         public PreflopTabViewModel(Filter model) : base(model)
         {
-            HandDetails = new HandDetailsViewModel(model);
         }
 
-        public HandDetailsViewModel HandDetails { get; }
+        private HandDetailsViewModel handDetails;
+
+        public HandDetailsViewModel HandDetails
+        {
+            get => handDetails;
+            private set
+            {
+                handDetails = value;
+                RaisePropertyChanged(nameof(HandDetails));
+            }
+        }
 
         public bool IsSelected
         {
@@ -38,11 +47,12 @@ namespace ZenreVex.FilterEditor
 
         public override void SetModel(Filter model)
         {
+            HandDetails = new HandDetailsViewModel(model);
         }
 
         public override Filter GetModel(Filter model)
         {
-            return model;
+            return HandDetails.GetModel(model);
         }
     }
 }

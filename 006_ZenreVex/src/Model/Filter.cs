@@ -18,32 +18,33 @@ using static System.String;
 namespace ZenreVex.Model
 {
 	/// <summary>
-	/// Filter entity.
+	/// Filter entity. A new filter (the editor's, a factory's) starts with empty streets, groups,
+	/// hand options, hand strength and bet sizing, which the editor's tabs read.
 	/// </summary>
 	[ProtoContract]
 	[Serializable]
 	public class Filter : MultiEntity, ICopyable<Filter>, IHasFiltersToImport
 	{
 		[ProtoMember(1)]
-		public List<StreetFilterOptions> Streets;
+		public List<StreetFilterOptions> Streets = new List<StreetFilterOptions>();
 
 		[ProtoMember(2)]
-		public List<int> GroupsIds;
+		public List<int> GroupsIds = new List<int>();
 
 		[ProtoMember(3)]
-		public HandStrengthFilter HandStregth;
+		public HandStrengthFilter HandStregth = new HandStrengthFilter();
 		
 		[ProtoMember(4)]
-		public Dictionary<HandOptionParameters, double> HandOptions;
+		public Dictionary<HandOptionParameters, double> HandOptions = new Dictionary<HandOptionParameters, double>();
 		
 		[ProtoMember(5)]
-		public List<int> BoardGroupsIds;
+		public List<int> BoardGroupsIds = new List<int>();
 		
 		[ProtoMember(6, IsRequired = true)]
 		public bool BuildSecondDiagram;
 
 		[ProtoMember(7)]
-		public ConfigBetSizing BetSizing;
+		public ConfigBetSizing BetSizing = new ConfigBetSizing { BetSizingOptions = new List<BetSizingOption>() };
 
 		[ProtoMember(8)]
 		public bool IsStreetsOR;
