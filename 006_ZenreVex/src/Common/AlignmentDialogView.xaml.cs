@@ -11,6 +11,11 @@ namespace ZenreVex.Common
 	{
 		#region Constructors
 
+		public AlignmentDialogView()
+		{
+			InitializeComponent();
+		}
+
 		#endregion
 	}
 }

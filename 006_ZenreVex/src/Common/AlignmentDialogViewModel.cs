@@ -40,6 +40,18 @@ namespace ZenreVex.Common
 
 		#endregion
 
+		#region Constructors
+
+		/// <summary>
+		/// A change of the chosen cell reports the new alignment (see _UpdateAlignment).
+		/// </summary>
+		public AlignmentDialogViewModel()
+		{
+			this.PropertyChanged += this._UpdateAlignment;
+		}
+
+		#endregion
+
 		#region Events
 
 		public event Action<AlignmentDialogViewModel, AlignmentDialogChangedEventArgs> AlignmentChanged;

@@ -67,8 +67,13 @@ namespace ZenreVex.Common
             }
         }
 
+        /// <summary>
+        /// The palette of the basic colours, and the colours last chosen in any picker.
+        /// </summary>
         public ColorPickerDialogViewModel()
         {
+            AvailableColors = new List<string> { "White", "Silver", "Gray", "Black", "Red", "Maroon", "Orange", "Yellow", "Olive", "Lime", "Green", "Aqua", "Teal", "Blue", "Navy", "Fuchsia", "Purple", "Transparent" };
+            LastColors = new ObservableCollection<string>(ConfigColorPicker.I.LastSelection);
             InitColorCanvas();
             InitCommands();
         }

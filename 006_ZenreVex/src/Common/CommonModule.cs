@@ -1,6 +1,7 @@
 using Common;
 using ZenreVex.Config;
 using ZenreVex.Model;
+using ZenreVex.PopupHudEditor;
 
 namespace ZenreVex.Common
 {
@@ -22,6 +23,7 @@ namespace ZenreVex.Common
                 new MultiEntityEditorService<Badge, BadgeViewModel>(vm => new BadgeViewModel(vm)));
             Workflow.RegisterInstance<IMultiEntityEditorService<ExpressionStat>>(
                 new MultiEntityEditorService<ExpressionStat, ExpressionStatViewModel>(vm => new ExpressionStatViewModel(vm)));
+            Workflow.RegisterInstance<IMassCloneDialogService>(new MassCloneDialogService());
             Workflow.RegisterInstance(new LocalIpAdressHelper());
         }
     }

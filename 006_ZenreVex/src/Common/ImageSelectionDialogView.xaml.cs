@@ -17,7 +17,7 @@ public partial class ImageSelectionDialogView : UserControl
     #region Depedendency properties
 
     public static readonly DependencyProperty ImagePathProperty =
-        DependencyProperty.Register("ImageFileName", typeof(string), typeof(ImageSelectionDialogView), new PropertyMetadata(null));
+        DependencyProperty.Register("ImagePath", typeof(string), typeof(ImageSelectionDialogView), new PropertyMetadata(null));
 
     public string ImagePath
     {

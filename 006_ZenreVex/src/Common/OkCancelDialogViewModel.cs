@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows.Input;
 using Common;
 
@@ -6,7 +7,8 @@ namespace ZenreVex.Common
 {
     /// <summary>
     /// An OK/Cancel dialog around an editing view model: OK takes the edited model as the result
-    /// and raises DialogSuccess, Cancel raises DialogCanceled.
+    /// and raises DialogSuccess, Cancel raises DialogCanceled. A view model that reports its
+    /// errors (IDataErrorInfo) can be confirmed only without one.
     /// </summary>
     public class OkCancelDialogViewModel<T> : ObservableObject, IDialogViewModel<T>
     {
@@ -19,7 +21,7 @@ namespace ZenreVex.Common
         public OkCancelDialogViewModel(ViewModelBase<T> content)
         {
             this.content = content;
-            OkCommand = new RelayCommand(OnOk);
+            OkCommand = new RelayCommand(OnOk, () => !(content is IDataErrorInfo errorInfo) || errorInfo.Error == null);
             CancelCommand = new RelayCommand(() => DialogCanceled());
         }
 

@@ -5,7 +5,7 @@ using ProtoBuf;
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// Tags 101 to 118 identify the subtype in the stream and must not be renumbered or reused. 104
+    /// Tags 101 to 119 identify the subtype in the stream and must not be renumbered or reused. 104
     /// is absent from the list and stays free.
     /// </summary>
     [Serializable]
@@ -27,6 +27,7 @@ namespace ZenreVex.Common
     [ProtoInclude( 116, typeof( Model.BadgeCellContent ) )]
     [ProtoInclude( 117, typeof( Model.HandsCounterCellContent ) )]
     [ProtoInclude( 118, typeof(Model.SystemStatCellContent) )]
+    [ProtoInclude( 119, typeof(Model.NicknameCellContent) )]
     public class ProtoObject
     {
     }

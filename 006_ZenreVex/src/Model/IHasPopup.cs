@@ -5,6 +5,6 @@ namespace ZenreVex.Model
     /// </summary>
     public interface IHasPopup
     {
-        Popup Popup { get; }
+        Popup Popup { get; set; }
     }
 }

@@ -20,7 +20,8 @@ namespace ZenreVex.PopupHudEditor
         protected PlayersRepository PlayersRepository;
 
         /// <summary>
-        /// The panels open as they were left (see OnParentWindowClosing).
+        /// The panels open as they were left (see OnParentWindowClosing); the font, background and
+        /// border dialogs open on the last choice applied.
         /// </summary>
         public EditorViewModel()
         {
@@ -28,6 +29,12 @@ namespace ZenreVex.PopupHudEditor
             this.IsPropertiesPanelCollapsed = ConfigPopupHudEditor.I.IsPropertiesPanelCollapsed;
             this.IsFiltersPanelCollapsed = ConfigPopupHudEditor.I.IsFiltersPanelCollapsed;
             this.AddTableDialog = new AddTableDialogViewModel(this);
+            this.FontDialog = new TemplatableEntityDialogViewModel<FontOptions, FontOptionsViewModel>(this, x => new FontOptionsViewModel(x),
+                ConfigEditorFontDialog.I.LastAppliedFont ?? FontOptions.Default, ConfigEditorFontDialog.I.LastAppliedTemplatedFontId);
+            this.BackgroundDialog = new TemplatableEntityDialogViewModel<CellBackground, CellBackgroundViewModel>(this, x => new CellBackgroundViewModel(x),
+                ConfigEditorBackgroundDialog.I.LastAppliedCustomBackground ?? CellBackground.Default, ConfigEditorBackgroundDialog.I.LastAppliedTemplatedBackgroundId);
+            this.EditorBorderDialog = new TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel>(this, x => new BorderOptionsViewModel(x),
+                ConfigEditorBorderDialog.I.LastAppliedCustomBorder ?? new BorderOptions(), ConfigEditorBorderDialog.I.LastAppliedTemplatedBorderId);
             this.InitCommands();
         }
         private NavigationMenuViewModel navigationMenu;

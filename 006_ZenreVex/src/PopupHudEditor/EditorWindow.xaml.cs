@@ -21,6 +21,15 @@ namespace ZenreVex.PopupHudEditor
 			InitializeComponent();
 		}
 
+		/// <summary>
+		/// The window of the given editor: new EditorWindow(new HudEditorViewModel()).Show() opens
+		/// the HUD editor, new EditorWindow(new PopupEditorViewModel()).Show() the pop-up editor.
+		/// </summary>
+		public EditorWindow(EditorViewModel editor) : this()
+		{
+			DataContext = editor;
+		}
+
 		#region EVENT HANDLERS
 		private void OnPreviewButtonClick(object sender, RoutedEventArgs routedEventArgs)
 		{

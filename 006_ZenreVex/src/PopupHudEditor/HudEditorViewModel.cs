@@ -18,6 +18,13 @@ namespace ZenreVex.PopupHudEditor
 	{
 		private bool isBusy;
 
+		/// <summary>
+		/// Opens on the HUD profile last edited, else on the first one.
+		/// </summary>
+		public HudEditorViewModel() : base(GetProfileOrFirst(ConfigPopupHudEditor.I.LastSelectedHudProfileId))
+		{
+		}
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override bool PreviewCanExecute() => RootPopup != null && !isBusy;
 

@@ -14,8 +14,13 @@ namespace ZenreVex.PopupHudEditor
 		{
 		}
 
+		/// <summary>
+		/// The content has no settings of its own, so the model itself is the state: a model set
+		/// later (an undo, a paste) is the one GetModel hands back.
+		/// </summary>
 		public override void SetModel(NicknameCellContent model)
 		{
+			Model = model;
 		}
 
 		public override NicknameCellContent GetModel(NicknameCellContent model)

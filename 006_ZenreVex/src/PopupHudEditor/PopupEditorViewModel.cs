@@ -16,6 +16,13 @@ namespace ZenreVex.PopupHudEditor
 		{
 		}
 
+		/// <summary>
+		/// Opens on the pop-up profile last edited, else on the first one.
+		/// </summary>
+		public PopupEditorViewModel() : this(GetProfileOrFirst(ConfigPopupHudEditor.I.LastSelectedPopupProfileId))
+		{
+		}
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override void PreviewExecute()
 		{

@@ -1,7 +1,5 @@
-using System.Linq;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.SearchDialog;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
@@ -14,13 +12,15 @@ namespace ZenreVex.PopupHudEditor
 	{
 		public static T ShowSearchDialog<T>() where T : MultiEntity
 		{
-			var viewModel = new SearchMultiEntityDialogViewModel<T>(Workflow.Get<Repository<T>>().ListObjectsThreadSafe.ToList(), typeof(T).Name);
-			return new DialogService().ShowDialog<T>(viewModel, new SearchInListDialogView().WithMargin(12, 12, 12, 12));
+			return new SearchMultiEntityService<T>().ShowSearchDialog();
 		}
 
+		/// <summary>
+		/// Filters are searched through the search service registered for them.
+		/// </summary>
 		public static Filter ShowFilterSearchDialog()
 		{
-			return ShowSearchDialog<Filter>();
+			return Workflow.Get<ISearchEntityService<Filter>>().ShowSearchDialog();
 		}
 	}
 }
