@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
@@ -6,7 +5,6 @@ using Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataView;
-using ZenreVex.Model;
 using ZenreVex.PopupHudEditor;
 using ZenreVex.RangeResearch;
 
@@ -77,19 +75,14 @@ namespace ZenreVex.Common
         private static void OpenHudEditor()
         {
             OpenWindowHelper.OpenWindowOrActivate(x => x.DataContext is HudEditorViewModel,
-                () => new EditorWindow { DataContext = new HudEditorViewModel { NavigationMenu = new NavigationMenuViewModel(Properties.Common.HudEditor) } });
+                () => new EditorWindow(new HudEditorViewModel { NavigationMenu = new NavigationMenuViewModel(Properties.Common.HudEditor) }));
         }
 
-        /// <summary>
-        /// The pop-up editor opens on the pop-up profile last edited, else on the first one.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void OpenPopupEditor()
         {
-            PopupProfile profile = ConfigPopupHudEditor.I.LastSelectedPopupProfileId.GetEntity<PopupProfile>()
-                                   ?? Workflow.Get<Repository<PopupProfile>>().ListObjectsThreadSafe.FirstOrDefault();
             OpenWindowHelper.OpenWindowOrActivate(x => x.DataContext is PopupEditorViewModel,
-                () => new EditorWindow { DataContext = new PopupEditorViewModel(profile) { NavigationMenu = new NavigationMenuViewModel(Properties.Common.PopupEditor) } });
+                () => new EditorWindow(new PopupEditorViewModel { NavigationMenu = new NavigationMenuViewModel(Properties.Common.PopupEditor) }));
         }
 
         /// <summary>
