@@ -19,7 +19,7 @@ namespace ZenreVex.DataView
 
         public List<ReportHandData> Hands { get; } = new List<ReportHandData>();
 
-        public WinningsData WinningsData { get; } = new WinningsData();
+        public WinningsData WinningsData { get; } = WinningsData.InMainCurrency();
 
         /// <summary>
         /// A one-hand session has no length.

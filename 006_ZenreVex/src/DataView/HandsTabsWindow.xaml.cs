@@ -9,5 +9,12 @@ namespace ZenreVex.DataView
     /// </summary>
     public partial class HandsTabsWindow : MaterialWindow
     {
+        /// <summary>
+        /// Shows the HandsTabsViewModel given as DataContext.
+        /// </summary>
+        public HandsTabsWindow()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -34,6 +34,7 @@ namespace ZenreVex.DataView
             FileDialog.FilterSavedAs += OnReportFilterSavedAs;
             FileDialog.FiltersLoaded += OnLastFiltersLoaded;
             LastFiltersDialog = new ReportLastFiltersDialogViewModel();
+            LastFiltersDialog.FilterChosen += OnChangedByProfileManager;
             FilterCells = new ObservableCollection<ReportFilterCellViewModel>();
             RemoveFilterCellCommand = new RelayCommand<ReportFilterCellViewModel>(RemoveFilterCell);
             UpdateReportFilter(null);
@@ -218,6 +219,19 @@ namespace ZenreVex.DataView
             }
             
             ActiveFileFilter = args.ReportFilterFileInfo;
+        }
+
+        /// <summary>
+        /// Restores a saved state (ReportFiltersState.Load): the last filter files, and the file or
+        /// custom filter that was in use.
+        /// </summary>
+        public void Load(ReportFiltersState state)
+        {
+            LastFiltersDialog.HandleFiltersLoaded(state.LastFilters ?? new List<ReportFilterFileInfo>());
+            if (state.ActiveFileFilter != null)
+                UseFilter(state.ActiveFileFilter);
+            else if (state.CustomFilter != null)
+                UseCustomFilter(state.CustomFilter);
         }
 
         private void OnChangedByProfileManager(ReportFilterFileInfo filter)

@@ -20,31 +20,31 @@ namespace ZenreVex.DataView
         /// Действие игрока на префлопе
         /// </summary>
         [ProtoMember(1)]
-        public List<PreflopActionRows> PreflopActionRows;
+        public List<PreflopActionRows> PreflopActionRows = new List<PreflopActionRows>();
 
         /// <summary>
         /// Действие игрока на флопе
         /// </summary>
         [ProtoMember(2)]
-        public List<PostflopActionRows> FlopActionRows;
+        public List<PostflopActionRows> FlopActionRows = new List<PostflopActionRows>();
 
         /// <summary>
         /// Действие игрока на терне
         /// </summary>
         [ProtoMember(3)]
-        public List<PostflopActionRows> TurnActionRows;
+        public List<PostflopActionRows> TurnActionRows = new List<PostflopActionRows>();
 
         /// <summary>
         /// Действие игрока на ривере
         /// </summary>
         [ProtoMember(4)]
-        public List<PostflopActionRows> RiverActionRows;
+        public List<PostflopActionRows> RiverActionRows = new List<PostflopActionRows>();
 
         /// <summary>
         /// Действие до текущего действия игрока на префлопе
         /// </summary>
         [ProtoMember(5)]
-        public List<PreflopActionFacing> PreflopActionFacing;
+        public List<PreflopActionFacing> PreflopActionFacing = new List<PreflopActionFacing>();
 
         /// <summary>
         /// Улица на которой игрок сделал ALLIN

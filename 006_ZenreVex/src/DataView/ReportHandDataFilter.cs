@@ -111,6 +111,23 @@ namespace ZenreVex.DataView
         /// </summary>
         public static ReportHandDataFilter Default = new ReportHandDataFilter();
 
+        /// <summary>
+        /// A new filter lets every hand through, as a new GameType does: the full ranges (up to 9
+        /// fish, 2 to 10 players and seats, any stack, big blind, fish VPIP and session length),
+        /// any room, position and action.
+        /// </summary>
+        public ReportHandDataFilter()
+        {
+            FishCount = new Range(0, 9);
+            BbAmount = Range.ZeroToInf;
+            PlayersInHand = new Range(2, 10);
+            TableSize = new Range(2, 10);
+            InitialStacksize = Range.ZeroToInf;
+            MaxFishVpip = Range.ZeroTo100;
+            CurrentSessionLengthMinutes = Range.ZeroToInf;
+            ActionFilter = new ReportHandDataActionFilter();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Hits(ReportHandData data)
         {

@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Input;
 using Common;
 using ZenreVex.DataView.Reports;
 
@@ -13,6 +15,13 @@ namespace ZenreVex.DataView
     public class ReportLastFiltersDialogViewModel : ObservableObject
     {
         public ObservableCollection<ReportLastFilterViewModel> LastFilters { get; } = new ObservableCollection<ReportLastFilterViewModel>();
+
+        /// <summary>
+        /// Raised with the file chosen in the list, which the report then uses.
+        /// </summary>
+        public event Action<ReportFilterFileInfo> FilterChosen;
+
+        public ICommand ChooseFilterCommand => new RelayCommand<ReportLastFilterViewModel>(x => FilterChosen?.Invoke(x.Model));
 
         /// <summary>
         /// Loaded files go to the top in the order given; a file already listed moves there.
@@ -47,6 +56,7 @@ namespace ZenreVex.DataView
             var item = Find(previousPath);
             if (item != null)
                 item.Model = filter;
+                item.SetModel(filter);
         }
 
         private ReportLastFilterViewModel MoveToTop(ReportFilterFileInfo filter)
@@ -59,6 +69,7 @@ namespace ZenreVex.DataView
             else
             {
                 item.Model = filter;
+                item.SetModel(filter);
                 LastFilters.Remove(item);
             }
 
@@ -78,9 +89,23 @@ namespace ZenreVex.DataView
     public class ReportLastFilterViewModel : ViewModelBase<ReportFilterFileInfo>
     {
         private bool _isActive;
+        private string _name;
 
         public ReportLastFilterViewModel(ReportFilterFileInfo model) : base(model)
         {
+        }
+
+        /// <summary>
+        /// The file's name as the list shows it, without folder and extension.
+        /// </summary>
+        public string Name
+        {
+            get { return _name; }
+            set
+            {
+                _name = value;
+                RaisePropertyChanged(nameof(Name));
+            }
         }
 
         public bool IsActive
@@ -95,6 +120,7 @@ namespace ZenreVex.DataView
 
         public override void SetModel(ReportFilterFileInfo model)
         {
+            Name = System.IO.Path.GetFileNameWithoutExtension(model.FileName);
         }
 
         public override ReportFilterFileInfo GetModel(ReportFilterFileInfo model)

@@ -1,10 +1,16 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using Common;
 using ZenreVex.DataModel;
 using ZenreVex.DataView.Reports;
 using System.Threading;
 using System.Runtime.CompilerServices;
+using ZenreVex.Common;
 using ZenreVex.Config;
+using ZenreVex.Database;
+using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
@@ -139,6 +145,112 @@ namespace ZenreVex.DataView
 			IsUpdated = false;
 
 			Update();
+		}
+
+		/// <summary>
+		/// Once Type and IsTourney are set: the report starts from its saved date range (all time,
+		/// ending now, when none is saved) and its saved filters.
+		/// </summary>
+		protected void LoadSettings()
+		{
+			ReportDateRange dateRange = ConfigReports.I.GetDateRange(Type, IsTourney);
+			if (dateRange.DateEnds == default(DateTime))
+				dateRange.DateEnds = DateTime.Now;
+			DateRangeDialog.LastAppliedDateRange = dateRange;
+			DateRangeDialog.SetModel(dateRange);
+			FilterState.Load(ReportFiltersState.Load(ConfigReports.I.GetLastFiltersInfo(Type, IsTourney)));
+		}
+
+		/// <summary>
+		/// Cancels the update still running and runs build on a worker thread; the report is updated
+		/// when build ends uncancelled. An error is logged and leaves the report not updated.
+		/// </summary>
+		protected async Task UpdateAsync(Action<CancellationToken> build)
+		{
+			CancelUpdating();
+			var cancellationTokenSource = CancellationTokenSource = new CancellationTokenSource();
+			IsUpdating = true;
+			try
+			{
+				await Task.Run(() => build(cancellationTokenSource.Token), cancellationTokenSource.Token);
+				IsUpdated = !cancellationTokenSource.IsCancellationRequested;
+			}
+			catch (OperationCanceledException)
+			{
+			}
+			catch (Exception ex)
+			{
+				LogSessions.Main.LogException($"in {GetType().Name}.Update", ex);
+			}
+			finally
+			{
+				if (CancellationTokenSource == cancellationTokenSource)
+					IsUpdating = false;
+			}
+		}
+
+		/// <summary>
+		/// The player's hands on the report's side (cash or tournaments), in date order, that pass
+		/// the report's filter and were played in its date range.
+		/// </summary>
+		protected List<ReportHandData> GetFilteredHands(CancellationToken token)
+		{
+			PlayerStatisticsData psd = Psd;
+			if (psd?.ReportData == null)
+				return new List<ReportHandData>();
+
+			List<ReportHandData> hands;
+			lock (psd)
+			{
+				hands = (IsTourney ? psd.ReportData.TourneysDatas : psd.ReportData.CashDatas)?.ToList() ?? new List<ReportHandData>();
+			}
+
+			ReportDateRange dateRange = DateRangeDialog.LastAppliedDateRange;
+			// Every hand goes through the filter, so the session length it counts runs over all of them.
+			var filter = new ReportFilterHelper(FilterState.ActiveFilter ?? new ReportFilter(), IsTourney, psd);
+			var result = new List<ReportHandData>();
+			foreach (ReportHandData hand in hands)
+			{
+				token.ThrowIfCancellationRequested();
+				if (filter.ProcessReportHandData(hand) && (dateRange == null || dateRange.Hits(hand.Date)))
+					result.Add(hand);
+			}
+
+			return result;
+		}
+
+		/// <summary>
+		/// The player's tournaments started in the report's date range whose tournament and rebuys
+		/// pass the report's filter, oldest first; a tournament missing from the repository is left
+		/// out.
+		/// </summary>
+		protected List<LastTournamentsReportRow> GetFilteredTournaments(CancellationToken token)
+		{
+			PlayerStatisticsData psd = Psd;
+			var result = new List<LastTournamentsReportRow>();
+			if (psd?.TournamentSummaries?.Summaries == null)
+				return result;
+
+			List<PlayerTournamentSummary> summaries;
+			lock (psd)
+			{
+				summaries = psd.TournamentSummaries.GetAllSummariesSorted();
+			}
+
+			ReportDateRange dateRange = DateRangeDialog.LastAppliedDateRange;
+			ReportFilter filter = FilterState.ActiveFilter ?? new ReportFilter();
+			var tournamentInfos = Workflow.Get<TournamentInfoRepository>();
+			Currencies currency = ConfigCurrencies.I.MainCurrency;
+			foreach (PlayerTournamentSummary summary in summaries)
+			{
+				token.ThrowIfCancellationRequested();
+				TournamentInfo info = tournamentInfos.Get(summary.TournamentId);
+				if (info != null && (dateRange == null || dateRange.Hits(summary.DateStart)) &&
+				    filter.TournamentInfoFilter.Hits(info) && filter.RebuysRange.Contains(summary.RebuysCount))
+					result.Add(new LastTournamentsReportRow(summary, info, currency));
+			}
+
+			return result;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

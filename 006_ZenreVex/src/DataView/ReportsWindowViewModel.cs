@@ -195,10 +195,22 @@ namespace ZenreVex.DataView
 		{
 			playersRepository = Workflow.Get<PlayersRepository>();
 			PlayerDialog = new PlayerDialogViewModel(this);
-			CashReports = new ObservableCollection<ReportViewModel>();
-			TournamentReports = new ObservableCollection<ReportViewModel>();
+			CashReports = new ObservableCollection<ReportViewModel>
+			{
+				new PositionsReportViewModel(false), new PositionsFullRingReportViewModel(), new MultiTableReportViewModel(), new RoomsReportViewModel(),
+				new ResultsReportViewModel(), new FishCountReportViewModel(), new StackSizesReportViewModel(false), new BbAmountReportViewModel(),
+				new GraphsReportViewModel(false)
+			};
+			TournamentReports = new ObservableCollection<ReportViewModel>
+			{
+				new TournamentsResultsReportViewModel(), new BuyInsReportViewModel(), new RoomsTournamentsReportViewModel(), new PositionsReportViewModel(true),
+				new StackSizesReportViewModel(true), new LastTournamentsReportViewModel(), new GraphsReportViewModel(true)
+			};
 			RefreshCommand = new RelayCommand<object>(OnRefreshed, _ => IsRefreshRequiredPredicate());
 			IsCashReportsSelected = ConfigReports.I.IsCashReportsSelected;
+			// Each list shows its first report; the one of the list shown becomes SelectedReport.
+			SelectedCashReport = CashReports.First();
+			SelectedTournamentReport = TournamentReports.First();
 			Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(OnHandRecieved);
 		}
 

@@ -21,7 +21,7 @@ namespace ZenreVex.DataView
             var sessions = new List<CashSession>();
             CashSession current = null;
 
-            summary = new SessionsSummary {WinningsData = new WinningsData()};
+            summary = new SessionsSummary {WinningsData = WinningsData.InMainCurrency()};
 
             foreach (var data in handDatas.OrderBy(x => x.Date))
             {

@@ -31,6 +31,18 @@ namespace ZenreVex.DataView
         public Range TotalPlayers;
 
         /// <summary>
+        /// A new filter lets every tournament through: any buy-in, starting stack and number of
+        /// players, tables of 2 to 10 seats.
+        /// </summary>
+        public TournamentInfoFilter()
+        {
+            BuyIn = Range.ZeroToInf;
+            InitialStacksizeInBb = Range.ZeroToInf;
+            TableSize = new Range(2, 10);
+            TotalPlayers = Range.ZeroToInf;
+        }
+
+        /// <summary>
         /// True when no criterion narrows anything: open ranges, no bounty or room, tables of 2 to
         /// 10 seats.
         /// </summary>

@@ -1,6 +1,7 @@
 using System;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
 using System.Runtime.CompilerServices;
@@ -13,6 +14,14 @@ namespace ZenreVex.DataView
 	/// </summary>
 	public class WinningsData
 	{
+		/// <summary>
+		/// Empty totals of cash hands, in the main currency.
+		/// </summary>
+		public static WinningsData InMainCurrency()
+		{
+			return new WinningsData { Currency = ConfigCurrencies.I.MainCurrency, AmountUnits = ConfigCurrencies.MainUnits };
+		}
+
 		public double AmountWon
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

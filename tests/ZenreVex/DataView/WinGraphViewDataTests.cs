@@ -9,8 +9,6 @@ namespace CalsaLia.Tests.ZenreVex.DataView
     // area: X over the hands, the amounts from the highest total (top, 0) to the lowest (bottom, 1).
     public class WinGraphViewDataTests
     {
-        // (Hands with results need ConfigCurrencies, which a test cannot set up: its main
-        // currency is undefined without a saved config, and it refuses that.)
         private static readonly WinGraphOptions NetWonInBigBlinds = new WinGraphOptions { IsNetWonShown = true, AmountUnits = AmountUnits.BigBlind };
 
         [Fact]

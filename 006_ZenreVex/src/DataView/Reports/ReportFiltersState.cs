@@ -58,8 +58,12 @@ namespace ZenreVex.DataView.Reports {
         [ProtoMember(2)]
         public string ActiveFilterFile;
 
+        /// <summary>
+        /// Starts empty, as protobuf writes no empty list: a state saved without last files reads
+        /// back with an empty list.
+        /// </summary>
         [ProtoMember(3)]
-        public List<string> LastFiltersFiles;
+        public List<string> LastFiltersFiles = new List<string>();
     }
 
     public class ReportFilterFileDialogViewModel : ObservableObject {
