@@ -12,6 +12,7 @@ namespace ZenreVex.DataView
             global::Common.Workflow.RegisterInstance<IUncheckedHandsService>((IUncheckedHandsService) new UncheckedHandsService());
             global::Common.Workflow.RegisterInstance<FiltersDataChangedEventAggregator>(new FiltersDataChangedEventAggregator());
             global::Common.Workflow.RegisterInstance<ReportFilterFileInfoRepository>(new ReportFilterFileInfoRepository(new ReportFilterSaveLoad()));
+            global::Common.Workflow.RegisterInstance<Replayer.IShowHandHistoryService>(new Replayer.ShowHandHistoryService());
         }
 
         [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]

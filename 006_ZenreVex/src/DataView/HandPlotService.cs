@@ -1,3 +1,6 @@
+using Common;
+using ZenreVex.Database;
+
 namespace ZenreVex.DataView
 {
     /// <summary>
@@ -7,12 +10,20 @@ namespace ZenreVex.DataView
     {
         public static void OpenFromHandViewProps(HandViewProps props)
         {
-            new HandPlotWindow { DataContext = props.Hand }.Show();
+            Open(props.Hand);
         }
 
         public static void OpenHandPlotWindow(ParseAndProcess.Hand hand, IHandPlotNavigationProvider navigationProvider)
         {
-            new HandPlotWindow { DataContext = hand }.Show();
+            Open(hand);
+        }
+
+        /// <summary>
+        /// The players' stats shown beside them come from the base stats repository.
+        /// </summary>
+        private static void Open(ParseAndProcess.Hand hand)
+        {
+            new HandPlotWindow { DataContext = HandPlotInfo.FromHand(hand, Workflow.Get<PlayersBaseStatsRepository>()) }.Show();
         }
     }
 }

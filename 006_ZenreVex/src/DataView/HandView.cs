@@ -682,10 +682,19 @@ namespace ZenreVex.DataView
 					HandPlotService.OpenFromHandViewProps(_props);
 				})
 			};
-			// Menu order: mark, unmark, hand details, hand history, copy history.
+			MenuItem replayerItem = new MenuItem
+			{
+				Header = "Replayer",
+				Command = new RelayCommand(delegate
+				{
+					ReplayerService.ShowReplayer(ReplayerViewProps.Create(_props).Build());
+				})
+			};
+			// Menu order: mark, unmark, hand details, replayer, hand history, copy history.
 			ContextMenu.Items.Add(menuItem3);
 			ContextMenu.Items.Add(menuItem4);
 			ContextMenu.Items.Add(menuItem5);
+			ContextMenu.Items.Add(replayerItem);
 			ContextMenu.Items.Add(menuItem);
 			ContextMenu.Items.Add(menuItem2);
 		}

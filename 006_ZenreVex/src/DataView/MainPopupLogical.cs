@@ -27,6 +27,13 @@ namespace ZenreVex.DataView
                 tabItem.AddLogicalChild(new StatPageViewLogical(statPage, data, context));
                 AddLogicalChild(tabItem);
             }
+
+            // The player's win graphs follow the pages, of the cash or tournament hands as the
+            // game type shown.
+            if (data.Psd?.ReportData != null)
+            {
+                AddLogicalChild(new GraphsTabItemLogical(data.Psd, data.GameTypeOption?.GameType.IsTourney == true && data.Psd.TournamentSummaries != null));
+            }
         }
 
         public override FrameworkElement GetRootView()

@@ -3,7 +3,9 @@ using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Linq;
 using Common;
+using ZenreVex.Common;
 
 namespace ZenreVex.DataView
 {
@@ -37,6 +39,27 @@ namespace ZenreVex.DataView
         {
             if (RootDataGrid.SelectedItem is HandInTabsData hand)
                 HandPlotService.OpenFromHandViewProps(hand.HandViewProps);
+        }
+
+        /// <summary>
+        /// The replayer opens on the selected hand and lists the hands of the grid.
+        /// </summary>
+        void OnReplayerClick(object sender, RoutedEventArgs e)
+        {
+            if (!(RootDataGrid.SelectedItem is HandInTabsData hand))
+                return;
+
+            var hands = new HandList.HandViewCollection(RootDataGrid.Items.OfType<HandInTabsData>().Select(x => x.HandViewProps).ToList(), LogSessions.Main);
+            Replayer.ReplayerService.ShowReplayer(Replayer.ReplayerViewProps.Create(hand.HandViewProps.WithReplayerHandListProvider(hands)).Build());
+        }
+
+        /// <summary>
+        /// The hands of the grid are exported to files chosen in a dialog.
+        /// </summary>
+        async void OnExportClick(object sender, RoutedEventArgs e)
+        {
+            await new Database.ExportHandsHelper().ExportWithDialog(RootDataGrid.Items.OfType<HandInTabsData>().Select(x => x.Hand).ToList(),
+                Workflow.Get<Database.Providers.TournamentSummaryRepository>(), false);
         }
 
         /// <summary>

@@ -27,6 +27,37 @@ namespace ZenreVex.Replayer
         private ReplayerHandsCollection hands;
         private ReplayerHandListItemViewModel selectedHand;
 
+        /// <summary>
+        /// The hands the replayer was opened with, seen from heroname's seat, the replayed one
+        /// selected; the marks follow the marked hands.
+        /// </summary>
+        public ReplayerHandListViewModel(List<Hand> hands, Hand currentHand, string heroname)
+        {
+            this.Hands = new ReplayerHandsCollection();
+            foreach (ReplayerHandListItem item in ReplayerHandListItemHelper.Convert(hands, heroname))
+            {
+                item.FocusedPlayer = item.Hand.FindPlayer(heroname);
+                this.Hands.Add(new ReplayerHandListItemViewModel { Model = item, IsMarked = this.markedHandsProvider?.IsHandMarked(item.Hand) == true });
+            }
+
+            this.selectedHand = this.Hands.FirstOrDefault(x => x.Model.Hand == currentHand) ?? this.Hands.FirstOrDefault();
+            this.selectedHandIndex = this.Hands.IndexOf(this.selectedHand);
+
+            this.RemoveSelectedHandCommand = new RelayCommand(this.RemoveSelectedHandExecute);
+            this.MarkSelectedHandCommand = new RelayCommand(this.MarkSelectedHandExecute);
+            this.UnmarkSelectedHandCommand = new RelayCommand(this.UnmarkSelectedHandExecute);
+            this.ExportAllHandsCommand = new RelayCommand(this.ExportAllHandsExecute);
+            this.NextHandCommand = new RelayCommand(this.OnNextHand, () => this.IsNextHandAvailable);
+            this.PreviousHandCommand = new RelayCommand(this.OnPreviousHand, () => this.IsPreviousHandAvailable);
+            this.ShowSelectedHandHistoryCommand = new RelayCommand(this.ShowSelectedHandHistoryExecute);
+            this.FilterHandsByCurrentTableCommand = new RelayCommand(this.FilterHandsByCurrentTableCommandExecute);
+            this.ClearFilterCommand = new RelayCommand(this.ClearFilterCommandExecute);
+            this.HandDetailsCommand = new RelayCommand(this.HandDetailsCommandExecute, () => this.SelectedHand != null);
+
+            Workflow.EventAggregator.GetEvent<HandMarked>().Subscribe(this.SelectedHandOnMarked);
+            Workflow.EventAggregator.GetEvent<HandUnmarked>().Subscribe(this.SelectedHandOnUnmarked);
+        }
+
         public ReplayerHandsCollection Hands
         {
             get { return this.hands; }

@@ -16,6 +16,23 @@ namespace ZenreVex.DataView.HandList
             InitializeComponent();
         }
 
+        private bool isLoadingHands;
+
+        /// <summary>
+        /// Hands are loaded ten at a time while the end of the list is in view.
+        /// </summary>
+        private async void OnScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            var scrollViewer = (ScrollViewer)sender;
+            if (!(DataContext is HandViewsLazyCollection hands) || isLoadingHands || !hands.HasItemsToLoad() ||
+                scrollViewer.VerticalOffset < scrollViewer.ScrollableHeight - 50)
+                return;
+
+            isLoadingHands = true;
+            await hands.LoadNextAsync(10);
+            isLoadingHands = false;
+        }
+
         /// <summary>
         /// Height in device-independent units applied by RestrictHeight.
         /// </summary>
