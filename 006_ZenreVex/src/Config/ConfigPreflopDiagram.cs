@@ -41,6 +41,9 @@ namespace ZenreVex.Config
         public string OffsuitBackground;
         [ProtoMember(12)]
         public int LastCreatedDiagramSizeId;
+        /// <summary> The last choices of the export of a preflop range (ExportPreflopRangeDialogView). </summary>
+        [ProtoMember(13)]
+        public DataView.Services.ExportPreflopRangeDialogState ExportPreflopRangeDialogState = new DataView.Services.ExportPreflopRangeDialogState();
 
         private static ConfigPreflopDiagram _instance;
 

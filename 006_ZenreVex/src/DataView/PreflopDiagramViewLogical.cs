@@ -626,9 +626,38 @@ public class PreflopDiagramViewLogical : GridLogical
 				{
 					Header = ZenreVex.Properties.MainWindow.CopyJustNumbers,
 					Command = new RelayCommand(CopyNumbersExecute, () => diagramRendered.Cells.Any((PreflopDiagramCellRenderData x) => x.HasDataToExport))
+				},
+				new MenuItem
+				{
+					Header = "Export range...",
+					Command = new RelayCommand(ExportWithDialogExecute, () => diagramRendered.Cells.Any((PreflopDiagramCellRenderData x) => x.HasDataToExport))
 				}
 			}
 		};
+	}
+
+	/// <summary>
+	/// The format and weight groups of the export are chosen in a dialog, which the settings keep;
+	/// OK copies the range in that format.
+	/// </summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ExportWithDialogExecute()
+	{
+		var viewModel = new ExportPreflopRangeDialogViewModel(ZenreVex.Config.ConfigPreflopDiagram.I.ExportPreflopRangeDialogState);
+		var okButton = new Button { Content = "OK", HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(8.0) };
+		var window = new Window
+		{
+			SizeToContent = SizeToContent.WidthAndHeight,
+			Content = new StackPanel { Children = { new ExportPreflopRangeDialogView { DataContext = viewModel }, okButton } }
+		};
+		okButton.Click += delegate
+		{
+			viewModel.ApplyChanges();
+			ZenreVex.Config.ConfigPreflopDiagram.I.Save();
+			window.Close();
+			CopyOneColorOneWeightExecute(viewModel.Format);
+		};
+		window.ShowDialog();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -4,4 +4,7 @@ using ZenreVex.DataModel;
 namespace ZenreVex.DataView.Services;
 
 public partial class ExportPreflopRangeDialogView : UserControl {
+    public ExportPreflopRangeDialogView() {
+        InitializeComponent();
+    }
 }

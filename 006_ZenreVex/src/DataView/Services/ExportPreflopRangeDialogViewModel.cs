@@ -18,6 +18,7 @@ public class ExportPreflopRangeDialogViewModel : ViewModelBasic<ExportPreflopRan
     private DataModel.PreflopRangeHandsCountInfo _preflopRange;
 
     public ExportPreflopRangeDialogViewModel(ExportPreflopRangeDialogState state) {
+        SetModel(state);
     }
 
     public override void SetModel(ExportPreflopRangeDialogState model) {
@@ -29,6 +30,7 @@ public class ExportPreflopRangeDialogViewModel : ViewModelBasic<ExportPreflopRan
         // the old objects.
         WeightGroups = GetWeightGroups(model.WeightGroups);
         CrevWeightGroups = GetWeightGroups(model.CrevWeightGroups);
+        Format = model.Format;
         _doSuppressUpdates = false;
     }
 
@@ -72,7 +74,13 @@ public class ExportPreflopRangeDialogViewModel : ViewModelBasic<ExportPreflopRan
         }
     }
 
+    /// <summary>
+    /// Writes the groups and the format back into the state.
+    /// </summary>
     public override void ApplyChanges() {
+        Model.WeightGroups = WeightGroups.Select(x => x.GetModel()).ToList();
+        Model.CrevWeightGroups = CrevWeightGroups.Select(x => x.GetModel()).ToList();
+        Model.Format = Format;
     }
 
     /// <summary>
