@@ -22,6 +22,18 @@ namespace ZenreVex.DataView
 
 		private NotesIconManualViewModel listNotesIconViewModel => (NotesIconManualViewModel)base.DataContext;
 
+		private void OnLeftClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+		{
+			CreateNoteDialog().Show();
+			e.Handled = true;
+		}
+
+		private void OnRightClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+		{
+			CreateColorMarkerDialog().Show();
+			e.Handled = true;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private Window CreateNoteDialog()
 		{

@@ -27,6 +27,20 @@ namespace ZenreVex.DataView
 
 		public static readonly DependencyProperty StatNotesListProperty = DependencyProperty.Register("StatNotesList", typeof(StatNotesListView), typeof(StatNotesDialogView), new PropertyMetadata(null));
 
+		/// <summary>
+		/// The notes on the stat of filterId of the viewed player: the list (hidden until there is a
+		/// note), a button that starts a note and a menu of the player's last hands to put in one.
+		/// </summary>
+		public StatNotesDialogView(int filterId, StatisticsViewData statisticsViewData, StatisticsViewContext statisticsViewContext)
+		{
+			this.statisticsViewData = statisticsViewData;
+			this.statisticsViewContext = statisticsViewContext;
+			FilterId = filterId;
+			StatNotesList = new StatNotesListView(filterId, statisticsViewData, statisticsViewContext);
+			if (!StatNotesList.HasInitialNotes)
+				StatNotesList.Visibility = Visibility.Collapsed;
+		}
+
 		public int FilterId
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

@@ -21,6 +21,22 @@ namespace ZenreVex.DataView
 			InitializeComponent();
 		}
 
+		/// <summary>
+		/// The notes the player (the viewed data's) has on the stat of filterId, shown once the list
+		/// is loaded and saved when its window closes.
+		/// </summary>
+		public StatNotesListView(int filterId, StatisticsViewData statisticsViewData, StatisticsViewContext viewContext) : this()
+		{
+			this.filterId = filterId;
+			this.statisticsViewData = statisticsViewData;
+			this.viewContext = viewContext;
+			player = statisticsViewData.PlayerAliasKey;
+			initialNotes = PlayerAliasNotesProvider.GetNotes(player).Notes.Where(x => x.FilterId == filterId).ToList();
+			Loaded += OnLoaded;
+		}
+
+		public bool HasInitialNotes => initialNotes.Count > 0;
+
 		private readonly int filterId;
 		private readonly StatisticsViewData statisticsViewData;
 		private readonly StatisticsViewContext viewContext;

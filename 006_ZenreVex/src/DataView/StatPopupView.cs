@@ -55,6 +55,10 @@ namespace ZenreVex.DataView
             AmountWonPositiveFontOptions = new FontOptions { Foreground = "#4caf50", FontSize = 12, IsBold = true };
             AmountWonNegativeFontOptions = new FontOptions { Foreground = "#f44336", FontSize = 12, IsBold = true };
             HeaderFontOptions = new FontOptions { Foreground = "White", FontSize = 12, IsBold = true };
+
+            // A player's stat popup starts with his notes on the stat.
+            if (!context.IsRangeResearchReport && !context.IsEditorsPreview && data.Psd != null)
+                Children.Add(new StatNotesDialogView(filterId, data, context).WithMargin(0, 0, 0, 8));
         }
 
         public int FilterId
