@@ -12,6 +12,8 @@ namespace ZenreVex.Config
 	/// </summary>
 	[Serializable]
 	[ProtoContract]
+	[Config]
+	[ViewModel(typeof(Postflop_Diagram.ConfigPostflopDiagramViewModel))]
 	public class ConfigPostflopDiagram : SingleFileObject<ConfigPostflopDiagram>
 	{
 		private static ConfigPostflopDiagram configPostflopDiagram;

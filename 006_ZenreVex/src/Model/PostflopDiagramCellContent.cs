@@ -32,6 +32,16 @@ namespace ZenreVex.Model
         public bool DivideValuesByWtsd { get; set; }
 
         /// <summary>
+        /// Takes the display options the postflop diagram settings give every cell without options
+        /// of its own (the share of hands in weak groups); returns this cell.
+        /// </summary>
+        public PostflopDiagramCellContent CopyOptionsFrom(Config.ConfigPostflopDiagram config)
+        {
+            ShowWeakHandsPercent = config.ShowWeakHandsPercent;
+            return this;
+        }
+
+        /// <summary>
         /// True when the cell sets display options of its own; they then stand instead of the
         /// postflop diagram config.
         /// </summary>

@@ -43,7 +43,34 @@ namespace ZenreVex.Config.Postflop_Diagram
         }
 	}
 
+    /// <summary>
+    /// The postflop diagram settings (DataContext: ConfigPostflopDiagramViewModel): the options and
+    /// a preview of a diagram cell drawn with them.
+    /// </summary>
     public class ConfigPostflopDiagramView : UserControl
     {
+        public ConfigPostflopDiagramView()
+        {
+            var weakHandsPercent = new CheckBox { Content = "Show the share of hands in weak groups" };
+            weakHandsPercent.SetBinding(System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, nameof(ConfigPostflopDiagramViewModel.ShowWeakHandsPercent));
+            Content = new StackPanel
+            {
+                Children =
+                {
+                    weakHandsPercent,
+                    NumberRow("Font size of the share", nameof(ConfigPostflopDiagramViewModel.WeakHandsPercentFontSize)),
+                    NumberRow("Least height of a cell in the HUD", nameof(ConfigPostflopDiagramViewModel.MinHeightPerCellInHud)),
+                    NumberRow("Least height of a cell in popups", nameof(ConfigPostflopDiagramViewModel.MinHeightPerCellInPopup)),
+                    new ConfigPostflopDiagramPreviewView { Margin = new Thickness(0, 8, 0, 0), HorizontalAlignment = HorizontalAlignment.Left }
+                }
+            };
+        }
+
+        private static FrameworkElement NumberRow(string title, string path)
+        {
+            var value = new TextBox { Width = 50, Margin = new Thickness(8, 0, 0, 0) };
+            value.SetBinding(TextBox.TextProperty, path);
+            return new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(0, 4, 0, 0), Children = { new TextBlock { Text = title }, value } };
+        }
     }
 }
