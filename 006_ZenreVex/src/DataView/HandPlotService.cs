@@ -23,7 +23,7 @@ namespace ZenreVex.DataView
         /// </summary>
         private static void Open(ParseAndProcess.Hand hand)
         {
-            new HandPlotWindow { DataContext = HandPlotInfo.FromHand(hand, Workflow.Get<PlayersBaseStatsRepository>()) }.Show();
+            new HandPlotWindow(HandPlotInfo.FromHand(hand, Workflow.Get<PlayersBaseStatsRepository>())).Show();
         }
     }
 }

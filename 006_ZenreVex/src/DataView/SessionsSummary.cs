@@ -8,8 +8,8 @@ namespace ZenreVex.DataView
     /// </summary>
     public class SessionsSummary
     {
-        public TimeSpan TotalLength;
+        public TimeSpan TotalLength { get; set; }
 
-        public WinningsData WinningsData;
+        public WinningsData WinningsData { get; set; }
     }
 }

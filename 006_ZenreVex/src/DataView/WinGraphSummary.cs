@@ -7,6 +7,6 @@ namespace ZenreVex.DataView
     /// </summary>
     public class WinGraphSummary
     {
-        public TimeSpan TimePlayed;
+        public TimeSpan TimePlayed { get; set; }
     }
 }

@@ -6,6 +6,7 @@ using Common;
 using ProtoBuf;
 using Xunit;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
@@ -16,7 +17,7 @@ namespace CalsaLia.Tests.ZenreVex.DataView
 {
     // The reports of the reports window, each over a player's made-up stored hands or tournaments:
     // the rows and totals a user reads.
-    public class ReportsTests
+    public class ReportsTests : IDisposable
     {
         private static readonly DateTime Start = new DateTime(2026, 2, 1, 20, 0, 0);
 
@@ -24,6 +25,12 @@ namespace CalsaLia.Tests.ZenreVex.DataView
         {
             MainCurrencySettings.SaveDollar();
             Workflow.RegisterInstance(new ReportFilterFileInfoRepository(new ReportFilterSaveLoad()));
+            File.Delete(new ConfigReports().Path);
+        }
+
+        public void Dispose()
+        {
+            File.Delete(new ConfigReports().Path);
         }
 
         [Fact]
@@ -63,6 +70,19 @@ namespace CalsaLia.Tests.ZenreVex.DataView
             WinningsReportRow row = Assert.Single(report.Rows);
             Assert.Equal(1, row.Title);
             Assert.Equal(1, report.Total.HandsCount);
+        }
+
+        [Fact]
+        public void AReportsFilterIsSavedAndComesBackWithTheReport()
+        {
+            var report = new BbAmountReportViewModel();
+            report.FilterState.ReportFilter.ReportHandDataFilter.BbAmount.Left = 2;
+            report.FilterState.ApplyFilterCommand.Execute(null);
+
+            ReportFiltersState saved = ReportFiltersState.Load(new ConfigReports().Load().GetLastFiltersInfo(ReportTypes.BbAmount, false));
+
+            Assert.Equal(2, saved.CustomFilter.ReportHandDataFilter.BbAmount.Left);
+            Assert.Equal(2, new BbAmountReportViewModel().FilterState.ActiveFilter.ReportHandDataFilter.BbAmount.Left);
         }
 
         [Fact]
