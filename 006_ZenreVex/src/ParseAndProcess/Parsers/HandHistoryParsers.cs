@@ -1,4 +1,4 @@
-// STAND-IN: the room hand-history parsers not written yet (Pacific, PartyPoker, iPoker, Winamax, WPN).
+// STAND-IN: the room hand-history parsers not written yet (WPN).
 // Each parser here recognises no hand history (CanParse false) and parses and light-parses to
 // nothing (null). The written rooms derive from HandHistoryParser, each in its own file.
 using System.Collections.Generic;
@@ -32,25 +32,6 @@ namespace ZenreVex.ParseAndProcess
         {
             return (IHHParser)MemberwiseClone();
         }
-    }
-
-    public class PacificParser : HandHistoryParserStandIn
-    {
-    }
-
-    public class PartyPokerParser : HandHistoryParserStandIn
-    {
-        public PartyPokerParser(bool value)
-        {
-        }
-    }
-
-    public class IPokerParser : HandHistoryParserStandIn
-    {
-    }
-
-    public class WinamaxParser : HandHistoryParserStandIn
-    {
     }
 
     public class WPNParser : HandHistoryParserStandIn
