@@ -49,7 +49,8 @@ namespace ZenreVex.ParseAndProcess
             try
             {
                 strokes = strokes ?? hh.GetStrokes();
-                IHHParser roomParser = room == null ? null : ParserSelector.GetParserOrNull(room.Value);
+                // A PartyPoker table's dynamic text has its own parser (PartyPokerParser(true)).
+                IHHParser roomParser = room == null ? null : room == Rooms.PartyPoker && isDynamic ? new PartyPokerParser(true) : ParserSelector.GetParserOrNull(room.Value);
                 IHHParser parser = roomParser == null ? ParserSelector.GetParser(hh, strokes) : ParserSelector.GetParser(hh, strokes, roomParser);
                 HandParseResult parsed = parser?.Parse(hh, strokes);
                 if (parsed == null)
