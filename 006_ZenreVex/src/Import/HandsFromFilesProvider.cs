@@ -69,10 +69,18 @@ namespace ZenreVex.Import
 
         /// <summary>
         /// The hands of a hand-history file: the rooms write one hand after another, with blank
-        /// lines between them.
+        /// lines between them; iPoker's XML games come each with the session's general.
         /// </summary>
         public static IEnumerable<string> SplitHands(string text)
         {
+            // iPoker's files are XML: a session's general, then its games.
+            if (text.Contains("<game gamecode="))
+            {
+                foreach (string game in IPokerArchiveHelper.SplitGames(text))
+                    yield return game;
+                yield break;
+            }
+
             var hand = new StringBuilder();
             foreach (string line in text.GetStrokes())
             {

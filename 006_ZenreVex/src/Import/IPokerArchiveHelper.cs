@@ -59,6 +59,29 @@ namespace ZenreVex.Import
 			sw.WriteLine(hand.HHString.Substring(startPosition, endPosition - startPosition));
 		}
 
+		/// <summary>
+		/// The hands of an iPoker file, as WriteHandsIntoFile writes them back: each game with the
+		/// session's general before it (the hero's nickname, the table, the currency and blinds).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static IEnumerable<string> SplitGames(string text)
+		{
+			int gameStart = text.IndexOf("<game gamecode=", StringComparison.Ordinal);
+			int generalStart = text.IndexOf("<general>", StringComparison.Ordinal);
+			string general = generalStart != -1 && generalStart < gameStart
+				? text.Substring(generalStart, text.IndexOf("</general>", generalStart, StringComparison.Ordinal) + "</general>".Length - generalStart) + "\n"
+				: "";
+			while (gameStart != -1)
+			{
+				int gameEnd = text.IndexOf("</game>", gameStart, StringComparison.Ordinal);
+				if (gameEnd == -1)
+					yield break;
+				gameEnd += "</game>".Length;
+				yield return general + text.Substring(gameStart, gameEnd - gameStart);
+				gameStart = text.IndexOf("<game gamecode=", gameEnd, StringComparison.Ordinal);
+			}
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void InitializeXml(string fileName, Hand hand)
 		{

@@ -6,6 +6,7 @@ using System.Text;
 using System.Xml.Linq;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Import;
 using ZenreVex.ParseAndProcess.Parsers;
 using ZenreVex.Poker;
 
@@ -29,7 +30,7 @@ namespace ZenreVex.ParseAndProcess
     /// reaches, an all-in (7) is left for Hand.Process, which reads it the room's way. A player's
     /// win holds an uncalled bet returned (PotWonIncludesReturnedBet); times are UTC, as
     /// TimeShiftHelper expects. The text of a hand is the session's general and one game (as
-    /// IPokerArchiveHelper writes them); with several games the first is read.
+    /// IPokerArchiveHelper.SplitGames gives them); with several games the first is read.
     /// </summary>
     public class IPokerParser : HandHistoryParser
     {
@@ -42,14 +43,10 @@ namespace ZenreVex.ParseAndProcess
 
         protected override void ParseHand(StrokesReader reader, HandParseResult result)
         {
-            string text = result.Hh.ToString();
-            int gameStart = text.IndexOf("<game gamecode=", StringComparison.Ordinal);
-            int gameEnd = text.IndexOf("</game>", gameStart, StringComparison.Ordinal) + "</game>".Length;
-            XElement game = XElement.Parse(text.Substring(gameStart, gameEnd - gameStart));
-            int generalStart = text.IndexOf("<general>", StringComparison.Ordinal);
-            XElement session = generalStart != -1 && generalStart < gameStart
-                ? XElement.Parse(text.Substring(generalStart, text.IndexOf("</general>", generalStart, StringComparison.Ordinal) + "</general>".Length - generalStart))
-                : new XElement("general");
+            string hand = IPokerArchiveHelper.SplitGames(result.Hh.ToString()).First();
+            int gameStart = hand.IndexOf("<game gamecode=", StringComparison.Ordinal);
+            XElement game = XElement.Parse(hand.Substring(gameStart));
+            XElement session = gameStart > 0 ? XElement.Parse(hand.Substring(0, gameStart)) : new XElement("general");
 
             result.GameNumber = long.Parse(game.Attribute("gamecode").Value, CultureInfo.InvariantCulture);
             result.PotWonIncludesReturnedBet = true;
