@@ -42,6 +42,30 @@ Total pot 2.15€ | Rake 0.10€
 Board: [7c 8d 2s]
 Seat 3: Hero (button) won 3.05€";
 
+        public const string WinamaxTournamentHand = @"Winamax Poker - Tournament ""Monster Stack"" buyIn: 0.90€ + 0.10€ level: 3 - HandId: #1227186845656826081-12-1521232224 - Holdem no limit (10/40/80) - 2018/03/16 20:30:24 UTC
+Table: 'Monster Stack(123456789)#003' 9-max (real money) Seat #1 is the button
+Seat 1: Anna (20000)
+Seat 2: Bob (18000)
+Seat 5: Hero (22000)
+*** ANTE/BLINDS ***
+Anna posts ante 10
+Bob posts ante 10
+Hero posts ante 10
+Bob posts small blind 40
+Hero posts big blind 80
+Dealt to Hero [Ah Kd]
+*** PRE-FLOP *** 
+Anna raises 160 to 240
+Bob folds
+Hero calls 160
+*** FLOP *** [7c 8d 2s]
+Hero checks
+Anna bets 300
+Hero folds
+Anna collected 850 from pot
+*** SUMMARY ***
+Total pot 550 | No rake";
+
         public const string PacificTournamentHand = @"#Game No : 987654321
 ***** 888poker Hand History for Game 987654321 *****
 50/100 Blinds No Limit Holdem - *** 05 02 2020 18:30:00
@@ -179,6 +203,19 @@ Hero wins $8.70 USD from the main pot with a pair of Kings.";
             Assert.Equal(-0.4, hand.FindPlayer("Bob").AmountWonInHand, 6);
             Assert.Equal(-0.85, hand.FindPlayer("Dan").AmountWonInHand, 6);
             Assert.Equal(0.1, hand.Rake, 6);
+        }
+
+        [Fact]
+        public void WinamaxTournamentHandNamesItsTournamentBuyInAndTable()
+        {
+            Hand hand = Hand.FromHandHistory(WinamaxTournamentHand);
+
+            Assert.Equal((true, Currencies.Chips, 40.0, 80.0, 10.0, 9, 3), (hand.IsTourney, hand.Currency, hand.SBAmount, hand.BBAmount, hand.Ante, hand.TableSize, hand.TableNumber));
+            Assert.Equal((123456789L, 0.9, 0.1, Currencies.Euro, "Monster Stack"), (hand.TournamentInfo.TournamentId, hand.TournamentInfo.BuyIn, hand.TournamentInfo.Rake,
+                hand.TournamentInfo.Currency, hand.TournamentInfo.UniqueTournamentName));
+            Assert.Equal(new object[] { "Anna Raise 240", "Bob Fold 0", "Hero Call 160" }, Actions(hand, Streets.Preflop));
+            Assert.Equal(300, hand.FindPlayer("Anna").AmountWonInHand, 6);
+            Assert.Equal(-250, hand.HeroPlayer.AmountWonInHand, 6);
         }
 
         [Fact]

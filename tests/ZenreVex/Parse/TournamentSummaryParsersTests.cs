@@ -81,8 +81,7 @@ You played 1h 20min
 You finished in 12th place
 You won 1 250.50€ + Bounty 2.50€");
 
-            Assert.Equal(123456789, summary.TournamentId);
-            Assert.Equal(Rooms.Winamax, summary.Room);
+            Assert.Equal((123456789L, Rooms.Winamax, "Monster Stack"), (summary.TournamentId, summary.Room, summary.UniqueTournamentName));
             Assert.Equal(0.9, summary.BuyIn, 6);
             Assert.Equal(0.1, summary.Rake, 6);
             Assert.Equal(Currencies.Euro, summary.Currency);

@@ -121,6 +121,7 @@ namespace ZenreVex.ParseAndProcess
             {
                 TournamentInfoParsed info = result.TournamentInfo;
                 info.TournamentId = new StringReader(tournament).ReadLong();
+                info.UniqueTournamentName = session.Element("tournamentname")?.Value;
                 info.Currency = result.Currency;
                 RoomTextHelper.ReadBuyIn((session.Element("buyin")?.Value ?? session.Element("totalbuyin")?.Value ?? "").Split('+'), info, ReadAmount);
             }

@@ -19,7 +19,7 @@ namespace ZenreVex.ParseAndProcess
     /// Player1 wins $1.43 USD from the main pot
     /// </code>
     /// a tournament's game line is "NL Texas Hold'em $10 USD Buy-in Trny:123456789 Level:3
-    /// Blinds-Antes(25/50 -5) - date" and its table "Table ... (123456789), Table 1 (Real Money)".
+    /// Blinds-Antes(25/50 -5) - date" and its table "Table Name (123456789), Table 1 (Real Money)".
     /// The pots won hold an uncalled bet, which Hand.Process takes off.
     /// </summary>
     public class PartyPokerParser : PartyPacificParser
@@ -99,7 +99,11 @@ namespace ZenreVex.ParseAndProcess
             result.TableName = (end == -1 ? stroke : stroke.Substring(0, end)).Substring(Math.Min(stroke.Length, "Table ".Length)).Trim();
             int tableNumber = stroke.LastIndexOf(", Table ", StringComparison.Ordinal);
             if (result.IsTourney == true && tableNumber != -1)
+            {
                 result.TableNumber = new StringReader(stroke).SkipTo(tableNumber + ", Table ".Length).ReadIntFromCurrent();
+                string name = stroke.Substring(0, tableNumber);
+                result.TournamentInfo.UniqueTournamentName = name.Substring("Table ".Length, Math.Max(name.LastIndexOf('('), "Table ".Length) - "Table ".Length).Trim();
+            }
             if (stroke.Contains("(Play Money)"))
                 result.Currency = Currencies.PlayMoney;
         }

@@ -220,7 +220,8 @@ namespace ZenreVex.ParseAndProcess.Parsers
     /// You finished in 12th place
     /// You won 10€ + Bounty 2.50€
     /// </code>
-    /// The prize is the first amount won, without the bounty, which the hands count.
+    /// The prize is the first amount won, without the bounty, which the hands count; the name is the
+    /// tournament's, as its hands give it.
     /// </summary>
     public class WinamaxSummaryParser : TournamentSummaryParserBase
     {
@@ -241,7 +242,12 @@ namespace ZenreVex.ParseAndProcess.Parsers
             foreach (var stroke in strokes.Select(x => x.Trim()))
             {
                 if (stroke.StartsWith("Winamax Poker - Tournament summary", StringComparison.Ordinal))
-                    data.TournamentId = new StringReader(stroke).SkipTo(Math.Max(0, stroke.LastIndexOf('('))).ReadLong() ?? 0;
+                {
+                    string title = stroke.Substring(stroke.IndexOf(": ", StringComparison.Ordinal) + 2);
+                    int idStart = title.LastIndexOf('(');
+                    data.TournamentId = new StringReader(title).SkipTo(Math.Max(0, idStart)).ReadLong() ?? 0;
+                    data.UniqueTournamentName = idStart == -1 ? null : title.Substring(0, idStart).Trim();
+                }
                 else if (stroke.StartsWith("Player :", StringComparison.Ordinal))
                     hero.Nickname = stroke.Substring("Player :".Length).Trim();
                 else if (stroke.StartsWith("Buy-In :", StringComparison.Ordinal))

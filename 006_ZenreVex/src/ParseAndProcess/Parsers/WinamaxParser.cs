@@ -91,6 +91,7 @@ namespace ZenreVex.ParseAndProcess
                 // "buyIn: 0.90€ + 0.10€ level: 3"
                 string buyIn = new StringReader(stroke).SkipAfter("buyIn:").ReadUntil(" level:") ?? "";
                 RoomTextHelper.ReadBuyIn(buyIn.Split('+'), result.TournamentInfo, x => new StringReader(x).ReadDouble());
+                result.TournamentInfo.UniqueTournamentName = new StringReader(stroke).SkipAfter('"').ReadUntil('"');
             }
 
             int gameStart = stroke.IndexOf(" - ", stroke.IndexOf("HandId: #", StringComparison.Ordinal), StringComparison.Ordinal) + 3;
