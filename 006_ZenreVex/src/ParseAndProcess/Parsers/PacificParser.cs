@@ -80,12 +80,10 @@ namespace ZenreVex.ParseAndProcess
         }
 
         /// <summary> "Player1 collected [ $1.43 ]". </summary>
-        protected override bool ReadPotWon(StringReader line, PlayerParsedData player)
+        protected override void ReadPotWon(StringReader line, PlayerParsedData player)
         {
-            if (!line.Next("collected "))
-                return false;
-            Collect(player, line.SkipAfter('[').ReadDouble());
-            return true;
+            if (line.Next("collected "))
+                Collect(player, line.SkipAfter('[').ReadDouble());
         }
     }
 }

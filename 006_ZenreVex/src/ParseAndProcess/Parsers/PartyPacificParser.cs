@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text;
 using Common;
@@ -47,10 +46,10 @@ namespace ZenreVex.ParseAndProcess
         protected abstract void ReadTable(string stroke, HandParseResult result);
 
         /// <summary>
-        /// A line of the player's own that is none of the actions: true when it was the room's
-        /// line of a pot won.
+        /// A line of the player's own that is none of the actions: the pot won, when it is the
+        /// room's line of one.
         /// </summary>
-        protected abstract bool ReadPotWon(StringReader line, PlayerParsedData player);
+        protected abstract void ReadPotWon(StringReader line, PlayerParsedData player);
 
         protected override void ParseHand(StrokesReader reader, HandParseResult result)
         {
@@ -169,7 +168,7 @@ namespace ZenreVex.ParseAndProcess
         /// <summary>
         /// The cards of the first brackets of the line, joined ("[ 7c, 8d, 2s ]" gives "7c8d2s").
         /// </summary>
-        protected static string ReadCards(string stroke)
+        private static string ReadCards(string stroke)
         {
             int start = stroke.IndexOf('[');
             int end = start == -1 ? -1 : stroke.IndexOf(']', start);
@@ -193,6 +192,10 @@ namespace ZenreVex.ParseAndProcess
             }
         }
 
+        /// <summary>
+        /// "NL Texas Hold'em", "PL Omaha", "FL ..." (PartyPoker) or "No Limit Holdem", "Pot Limit
+        /// Omaha", "Fixed Limit ..." (888poker).
+        /// </summary>
         protected static void ReadGameKind(string game, HandParseResult result)
         {
             result.IsOmaha = game.Contains("Omaha");

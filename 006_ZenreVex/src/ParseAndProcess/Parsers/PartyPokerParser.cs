@@ -109,12 +109,10 @@ namespace ZenreVex.ParseAndProcess
         }
 
         /// <summary> "Player1 wins $1.43 USD from the main pot ...". </summary>
-        protected override bool ReadPotWon(StringReader line, PlayerParsedData player)
+        protected override void ReadPotWon(StringReader line, PlayerParsedData player)
         {
-            if (!line.Next("wins "))
-                return false;
-            Collect(player, line.ReadDouble());
-            return true;
+            if (line.Next("wins "))
+                Collect(player, line.ReadDouble());
         }
     }
 }
