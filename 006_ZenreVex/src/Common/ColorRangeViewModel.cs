@@ -4,14 +4,23 @@ using ZenreVex.Model;
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// Pairs a colour picker with a hand range. ColorPicker must be assigned before SetModel or
-    /// GetModel run, since neither creates it.
+    /// Pairs a colour picker with a hand range. ColorPicker is made by the constructor, before
+    /// SetModel; neither SetModel nor GetModel creates it.
     /// </summary>
     public class ColorRangeViewModel : ViewModelBase<ColorRange>
     {
         private RangeViewModel _range;
         private ColorPickerViewModel _colorPicker;
         private string _color;
+
+        /// <summary>
+        /// The constructor ListViewModel finds: the picker first, then the range.
+        /// </summary>
+        public ColorRangeViewModel(ColorRange model) : base(model, false)
+        {
+            ColorPicker = new ColorPickerViewModel(model.Color);
+            SetModel(model);
+        }
 
         public override void SetModel(ColorRange model)
         {

@@ -31,6 +31,11 @@ namespace ZenreVex.Common
 
         public ICommand AddNewItemCommand => new RelayCommand(OnAddNewItemExecute);
 
+        /// <summary> Adds an item over the model of the given one (an item of another list). </summary>
+        public ICommand AddItemCommand => new RelayCommand<TViewModel>(x => AddItem(CreateViewModelInstance(x.Model)), x => x != null);
+
+        public ICommand RemoveItemCommand => new RelayCommand<TViewModel>(RemoveItem, x => x != null);
+
         public override void SetModel(List<TModel> model)
         {
             Items.Clear();

@@ -7,5 +7,9 @@ namespace ZenreVex.Config
 	/// </summary>
 	public partial class ConfigAutoImportView : UserControl
 	{
+		public ConfigAutoImportView()
+		{
+			InitializeComponent();
+		}
 	}
 }

@@ -20,11 +20,13 @@ namespace ZenreVex.Config
 
         public ConfigBoardGroupsViewModel(ConfigBoardGroups model, bool setModel = true, object parent = null) : base(model, setModel, parent)
         {
+            // The saved filter groups, from which the streets' groups are chosen.
+            AvailableGroups = new AvailableFilterGroupsViewModel(new UndoRedoManager());
         }
 
         /// <summary>
         /// Each street gets its own UndoRedoManager, so undo on the flop list never touches turn or
-        /// river. AvailableGroups is not set here.
+        /// river. AvailableGroups is set by the constructor.
         /// </summary>
         public override void SetModel(ConfigBoardGroups model)
         {

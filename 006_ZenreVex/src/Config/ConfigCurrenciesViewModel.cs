@@ -6,6 +6,10 @@ namespace ZenreVex.Config
 {
     public class ConfigCurrenciesViewModel : ConfigViewModelBase<ConfigCurrencies>
     {
+        public ConfigCurrenciesViewModel(ConfigCurrencies model, bool setModel = true, object parent = null) : base(model, setModel, parent)
+        {
+        }
+
         #region AvailableCurrencieses
 
         List<Currencies> availableCurrencieses;

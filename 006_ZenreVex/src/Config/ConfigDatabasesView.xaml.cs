@@ -5,7 +5,7 @@ namespace ZenreVex.Config
     public partial class ConfigDatabasesView : UserControl
     {
         /// <summary>
-        /// Shows an empty grid; the database screen has no controls here.
+        /// The databases page of the settings window (DataContext: ConfigDatabasesViewModel).
         /// </summary>
         public ConfigDatabasesView()
         {

@@ -30,6 +30,25 @@ namespace ZenreVex.Config
         private ICommand _changeDatabaseClusterCommand;
         private ICommand _openDatabaseClusterFolderCommand;
 
+        /// <summary>
+        /// Starts from the saved server settings; the list of the bundled server's databases comes
+        /// with Load.
+        /// </summary>
+        public ConfigDatabasesViewModel()
+        {
+            _isUsingEmbeddedServer = !ConfigDbServer.I.IsUsingCustomServer;
+            _isCustomPgServer = ConfigDbServer.I.IsUsingCustomServer;
+            CustomServerDatabaseName = ConfigDbServer.I.CustomServerDatabaseName;
+            DatabaseClusterPath = ConfigDbServer.I.DataDirectory;
+            RemoveDatabaseCommand = new RelayCommand<DatabaseViewModel>(RemoveDatabaseExecute);
+            ActivateDatabaseCommand = new RelayCommand<DatabaseViewModel>(ActivateDatabaseExecute);
+            CreateDatabaseCommand = new RelayCommand(CreateDatabaseExecute, CanCreateDatabaseExecute);
+            ConnectToCustomServerCommand = new RelayCommand(ConnectToCustomServerExecute);
+            OpenPgAdminCommand = new RelayCommand(OpenPgAdminExecute);
+            ChangeDatabaseClusterCommand = new RelayCommand(ChangeDatabaseClusterExecute);
+            OpenDatabaseClusterFolderCommand = new RelayCommand(OpenDatabaseClusterFolderExecute);
+        }
+
         public DatabaseViewModel SelectedDatabase
         {
             get => _selectedDatabase;

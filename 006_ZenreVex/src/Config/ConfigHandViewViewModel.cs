@@ -62,6 +62,16 @@ namespace ZenreVex.Config
         }
 
         /// <summary>
+        /// The preview follows the settings from the first SetModel on.
+        /// </summary>
+        public ConfigHandViewViewModel(ConfigHandView model, bool setModel = true, object parent = null) : base(model, false, parent)
+        {
+            PropertyChanged += ConfigHandView_PropertyChanged;
+            if (setModel)
+                SetModel(model);
+        }
+
+        /// <summary>
         /// Loads every setting from the stored model into this screen. Each color is wrapped in a
         /// new picker that is subscribed to redraw the preview, so calling this again replaces the
         /// pickers rather than reusing the old ones.

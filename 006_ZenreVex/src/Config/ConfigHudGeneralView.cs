@@ -4,5 +4,9 @@ namespace ZenreVex.Config
 {
 	public partial class ConfigHudGeneralView : UserControl
 	{
+		public ConfigHudGeneralView()
+		{
+			InitializeComponent();
+		}
 	}
 }

@@ -24,6 +24,10 @@ namespace ZenreVex.Config
 		private double _minScaleRatio;
 		private bool _showLastShowdown;
 
+		public ConfigHudGeneralViewModel( ConfigHudGeneral model, bool setModel = true, object parent = null ) : base( model, setModel, parent )
+		{
+		}
+
 		/// <summary>
 		/// Choices offered for MinScaleRatio. Nothing in this class fills the list or checks
 		/// MinScaleRatio against it.

@@ -11,7 +11,7 @@ namespace ZenreVex.Config
     public partial class ConfigNotesView : UserControl
     {
         /// <summary>
-        /// Loads the XAML layout; the markup declares no content.
+        /// Loads the XAML layout: the font sizes and colours of ConfigNotesViewModel.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ConfigNotesView()

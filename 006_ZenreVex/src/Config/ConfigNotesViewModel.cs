@@ -26,6 +26,10 @@ namespace ZenreVex.Config
 
         #endregion
 
+        public ConfigNotesViewModel(ConfigNotes model, bool setModel = true, object parent = null) : base(model, setModel, parent)
+        {
+        }
+
 
         /// <summary>
         /// Each colour gets a new picker built from the stored value, so edits stay in the pickers

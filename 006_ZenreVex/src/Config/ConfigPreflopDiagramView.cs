@@ -4,5 +4,9 @@ namespace ZenreVex.Config
 {
 	public partial class ConfigPreflopDiagramView : UserControl
 	{
+		public ConfigPreflopDiagramView()
+		{
+			InitializeComponent();
+		}
 	}
 }

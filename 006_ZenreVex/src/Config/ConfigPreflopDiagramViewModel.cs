@@ -21,6 +21,10 @@ namespace ZenreVex.Config
 		private bool excludeIfFacedRaiseOrBetInRangeResearch;
 		private bool excludeIfFacedRaiseOrBetInHudPopups;
 
+		public ConfigPreflopDiagramViewModel(ConfigPreflopDiagram model, bool setModel = true, object parent = null) : base(model, setModel, parent)
+		{
+		}
+
 		/// <summary>
 		/// Each range list gets its own new UndoRedoManager, so undo history is kept per list and
 		/// starts empty on every SetModel. Replacing a list raises PropertyChanged, which makes the

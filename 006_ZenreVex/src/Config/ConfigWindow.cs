@@ -9,6 +9,9 @@ namespace ZenreVex.Config
     {
         public ConfigWindow()
         {
+            Title = "Settings";
+            Width = 900;
+            Height = 650;
             Content = new ConfigView();
         }
     }

@@ -22,6 +22,11 @@ namespace ZenreVex.Config
         private bool isBusy;
         private ICommand deleteUnusedFilters;
 
+        public FiltersMaintainaceViewModel()
+        {
+            DeleteUnusedFilters = new RelayCommand(DeleteUnusedFiltersExecute, CanDeleteUnusedFilters);
+        }
+
         public int TotalFilters
         {
             get { return totalFilters; }

@@ -1,5 +1,7 @@
+using System.Linq;
 using Common;
 using ZenreVex.Model;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Config
 {
@@ -32,7 +34,11 @@ namespace ZenreVex.Config
         public override void SetModel(GameTypeOption model)
         {
             Name = model.Name;
-            var gameType = new GameTypeViewModel();
+            // The room selector offers "no room" (any room) and every room.
+            var gameType = new GameTypeViewModel
+            {
+                AvailableRooms = new[] { (Rooms?)null }.Concat(RoomsHelper.AllRooms.Cast<Rooms?>()).Select(x => new NullableItem<Rooms?>(x)).ToList()
+            };
             gameType.SetModel(model.GameType);
             GameType = gameType;
         }

@@ -40,6 +40,9 @@ namespace ZenreVex.Model
         [ProtoMember(13)]
         public bool InM;
 
+        /// <summary> The description, as the settings window lists it. </summary>
+        public override string ToString() => Description;
+
         public BetSizingOption WithAmountRange(double left, double right)
         {
             AmountRange = new Range(left, right);

@@ -22,6 +22,9 @@ namespace ZenreVex.Model
         {
         }
 
+        /// <summary> The name, as the settings window lists it. </summary>
+        public override string ToString() => Name;
+
         /// <summary>
         /// A null range matches nothing; a hand number at or past the array length throws rather
         /// than counting as a miss.

@@ -1,0 +1,84 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using CalsaLia.Tests.ZenreVex.Database;
+using Common;
+using Xunit;
+using ZenreVex;
+using ZenreVex.Common;
+using ZenreVex.Config;
+using ZenreVex.Database;
+
+namespace CalsaLia.Tests.ZenreVex.Config
+{
+    /// <summary>
+    /// The settings window's pages, through their view models as ConfigPage makes and saves them,
+    /// in a temporary working directory (the settings files go to its Config folder).
+    /// </summary>
+    [Collection(nameof(LocalPostgresCollection))]
+    public class ConfigPagesTests : LocalPostgresTests
+    {
+        // A bet size removed and a switch turned on are saved; reset to default brings back the
+        // default sizes (ConfigBetSizing's own defaults) and the switch off, and saving keeps them.
+        [Fact]
+        public void ResetToDefaultRestoresAChangedSetting()
+        {
+            var page = new ConfigPage("Bet Sizing", () => ConfigPage.CreateViewModel(typeof(ConfigBetSizing)), typeof(ConfigBetSizing));
+            var betSizing = (ConfigBetSizingViewModel)page.ViewModel;
+            betSizing.BetSizingOptions = betSizing.BetSizingOptions.Skip(1).ToList();
+            betSizing.DoNotCalculateBetSizingStats = true;
+            ConfigPage.Save(new[] { page });
+            Assert.True(new ConfigBetSizing().Load().DoNotCalculateBetSizingStats);
+
+            betSizing.ResetToDefault();
+            ConfigPage.Save(new[] { page });
+
+            var saved = new ConfigBetSizing().Load();
+            Assert.False(saved.DoNotCalculateBetSizingStats);
+            Assert.Equal(new ConfigBetSizing().Default().BetSizingOptions.Select(x => x.IdShort), saved.BetSizingOptions.Select(x => x.IdShort));
+        }
+
+        // The databases page: a new database is named and activated; the settings go to
+        // SwitchDatabase.exe (here a script that keeps its argument) and the program ends, which
+        // needs WPF; the program's start on those settings (Loader) then makes the database.
+        [Fact]
+        public async Task DatabaseCreatedAndActivatedOnTheDatabasesPageIsMadeOnTheNextStart()
+        {
+            File.WriteAllText("SwitchDatabase.exe", "#!/bin/sh\necho \"$1\" > handed-on.txt\n");
+            Process.Start("chmod", "+x SwitchDatabase.exe").WaitForExit();
+            ServerConnection bundled = ConfigDbServer.I.BundledServerConnection;
+            ConfigDbServer.I.BundledServerConnection = LocalServer();
+            try
+            {
+                var page = new ConfigDatabasesViewModel();
+                page.Databases = (await page.GetDatabasesAsync()).ToObservableCollection();
+                page.CreateDatabaseCommand.Execute(null);
+                Assert.False(page.CreateDatabaseCommand.CanExecute(null));
+                string name = NewDatabaseName();
+                page.SelectedDatabase.Name = name;
+
+                Assert.Throws<TypeInitializationException>(() => page.ActivateDatabaseCommand.Execute(page.SelectedDatabase));
+                Assert.True(ApplicationHelper.IsShuttingDown);
+                for (int i = 0; i < 100 && !File.Exists("handed-on.txt"); i++)
+                    Thread.Sleep(50);
+                var handedOn = ProtoHelper.Deserialize<ConfigDbServer>(Convert.FromBase64String(File.ReadAllText("handed-on.txt").Trim()));
+                Assert.False(handedOn.IsUsingCustomServer);
+                Assert.Equal(name, handedOn.DatabaseName);
+                Assert.DoesNotContain(name, page.GetDatabases().Select(x => x.Name));
+
+                await DatabaseLoader.CreateDatabaseIfNotExists(handedOn.DatabaseName, LocalServer(), null);
+
+                Assert.True(DatabaseService.IsBuilt(LocalServer(), name));
+                Assert.Contains(name, page.GetDatabases().Select(x => x.Name));
+            }
+            finally
+            {
+                ApplicationHelper.IsShuttingDown = false;
+                ConfigDbServer.I.BundledServerConnection = bundled;
+            }
+        }
+    }
+}
