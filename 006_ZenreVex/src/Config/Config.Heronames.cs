@@ -19,10 +19,10 @@ namespace ZenreVex.Config
 		/// several.
 		/// </summary>
 		[ProtoMember(1)]
-		public Dictionary<Rooms, string> Heronames;
+		public Dictionary<Rooms, string> Heronames = new Dictionary<Rooms, string>();
 
 		[ProtoMember(2)]
-		public HashSet<string> PokerMasterHeronames;
+		public HashSet<string> PokerMasterHeronames = new HashSet<string>();
 
 		static ConfigHeronames _i;
 		public static ConfigHeronames I

@@ -36,7 +36,7 @@ namespace ZenreVex.Config
         }
 
         /// <summary>
-        /// Embedded rupee and yuan rates, kept as constants beside the configurable ratios.
+        /// Embedded rupee and yuan rates, the ratios' values until others are saved.
         /// </summary>
         public const double RupeeToUsdRatioEmbeded = 0.015151515151515152;
         public const double YuanToUsdRatioEmbeded = 0.15082956259426847;
@@ -73,7 +73,8 @@ namespace ZenreVex.Config
         set => pountToUsdRatio = value;
         }
 
-        private Currencies mainCurrency;
+        // Amounts are shown in dollars until another main currency is chosen.
+        private Currencies mainCurrency = Currencies.Dollar;
 
         [ProtoMember(3)]
         public Currencies MainCurrency
@@ -84,7 +85,7 @@ namespace ZenreVex.Config
         set => mainCurrency = value;
         }
 
-        private double yuanToUSDRatio;
+        private double yuanToUSDRatio = YuanToUsdRatioEmbeded;
 
         [ProtoMember(4)]
         public double YuanToUSDRatio
@@ -95,7 +96,7 @@ namespace ZenreVex.Config
         set => yuanToUSDRatio = value;
         }
 
-        private double rupeeToUsdRatio;
+        private double rupeeToUsdRatio = RupeeToUsdRatioEmbeded;
 
         [ProtoMember(5)]
         public double RupeeToUsdRatio

@@ -5,12 +5,15 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using CalsaLia.Tests.ZenreVex.Database;
+using ClientServerCommon;
 using Common;
+using Gurock.SmartInspect;
 using Xunit;
 using ZenreVex;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
+using ZenreVex.Import;
 
 namespace CalsaLia.Tests.ZenreVex.Config
 {
@@ -21,6 +24,15 @@ namespace CalsaLia.Tests.ZenreVex.Config
     [Collection(nameof(LocalPostgresCollection))]
     public class ConfigPagesTests : LocalPostgresTests
     {
+        private class FolderDialog : IFileDialogs
+        {
+            private readonly string folder;
+            public FolderDialog(string folder) => this.folder = folder;
+            public string ChooseDirectory(string initialDirectory = null) => folder;
+            public System.Collections.Generic.List<string> ChooseFiles(bool multiSelect = true, string filter = null) => null;
+            public string ChooseFileToSave(string defDir, string extension = null) => null;
+        }
+
         // A bet size removed and a switch turned on are saved; reset to default brings back the
         // default sizes (ConfigBetSizing's own defaults) and the switch off, and saving keeps them.
         [Fact]
@@ -78,6 +90,44 @@ namespace CalsaLia.Tests.ZenreVex.Config
             {
                 ApplicationHelper.IsShuttingDown = false;
                 ConfigDbServer.I.BundledServerConnection = bundled;
+            }
+        }
+
+        // A folder added on the auto-import page is saved, and the auto import started afterwards
+        // watches it: a hand history written there is imported.
+        [Fact]
+        public void FolderAddedOnTheAutoImportPageIsWatched()
+        {
+            UseNewDatabase();
+            string folder = Directory.CreateDirectory(Path.Combine(Environment.CurrentDirectory, "hands")).FullName;
+            Workflow.RegisterInstance<IFileDialogs>(new FolderDialog(folder));
+            var page = new ConfigPage("Auto Import", () => new ConfigAutoImportViewModel(ConfigAutoImport.I));
+
+            ((ConfigAutoImportViewModel)page.ViewModel).AutoImportFolders.AddNewItemCommand.Execute(null);
+            ConfigPage.Save(new[] { page });
+
+            Assert.Equal(new[] { folder }, new ConfigAutoImport().Load().AutoImportFolders);
+            // What the program's start gives the import (DatabaseModule, LicenseModule).
+            Workflow.Get<PlayersBaseStatsRepository>().Load();
+            Workflow.Get<PlayersRepository>().Load();
+            Workflow.RegisterInstance(new AliasPsdCache(Workflow.Get<PsdCache>()));
+            Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(new MessageSenderClient("127.0.0.1", 5050, 0), SiAuto.Main,
+                new ClientPacketHeader("fp", null, null, "pc", null, null), null));
+            var worker = new AutoImportWorker();
+            var imported = new ManualResetEventSlim();
+            Action<global::ZenreVex.ParseAndProcess.Hand> onImported = x => imported.Set();
+            Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(onImported, true);
+            worker.Start();
+            try
+            {
+                File.WriteAllText(Path.Combine(folder, "hand.txt"), CalsaLia.Tests.ZenreVex.Parse.PokerStarsParserTests.CashHand);
+                Assert.True(imported.Wait(TimeSpan.FromSeconds(20)));
+            }
+            finally
+            {
+                worker.Stop();
+                Workflow.EventAggregator.GetEvent<HandAutoImported>().Unsubscribe(onImported);
+                ConfigAutoImport.I.AutoImportFolders.Clear();
             }
         }
     }
