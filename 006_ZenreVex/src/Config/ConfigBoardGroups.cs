@@ -17,13 +17,13 @@ namespace ZenreVex.Config
 		public static ConfigBoardGroups I => configBoardGroups ?? (configBoardGroups = new ConfigBoardGroups().Load());
 
 		[ProtoMember(1)]
-		public List<int> FlopGroups;
+		public List<int> FlopGroups = new List<int>();
 
 		[ProtoMember(2)]
-		public List<int> TurnGroups;
+		public List<int> TurnGroups = new List<int>();
 
 		[ProtoMember(3)]
-		public List<int> RiverGroups;
+		public List<int> RiverGroups = new List<int>();
 
 		/// <summary>
 		/// Union removes duplicates, so an id used on several streets appears once. Throws if any
