@@ -15,7 +15,7 @@ namespace CalsaLia.Tests.ZenreVex.DataView
     {
         private static Hand ImportedHand(DateTime datePlayed, params PlayerInHand[] players)
         {
-            var hand = new Hand { Room = Rooms.PokerStars, DatePlayed = datePlayed, Players = new List<PlayerInHand>(players) };
+            var hand = new Hand { Room = Rooms.PokerStars, Currency = Currencies.Dollar, DatePlayed = datePlayed, Players = new List<PlayerInHand>(players) };
             Workflow.EventAggregator.GetEvent<HandAutoImported>().Publish(hand);
             return hand;
         }
