@@ -128,6 +128,11 @@ namespace CalsaLia.Tests.ZenreVex.Config
                 worker.Stop();
                 Workflow.EventAggregator.GetEvent<HandAutoImported>().Unsubscribe(onImported);
                 ConfigAutoImport.I.AutoImportFolders.Clear();
+                // The repositories of this database are not left to the other tests.
+                Workflow.RegisterInstance<PlayersBaseStatsRepository>(null);
+                Workflow.RegisterInstance<PlayersRepository>(null);
+                Workflow.RegisterInstance<AliasPsdCache>(null);
+                AutoImportHelper.AutoImportedHands.Clear();
             }
         }
     }
