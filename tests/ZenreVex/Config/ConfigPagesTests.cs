@@ -107,6 +107,10 @@ namespace CalsaLia.Tests.ZenreVex.Config
             ConfigPage.Save(new[] { page });
 
             Assert.Equal(new[] { folder }, new ConfigAutoImport().Load().AutoImportFolders);
+            // The worker and the repositories listen on an event bus of their own, dropped after
+            // the test, so that none of them hears the other tests' events.
+            var events = Workflow.EventAggregator;
+            Workflow.EventAggregator = new Microsoft.Practices.Prism.Events.EventAggregator();
             // What the program's start gives the import (DatabaseModule, LicenseModule).
             Workflow.Get<PlayersBaseStatsRepository>().Load();
             Workflow.Get<PlayersRepository>().Load();
@@ -133,6 +137,7 @@ namespace CalsaLia.Tests.ZenreVex.Config
                 Workflow.RegisterInstance<PlayersRepository>(null);
                 Workflow.RegisterInstance<AliasPsdCache>(null);
                 AutoImportHelper.AutoImportedHands.Clear();
+                Workflow.EventAggregator = events;
             }
         }
     }
