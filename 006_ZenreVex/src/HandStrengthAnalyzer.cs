@@ -12,6 +12,33 @@ namespace ZenreVex
 	{
 		private readonly Dictionary<string, HandHsMask> againstPlayersHandHsMasks;
 
+		/// <summary>
+		/// One mask per player of the hand: the board's masks of each street it reached, and the
+		/// hand values of the player's cards on each street he saw (none for unknown cards).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public HandStrengthAnalyzer(Hand hand)
+		{
+			var board = new Board(hand.Board ?? string.Empty);
+			bool allPlayHand = !hand.IsOmaha;
+			againstPlayersHandHsMasks = new Dictionary<string, HandHsMask>();
+			foreach (PlayerInHand player in hand.Players)
+			{
+				// A player who folded saw the streets up to the one he folded on.
+				Streets? foldStreet = hand.GetAllActions().FirstOrDefault(x => x.Nickname == player.Nickname && x.Type == ActionTypes.Fold)?.Street;
+				HandValues Value(Streets street) => foldStreet == null || foldStreet.Value >= street ? GetHandValueMask(street, player, board, allPlayHand) : 0;
+				againstPlayersHandHsMasks[player.Nickname] = new HandHsMask
+				{
+					FlopHandValueMask = Value(Streets.Flop),
+					TurnHandValueMask = Value(Streets.Turn),
+					RiverHandValueMask = Value(Streets.River),
+					FlopBoardMask = BoardToMaskConverter.GetFlopMask(board),
+					TurnBoardMask = BoardToMaskConverter.GetTurnMask(board),
+					RiverBoardMask = BoardToMaskConverter.GetRiverMask(board)
+				};
+			}
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public CaseOpp CheckHandForFilter(HandStrengthProxy hsProxy, string nickname)
 		{

@@ -18,10 +18,19 @@ namespace ZenreVex.DataModel
         public SortedSet<ReportHandData> TourneysDatas;
 
         /// <summary>
-        /// LockObject is not serialized and is not created here; it must be set before any Add
-        /// method runs.
+        /// The lock the Add methods take; not serialized.
         /// </summary>
         public object LockObject;
+
+        /// <summary>
+        /// No hands yet.
+        /// </summary>
+        public PlayerReportData()
+        {
+            CashDatas = new SortedSet<ReportHandData>();
+            TourneysDatas = new SortedSet<ReportHandData>();
+            LockObject = new object();
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PlayerReportData Add(PlayerReportData reportData)

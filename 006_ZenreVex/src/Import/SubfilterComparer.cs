@@ -11,6 +11,11 @@ namespace ZenreVex.Import
 	{
 		private readonly SubfiltersCache _cache;
 
+		public SubfilterComparer(SubfiltersCache cache)
+		{
+			_cache = cache;
+		}
+
 		public int Compare(Filter x, Filter y)
 		{
 			if (x == null)

@@ -20,6 +20,35 @@ namespace ZenreVex.Import
 		/// </summary>
 		private int IndexOf(Filter filter) => _filters[filter];
 
+		/// <summary>
+		/// Every filter checked against every other (Filter.IsSubfilter); the filters must have
+		/// been prepared for it.
+		/// </summary>
+		public SubfiltersCache(IList<Filter> filters)
+		{
+			int count = filters.Count;
+			_filters = new Dictionary<Filter, int>();
+			for (int i = 0; i < count; i++)
+				_filters[filters[i]] = i;
+			_isSubFilter = new bool[count][];
+			_requiresHitCase = new bool[count][];
+			_parentFiltersCount = new int[count];
+			_childFiltersCount = new int[count];
+			for (int i = 0; i < count; i++)
+			{
+				_isSubFilter[i] = new bool[count];
+				_requiresHitCase[i] = new bool[count];
+				for (int j = 0; j < count; j++)
+				{
+					if (i == j || !filters[i].IsSubfilter(filters[j], out _requiresHitCase[i][j]))
+						continue;
+					_isSubFilter[i][j] = true;
+					_parentFiltersCount[i]++;
+					_childFiltersCount[j]++;
+				}
+			}
+		}
+
 		public bool IsSubFilter(Filter filter1, Filter filter2) => _isSubFilter[IndexOf(filter1)][IndexOf(filter2)];
 		public bool RequiresHitCase(Filter filter1, Filter filter2) => _requiresHitCase[IndexOf(filter1)][IndexOf(filter2)];
 		public bool IsSubFilter(Filter filter1, Filter filter2, out bool requiresHitCase)

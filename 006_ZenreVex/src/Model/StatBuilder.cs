@@ -23,6 +23,15 @@ namespace ZenreVex.Model
         private bool _unusedFlag;
         private bool _autoNamingSwitch;
         private bool _eachRow;
+
+        /// <summary>
+        /// A builder of a new, empty filter.
+        /// </summary>
+        public StatBuilder()
+        {
+            _filter = new Filter();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static StatBuilder Create(string name = null)
         {

@@ -107,7 +107,10 @@ namespace CalsaLia.Tests.ZenreVex.Config
             ConfigPage.Save(new[] { page });
 
             Assert.Equal(new[] { folder }, new ConfigAutoImport().Load().AutoImportFolders);
-            // What the program's start gives the import (DatabaseModule, LicenseModule).
+            // What the program's start gives the import (ModelModule's profiles and aliases, DatabaseModule, LicenseModule).
+            Workflow.RegisterInstance(new Repository<global::ZenreVex.Model.HudProfile>(new SaveLoadObjectJson(), folder, ".hud", folder));
+            Workflow.RegisterInstance(new Repository<global::ZenreVex.Model.PopupProfile>(new SaveLoadObjectJson(), folder, ".popup", folder));
+            Workflow.RegisterInstance(new Repository<global::ZenreVex.Model.PlayerAlias>(new SaveLoadObjectJson(), folder, ".alias", folder));
             Workflow.Get<PlayersBaseStatsRepository>().Load();
             Workflow.Get<PlayersRepository>().Load();
             Workflow.RegisterInstance(new AliasPsdCache(Workflow.Get<PsdCache>()));
