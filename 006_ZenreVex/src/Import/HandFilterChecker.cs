@@ -342,7 +342,7 @@ namespace ZenreVex.Import
 			{
 				if (index == streets.Count)
 				{
-					// A filter without player's actions: the player has it when the hand has it.
+					// A filter without actions: the player has it when the hand meets its streets.
 					Opp = Case = true;
 					return;
 				}

@@ -220,6 +220,11 @@ Board [Qc 8h 3s 2d Jc]"
                 Assert.Equal(3, observer.HandsProcessed);
                 Assert.Equal(2, observer.StatOpps);
 
+                // The filter editor's test finds the same, hand by hand.
+                var test = global::ZenreVex.FilterEditor.TestFilterSevice.Run(_cbet);
+                Assert.Equal((3, 2), (test.HandsCount, test.Cases));
+                Assert.Equal(new[] { "+ #240000000001 Hero (Bet)", "  #240000000002 Carl (Check)", "+ #240000000003 Bob (Bet)" }, test.Hits.Select(x => x.ToString()));
+
                 UnbuiltHandsProvider.ClearAllStatistics();
                 Assert.Equal(0, "SELECT count(*) FROM player_pdi".ExecuteInt());
                 Assert.Null(Statistics("Hero"));
