@@ -111,7 +111,10 @@ namespace CalsaLia.Tests.ZenreVex.Config
             // the test, so that none of them hears the other tests' events.
             var events = Workflow.EventAggregator;
             Workflow.EventAggregator = new Microsoft.Practices.Prism.Events.EventAggregator();
-            // What the program's start gives the import (DatabaseModule, LicenseModule).
+            // What the program's start gives the import (ModelModule's profiles and aliases, DatabaseModule, LicenseModule).
+            Workflow.RegisterInstance(new Repository<global::ZenreVex.Model.HudProfile>(new SaveLoadObjectJson(), folder, ".hud", folder));
+            Workflow.RegisterInstance(new Repository<global::ZenreVex.Model.PopupProfile>(new SaveLoadObjectJson(), folder, ".popup", folder));
+            Workflow.RegisterInstance(new Repository<global::ZenreVex.Model.PlayerAlias>(new SaveLoadObjectJson(), folder, ".alias", folder));
             Workflow.Get<PlayersBaseStatsRepository>().Load();
             Workflow.Get<PlayersRepository>().Load();
             Workflow.RegisterInstance(new AliasPsdCache(Workflow.Get<PsdCache>()));
@@ -136,6 +139,9 @@ namespace CalsaLia.Tests.ZenreVex.Config
                 Workflow.RegisterInstance<PlayersBaseStatsRepository>(null);
                 Workflow.RegisterInstance<PlayersRepository>(null);
                 Workflow.RegisterInstance<AliasPsdCache>(null);
+                Workflow.RegisterInstance<Repository<global::ZenreVex.Model.HudProfile>>(null);
+                Workflow.RegisterInstance<Repository<global::ZenreVex.Model.PopupProfile>>(null);
+                Workflow.RegisterInstance<Repository<global::ZenreVex.Model.PlayerAlias>>(null);
                 AutoImportHelper.AutoImportedHands.Clear();
                 Workflow.EventAggregator = events;
             }
