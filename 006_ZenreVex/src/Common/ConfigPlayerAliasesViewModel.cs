@@ -72,7 +72,7 @@ namespace ZenreVex.Common {
                 foreach (var item in Aliases) {
                     if (_repository.Contains(item.Model.Id)) {
                         if (item.IsChanged) {
-                            _repository.SaveObject(item.GetModel());
+                            item.GetModel().SaveEntity();
                         }
                     }
                     else {
@@ -94,7 +94,7 @@ namespace ZenreVex.Common {
                 //Updates
                 foreach (var item in Aliases) {
                     if (item.IsChanged) {
-                        _repository.SaveObject(item.GetModel());
+                        item.GetModel().SaveEntity();
                     }
                 }
             }

@@ -16,9 +16,9 @@ namespace ZenreVex.Common {
             get { return _instance ?? (_instance = new ConfigPlayerDialog().Load()); }
         }
 
-        [ProtoMember(1)] public List<NicknameRoom> LastSelectedPlayers;
+        [ProtoMember(1)] public List<NicknameRoom> LastSelectedPlayers = new List<NicknameRoom>();
 
-        [ProtoMember(2)] public List<int> LastSelectedAliasIds;
+        [ProtoMember(2)] public List<int> LastSelectedAliasIds = new List<int>();
 
         /// <summary>
         /// Ids whose entity no longer resolves are dropped, so this can yield fewer items than

@@ -131,7 +131,8 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
-        /// Removes the entity and moves its file, if saved, to the bin directory.
+        /// Removes the entity, moves its file, if saved, to the bin directory and tells subscribers
+        /// it was deleted.
         /// </summary>
         public void RemoveAndDeleteObject(T obj)
         {
@@ -148,6 +149,8 @@ namespace ZenreVex.Common
                 File.Delete(binPath);
                 File.Move(path, binPath);
             }
+
+            Workflow.EventAggregator.GetEvent<MultiEntityDeleted<T>>().Publish(obj);
         }
 
         /// <summary>

@@ -20,6 +20,7 @@ namespace ZenreVex.FilterEditor
             Workflow.EventAggregator.GetEvent<ActionInFilterUnselected>().Subscribe(OnActionSelected);
             Workflow.EventAggregator.GetEvent<ActionAdded>().Subscribe(OnActionAdded);
             Workflow.EventAggregator.GetEvent<ActionRemoved>().Subscribe(OnActionRemoved);
+            Workflow.EventAggregator.GetEvent<ActionRowRemoved>().Subscribe(OnActionAdded);
             if (setModel)
                 SetModel(model);
         }

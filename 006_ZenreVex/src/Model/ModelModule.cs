@@ -29,6 +29,8 @@ namespace ZenreVex.Model
             RegisterRepository<Template<BorderOptions>>();
             RegisterRepository<Template<FontOptions>>();
             RegisterRepository<Template<CellBackground>>();
+            // Filter.ShortId, which the statistics are stored under, reads the short ids through it.
+            Workflow.RegisterInstance(new FilterIdRepository());
         }
 
         private static void RegisterRepository<T>() where T : MultiEntity
