@@ -809,9 +809,9 @@ namespace ZenreVex.ParseAndProcess
                 List<PlayerInHand> allinPlayers = curPlayerDataDict.Values.Select(x => x.Player).ToList();
                 foreach (PlayerInHand player in allinPlayers)
                 {
-                    // The uncalled part of a bet is what exceeds the largest investment of any
-                    // other player. For example, investments of 100 and 60 return 40.
-                    player.UncalledBet = Math.Max(0, (GetTotalBetInHand(player) - Players.Where(x => x != player).Max(x => x.InvestmentInHand))).RoundDeviation();
+                    // The uncalled part of a bet is what exceeds the largest bet of any other
+                    // player. For example, bets of 100 and 60 return 40.
+                    player.UncalledBet = Math.Max(0, (GetTotalBetInHand(player) - Players.Where(x => x != player).Max(GetTotalBetInHand))).RoundDeviation();
                     player.ReturnedBet = player.UncalledBet;
                     if (player.UncalledBet.IsAlmostZero())
                         continue;
@@ -1122,10 +1122,10 @@ namespace ZenreVex.ParseAndProcess
                             var postedBlindsOutOfQueue = Players.Sum(x => x.PostedBigBlindOutOfQueue ? BBAmount : x.PostedSmallBlindOutOfQueue ? SBAmount : 0);
                             foreach (PlayerInHand player in playersForSd)
                             {
-                                // Each player's maximum winnable pot is the sum of every
-                                // investment limited to their own, less dead out-of-queue blinds
-                                // and their rake share.
-                                double potSize = Players.Sum(p => Math.Min(player.InvestmentInHand, p.InvestmentInHand)).RoundDeviation() - postedBlindsOutOfQueue;
+                                // Each player's maximum winnable pot is the sum of every bet
+                                // limited to their own, with the antes posted for the table, less
+                                // dead out-of-queue blinds and their rake share.
+                                double potSize = Players.Sum(p => Math.Min(GetTotalBetInHand(player), GetTotalBetInHand(p)) + AntePostedForTable(p)).RoundDeviation() - postedBlindsOutOfQueue;
                                 if (HasRake)
                                 {
                                     double p = (Rake * potSize / FinalPotSize).RoundDeviation();

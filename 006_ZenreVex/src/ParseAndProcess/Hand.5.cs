@@ -115,13 +115,27 @@ namespace ZenreVex.ParseAndProcess
         }
 
         /// <summary>
-        /// Fills the blinds and ante the player posted, limited by the stack.
+        /// Fills the blinds and ante the player posted, limited by the stack: the hand's ante, or
+        /// what the history says he posted where one player posts it for the table (a big blind
+        /// ante).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void GetInvestmentInHand(PlayerInHand player) => player.FillBlinds(SBAmount, BBAmount, Ante);
+        private void GetInvestmentInHand(PlayerInHand player) => player.FillBlinds(SBAmount, BBAmount, ParseResult?.GetPlayerData(player.Nickname)?.PostedAnte ?? Ante);
 
+        /// <summary>
+        /// What the player bet in the hand, blinds and antes with it, less an ante he posted for
+        /// the table (a big blind ante): that is dead money in the main pot, which matches no
+        /// one's bet.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private double GetTotalBetInHand(PlayerInHand player) => player.InvestmentInHand;
+        private double GetTotalBetInHand(PlayerInHand player) => player.InvestmentInHand - AntePostedForTable(player);
+
+        /// <summary>
+        /// The ante the player posted for the table (a big blind ante); 0 where each player posts
+        /// his own.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private double AntePostedForTable(PlayerInHand player) => ParseResult?.GetPlayerData(player.Nickname)?.PostedAnte == null ? 0 : player.PostedAnteAmount;
 
         /// <summary>
         /// What the player must add to match the biggest bet on the street; 0 when nobody bet more.

@@ -30,6 +30,12 @@ namespace ZenreVex.ParseAndProcess
 
         public bool PostedStraddle { get; set; }
 
+        /// <summary>
+        /// The ante the player posted in a hand where one player posts it for the table (a big
+        /// blind ante), 0 for the others; null where each player posts the hand's ante.
+        /// </summary>
+        public double? PostedAnte { get; set; }
+
         public double? ReturnedBet { get; set; }
 
         public double? PotWonAtSd { get; set; }

@@ -152,6 +152,48 @@ Seat 7: Hero (big blind) showed [9c 9d] and won (2700) with a pair of Nines";
             Assert.Equal(0, hand.Rake);
         }
 
+        // The big blind posts the ante for the table: he alone puts it in, and it is dead money
+        // in the main pot, matching no one's bet.
+        [Fact]
+        public void BigBlindAnteIsInvestedByTheBigBlindAloneAndGoesToTheMainPot()
+        {
+            Hand hand = Hand.FromHandHistory(@"PokerStars Hand #231000000003: Tournament #3100000001, $4.40+$0.50+$0.10 USD Hold'em No Limit - Level V (50/100) - 2021/12/01 18:05:00 ET
+Table '3100000001 7' 9-max Seat #3 is the button
+Seat 1: Eve (2500 in chips)
+Seat 3: Finn (4210 in chips)
+Seat 4: Gus (1190 in chips)
+Seat 7: Hero (3600 in chips)
+Hero: posts the ante 100
+Gus: posts small blind 50
+Hero: posts big blind 100
+*** HOLE CARDS ***
+Dealt to Hero [9c 8c]
+Eve: raises 200 to 300
+Finn: folds
+Gus: raises 890 to 1190 and is all-in
+Hero: raises 2310 to 3500 and is all-in
+Eve: folds
+Uncalled bet (2310) returned to Hero
+*** FLOP *** [As Kc 2h]
+*** TURN *** [As Kc 2h] [3d]
+*** RIVER *** [As Kc 2h 3d] [4s]
+*** SHOW DOWN ***
+Hero: shows [9c 8c] (high card Ace)
+Gus: shows [Ah Qd] (a pair of Aces)
+Gus collected 2780 from pot
+*** SUMMARY ***
+Total pot 2780 | Rake 0
+Board [As Kc 2h 3d 4s]
+Seat 4: Gus (small blind) showed [Ah Qd] and won (2780) with a pair of Aces
+Seat 7: Hero (big blind) showed [9c 8c] and lost with high card Ace");
+
+            Assert.Equal((100.0, 100.0, 0.0), (hand.Ante, hand.FindPlayer("Hero").PostedAnteAmount, hand.FindPlayer("Finn").PostedAnteAmount));
+            Assert.Equal(2310, hand.FindPlayer("Hero").UncalledBet, 6);
+            Assert.Equal((1590.0, -1290.0, -300.0, 0.0), (hand.FindPlayer("Gus").AmountWonInHand, hand.FindPlayer("Hero").AmountWonInHand,
+                hand.FindPlayer("Eve").AmountWonInHand, hand.FindPlayer("Finn").AmountWonInHand));
+            Assert.Equal(2780, hand.FindPlayer("Gus").MaxPotToWin, 6);
+        }
+
         [Fact]
         public void OmahaHandWithStraddleBlindsOutOfQueueAndTwoRunsIsRead()
         {

@@ -72,5 +72,46 @@ Game ended at: 2022/3/5 14:08:01";
             Assert.Equal((21.25, -22.0, -0.25), (hand.FindPlayer("Hero").AmountWonInHand, hand.FindPlayer("Kim").AmountWonInHand, hand.FindPlayer("Max").AmountWonInHand));
             Assert.Equal(1, hand.Rake, 6);
         }
+
+        // A tournament's name holds its buy-in and fee; the hand says nothing of places, which
+        // Hand.Process gives from the stacks, the prizes from the buy-in.
+        [Fact]
+        public void TournamentHandReadsTheBuyInFromTheNameAndPlacesTheBustedPlayer()
+        {
+            Hand hand = Hand.FromHandHistory(@"Game started at: 2022/3/5 15:20:00
+Game ID: 812345700 100/200 $5 + $0.50 Sit & Go (23456789), Table 1 (Hold'em) 6-max
+Seat 2 is the button
+Seat 2: Hero (6500).
+Seat 5: Kim (2500).
+Player Hero ante (20)
+Player Kim ante (20)
+Player Hero has small blind (100)
+Player Kim has big blind (200)
+Player Hero received card: [As]
+Player Hero received card: [Ad]
+Player Kim received a card.
+Player Kim received a card.
+Player Hero raises (400)
+Player Kim allin (2280)
+Player Hero calls (1980)
+*** FLOP ***: [Ts 7h 2c]
+*** TURN ***: [Ts 7h 2c] [Qd]
+*** RIVER ***: [Ts 7h 2c Qd] [3s]
+------ Summary ------
+Pot: 5000. Rake 0
+Board: [Ts 7h 2c Qd 3s]
+*Player Hero shows: One pair of As [As Ad]. Bets: 2500. Collects: 5000. Wins: 2500.
+Player Kim shows: High card K [Kh Qc]. Bets: 2500. Collects: 0. Loses: 2500.
+Game ended at: 2022/3/5 15:20:40");
+
+            Assert.True(hand.IsTourney);
+            Assert.Equal((23456789L, 5.0, 0.5, Currencies.Dollar, "Sit & Go", 1, 20.0),
+                (hand.TournamentInfo.TournamentId, hand.TournamentInfo.BuyIn, hand.TournamentInfo.Rake, hand.TournamentInfo.Currency,
+                    hand.TournamentInfo.UniqueTournamentName, hand.TableNumber, hand.Ante));
+            Assert.Equal(new[] { "Hero Raise 500", "Kim Raise 2480", "Hero Call 1980" },
+                hand.GetActionsOnStreet(Streets.Preflop).Select(x => $"{x.Nickname} {x.Type} {x.Amount}"));
+            Assert.Equal((2, 10.5, true), (hand.FindPlayer("Kim").TournamentInfo.Place, hand.FindPlayer("Kim").TournamentInfo.Prize, hand.FindPlayer("Kim").TournamentInfo.LeftTournament));
+            Assert.Equal((1, 19.5), (hand.FindPlayer("Hero").TournamentInfo.Place, hand.FindPlayer("Hero").TournamentInfo.Prize));
+        }
     }
 }

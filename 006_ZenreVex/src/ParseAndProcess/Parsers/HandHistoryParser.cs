@@ -49,6 +49,7 @@ namespace ZenreVex.ParseAndProcess
                 throw new InvalidHandDataException("The hand history is empty");
 
             ParseHand(new StrokesReader(lines, result), result);
+            FillAntesPosted(result);
 
             if (result.PlayersParseData.Count < 2)
                 throw new InvalidHandDataException($"Hand #{result.GameNumber} has {result.PlayersParseData.Count} players");
@@ -131,11 +132,26 @@ namespace ZenreVex.ParseAndProcess
         }
 
         /// <summary>
-        /// The ante: the full one is the biggest posted (a short stack posts less).
+        /// The ante the player posted: the full one is the biggest posted (a short stack posts
+        /// less).
         /// </summary>
-        protected static void PostAnte(HandParseResult result, double amount)
+        protected static void PostAnte(HandParseResult result, PlayerParsedData player, double amount)
         {
             result.Ante = Math.Max(result.Ante ?? 0, amount);
+            player.PostedAnte = amount;
+        }
+
+        /// <summary>
+        /// When one player alone posted the ante, it is a big blind ante, posted for the table:
+        /// the others post none (PostedAnte 0). When each player posts his own,
+        /// PostedAnte is left null: Hand.Process gives each the hand's ante, as far as his stack
+        /// goes.
+        /// </summary>
+        private static void FillAntesPosted(HandParseResult result)
+        {
+            bool isBigBlindAnte = result.PlayersParseData.Count(x => x.PostedAnte != null) == 1;
+            foreach (PlayerParsedData player in result.PlayersParseData)
+                player.PostedAnte = isBigBlindAnte ? player.PostedAnte ?? 0 : (double?)null;
         }
 
         protected static void PostStraddle(HandParseResult result, PlayerParsedData player, double amount)

@@ -154,7 +154,7 @@ namespace ZenreVex.ParseAndProcess
                         player.IsSittingOut = true;
                         break;
                     case 15:
-                        PostAnte(result, sum);
+                        PostAnte(result, player, sum);
                         break;
                 }
             }

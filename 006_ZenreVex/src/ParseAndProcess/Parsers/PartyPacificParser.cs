@@ -142,7 +142,7 @@ namespace ZenreVex.ParseAndProcess
                 else if (rest.StartsWith("posts small blind") || rest.StartsWith("posts big blind"))
                     PostBlind(result, player, rest.StartsWith("posts big blind"));
                 else if (rest.StartsWith("posts ante"))
-                    PostAnte(result, posted);
+                    PostAnte(result, player, posted);
                 return;
             }
 

@@ -231,7 +231,7 @@ namespace ZenreVex.ParseAndProcess
                 else if (post.StartsWith("small blind") || post.StartsWith("big blind"))
                     PostBlind(result, player, post.StartsWith("big blind"));
                 else if (post.StartsWith("the ante"))
-                    PostAnte(result, posted);
+                    PostAnte(result, player, posted);
                 else if (post.StartsWith("straddle"))
                     PostStraddle(result, player, posted);
                 return;

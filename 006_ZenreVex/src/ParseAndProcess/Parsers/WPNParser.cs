@@ -96,7 +96,8 @@ namespace ZenreVex.ParseAndProcess
 
         /// <summary>
         /// "812345678 0.25/0.50 Avon (Hold'em) 6-max"; a tournament's table is
-        /// "Name (tournament id), Table N".
+        /// "Name (tournament id), Table N", the name holding the buy-in
+        /// ("812345678 10/20 $5 + $0.50 Sit &amp; Go (12345678), Table 1 (Hold'em) 6-max").
         /// </summary>
         private static void ReadGame(StringReader game, HandParseResult result)
         {
@@ -120,9 +121,30 @@ namespace ZenreVex.ParseAndProcess
             {
                 new StringReader(table, result).SkipTo(table.LastIndexOf('(', tableNumber)).ReadTournamentId()
                     .SkipTo(tableNumber).ReadTableNumber();
-                result.TournamentInfo.UniqueTournamentName = table.Substring(0, table.LastIndexOf('(', tableNumber)).Trim();
+                result.TournamentInfo.UniqueTournamentName = ReadBuyIn(table.Substring(0, table.LastIndexOf('(', tableNumber)).Trim(), result.TournamentInfo);
             }
             result.TableName = table;
+        }
+
+        /// <summary>
+        /// The buy-in a tournament's name holds, the first amount with its currency sign and the
+        /// fee after a '+' ("$5 + $0.50 Sit &amp; Go", "$2.20 Turbo"); an amount that a guarantee
+        /// names ("$1K GTD", "$1,000 Guaranteed") is none, and a freeroll's name has none. Gives
+        /// back the name without the buy-in.
+        /// </summary>
+        private static string ReadBuyIn(string name, TournamentInfoParsed info)
+        {
+            string[] words = name.Replace(" + ", "+").Split(' ');
+            for (int index = 0; index < words.Length; index++)
+            {
+                string[] parts = words[index].Split('+');
+                bool isAmount = parts.All(x => x.Length > 1 && RoomTextHelper.ReadCurrency(x.Substring(0, 1)) != null && x.Skip(1).All(c => char.IsDigit(c) || c == '.' || c == ','));
+                if (!isAmount || (index + 1 < words.Length && words[index + 1].StartsWith("G", StringComparison.OrdinalIgnoreCase)))
+                    continue;
+                RoomTextHelper.ReadBuyIn(parts, info, x => double.Parse(x.Substring(1).Replace(",", ""), CultureInfo.InvariantCulture));
+                return string.Join(" ", words.Where((x, i) => i != index));
+            }
+            return name;
         }
 
         /// <summary>
@@ -142,7 +164,7 @@ namespace ZenreVex.ParseAndProcess
                     player.PostedBigBlindOutOfQueue = true;
             }
             else if (rest.StartsWith(" ante "))
-                PostAnte(result, line.ReadDouble());
+                PostAnte(result, player, line.ReadDouble());
             else if (rest.StartsWith(" straddle "))
                 PostStraddle(result, player, line.ReadDouble());
             else if (rest.StartsWith(" allin "))

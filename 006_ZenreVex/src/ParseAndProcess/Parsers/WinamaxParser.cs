@@ -168,7 +168,7 @@ namespace ZenreVex.ParseAndProcess
                 if (rest.StartsWith("posts small blind") || rest.StartsWith("posts big blind"))
                     PostBlind(result, player, rest.StartsWith("posts big blind"));
                 else if (rest.StartsWith("posts ante"))
-                    PostAnte(result, posted);
+                    PostAnte(result, player, posted);
                 else if (rest.StartsWith("posts straddle"))
                     PostStraddle(result, player, posted);
                 return;
