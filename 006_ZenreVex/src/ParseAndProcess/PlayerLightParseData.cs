@@ -37,12 +37,28 @@ namespace ZenreVex.ParseAndProcess
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static PlayerLightParseData FromParsedData(PlayerParsedData player, HandParseResult hand)
         {
-            var preflopActions = hand.StreetsParseData
-                .Where(x => x.Street == Streets.Preflop)
-                .SelectMany(x => x.Actions)
-                .Select(x => (x.Nickname, x.Type));
+            return FromPreflopActions(player.Nickname, PreflopActions(hand));
+        }
 
-            return FromPreflopActions(player.Nickname, preflopActions);
+        /// <summary>
+        /// The preflop actions of a parsed hand; an all-in the room writes without its type (WPN,
+        /// 888poker, PartyPoker, iPoker) is, as Hand.Process takes it, a raise when it goes past the
+        /// biggest bet and a call when not. Its amount is what it adds, as are the raises of the
+        /// rooms whose raises Process turns into totals; the other rooms' raises are totals.
+        /// </summary>
+        private static IEnumerable<(string Nickname, ActionTypes? Type)> PreflopActions(HandParseResult hand)
+        {
+            bool raiseAdds = hand.HhFormatRoom == Rooms.PartyPoker || hand.HhFormatRoom == Rooms.Pacific || hand.HhFormatRoom == Rooms.WinningPokerNetwork;
+            var bets = hand.PlayersParseData.ToDictionary(x => x.Nickname, x => (x.PostedBigBlind == true || x.PostedBigBlindOutOfQueue == true ? hand.BBAmount ?? 0
+                : x.PostedSmallBlind == true ? hand.SBAmount ?? 0 : 0) + (x.PostedStraddle ? hand.Straddle ?? 0 : 0));
+            foreach (ActionParsedData action in hand.StreetsParseData.Where(x => x.Street == Streets.Preflop).SelectMany(x => x.Actions))
+            {
+                double bet = bets[action.Nickname], amount = action.Amount ?? 0;
+                ActionTypes? type = action.Type ?? (action.IsAllin != true ? (ActionTypes?)null
+                    : bet + amount > bets.Values.Max() + 0.001 ? ActionTypes.Raise : ActionTypes.Call);
+                bets[action.Nickname] = action.Type == ActionTypes.Raise && !raiseAdds ? amount : bet + amount;
+                yield return (action.Nickname, type);
+            }
         }
 
         private static PlayerLightParseData FromPreflopActions(string nickname, IEnumerable<(string Nickname, ActionTypes? Type)> preflopActions)

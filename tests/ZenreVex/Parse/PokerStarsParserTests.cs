@@ -250,36 +250,37 @@ Seat 3: Cc (big blind) showed [As Ad 3c 3s] and won ($12.30)");
             Assert.Equal(1, hand.Rake, 6);
         }
 
-        // A limit game's header gives the small and big bets; the big blind is the small bet.
+        // A limit game's header gives the small and big bets; the big blind is the small bet,
+        // the small blind the structure's (10 at 15/30).
         [Fact]
         public void LimitHandTakesItsBlindsFromTheBets()
         {
-            Hand hand = Hand.FromHandHistory(@"PokerStars Hand #240000000002:  Hold'em Limit ($0.10/$0.20 USD) - 2021/01/14 20:15:30 ET
+            Hand hand = Hand.FromHandHistory(@"PokerStars Hand #240000000002:  Hold'em Limit ($15/$30 USD) - 2021/01/14 20:15:30 ET
 Table 'Lim' 9-max Seat #1 is the button
-Seat 1: Aa ($5 in chips)
-Seat 2: Bb ($5 in chips)
-Seat 3: Cc ($5 in chips)
-Bb: posts small blind $0.05
-Cc: posts big blind $0.10
+Seat 1: Aa ($500 in chips)
+Seat 2: Bb ($500 in chips)
+Seat 3: Cc ($500 in chips)
+Bb: posts small blind $10
+Cc: posts big blind $15
 *** HOLE CARDS ***
-Aa: raises $0.10 to $0.20
+Aa: raises $15 to $30
 Bb: folds
-Cc: calls $0.10
+Cc: calls $15
 *** FLOP *** [2c 3d 4h]
 Cc: checks
-Aa: bets $0.10
+Aa: bets $15
 Cc: folds
-Uncalled bet ($0.10) returned to Aa
-Aa collected $0.45 from pot
+Uncalled bet ($15) returned to Aa
+Aa collected $70 from pot
 Aa: doesn't show hand
 *** SUMMARY ***
-Total pot $0.45 | Rake $0
+Total pot $70 | Rake $0
 Board [2c 3d 4h]
-Seat 1: Aa (button) collected ($0.45)");
+Seat 1: Aa (button) collected ($70)");
 
             Assert.True(hand.IsLimit);
-            Assert.Equal((0.05, 0.1, (double?)0.2), (hand.SBAmount, hand.BBAmount, hand.BigBetAmount));
-            Assert.Equal(0.25, hand.FindPlayer("Aa").AmountWonInHand, 6);
+            Assert.Equal((10.0, 15.0, (double?)30), (hand.SBAmount, hand.BBAmount, hand.BigBetAmount));
+            Assert.Equal((40.0, -10.0), (hand.FindPlayer("Aa").AmountWonInHand, hand.FindPlayer("Bb").AmountWonInHand));
         }
     }
 }

@@ -48,6 +48,32 @@ Player Lou does not show cards.Bets: 0. Collects: 0. Wins: 0.
 Player Max does not show cards.Bets: 0.25. Collects: 0. Loses: 0.25.
 Game ended at: 2022/3/5 14:08:01";
 
+        public const string TournamentHand = @"Game started at: 2022/3/5 15:20:00
+Game ID: 812345700 100/200 $5 + $0.50 Sit & Go (23456789), Table 1 (Hold'em) 6-max
+Seat 2 is the button
+Seat 2: Hero (6500).
+Seat 5: Kim (2500).
+Player Hero ante (20)
+Player Kim ante (20)
+Player Hero has small blind (100)
+Player Kim has big blind (200)
+Player Hero received card: [As]
+Player Hero received card: [Ad]
+Player Kim received a card.
+Player Kim received a card.
+Player Hero raises (400)
+Player Kim allin (2280)
+Player Hero calls (1980)
+*** FLOP ***: [Ts 7h 2c]
+*** TURN ***: [Ts 7h 2c] [Qd]
+*** RIVER ***: [Ts 7h 2c Qd] [3s]
+------ Summary ------
+Pot: 5000. Rake 0
+Board: [Ts 7h 2c Qd 3s]
+*Player Hero shows: One pair of As [As Ad]. Bets: 2500. Collects: 5000. Wins: 2500.
+Player Kim shows: High card K [Kh Qc]. Bets: 2500. Collects: 0. Loses: 2500.
+Game ended at: 2022/3/5 15:20:40";
+
         [Fact]
         public void CashHandGetsTotalsTypesPotsAndRake()
         {
@@ -78,31 +104,7 @@ Game ended at: 2022/3/5 14:08:01";
         [Fact]
         public void TournamentHandReadsTheBuyInFromTheNameAndPlacesTheBustedPlayer()
         {
-            Hand hand = Hand.FromHandHistory(@"Game started at: 2022/3/5 15:20:00
-Game ID: 812345700 100/200 $5 + $0.50 Sit & Go (23456789), Table 1 (Hold'em) 6-max
-Seat 2 is the button
-Seat 2: Hero (6500).
-Seat 5: Kim (2500).
-Player Hero ante (20)
-Player Kim ante (20)
-Player Hero has small blind (100)
-Player Kim has big blind (200)
-Player Hero received card: [As]
-Player Hero received card: [Ad]
-Player Kim received a card.
-Player Kim received a card.
-Player Hero raises (400)
-Player Kim allin (2280)
-Player Hero calls (1980)
-*** FLOP ***: [Ts 7h 2c]
-*** TURN ***: [Ts 7h 2c] [Qd]
-*** RIVER ***: [Ts 7h 2c Qd] [3s]
------- Summary ------
-Pot: 5000. Rake 0
-Board: [Ts 7h 2c Qd 3s]
-*Player Hero shows: One pair of As [As Ad]. Bets: 2500. Collects: 5000. Wins: 2500.
-Player Kim shows: High card K [Kh Qc]. Bets: 2500. Collects: 0. Loses: 2500.
-Game ended at: 2022/3/5 15:20:40");
+            Hand hand = Hand.FromHandHistory(TournamentHand);
 
             Assert.True(hand.IsTourney);
             Assert.Equal((23456789L, 5.0, 0.5, Currencies.Dollar, "Sit & Go", 1, 20.0),
@@ -112,6 +114,16 @@ Game ended at: 2022/3/5 15:20:40");
                 hand.GetActionsOnStreet(Streets.Preflop).Select(x => $"{x.Nickname} {x.Type} {x.Amount}"));
             Assert.Equal((2, 10.5, true), (hand.FindPlayer("Kim").TournamentInfo.Place, hand.FindPlayer("Kim").TournamentInfo.Prize, hand.FindPlayer("Kim").TournamentInfo.LeftTournament));
             Assert.Equal((1, 19.5), (hand.FindPlayer("Hero").TournamentInfo.Place, hand.FindPlayer("Hero").TournamentInfo.Prize));
+        }
+
+        // The light import counts an all-in that WPN writes without its type as what it is: Kim's
+        // shove over Hero's raise is a raise before the flop.
+        [Fact]
+        public void LightParseTakesAnUntypedAllinOverTheBiggestBetForARaise()
+        {
+            HandLightParseResult hand = ParseLightHelper.ParseLight(new System.Text.StringBuilder(TournamentHand));
+
+            Assert.Equal((true, true, false), (hand.GetPlayerData("Kim").DidVpip, hand.GetPlayerData("Kim").DidPfr, hand.GetPlayerData("Kim").LimpOpp));
         }
     }
 }

@@ -37,9 +37,9 @@ namespace ZenreVex.ParseAndProcess.Fluent
             }
             else
             {
-                // Any other stake falls back to half the small bet, e.g. a small bet of 2 gives a
-                // small blind of 1.
-                blinds.SbAmount = (smallBet / 2).RoundDeviation();
+                // Any other stake is SmallBlindHelper's: a small bet of 15 gives a small blind of
+                // 10, other ones half the small bet, e.g. a small bet of 2 gives 1.
+                blinds.SbAmount = SmallBlindHelper.GetLimitSmallBlind(smallBet, Poker.Rooms.Unrecognized).RoundDeviation();
             }
 
             return blinds;

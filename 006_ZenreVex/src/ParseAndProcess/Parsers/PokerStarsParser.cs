@@ -109,17 +109,7 @@ namespace ZenreVex.ParseAndProcess
         {
             reader.ReadTournamentId();
             string[] parts = reader.SkipAfter(',').ReadToEnd()?.Trim().Split(' ')[0].Split('+') ?? new string[0];
-            var amounts = parts.Select(x => new StringReader(x)).Where(x => x.Stroke.Any(char.IsDigit)).ToList();
-            if (amounts.Count == 0)
-                return;
-
-            TournamentInfoParsed info = result.TournamentInfo;
-            info.Currency = ReadCurrencyOfAmount(amounts[0]);
-            List<double> values = amounts.Select(x => x.ReadDouble()).ToList();
-            info.Rake = values.Count > 1 ? values.Last() : 0;
-            info.BuyIn = values.Take(Math.Max(1, values.Count - 1)).Sum().RoundDeviation();
-            if (values.Count > 2)
-                info.Bounty = values[1];
+            RoomTextHelper.ReadBuyIn(parts, result.TournamentInfo, x => new StringReader(x).ReadDouble());
         }
 
         /// <summary>
