@@ -143,9 +143,8 @@ namespace ZenreVex.ParseAndProcess
 
         /// <summary>
         /// When one player alone posted the ante, it is a big blind ante, posted for the table:
-        /// the others post none (PostedAnte 0). When each player posts his own,
-        /// PostedAnte is left null: Hand.Process gives each the hand's ante, as far as his stack
-        /// goes.
+        /// the others post none (PostedAnte 0). When each player posts his own, PostedAnte is left
+        /// null: Hand.Process gives each the hand's ante, as far as his stack goes.
         /// </summary>
         private static void FillAntesPosted(HandParseResult result)
         {
