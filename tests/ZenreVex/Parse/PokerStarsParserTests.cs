@@ -152,6 +152,48 @@ Seat 7: Hero (big blind) showed [9c 9d] and won (2700) with a pair of Nines";
             Assert.Equal(0, hand.Rake);
         }
 
+        // The big blind posts the ante for the table: he alone puts it in, and it is dead money
+        // in the main pot, matching no one's bet.
+        [Fact]
+        public void BigBlindAnteIsInvestedByTheBigBlindAloneAndGoesToTheMainPot()
+        {
+            Hand hand = Hand.FromHandHistory(@"PokerStars Hand #231000000003: Tournament #3100000001, $4.40+$0.50+$0.10 USD Hold'em No Limit - Level V (50/100) - 2021/12/01 18:05:00 ET
+Table '3100000001 7' 9-max Seat #3 is the button
+Seat 1: Eve (2500 in chips)
+Seat 3: Finn (4210 in chips)
+Seat 4: Gus (1190 in chips)
+Seat 7: Hero (3600 in chips)
+Hero: posts the ante 100
+Gus: posts small blind 50
+Hero: posts big blind 100
+*** HOLE CARDS ***
+Dealt to Hero [9c 8c]
+Eve: raises 200 to 300
+Finn: folds
+Gus: raises 890 to 1190 and is all-in
+Hero: raises 2310 to 3500 and is all-in
+Eve: folds
+Uncalled bet (2310) returned to Hero
+*** FLOP *** [As Kc 2h]
+*** TURN *** [As Kc 2h] [3d]
+*** RIVER *** [As Kc 2h 3d] [4s]
+*** SHOW DOWN ***
+Hero: shows [9c 8c] (high card Ace)
+Gus: shows [Ah Qd] (a pair of Aces)
+Gus collected 2780 from pot
+*** SUMMARY ***
+Total pot 2780 | Rake 0
+Board [As Kc 2h 3d 4s]
+Seat 4: Gus (small blind) showed [Ah Qd] and won (2780) with a pair of Aces
+Seat 7: Hero (big blind) showed [9c 8c] and lost with high card Ace");
+
+            Assert.Equal((100.0, 100.0, 0.0), (hand.Ante, hand.FindPlayer("Hero").PostedAnteAmount, hand.FindPlayer("Finn").PostedAnteAmount));
+            Assert.Equal(2310, hand.FindPlayer("Hero").UncalledBet, 6);
+            Assert.Equal((1590.0, -1290.0, -300.0, 0.0), (hand.FindPlayer("Gus").AmountWonInHand, hand.FindPlayer("Hero").AmountWonInHand,
+                hand.FindPlayer("Eve").AmountWonInHand, hand.FindPlayer("Finn").AmountWonInHand));
+            Assert.Equal(2780, hand.FindPlayer("Gus").MaxPotToWin, 6);
+        }
+
         [Fact]
         public void OmahaHandWithStraddleBlindsOutOfQueueAndTwoRunsIsRead()
         {
@@ -208,36 +250,37 @@ Seat 3: Cc (big blind) showed [As Ad 3c 3s] and won ($12.30)");
             Assert.Equal(1, hand.Rake, 6);
         }
 
-        // A limit game's header gives the small and big bets; the big blind is the small bet.
+        // A limit game's header gives the small and big bets; the big blind is the small bet,
+        // the small blind the structure's (10 at 15/30).
         [Fact]
         public void LimitHandTakesItsBlindsFromTheBets()
         {
-            Hand hand = Hand.FromHandHistory(@"PokerStars Hand #240000000002:  Hold'em Limit ($0.10/$0.20 USD) - 2021/01/14 20:15:30 ET
+            Hand hand = Hand.FromHandHistory(@"PokerStars Hand #240000000002:  Hold'em Limit ($15/$30 USD) - 2021/01/14 20:15:30 ET
 Table 'Lim' 9-max Seat #1 is the button
-Seat 1: Aa ($5 in chips)
-Seat 2: Bb ($5 in chips)
-Seat 3: Cc ($5 in chips)
-Bb: posts small blind $0.05
-Cc: posts big blind $0.10
+Seat 1: Aa ($500 in chips)
+Seat 2: Bb ($500 in chips)
+Seat 3: Cc ($500 in chips)
+Bb: posts small blind $10
+Cc: posts big blind $15
 *** HOLE CARDS ***
-Aa: raises $0.10 to $0.20
+Aa: raises $15 to $30
 Bb: folds
-Cc: calls $0.10
+Cc: calls $15
 *** FLOP *** [2c 3d 4h]
 Cc: checks
-Aa: bets $0.10
+Aa: bets $15
 Cc: folds
-Uncalled bet ($0.10) returned to Aa
-Aa collected $0.45 from pot
+Uncalled bet ($15) returned to Aa
+Aa collected $70 from pot
 Aa: doesn't show hand
 *** SUMMARY ***
-Total pot $0.45 | Rake $0
+Total pot $70 | Rake $0
 Board [2c 3d 4h]
-Seat 1: Aa (button) collected ($0.45)");
+Seat 1: Aa (button) collected ($70)");
 
             Assert.True(hand.IsLimit);
-            Assert.Equal((0.05, 0.1, (double?)0.2), (hand.SBAmount, hand.BBAmount, hand.BigBetAmount));
-            Assert.Equal(0.25, hand.FindPlayer("Aa").AmountWonInHand, 6);
+            Assert.Equal((10.0, 15.0, (double?)30), (hand.SBAmount, hand.BBAmount, hand.BigBetAmount));
+            Assert.Equal((40.0, -10.0), (hand.FindPlayer("Aa").AmountWonInHand, hand.FindPlayer("Bb").AmountWonInHand));
         }
     }
 }
