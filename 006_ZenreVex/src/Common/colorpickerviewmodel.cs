@@ -91,14 +91,17 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
-        /// Forwards the view model's own SelectedColor, not the dialog's, when the dialog reports a
-        /// SelectedColor change.
+        /// Takes the dialog's new colour before telling it on, as the dialog reports the property
+        /// change ahead of its SelectedColorChanged.
         /// </summary>
         private void OnColorDialogPropertyChanged(object sender, PropertyChangedEventArgs args)
         {
             if (SelectedColorChanged != null)
                 if (args.PropertyName == "SelectedColor")
+                {
+                    SelectedColor = ColorPickerDialog.SelectedColor;
                     SelectedColorChanged(SelectedColor);
+                }
         }
 
         /// <summary>

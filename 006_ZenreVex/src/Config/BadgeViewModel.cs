@@ -44,6 +44,11 @@ namespace ZenreVex.Config
 
             Border = new BorderOptionsViewModel(model.Border);
             FontOptions = new FontOptionsViewModel(model.FontOptions);
+            // Each picker starts from the badge's colour and writes the colour chosen in it back.
+            BackgroundPicker = new ColorPickerViewModel(model.Background);
+            BackgroundPicker.SelectedColorChanged += SetBackground;
+            BorderBrushPicker = new ColorPickerViewModel(model.Border.Brush);
+            BorderBrushPicker.SelectedColorChanged += color => Border.BorderBrush = color;
             // The picker and the Background property are both set, so the colour shown in the
             // picker matches the value that gets saved.
             BackgroundPicker.SelectedColor = model.Background;
@@ -75,7 +80,15 @@ namespace ZenreVex.Config
         get => backgroundImagePath;
             set
             {
+                // An image chosen outside the images folder (the image dialog) is copied into it,
+                // as ChangeImageCommand does; the badge keeps the copy.
+                if (value != null && FileHelper.GetDirFromPath(value) != Directories.Images)
+                {
+                    CopyImage(value);
+                    return;
+                }
                 backgroundImagePath = value;
+                ImageFileName = FileHelper.GetJustFileName(value);
                 RaisePropertyChanged(nameof(ImagePath));
             }
         }
@@ -206,6 +219,11 @@ namespace ZenreVex.Config
                 return;
             }
 
+            CopyImage(file);
+        }
+
+        private void CopyImage(string file)
+        {
             // The chosen image is copied into the images folder and overwrites any file there with
             // the same name, so the badge refers to a copy rather than the original file.
             var copyToPath = FileHelper.GetFilePathInAnotherDir(file, Directories.Images);

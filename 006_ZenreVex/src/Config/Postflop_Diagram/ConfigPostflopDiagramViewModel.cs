@@ -13,7 +13,7 @@ namespace ZenreVex.Config.Postflop_Diagram
         private double minHeightPerCellInHud;
         private double minHeightPerCellInPopup;
 
-        public ConfigPostflopDiagramViewModel(ConfigPostflopDiagram model) : base(model)
+        public ConfigPostflopDiagramViewModel(ConfigPostflopDiagram model, bool setModel = true, object parent = null) : base(model, setModel, parent)
         {
         }
 
