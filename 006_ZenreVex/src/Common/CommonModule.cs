@@ -24,6 +24,8 @@ namespace ZenreVex.Common
             Workflow.RegisterInstance<IMultiEntityEditorService<ExpressionStat>>(
                 new MultiEntityEditorService<ExpressionStat, ExpressionStatViewModel>(vm => new ExpressionStatViewModel(vm)));
             Workflow.RegisterInstance<IMassCloneDialogService>(new MassCloneDialogService());
+            // Keeps the editors' filter trees (EditorViewModel.FiltersTree) and the filters' folders in step.
+            Workflow.RegisterInstance(new TreesSyncManager<Filter>());
             Workflow.RegisterInstance(new LocalIpAdressHelper());
         }
     }

@@ -25,6 +25,15 @@ namespace ZenreVex.Common
         private List<ITreeItem> selectedElements = new List<ITreeItem>();
         private ITreeItem selectedViewModelClose;
 
+        /// <summary>
+        /// A root with its own undo history, telling its changes to the observer.
+        /// </summary>
+        protected RootFolder(string folderName, UndoRedoManager undoRedoManager, ITreeObserver observer) : base(folderName, null, undoRedoManager, observer)
+        {
+            UndoRedoManager = undoRedoManager;
+            Observer = observer;
+        }
+
         [CompareIgnore]
         public UndoRedoManager UndoRedoManager
         {
@@ -72,7 +81,7 @@ namespace ZenreVex.Common
                 if (selectedItem != value)
                 {
                     selectedItem = value;
-                    selectedItemChanged(value);
+                    selectedItemChanged?.Invoke(value);
                 }
                 // Listeners are notified even when the value is unchanged, but the change event
                 // fires only on a real change.

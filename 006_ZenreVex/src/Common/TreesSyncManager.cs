@@ -6,12 +6,14 @@ namespace ZenreVex.Common
 {
 	/// <summary>
 	/// Replays a change made in one open tree onto every other tree in Trees, matching folders by
-	/// full path.
+	/// full path; the folders on disk follow the tree that made the change (TreesFilesSyncManager).
 	/// </summary>
 	public class TreesSyncManager<T> : ITreeObserver
 		where T : MultiEntity
 	{
-		public List<MultiEntityRootFolder<T>> Trees;
+		public List<MultiEntityRootFolder<T>> Trees = new List<MultiEntityRootFolder<T>>();
+
+		private readonly TreesFilesSyncManager<T> filesSync = new TreesFilesSyncManager<T>();
 
 		public TreesSyncManager()
 		{
@@ -82,6 +84,8 @@ namespace ZenreVex.Common
 				throw new System.ArgumentNullException(nameof(destination));
 			}
 
+			filesSync.OnItemMoved(treeItem, origin, destination);
+
 			RootFolder source = TreeHelper.GetRootFolder(treeItem);
 			string originPath = origin.GetFullPath();
 			string destinationPath = destination.GetFullPath();
@@ -123,6 +127,7 @@ namespace ZenreVex.Common
 
 		public void OnFolderDeleted(FolderTreeItem folder)
 		{
+			filesSync.OnFolderDeleted(folder);
 			RootFolder source = TreeHelper.GetRootFolder(folder);
 			string path = folder.GetFullPath();
 			foreach (RootFolder rootFolder in Trees.NotEqual(source))
@@ -144,6 +149,8 @@ namespace ZenreVex.Common
 				throw new System.InvalidOperationException("Parent folder can't be null");
 			}
 
+			filesSync.OnFolderCreated(folder);
+
 			RootFolder source = TreeHelper.GetRootFolder(folder);
 			string path = folder.ParentFolder.GetFullPath();
 			foreach (RootFolder rootFolder in Trees.NotEqual(source).NotNull())
@@ -155,6 +162,7 @@ namespace ZenreVex.Common
 
 		public void OnFolderRenamed(FolderTreeItem folder, string previousFolderName)
 		{
+			filesSync.OnFolderRenamed(folder, previousFolderName);
 			RootFolder source = TreeHelper.GetRootFolder(folder);
 			string folderPath = folder.ParentFolder.GetFullPath();
 			foreach (RootFolder rootFolder in Trees.NotEqual(source))

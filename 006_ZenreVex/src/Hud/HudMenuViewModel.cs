@@ -22,11 +22,13 @@ namespace ZenreVex.Hud
 		public nint TableHwnd { get; set; }
 
 		/// <summary>
-		/// The menu of the table's HUD; the toggles start from the shared HUD settings.
+		/// The menu of the table's HUD; the toggles start from the shared HUD settings, the profile
+		/// switch from the HUD's game type and profile.
 		/// </summary>
 		public HudMenuViewModel(GameTypeOption gameType, int hudProfileId, ISwitchProfileDialogObserver switchProfileDialogObserver, nint tableHwnd)
 		{
 			TableHwnd = tableHwnd;
+			_switchDialog = new SwitchGametypeProfileDialogViewModel<HudProfile>(gameType, hudProfileId, switchProfileDialogObserver);
 			_isPopupsDisabled = ConfigHudGeneral.I.DisablePopups;
 			_isHudLocked = ConfigHudGeneral.I.IsHudLocked;
 		}

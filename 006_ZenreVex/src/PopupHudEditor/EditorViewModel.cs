@@ -21,7 +21,8 @@ namespace ZenreVex.PopupHudEditor
 
         /// <summary>
         /// The panels open as they were left (see OnParentWindowClosing); the font, background and
-        /// border dialogs open on the last choice applied.
+        /// border dialogs open on the last choice applied; the filters panel shows the filters'
+        /// folders, whose filters are dragged into the tables and open in the filter editor.
         /// </summary>
         public EditorViewModel()
         {
@@ -35,6 +36,8 @@ namespace ZenreVex.PopupHudEditor
                 ConfigEditorBackgroundDialog.I.LastAppliedCustomBackground ?? CellBackground.Default, ConfigEditorBackgroundDialog.I.LastAppliedTemplatedBackgroundId);
             this.EditorBorderDialog = new TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel>(this, x => new BorderOptionsViewModel(x),
                 ConfigEditorBorderDialog.I.LastAppliedCustomBorder ?? new BorderOptions(), ConfigEditorBorderDialog.I.LastAppliedTemplatedBorderId);
+            this.FiltersTree = new MultiEntityRootFolder<Filter>(Workflow.Get<Repository<Filter>>(), Workflow.Get<TreesSyncManager<Filter>>()) { EditEntityInSeparateEditor = true };
+            Workflow.Get<TreesSyncManager<Filter>>().Add(this.FiltersTree);
             this.InitCommands();
         }
         private NavigationMenuViewModel navigationMenu;

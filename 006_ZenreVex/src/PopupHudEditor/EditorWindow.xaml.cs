@@ -134,6 +134,14 @@ namespace ZenreVex.PopupHudEditor
 			}
 		}
 
+		/// <summary>
+		/// A folder's new name is taken when its box loses the focus, and the folder leaves editing.
+		/// </summary>
+		private void OnFolderNameLostFocus(object sender, RoutedEventArgs e)
+		{
+			((FolderTreeItem)((FrameworkElement)sender).DataContext).IsInEditMode = false;
+		}
+
 		private void OnLeftPanelTreeDragDeltaStarted(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
 		{
 			// The thumb is on this panel's right edge, so the change is added rather than

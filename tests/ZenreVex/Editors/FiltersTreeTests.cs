@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Linq;
+using Common;
+using Xunit;
+using ZenreVex.Common;
+using ZenreVex.Model;
+
+namespace CalsaLia.Tests.ZenreVex.Editors
+{
+    /// <summary>
+    /// The filters panel of the HUD and pop-up editors (EditorViewModel.FiltersTree): the filters'
+    /// folders as a tree, kept in step between the editors and with the folders on disk.
+    /// </summary>
+    public class FiltersTreeTests : IDisposable
+    {
+        private readonly string root = PathsProvider.GetAbsoluteDir<Filter>();
+        private readonly Repository<Filter> repository;
+        private readonly string made;
+
+        public FiltersTreeTests()
+        {
+            repository = new Repository<Filter>(new MemorySaveLoad(), root, PathsProvider.GetExtension<Filter>(), PathsProvider.BinDirectory);
+            made = root + @"\tree-test-" + Guid.NewGuid().ToString("N");
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(made))
+                Directory.Delete(made, true);
+        }
+
+        private static FolderTreeItem Folder(FolderTreeItem parent, string name)
+        {
+            return parent.GetChildFolders().Single(x => x.FolderName == name);
+        }
+
+        private static Filter Entity(FolderTreeItem folder)
+        {
+            return folder.GetChildrenExceptFolders().Cast<MultiEntityTreeItem<Filter>>().Single().Entity;
+        }
+
+        // Each filter stands in the folder of its directory, with the folders above it; a filter
+        // with no directory, or one outside the filters' folder, stands at the root.
+        [Fact]
+        public void FiltersStandInTheFoldersOfTheirDirectories()
+        {
+            var open = new Filter { Id = 5101, Name = "Open", PathDirectory = made + @"\Preflop\Open" };
+            var noDirectory = new Filter { Id = 5102, Name = "Any" };
+            var elsewhere = new Filter { Id = 5103, Name = "Elsewhere", PathDirectory = root + "-other" };
+            repository.AddObject(open);
+            repository.AddObject(noDirectory);
+            repository.AddObject(elsewhere);
+
+            var tree = new MultiEntityRootFolder<Filter>(repository, new TreesSyncManager<Filter>());
+
+            FolderTreeItem preflop = Folder(Folder(tree, made.Substring(root.Length + 1)), "Preflop");
+            Assert.Empty(preflop.GetChildrenExceptFolders());
+            Assert.Same(open, Entity(Folder(preflop, "Open")));
+            Assert.Equal(new[] { noDirectory, elsewhere }, tree.GetChildrenExceptFolders().Cast<MultiEntityTreeItem<Filter>>().Select(x => x.Entity).OrderBy(x => x.Id));
+            Assert.Equal(root, noDirectory.PathDirectory);
+        }
+
+        // A folder made in one editor's tree is made on disk and in the other editor's tree; the
+        // name typed in it (the new folder is in edit mode) renames it on disk and in the other tree.
+        [Fact]
+        public void AFolderMadeAndRenamedInOneTreeFollowsInTheOtherAndOnDisk()
+        {
+            repository.AddObject(new Filter { Id = 5104, Name = "Limp", PathDirectory = made });
+            var sync = new TreesSyncManager<Filter>();
+            var hudEditorTree = new MultiEntityRootFolder<Filter>(repository, sync);
+            var popupEditorTree = new MultiEntityRootFolder<Filter>(repository, sync);
+            sync.Add(hudEditorTree);
+            sync.Add(popupEditorTree);
+            string madeName = made.Substring(root.Length + 1);
+
+            hudEditorTree.CreateFolderCommand.Execute(Folder(hudEditorTree, madeName));
+
+            Assert.True(Directory.Exists(made + @"\new folder"));
+            Assert.NotNull(Folder(Folder(popupEditorTree, madeName), "new folder"));
+            FolderTreeItem madeFolder = Folder(Folder(hudEditorTree, madeName), "new folder");
+            Assert.True(madeFolder.IsInEditMode);
+            madeFolder.FolderName = "Calls";
+            Assert.False(Directory.Exists(made + @"\new folder"));
+            Assert.True(Directory.Exists(made + @"\Calls"));
+            Assert.NotNull(Folder(Folder(popupEditorTree, madeName), "Calls"));
+        }
+    }
+}
