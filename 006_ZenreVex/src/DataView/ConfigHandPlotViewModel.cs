@@ -21,6 +21,14 @@ namespace ZenreVex.DataView
         private Action _changed;
 
         /// <summary>
+        /// The settings of the hand details window (HandPlotWindow), saved as each changes.
+        /// </summary>
+        public ConfigHandPlotViewModel(ConfigHandPlot model) : base(model)
+        {
+            PropertyChanged += ModelOnPropertyChanged;
+        }
+
+        /// <summary>
         /// Every model property change copies all view-model values into the shared instance and
         /// writes the file, then notifies Changed subscribers.
         /// </summary>

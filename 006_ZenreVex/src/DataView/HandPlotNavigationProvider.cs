@@ -10,12 +10,20 @@ namespace ZenreVex.DataView
     {
         private readonly List<Hand> hands;
 
-        private readonly int index;
+        private int index;
 
         public HandPlotNavigationProvider(List<Hand> hands, int index)
         {
             this.hands = hands;
             this.index = index;
         }
+
+        public bool IsPreviousHandAvailable => index > 0;
+
+        public bool IsNextHandAvailable => index < hands.Count - 1;
+
+        public Hand PreviousHand() => hands[--index];
+
+        public Hand NextHand() => hands[++index];
     }
 }

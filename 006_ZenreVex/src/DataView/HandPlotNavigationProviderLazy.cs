@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ZenreVex.Database;
+using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.DataView
 {
@@ -11,7 +12,7 @@ namespace ZenreVex.DataView
     {
         private readonly List<int> handIds;
 
-        private readonly int index;
+        private int index;
 
         private readonly IHandsProvider handsProvider;
 
@@ -21,5 +22,16 @@ namespace ZenreVex.DataView
             this.index = index;
             this.handsProvider = handsProvider;
         }
+
+        public bool IsPreviousHandAvailable => index > 0;
+
+        public bool IsNextHandAvailable => index < handIds.Count - 1;
+
+        /// <summary>
+        /// A hand no longer in the database is null.
+        /// </summary>
+        public Hand PreviousHand() => handsProvider.GetHand(handIds[--index]);
+
+        public Hand NextHand() => handsProvider.GetHand(handIds[++index]);
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Common;
 using ZenreVex.Database;
 
@@ -8,22 +10,26 @@ namespace ZenreVex.DataView
     /// </summary>
     public static class HandPlotService
     {
+        /// <summary>
+        /// The window steps through the hands of the list the hand was shown in, when it has one.
+        /// </summary>
         public static void OpenFromHandViewProps(HandViewProps props)
         {
-            Open(props.Hand);
+            var hands = (props.Context.ReplayerHandListProvider as IEnumerable<HandViewProps>)?.Select(x => x.Hand).ToList();
+            OpenHandPlotWindow(props.Hand, hands != null && hands.Contains(props.Hand) ? new HandPlotNavigationProvider(hands, hands.IndexOf(props.Hand)) : null);
         }
 
         public static void OpenHandPlotWindow(ParseAndProcess.Hand hand, IHandPlotNavigationProvider navigationProvider)
         {
-            Open(hand);
+            new HandPlotWindow(GetHandPlotInfo(hand), navigationProvider).Show();
         }
 
         /// <summary>
         /// The players' stats shown beside them come from the base stats repository.
         /// </summary>
-        private static void Open(ParseAndProcess.Hand hand)
+        public static HandPlotInfo GetHandPlotInfo(ParseAndProcess.Hand hand)
         {
-            new HandPlotWindow(HandPlotInfo.FromHand(hand, Workflow.Get<PlayersBaseStatsRepository>())).Show();
+            return HandPlotInfo.FromHand(hand, Workflow.Get<PlayersBaseStatsRepository>());
         }
     }
 }

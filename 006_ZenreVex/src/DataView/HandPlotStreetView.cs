@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -13,7 +14,8 @@ namespace ZenreVex.DataView
 {
 	/// <summary>
 	/// Builds one street section of the hand review: a title row with street name, player count and
-	/// pot, then cards, then one wrapped line of actions.
+	/// pot, then cards, then one wrapped line of actions (a line for each action in the expanded
+	/// layout).
 	/// </summary>
 	public class HandPlotStreetView : StackPanel
 	{
@@ -86,9 +88,14 @@ namespace ZenreVex.DataView
                 streetGrid.Add(HandPlotView.CreateCardsView(hand.Board).WithMargin(32, 0, 0, 0), 1, 0, 0, 1, 2);
             }
 
+            // The expanded layout opens each run of folds into its single folds.
+            var actions = options.IsExpandedView
+                ? hand.Actions?.SelectMany(x => x is MultipleFoldsActionHandPlotInfo folds ? folds.FoldActions.Cast<IActionHandPlotInfo>() : new[] { x }).ToList()
+                : hand.Actions;
+
             // The null-conditional check means a null or empty action list adds no actions block
             // at all.
-            if (hand.Actions?.Count > 0)
+            if (actions?.Count > 0)
             {
                 var streetActionsTextBlock = new TextBlock
                 {
@@ -99,19 +106,20 @@ namespace ZenreVex.DataView
 
                 main.Children.Add(streetActionsTextBlock);
 
-                for (var rowIndex = 0; rowIndex < hand.Actions.Count; rowIndex++)
+                for (var rowIndex = 0; rowIndex < actions.Count; rowIndex++)
                 {
-                    var action = hand.Actions[rowIndex];
-                    // Only the last action gets no trailing ", " separator, so the list reads as
-                    // one comma-separated sentence.
-                    var isLastAction = rowIndex == hand.Actions.Count - 1;
+                    var action = actions[rowIndex];
+                    // Only the last action gets no trailing separator, so the list reads as one
+                    // comma-separated sentence; in the expanded layout each action has a line of
+                    // its own.
+                    var separator = rowIndex == actions.Count - 1 ? "" : options.IsExpandedView ? "\n" : ", ";
 
                     switch (action)
                     {
                         case MultipleFoldsActionHandPlotInfo multipleFoldsAction:
                         {
                             streetActionsTextBlock.AddRun(
-                                $"{multipleFoldsAction.FoldsCount} {"fold".HandPlotViewLoc().ToLower()}{LanguageHelper.GetNumericSuffix(multipleFoldsAction.FoldsCount, NumericStringKeys.Players, ConfigLanguage.I.Language)}{(isLastAction ? "" : ", ")}",
+                                $"{multipleFoldsAction.FoldsCount} {"fold".HandPlotViewLoc().ToLower()}{LanguageHelper.GetNumericSuffix(multipleFoldsAction.FoldsCount, NumericStringKeys.Players, ConfigLanguage.I.Language)}{separator}",
                                 HandPlotView.SecondaryTextFont);
                             // Grouped folds show only a count with a plural suffix; they get no
                             // nickname run and no click handler.
@@ -171,7 +179,7 @@ namespace ZenreVex.DataView
                                 nicknameRun.Cursor = Cursors.Hand;
                             }
 
-                            streetActionsTextBlock.AddRun($" {actionText} {amountString}{(isLastAction ? "" : ", ")}", isHighlited ? HandPlotView.HighlightedTextFont : HandPlotView.TextFont);
+                            streetActionsTextBlock.AddRun($" {actionText} {amountString}{separator}", isHighlited ? HandPlotView.HighlightedTextFont : HandPlotView.TextFont);
                             break;
                         }
                     }

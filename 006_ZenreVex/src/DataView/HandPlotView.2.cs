@@ -1,4 +1,3 @@
-// STAND-IN (in part): Populate, the expanded layout of the hand plot (see below); the constructor is real.
 namespace ZenreVex.DataView
 {
     public partial class HandPlotView
@@ -10,10 +9,14 @@ namespace ZenreVex.DataView
             PopulateView();
         }
 
-        // STAND-IN: the expanded layout of the hand plot. Nothing in the tree describes how it
-        // differs from the collapsed one, so the expanded view shows the collapsed layout.
+        /// <summary>
+        /// The expanded layout: the sections of the collapsed one, each street listing its actions
+        /// a line each and its runs of folds fold by fold (HandPlotStreetView reads
+        /// HandPlotOptions.IsExpandedView, which stays set for the rebuilds that follow).
+        /// </summary>
         private void Populate()
         {
+            HandPlotOptions.IsExpandedView = true;
             PopuplateCollapsedView();
         }
     }

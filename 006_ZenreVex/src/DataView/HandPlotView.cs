@@ -67,6 +67,7 @@ namespace ZenreVex.DataView
 
         public void SwitchToCollapsedView()
         {
+            HandPlotOptions.IsExpandedView = false;
             Children.Clear();
             RowDefinitions.Clear();
             ColumnDefinitions.Clear();

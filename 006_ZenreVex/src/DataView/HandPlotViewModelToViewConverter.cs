@@ -7,10 +7,11 @@ namespace ZenreVex.DataView
     {
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // values must arrive in this order: HandPlotInfo, then HandPlotOptions. A value of any
-            // other type makes the cast throw.
+            // values must arrive in this order: HandPlotInfo, then HandPlotOptions, then whether
+            // the layout is expanded. A value of any other type makes the cast throw.
             var handPlotInfo = (HandPlotInfo) values[0];
             var handPlotOptions = (HandPlotOptions) values[1];
+            handPlotOptions.IsExpandedView = values[2] as bool? == true;
             // A new view is built on every conversion, so each binding update recreates the plot.
             return new HandPlotView(handPlotInfo, handPlotOptions);
         }

@@ -30,7 +30,8 @@ namespace ZenreVex.DataView
         public PlayerAliasKey PlayerAliasKey { get; set; }
 
         /// <summary>
-        /// A HUD panel of one player: the stat page item's table (its content) placed by
+        /// A HUD panel of one player or an item of a popup page: the stat page item's content (a
+        /// table, a preflop chart, the hands that hit a filter or a group of notes) placed by
         /// hudDeltaParams; it follows the same panel moved on other tables.
         /// </summary>
         public StatPageItemViewLogical(StatPageItem statPageItem, StatisticsViewData data, StatisticsViewContext context, HudDeltaParams hudDeltaParams)
@@ -46,6 +47,20 @@ namespace ZenreVex.DataView
             if (statPageItem.Content is StatsTable statsTable)
             {
                 AddLogicalChild(new StatsTableViewLogical(statsTable, data, context));
+            }
+            else if (statPageItem.Content is PreflopDiagramOptions preflopDiagram)
+            {
+                AddLogicalChild(new PreflopDiagramViewLogical(preflopDiagram, data, context, context.IsRangeResearchReport));
+            }
+            else if (statPageItem.Content is HandsContainer handsContainer)
+            {
+                Filter filter = handsContainer.FilterId.GetEntity<Filter>();
+                AddLogicalChild(new HandsContainerViewLogical(data.Clone().WithStatData(data.GameTypeStatData?.GetStatData(handsContainer.FilterId)), context,
+                    statPageItem.Bounds.Size, filter, filter?.IsPreflopFilter() == true, null));
+            }
+            else if (statPageItem.Content is NotesContainer notesContainer)
+            {
+                AddLogicalChild(new NotesContainerViewLogical(notesContainer, data, context, statPageItem.Bounds.Width));
             }
 
             Workflow.EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(OnStatPageItemMovedInHud);

@@ -45,7 +45,8 @@ namespace ZenreVex.DataView
                 Pot = streetData.InitialPot,
                 PotInBb = streetData.InitialPotInBB,
                 PlayersCount = streetData.ActivePlayersCount + streetData.PlayersInAllinCount,
-                Board = streetData.BoardCards?.AggregateToStr(x => x.Abbreviation)
+                Board = streetData.BoardCards?.AggregateToStr(x => x.Abbreviation),
+                Actions = new List<IActionHandPlotInfo>()
             };
 
             int foldsCount = 0;

@@ -33,12 +33,16 @@ namespace ZenreVex.DataView
         }
 
         /// <summary>
-        /// A double-clicked hand opens in the hand details window.
+        /// A double-clicked hand opens in the hand details window, which steps through the hands of
+        /// the grid.
         /// </summary>
         void OnHandDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            if (RootDataGrid.SelectedItem is HandInTabsData hand)
-                HandPlotService.OpenFromHandViewProps(hand.HandViewProps);
+            if (!(RootDataGrid.SelectedItem is HandInTabsData hand))
+                return;
+
+            var hands = RootDataGrid.Items.OfType<HandInTabsData>().Select(x => x.Hand).ToList();
+            HandPlotService.OpenHandPlotWindow(hand.Hand, new HandPlotNavigationProvider(hands, hands.IndexOf(hand.Hand)));
         }
 
         /// <summary>

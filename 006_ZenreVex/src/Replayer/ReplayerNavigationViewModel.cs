@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using Common;
 
 namespace ZenreVex.Replayer
@@ -11,6 +12,17 @@ namespace ZenreVex.Replayer
         private IReplayerHandNavigationObserver handNavigationObserver;
 
         private IReplayerHandNavigationStateProvider handNavigationStateProvider;
+
+        /// <summary>
+        /// A step back or forward is offered only while the hand has a state there.
+        /// </summary>
+        public ICommand PreviousActionCommand => new RelayCommand(() => handNavigationObserver.OnPreviousAction(), () => handNavigationStateProvider?.IsPreviousActionAvailable == true);
+
+        public ICommand NextActionCommand => new RelayCommand(() => handNavigationObserver.OnNextAction(), () => handNavigationStateProvider?.IsNextActionAvailable == true);
+
+        public ICommand ResetCommand => new RelayCommand(() => handNavigationObserver.OnReset(), () => handNavigationObserver != null);
+
+        public ICommand SkipToEndCommand => new RelayCommand(() => handNavigationObserver.OnSkipToEnd(), () => handNavigationObserver != null);
 
         public ReplayerNavigationViewModel OnHandNavigationObserverChanged(IReplayerHandNavigationObserver observer)
         {
