@@ -133,6 +133,8 @@ namespace ZenreVex.DataView
 			_isMarked = _markedHandsProvider != null && _markedHandsProvider.IsHandMarked(Hand);
 			UpdateView();
 			AddHandPlotButton();
+			if (Config.AutoReplay)
+				_stackPanelForQuickNoteMenu.Children.Add(new HandViewAutoReplayButton(_props).AlignToCenter());
 			if (PlayrInFocus != null)
 			{
 				ShowQuickNoteMenu(props.Context.NoteGroups, PlayrInFocus.ToPlayerAliasKey(Hand.Room));
