@@ -17,15 +17,20 @@ namespace CalsaLia.Tests.ZenreVex.Editors
         private readonly string root = PathsProvider.GetAbsoluteDir<Filter>();
         private readonly Repository<Filter> repository;
         private readonly string made;
+        private readonly Microsoft.Practices.Prism.Events.IEventAggregator events = Workflow.EventAggregator;
 
         public FiltersTreeTests()
         {
+            // The trees listen on an event bus of their own, so that no other test's filters
+            // are put into them.
+            Workflow.EventAggregator = new Microsoft.Practices.Prism.Events.EventAggregator();
             repository = new Repository<Filter>(new MemorySaveLoad(), root, PathsProvider.GetExtension<Filter>(), PathsProvider.BinDirectory);
             made = root + @"\tree-test-" + Guid.NewGuid().ToString("N");
         }
 
         public void Dispose()
         {
+            Workflow.EventAggregator = events;
             if (Directory.Exists(made))
                 Directory.Delete(made, true);
         }
