@@ -80,7 +80,10 @@ namespace ZenreVex.Replayer
             {
                 StateIndex = index,
                 Street = street,
-                Seats = bets.Select(b => new ReplayerSeatState { Nickname = b.Key, BetAmount = b.Value, BetAmountInBB = b.Value / hand.BBAmount }).ToList(),
+                Seats = bets.Select(b => new ReplayerSeatState
+                {
+                    Nickname = b.Key, BetAmount = b.Value, BetAmountInBB = b.Value / hand.BBAmount, LastAction = lastAction?.Nickname == b.Key ? lastAction : null
+                }).ToList(),
                 BoardCards = hand.GetCardsOnBoard(street),
                 Pot = pot,
                 PotInBB = pot / hand.BBAmount,

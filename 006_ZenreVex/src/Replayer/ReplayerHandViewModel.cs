@@ -34,6 +34,7 @@ namespace ZenreVex.Replayer
         private PotOdds potOdds;
         private bool isRunningTwice;
         private ReplayerRunItTwiceBoardViewModel runItTwiceBoard;
+        private int currentHandStateIndex;
 
         public event Action<Streets> StreetCardsAnimated;
 
@@ -154,7 +155,14 @@ namespace ZenreVex.Replayer
             set { initialPot = value; RaisePropertyChanged("InitialPot"); }
         }
 
-        public int CurrentHandStateIndex { get; set; }
+        /// <summary>
+        /// The position in the hand: the navigation hears of each move through StateUpdated.
+        /// </summary>
+        public int CurrentHandStateIndex
+        {
+            get { return currentHandStateIndex; }
+            set { currentHandStateIndex = value; StateUpdated?.Invoke(); }
+        }
 
         public double ChipWidth
         {
@@ -180,9 +188,7 @@ namespace ZenreVex.Replayer
             set { runItTwiceBoard = value; RaisePropertyChanged("RunItTwiceBoard"); }
         }
 
-#pragma warning disable 67
         public event Action StateUpdated;
-#pragma warning restore 67
 
         /// <summary>
         /// Applies a recorded state to the view. Callers must call this before moving
@@ -285,6 +291,7 @@ namespace ZenreVex.Replayer
                     Pot = 0;
                     InitialPot = 0;
                     PotChipHeaps = null;
+                    Seats?.NotNull().ForEach(x => x.RaiseChipsToWinnerAnimated(Hand.Players.FirstOrDefault(p => p.Nickname == x.Nickname)?.PotWonAtSd ?? 0, Hand.BBAmount));
                 }
             }
             catch (Exception e)
@@ -298,12 +305,13 @@ namespace ZenreVex.Replayer
             try
             {
                 // Going back past a street boundary restores the later state's board first so its
-                // street cards can be animated away; the caller passes the state being left as
-                // prevHandState.
+                // street cards can be animated away, and the earlier street's bets come back from
+                // the pot; the caller passes the state being left as prevHandState.
                 if (prevHandState != null && newHandState.Street < prevHandState.Street)
                 {
                     BoardCards = prevHandState.BoardCards.ToList();
                     StreetCardsBackAnimated?.Invoke(prevHandState.Street);
+                    Seats?.NotNull().ForEach(x => x.RaiseChipsToPotBackAnimated(PotChipsStartPoint));
                 }
             }
             catch (Exception e)

@@ -1,3 +1,5 @@
+using ZenreVex.ParseAndProcess;
+
 namespace ZenreVex.Replayer
 {
     /// <summary>
@@ -10,5 +12,10 @@ namespace ZenreVex.Replayer
         public double BetAmount { get; set; }
 
         public double BetAmountInBB { get; set; }
+
+        /// <summary>
+        /// The state's last action when this seat made it, else null.
+        /// </summary>
+        public ActionInHand LastAction { get; set; }
     }
 }

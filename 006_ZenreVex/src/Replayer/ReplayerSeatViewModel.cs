@@ -28,14 +28,12 @@ namespace ZenreVex.Replayer
         public event Action ChipsBackAnimated;
         public event Action<double, double> ExtraChipsAnimated;
         public event Action<double, double> ExtraChipsBackAnimated;
-#pragma warning disable 67
         public event Action<Point> ChipsToPotBackAnimated;
         public event Action<ActionTypes> ActionAnimated;
         public event Action FoldAnimated;
         public event Action FoldBackAnimated;
         public event Action<double, double> ChipsToWinnerAnimated;
         public event Action IsActiveAnimated;
-#pragma warning restore 67
 
         public ReplayerSeatViewModel(ReplayerSeatState state, ReplayerProfile replayerProfile, int tableSize, ReplayerHandViewModel parentHandViewModel)
         {
@@ -82,10 +80,21 @@ namespace ZenreVex.Replayer
             set { chipWidth = value; RaisePropertyChanged("ChipWidth"); }
         }
 
+        /// <summary>
+        /// The seat that made the last action of the state shown; the view highlights it when
+        /// this changes.
+        /// </summary>
         public bool IsActive
         {
             get { return isActive; }
-            set { isActive = value; RaisePropertyChanged("IsActive"); }
+            set
+            {
+                if (isActive == value)
+                    return;
+                isActive = value;
+                RaisePropertyChanged("IsActive");
+                IsActiveAnimated?.Invoke();
+            }
         }
 
         public bool IsCardsHidden
@@ -116,15 +125,24 @@ namespace ZenreVex.Replayer
         {
             Nickname = state.Nickname;
             SetBet(state);
+            IsActive = state.LastAction != null;
         }
 
         /// <summary>
-        /// A bigger bet than before is animated from the seat: the first chips of the street fly
-        /// out whole; a raise over an earlier bet shows the earlier bet and adds the difference,
-        /// which the view puts back onto the bet when the chips arrive.
+        /// The seat's new action is shown, and a fold drops its cards. A bigger bet than before is
+        /// animated from the seat: the first chips of the street fly out whole; a raise over an
+        /// earlier bet shows the earlier bet and adds the difference, which the view puts back
+        /// onto the bet when the chips arrive.
         /// </summary>
         public void AnimateStateSwitchToNext(ReplayerSeatState prevState, ReplayerSeatState newState)
         {
+            if (newState.LastAction != null && newState.LastAction != prevState.LastAction)
+            {
+                ActionAnimated?.Invoke(newState.LastAction.Type);
+                if (newState.LastAction.Type == ActionTypes.Fold)
+                    FoldAnimated?.Invoke();
+            }
+
             if (newState.BetAmount <= prevState.BetAmount)
                 return;
 
@@ -139,11 +157,15 @@ namespace ZenreVex.Replayer
         }
 
         /// <summary>
-        /// A smaller bet than before goes back to the seat: a bet taken back whole keeps showing
-        /// until the view zeroes it; otherwise only the difference flies back.
+        /// Stepping back over the seat's fold shows its cards again. A smaller bet than before
+        /// goes back to the seat: a bet taken back whole keeps showing until the view zeroes it;
+        /// otherwise only the difference flies back.
         /// </summary>
         public void AnimateStateSwitchToPrevious(ReplayerSeatState prevState, ReplayerSeatState newState)
         {
+            if (prevState.LastAction?.Type == ActionTypes.Fold && prevState.LastAction != newState.LastAction)
+                FoldBackAnimated?.Invoke();
+
             if (newState.BetAmount >= prevState.BetAmount)
                 return;
 
@@ -160,6 +182,28 @@ namespace ZenreVex.Replayer
         public void RaiseChipsToPotAnimated(Point potChipsStartPoint)
         {
             ChipsToPotAnimated?.Invoke(potChipsStartPoint);
+        }
+
+        /// <summary>
+        /// A bet that had gone into the pot comes back from it (a step back over a street).
+        /// </summary>
+        public void RaiseChipsToPotBackAnimated(Point potChipsStartPoint)
+        {
+            if (!ChipsAmount.IsAlmostZero())
+                ChipsToPotBackAnimated?.Invoke(potChipsStartPoint);
+        }
+
+        /// <summary>
+        /// A seat that won chips at the end shows them as its bet, taken from the pot.
+        /// </summary>
+        public void RaiseChipsToWinnerAnimated(double wonAmount, double bbAmount)
+        {
+            if (!wonAmount.IsGreaterZero())
+                return;
+
+            ChipsAmount = wonAmount.Rounded(2);
+            BetAmount = (ConfigReplayer.I.ShowBbsInsteadOfAmounts ? wonAmount / bbAmount : wonAmount).Rounded(2);
+            ChipsToWinnerAnimated?.Invoke(ChipsAmount, BetAmount);
         }
 
         public void Arrange(Size size, ReplayerProfile replayerProfile, int tableSize, bool isOmaha)

@@ -292,6 +292,7 @@ namespace ZenreVex.Replayer
             // Assumes the rebuilt hand has at least as many states as the old one, so the same
             // index is valid.
             CurrentHand.SetHandState(CurrentHand.HandStates[currentHandStateIndex], false);
+            CurrentHand.CurrentHandStateIndex = currentHandStateIndex;
 
             CurrentHand.OnReplayerSizeChanged();
         }

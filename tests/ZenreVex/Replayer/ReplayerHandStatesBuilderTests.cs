@@ -13,7 +13,7 @@ namespace CalsaLia.Tests.ZenreVex.Replayer
             => new ActionInHand { Nickname = nickname, Type = type, Amount = amount, Street = street };
 
         // Blinds 0.5/1: a raises to 3, b calls 2; on the flop a bets 4 and b folds.
-        private static Hand RaisedPotWithFlop()
+        internal static Hand RaisedPotWithFlop()
         {
             return new Hand
             {
