@@ -38,18 +38,21 @@ namespace ZenreVex.DataView
 
         public override FrameworkElement GetRootView()
         {
+            var viewModel = new MainPopupViewModel
+            {
+                Data = _data,
+                Context = _context,
+                PlayerAliasKey = _data.PlayerAliasKey,
+                PlayerTitle = _data.PlayerAliasKeyTitle,
+                HandsString = BigNumberHelper.GetFormatted(_data.HandsCount),
+            };
+            // The popup's menu switches its profile or game type; the popup reopens with the choice.
+            viewModel.SwitchGametypeProfileDialog = new SwitchGametypeProfileDialogViewModel<PopupProfile>(_data.GameTypeOption, _popupProfile.Id, viewModel);
             var view = new MainPopupView
             {
                 TabsPlacement = _popupProfile.Popup.TabsPlacement,
                 Background = _popupProfile.Popup.Background.ToBrush(),
-                DataContext = new MainPopupViewModel
-                {
-                    Data = _data,
-                    Context = _context,
-                    PlayerAliasKey = _data.PlayerAliasKey,
-                    PlayerTitle = _data.PlayerAliasKeyTitle,
-                    HandsString = BigNumberHelper.GetFormatted(_data.HandsCount),
-                },
+                DataContext = viewModel,
             };
 
             return SetProperties(view);
