@@ -25,6 +25,8 @@ namespace ZenreVex
 
             LogSessions.Enable();
             LogSessions.OnStart();
+            // The log follows the memory in use for as long as the program runs.
+            new MemoryLogger().Start();
 
             // Without administrator rights the user is told and telemetry is sent before shutdown
             // is requested.
@@ -72,6 +74,8 @@ namespace ZenreVex
             await Task.Factory.StartNew(() =>
             {
                 new ZenreVexModule().Initialize();
+                // Reports the memory in use, and whether a manual import runs, once the event bus is there.
+                new MemoryTelemetry().Start();
                 PacksProvider.ReadUsedPacksIds();
                 UpdateFirstRunner.Run(new Update3_2_1_208());
             });

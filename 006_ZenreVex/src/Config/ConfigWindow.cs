@@ -13,6 +13,7 @@ namespace ZenreVex.Config
             Width = 900;
             Height = 650;
             Content = new ConfigView();
+            Common.WindowPositionSaver.SetEnable(this, true);
         }
     }
 }

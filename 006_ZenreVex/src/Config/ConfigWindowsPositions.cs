@@ -23,9 +23,14 @@ namespace ZenreVex.Config
         [ProtoMember(1)]
         public SerializableDictionary<string, string> Placements;
 
+        public ConfigWindowsPositions()
+        {
+            Placements = new SerializableDictionary<string, string>();
+        }
+
         public string GetPlacement(string wndTitle)
         {
-            // Placements must be non-null here; the lookup is by exact window title.
+            // The lookup is by exact key (the window's type name); null when none is stored.
             return this.Placements.GetValue(wndTitle);
         }
 
