@@ -153,6 +153,28 @@ namespace ZenreVex.ParseAndProcess
                 player.PostedAnte = isBigBlindAnte ? player.PostedAnte ?? 0 : (double?)null;
         }
 
+        /// <summary>
+        /// The blinds from the stakes "$0.05/$0.10" at the reader's place, which ends after them.
+        /// </summary>
+        protected static void ReadBlinds(StringReader stakes, HandParseResult result)
+        {
+            SetBlinds(result, stakes.ReadDouble(), stakes.SkipAfter('/').ReadDouble());
+        }
+
+        /// <summary>
+        /// The blinds; in a limit game the stakes are its bets, from which the blinds follow.
+        /// </summary>
+        protected static void SetBlinds(HandParseResult result, double small, double big)
+        {
+            if (result.IsLimit == true)
+                result.FillBlinds(Fluent.LimitHoldemBlindsHelper.GetBlinds(big, small));
+            else
+            {
+                result.SBAmount = small;
+                result.BBAmount = big;
+            }
+        }
+
         protected static void PostStraddle(HandParseResult result, PlayerParsedData player, double amount)
         {
             player.PostedStraddle = true;

@@ -159,15 +159,7 @@ namespace ZenreVex.ParseAndProcess
                 }
             }
 
-            big = big ?? ReadAmount(session.Element("bigblind")?.Value);
-            small = small ?? ReadAmount(session.Element("smallblind")?.Value);
-            if (result.IsLimit == true)
-                result.FillBlinds(Fluent.LimitHoldemBlindsHelper.GetBlinds(big.Value, small.Value));
-            else
-            {
-                result.SBAmount = small;
-                result.BBAmount = big;
-            }
+            SetBlinds(result, small ?? ReadAmount(session.Element("smallblind")?.Value), big ?? ReadAmount(session.Element("bigblind")?.Value));
         }
 
         /// <summary>

@@ -176,23 +176,6 @@ namespace ZenreVex.ParseAndProcess
         }
 
         /// <summary>
-        /// The blinds from the stakes "$0.05/$0.10" at the reader's place; the bets of a limit
-        /// game.
-        /// </summary>
-        protected static void ReadBlinds(StringReader stakes, HandParseResult result)
-        {
-            double small = stakes.ReadDouble();
-            double big = stakes.SkipAfter('/').ReadDouble();
-            if (result.IsLimit == true)
-                result.FillBlinds(Fluent.LimitHoldemBlindsHelper.GetBlinds(big, small));
-            else
-            {
-                result.SBAmount = small;
-                result.BBAmount = big;
-            }
-        }
-
-        /// <summary>
         /// "NL Texas Hold'em", "PL Omaha", "FL ..." (PartyPoker) or "No Limit Holdem", "Pot Limit
         /// Omaha", "Fixed Limit ..." (888poker).
         /// </summary>

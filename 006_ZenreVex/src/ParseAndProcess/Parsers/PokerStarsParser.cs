@@ -86,15 +86,7 @@ namespace ZenreVex.ParseAndProcess
 
             var stakes = new StringReader(stroke, result).SkipTo(gameIndex).SkipAfter('(');
             result.Currency = ReadCurrencyOfAmount(stakes);
-            double small = stakes.ReadDouble();
-            double big = stakes.SkipAfter('/').ReadDouble();
-            if (result.IsLimit == true)
-                result.FillBlinds(Fluent.LimitHoldemBlindsHelper.GetBlinds(big, small));
-            else
-            {
-                result.SBAmount = small;
-                result.BBAmount = big;
-            }
+            ReadBlinds(stakes, result);
             string afterStakes = stakes.ReadUntil(')');
             if (result.Currency == null && afterStakes != null)
                 result.Currency = afterStakes.Contains("EUR") ? Currencies.Euro : afterStakes.Contains("GBP") ? Currencies.Pound : afterStakes.Contains("USD") ? Currencies.Dollar : (Currencies?)null;

@@ -105,14 +105,7 @@ namespace ZenreVex.ParseAndProcess
             string stakes = stroke.Substring(stakesStart + 1, stroke.IndexOf(')', stakesStart) - stakesStart - 1);
             result.Currency = RoomTextHelper.ReadCurrency(stakes);
             List<double> blinds = stakes.Split('/').Select(x => new StringReader(x).ReadDouble()).ToList();
-            double small = blinds[blinds.Count - 2], big = blinds[blinds.Count - 1];
-            if (result.IsLimit == true)
-                result.FillBlinds(Fluent.LimitHoldemBlindsHelper.GetBlinds(big, small));
-            else
-            {
-                result.SBAmount = small;
-                result.BBAmount = big;
-            }
+            SetBlinds(result, blinds[blinds.Count - 2], blinds[blinds.Count - 1]);
 
             result.DatePlayed = new StringReader(stroke).SkipTo(stroke.LastIndexOf(" - ", StringComparison.Ordinal) + 3).ReadDateTime("yyyy/MM/dd H:mm:ss");
         }
