@@ -113,6 +113,23 @@ namespace ZenreVex.ParseAndProcess
         }
 
         /// <summary>
+        /// An action as PokerStars and Winamax write it, the reader on its word: a raise as the
+        /// total it reaches ("raises $0.20 to $0.30"), a call or a bet as what it adds, and
+        /// " and is all-in" after it. A line of no action is left.
+        /// </summary>
+        protected static void ReadActionRaisedTo(StringReader line, PlayerParsedData player, HandParseResult result)
+        {
+            bool isAllin = line.ContainsNext(" and is all-in");
+            var action = new ActionStrokeReader(player, line).ReadActionType().Action;
+            if (action.Type == null)
+                return;
+
+            double? amount = action.Type == ActionTypes.Raise ? ReadAmount(line.SkipAfter(" to "))
+                : action.Type == ActionTypes.Call || action.Type == ActionTypes.Bet ? ReadAmount(line) : null;
+            AddAction(result, player, action.Type, amount, isAllin);
+        }
+
+        /// <summary>
         /// A posted blind. The first small and the first big blind of the hand are the ones in
         /// their seats; any later one is posted out of queue (a player joining or coming back).
         /// </summary>
@@ -151,6 +168,20 @@ namespace ZenreVex.ParseAndProcess
             bool isBigBlindAnte = result.PlayersParseData.Count(x => x.PostedAnte != null) == 1;
             foreach (PlayerParsedData player in result.PlayersParseData)
                 player.PostedAnte = isBigBlindAnte ? player.PostedAnte ?? 0 : (double?)null;
+        }
+
+        /// <summary>
+        /// "Table 'Name' 6-max ... Seat #4 is the button", as PokerStars and Winamax write it: the
+        /// name up to its closing quote (at nameEnd), the table size and the button's seat.
+        /// </summary>
+        protected static void ReadQuotedTable(StringReader table, int nameEnd, HandParseResult result)
+        {
+            string stroke = table.Stroke;
+            table.SkipAfter('\'').ReadTableNameUntil(nameEnd);
+            int max = stroke.IndexOf("-max", nameEnd, StringComparison.Ordinal);
+            if (max != -1)
+                result.TableSize = new StringReader(stroke).SkipTo(stroke.LastIndexOf(' ', max) + 1).ReadIntFromCurrent();
+            table.SkipAfter("Seat #").ReadButtonSeatNumber();
         }
 
         /// <summary>

@@ -145,12 +145,7 @@ namespace ZenreVex.ParseAndProcess
         private static void ReadTable(StringReader table, HandParseResult result)
         {
             string stroke = table.Stroke;
-            int nameEnd = stroke.LastIndexOf('\'', Math.Max(0, stroke.IndexOf(" Seat #", StringComparison.Ordinal)));
-            table.SkipAfter('\'').ReadTableNameUntil(nameEnd);
-            int max = stroke.IndexOf("-max", nameEnd + 1, StringComparison.Ordinal);
-            if (max != -1)
-                result.TableSize = new StringReader(stroke).SkipTo(stroke.LastIndexOf(' ', max) + 1).ReadIntFromCurrent();
-            table.SkipAfter("Seat #").ReadButtonSeatNumber();
+            ReadQuotedTable(table, stroke.LastIndexOf('\'', Math.Max(0, stroke.IndexOf(" Seat #", StringComparison.Ordinal))), result);
 
             int space = result.TableName.LastIndexOf(' ');
             if (result.IsTourney == true && space != -1)
@@ -225,13 +220,7 @@ namespace ZenreVex.ParseAndProcess
                 return;
             }
 
-            var action = new ActionStrokeReader(player, line).ReadActionType().Action;
-            if (action.Type == null)
-                return;
-
-            double? amount = action.Type == ActionTypes.Raise ? ReadAmount(line.SkipAfter(" to "))
-                : action.Type == ActionTypes.Call || action.Type == ActionTypes.Bet ? ReadAmount(line) : null;
-            AddAction(result, player, action.Type, amount, line.Stroke.Contains(" and is all-in"));
+            ReadActionRaisedTo(line, player, result);
         }
 
         /// <summary>

@@ -117,12 +117,7 @@ namespace ZenreVex.ParseAndProcess
         private static void ReadTable(StringReader table, HandParseResult result)
         {
             string stroke = table.Stroke;
-            int nameEnd = stroke.LastIndexOf('\'');
-            table.SkipAfter('\'').ReadTableNameUntil(nameEnd);
-            int max = stroke.IndexOf("-max", nameEnd, StringComparison.Ordinal);
-            if (max != -1)
-                result.TableSize = new StringReader(stroke).SkipTo(stroke.LastIndexOf(' ', max) + 1).ReadIntFromCurrent();
-            table.SkipAfter("Seat #").ReadButtonSeatNumber();
+            ReadQuotedTable(table, stroke.LastIndexOf('\''), result);
             if (stroke.Contains("(play money)"))
                 result.Currency = Currencies.PlayMoney;
 
@@ -179,13 +174,7 @@ namespace ZenreVex.ParseAndProcess
                 return;
             }
 
-            var action = new ActionStrokeReader(player, line).ReadActionType().Action;
-            if (action.Type == null)
-                return;
-
-            double? amount = action.Type == ActionTypes.Raise ? ReadAmount(line.SkipAfter(" to "))
-                : action.Type == ActionTypes.Call || action.Type == ActionTypes.Bet ? ReadAmount(line) : null;
-            AddAction(result, player, action.Type, amount, rest.Contains(" and is all-in"));
+            ReadActionRaisedTo(line, player, result);
         }
     }
 }
