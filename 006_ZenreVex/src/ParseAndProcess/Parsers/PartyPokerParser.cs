@@ -40,7 +40,7 @@ namespace ZenreVex.ParseAndProcess
 
         public override bool CanParse(StringBuilder hh, IList<string> strokes)
         {
-            List<string> first = strokes.Select(x => x.Trim('\uFEFF', ' ')).Where(x => x.Length > 0).Take(2).ToList();
+            List<string> first = Lines(strokes).Take(2).ToList();
             if (first.Count == 0)
                 return false;
             if (isDynamic && first[0].StartsWith(HandStart))

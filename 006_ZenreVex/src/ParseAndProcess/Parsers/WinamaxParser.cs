@@ -36,7 +36,7 @@ namespace ZenreVex.ParseAndProcess
 
         public override bool CanParse(StringBuilder hh, IList<string> strokes)
         {
-            string first = strokes.FirstOrDefault(x => x.Trim('\uFEFF', ' ').Length > 0)?.TrimStart('\uFEFF', ' ');
+            string first = Lines(strokes).FirstOrDefault();
             return first != null && first.StartsWith("Winamax Poker - ") && first.Contains("HandId: #");
         }
 
