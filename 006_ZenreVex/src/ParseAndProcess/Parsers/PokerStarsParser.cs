@@ -89,7 +89,7 @@ namespace ZenreVex.ParseAndProcess
             ReadBlinds(stakes, result);
             string afterStakes = stakes.ReadUntil(')');
             if (result.Currency == null && afterStakes != null)
-                result.Currency = afterStakes.Contains("EUR") ? Currencies.Euro : afterStakes.Contains("GBP") ? Currencies.Pound : afterStakes.Contains("USD") ? Currencies.Dollar : (Currencies?)null;
+                result.Currency = RoomTextHelper.ReadCurrency(afterStakes);
 
             result.DatePlayed = ReadDate(stroke);
         }
