@@ -90,7 +90,8 @@ Seat 3: Finn (button) folded before Flop (didn't bet)
 Seat 4: Gus (small blind) showed [Ah Qs] and lost with high card Ace
 Seat 7: Hero (big blind) showed [9c 9d] and won (2700) with a pair of Nines";
 
-        private static object[] Actions(Hand hand, Streets street)
+        /// <summary> The street's actions as "Nickname Type Amount" (the room parsers' tests read them so too). </summary>
+        internal static object[] Actions(Hand hand, Streets street)
             => hand.GetActionsOnStreet(street).Select(x => (object)$"{x.Nickname} {x.Type} {x.Amount}").ToArray();
 
         [Fact]

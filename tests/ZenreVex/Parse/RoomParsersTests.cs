@@ -178,9 +178,6 @@ Hero wins $8.70 USD from the main pot with a pair of Kings.";
   </game>
 </session>";
 
-        private static object[] Actions(Hand hand, Streets street)
-            => hand.GetActionsOnStreet(street).Select(x => (object)$"{x.Nickname} {x.Type} {x.Amount}").ToArray();
-
         [Fact]
         public void WinamaxHandTakesTheDeadSmallBlindOutOfTheRaiseAndTheUncalledBetOutOfThePot()
         {
@@ -193,8 +190,8 @@ Hero wins $8.70 USD from the main pot with a pair of Kings.";
             Assert.Equal((Positions.BTN, Positions.SB, Positions.BB), (hand.FindPlayer("Hero").Position, hand.FindPlayer("Carl").Position, hand.FindPlayer("Dan").Position));
             Assert.Equal("AhKd", hand.HeroPlayer.PocketCards.AbbreviationAhJs);
 
-            Assert.Equal(new object[] { "Anna Fold 0", "Bob Raise 0.35", "Hero Call 0.35", "Carl Fold 0", "Dan Call 0.25" }, Actions(hand, Streets.Preflop));
-            Assert.Equal(new object[] { "Dan Bet 0.5", "Bob Fold 0", "Hero Raise 1.5", "Dan Fold 0" }, Actions(hand, Streets.Flop));
+            Assert.Equal(new object[] { "Anna Fold 0", "Bob Raise 0.35", "Hero Call 0.35", "Carl Fold 0", "Dan Call 0.25" }, PokerStarsParserTests.Actions(hand, Streets.Preflop));
+            Assert.Equal(new object[] { "Dan Bet 0.5", "Bob Fold 0", "Hero Raise 1.5", "Dan Fold 0" }, PokerStarsParserTests.Actions(hand, Streets.Flop));
             Assert.Equal("7c8d2s", hand.Board);
 
             Assert.Equal(1, hand.HeroPlayer.UncalledBet, 6);
@@ -213,7 +210,7 @@ Hero wins $8.70 USD from the main pot with a pair of Kings.";
             Assert.Equal((true, Currencies.Chips, 40.0, 80.0, 10.0, 9, 3), (hand.IsTourney, hand.Currency, hand.SBAmount, hand.BBAmount, hand.Ante, hand.TableSize, hand.TableNumber));
             Assert.Equal((123456789L, 0.9, 0.1, Currencies.Euro, "Monster Stack"), (hand.TournamentInfo.TournamentId, hand.TournamentInfo.BuyIn, hand.TournamentInfo.Rake,
                 hand.TournamentInfo.Currency, hand.TournamentInfo.UniqueTournamentName));
-            Assert.Equal(new object[] { "Anna Raise 240", "Bob Fold 0", "Hero Call 160" }, Actions(hand, Streets.Preflop));
+            Assert.Equal(new object[] { "Anna Raise 240", "Bob Fold 0", "Hero Call 160" }, PokerStarsParserTests.Actions(hand, Streets.Preflop));
             Assert.Equal(300, hand.FindPlayer("Anna").AmountWonInHand, 6);
             Assert.Equal(-250, hand.HeroPlayer.AmountWonInHand, 6);
         }
@@ -230,9 +227,9 @@ Hero wins $8.70 USD from the main pot with a pair of Kings.";
             Assert.Equal((Positions.BTN, Positions.SB, Positions.BB), (hand.FindPlayer("Finn").Position, hand.FindPlayer("Gus").Position, hand.FindPlayer("Hero").Position));
             Assert.Equal("9c9d", hand.HeroPlayer.PocketCards.AbbreviationAhJs);
 
-            Assert.Equal(new object[] { "Eve Raise 250", "Finn Fold 0", "Gus Call 200", "Hero Raise 600", "Eve Call 350", "Gus Fold 0" }, Actions(hand, Streets.Preflop));
-            Assert.Equal(new object[] { "Hero Bet 800", "Eve Call 800" }, Actions(hand, Streets.Flop));
-            Assert.Equal(new object[] { "Hero Bet 1000", "Eve Fold 0" }, Actions(hand, Streets.River));
+            Assert.Equal(new object[] { "Eve Raise 250", "Finn Fold 0", "Gus Call 200", "Hero Raise 600", "Eve Call 350", "Gus Fold 0" }, PokerStarsParserTests.Actions(hand, Streets.Preflop));
+            Assert.Equal(new object[] { "Hero Bet 800", "Eve Call 800" }, PokerStarsParserTests.Actions(hand, Streets.Flop));
+            Assert.Equal(new object[] { "Hero Bet 1000", "Eve Fold 0" }, PokerStarsParserTests.Actions(hand, Streets.River));
             Assert.Equal("8s4c2hJd5s", hand.Board);
 
             Assert.Equal(3090, hand.HeroPlayer.PotWonAtSd, 6);
@@ -252,8 +249,8 @@ Hero wins $8.70 USD from the main pot with a pair of Kings.";
             Assert.Equal((Positions.BTN, Positions.SB, Positions.BB), (hand.FindPlayer("Hero").Position, hand.FindPlayer("Dan").Position, hand.FindPlayer("Anna").Position));
             Assert.Equal(("AhKd", "JdJc"), (hand.HeroPlayer.PocketCards.AbbreviationAhJs, hand.FindPlayer("Anna").PocketCards.AbbreviationAhJs));
 
-            Assert.Equal(new object[] { "Bob Fold 0", "Hero Raise 0.3", "Dan Fold 0", "Anna Raise 0.9", "Hero Call 0.6" }, Actions(hand, Streets.Preflop));
-            Assert.Equal(new object[] { "Anna Bet 1", "Hero Raise 4", "Anna Call 2" }, Actions(hand, Streets.Flop));
+            Assert.Equal(new object[] { "Bob Fold 0", "Hero Raise 0.3", "Dan Fold 0", "Anna Raise 0.9", "Hero Call 0.6" }, PokerStarsParserTests.Actions(hand, Streets.Preflop));
+            Assert.Equal(new object[] { "Anna Bet 1", "Hero Raise 4", "Anna Call 2" }, PokerStarsParserTests.Actions(hand, Streets.Flop));
             Assert.Equal("7c8d2sQhKc", hand.Board);
 
             // The pot won holds Hero's uncalled dollar.
@@ -272,7 +269,7 @@ Hero wins $8.70 USD from the main pot with a pair of Kings.";
             Hand hand = Hand.FromPartyPokerDynamicHhOrCatch(shown, null, new IntPtr(42));
 
             Assert.Equal((17654321098L, true, new IntPtr(42)), (hand.GameNumber, hand.IsDynamic, hand.TableHwnd));
-            Assert.Equal(new object[] { "Bob Fold 0", "Hero Raise 0.3" }, Actions(hand, Streets.Preflop));
+            Assert.Equal(new object[] { "Bob Fold 0", "Hero Raise 0.3" }, PokerStarsParserTests.Actions(hand, Streets.Preflop));
             Assert.Null(Hand.FromHandHistory(shown));
         }
 
@@ -288,8 +285,8 @@ Hero wins $8.70 USD from the main pot with a pair of Kings.";
             Assert.Equal("AhKd", hand.HeroPlayer.PocketCards.AbbreviationAhJs);
             Assert.Null(hand.FindPlayer("Dan").PocketCards);
 
-            Assert.Equal(new object[] { "Hero Raise 0.3", "Dan Raise 0.9", "Anna Fold 0", "Hero Call 0.6" }, Actions(hand, Streets.Preflop));
-            Assert.Equal(new object[] { "Dan Bet 0.6", "Hero Call 0.6" }, Actions(hand, Streets.Flop));
+            Assert.Equal(new object[] { "Hero Raise 0.3", "Dan Raise 0.9", "Anna Fold 0", "Hero Call 0.6" }, PokerStarsParserTests.Actions(hand, Streets.Preflop));
+            Assert.Equal(new object[] { "Dan Bet 0.6", "Hero Call 0.6" }, PokerStarsParserTests.Actions(hand, Streets.Flop));
             Assert.Equal("7c8d2sTsQh", hand.Board);
 
             Assert.Equal(1.55, hand.HeroPlayer.AmountWonInHand, 6);
