@@ -36,7 +36,7 @@ namespace ZenreVex.ParseAndProcess
 
         public override bool CanParse(StringBuilder hh, IList<string> strokes)
         {
-            string first = strokes.FirstOrDefault(x => x.Trim('\uFEFF', ' ').Length > 0)?.TrimStart('\uFEFF', ' ');
+            string first = Lines(strokes).FirstOrDefault();
             return first != null && first.StartsWith("Winamax Poker - ") && first.Contains("HandId: #");
         }
 
@@ -105,14 +105,7 @@ namespace ZenreVex.ParseAndProcess
             string stakes = stroke.Substring(stakesStart + 1, stroke.IndexOf(')', stakesStart) - stakesStart - 1);
             result.Currency = RoomTextHelper.ReadCurrency(stakes);
             List<double> blinds = stakes.Split('/').Select(x => new StringReader(x).ReadDouble()).ToList();
-            double small = blinds[blinds.Count - 2], big = blinds[blinds.Count - 1];
-            if (result.IsLimit == true)
-                result.FillBlinds(Fluent.LimitHoldemBlindsHelper.GetBlinds(big, small));
-            else
-            {
-                result.SBAmount = small;
-                result.BBAmount = big;
-            }
+            SetBlinds(result, blinds[blinds.Count - 2], blinds[blinds.Count - 1]);
 
             result.DatePlayed = new StringReader(stroke).SkipTo(stroke.LastIndexOf(" - ", StringComparison.Ordinal) + 3).ReadDateTime("yyyy/MM/dd H:mm:ss");
         }
@@ -124,12 +117,7 @@ namespace ZenreVex.ParseAndProcess
         private static void ReadTable(StringReader table, HandParseResult result)
         {
             string stroke = table.Stroke;
-            int nameEnd = stroke.LastIndexOf('\'');
-            table.SkipAfter('\'').ReadTableNameUntil(nameEnd);
-            int max = stroke.IndexOf("-max", nameEnd, StringComparison.Ordinal);
-            if (max != -1)
-                result.TableSize = new StringReader(stroke).SkipTo(stroke.LastIndexOf(' ', max) + 1).ReadIntFromCurrent();
-            table.SkipAfter("Seat #").ReadButtonSeatNumber();
+            ReadQuotedTable(table, stroke.LastIndexOf('\''), result);
             if (stroke.Contains("(play money)"))
                 result.Currency = Currencies.PlayMoney;
 
@@ -186,13 +174,7 @@ namespace ZenreVex.ParseAndProcess
                 return;
             }
 
-            var action = new ActionStrokeReader(player, line).ReadActionType().Action;
-            if (action.Type == null)
-                return;
-
-            double? amount = action.Type == ActionTypes.Raise ? ReadAmount(line.SkipAfter(" to "))
-                : action.Type == ActionTypes.Call || action.Type == ActionTypes.Bet ? ReadAmount(line) : null;
-            AddAction(result, player, action.Type, amount, rest.Contains(" and is all-in"));
+            ReadActionRaisedTo(line, player, result);
         }
     }
 }
