@@ -59,20 +59,6 @@ namespace ZenreVex.Model
 		private ushort _shortId;
 
 		/// <summary>
-		/// A filter that asks for nothing: no streets, groups, hand strength, hand options or bet
-		/// sizing options (the members the filter's methods read without checking for null).
-		/// </summary>
-		public Filter()
-		{
-			Streets = new List<StreetFilterOptions>();
-			GroupsIds = new List<int>();
-			HandStregth = new HandStrengthFilter();
-			HandOptions = new Dictionary<HandOptionParameters, double>();
-			BoardGroupsIds = new List<int>();
-			BetSizing = new ConfigBetSizing { BetSizingOptions = new List<BetSizingOption>() };
-		}
-
-		/// <summary>
 		/// Zero means not yet looked up. The value is cached only once the repository has been
 		/// found, so without a repository the getter keeps returning 0 and retries on the next
 		/// read.
