@@ -357,16 +357,7 @@ namespace ZenreVex.Import
 					{
 						foreach (var found in Embed(row.Actions, 0, row.Actions.Count, actions, 0, ids, false))
 						{
-							if (index != decisionStreet)
-							{
-								Walk(index + 1, found.Value);
-							}
-							else
-							{
-								Opp = true;
-								After(index + 1, found.Value, null);
-							}
-
+							Walk(index + 1, found.Value);
 							if (Case)
 								return;
 						}
