@@ -101,6 +101,11 @@ namespace ZenreVex.Import
 				caseAction = caseAction ?? search.CaseAction;
 			}
 
+			// A case comes only with an opportunity: without one there is nothing for the hand
+			// strength to sort.
+			if (!opp)
+				return data;
+
 			// With the player's cards in it, the hand strength sorts the actions taken (of his
 			// cases, those with known cards are its opportunities); a board alone sorts the
 			// opportunities.
