@@ -35,7 +35,7 @@ namespace ZenreVex
 
 			List<Card> holeCardsInHand = cards.Where(hand.Cards.Contains).ToList();
 			// Hold'em cards that leave the hand as good as the board's own play no part in it.
-			if (holeCardsInHand.Count == 0 || (allPlayHand && SameStrength(hand, boardHand)))
+			if (holeCardsInHand.Count == 0 || (allPlayHand && PokerHandEvaluator.Compare(hand, boardHand) == 0))
 				return HandValues.Air;
 
 			switch (hand.Type)
@@ -78,12 +78,6 @@ namespace ZenreVex
 				default:
 					return HandValues.LowPair;
 			}
-		}
-
-		private static bool SameStrength(PokerHand hand, PokerHand boardHand)
-		{
-			return hand.Type == boardHand.Type && hand.TopCardNmb == boardHand.TopCardNmb && hand.SecondCardNmb == boardHand.SecondCardNmb
-				&& hand.ThirdCardNmb == boardHand.ThirdCardNmb && hand.FourthCardNmb == boardHand.FourthCardNmb && hand.FifthCardNmb == boardHand.FifthCardNmb;
 		}
 	}
 }

@@ -149,7 +149,7 @@ namespace ZenreVex.Poker
             };
         }
 
-        private static int Compare(PokerHand a, PokerHand b)
+        internal static int Compare(PokerHand a, PokerHand b)
         {
             var x = new[] { (int)a.Type, a.TopCardNmb, a.SecondCardNmb, a.ThirdCardNmb, a.FourthCardNmb, a.FifthCardNmb };
             var y = new[] { (int)b.Type, b.TopCardNmb, b.SecondCardNmb, b.ThirdCardNmb, b.FourthCardNmb, b.FifthCardNmb };
