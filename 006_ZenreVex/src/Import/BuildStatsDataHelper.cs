@@ -37,7 +37,7 @@ namespace ZenreVex.Import
 				while (toCheck.Count > 0)
 				{
 					FiltersGraphNode node = toCheck.Dequeue();
-					CheckFilterData checkData = checker.Check(node.FilterCheckProxy ?? new FilterCheckProxy { BaseFilter = node.Filter }, player);
+					CheckFilterData checkData = checker.Check(node.FilterCheckProxy, player);
 					if (!checkData.HitCaseOpp.Opp)
 						continue;
 
