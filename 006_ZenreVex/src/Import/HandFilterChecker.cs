@@ -101,6 +101,11 @@ namespace ZenreVex.Import
 				caseAction = caseAction ?? search.CaseAction;
 			}
 
+			// A case comes only with an opportunity: without one there is nothing for the hand
+			// strength to sort.
+			if (!opp)
+				return data;
+
 			// With the player's cards in it, the hand strength sorts the actions taken (of his
 			// cases, those with known cards are its opportunities); a board alone sorts the
 			// opportunities.
@@ -357,16 +362,7 @@ namespace ZenreVex.Import
 					{
 						foreach (var found in Embed(row.Actions, 0, row.Actions.Count, actions, 0, ids, false))
 						{
-							if (index != decisionStreet)
-							{
-								Walk(index + 1, found.Value);
-							}
-							else
-							{
-								Opp = true;
-								After(index + 1, found.Value, null);
-							}
-
+							Walk(index + 1, found.Value);
 							if (Case)
 								return;
 						}
