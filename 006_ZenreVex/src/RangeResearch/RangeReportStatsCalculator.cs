@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Common;
+using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.Hud;
 using ZenreVex.Import;
@@ -28,7 +28,7 @@ namespace ZenreVex.RangeResearch
             List<FilterCheckProxy> proxies = stats.Select(x => new FilterCheckProxy { BaseFilter = x }.Prepare()).ToList();
             List<FilterGroupProxy> groups = PreparedFiltersRepository.GroupsOf(stats);
             if (observer != null)
-                observer.HandsToProcess = "SELECT count(*) FROM handhistory".ExecuteInt();
+                observer.HandsToProcess = DatabaseService.GetHandsCount();
 
             foreach (Hand hand in HandFilterChecker.StoredHands())
             {
