@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using Common;
 using ZenreVex.Database;
 
@@ -15,8 +13,8 @@ namespace ZenreVex.DataView
         /// </summary>
         public static void OpenFromHandViewProps(HandViewProps props)
         {
-            var hands = (props.Context.ReplayerHandListProvider as IEnumerable<HandViewProps>)?.Select(x => x.Hand).ToList();
-            OpenHandPlotWindow(props.Hand, hands != null && hands.Contains(props.Hand) ? new HandPlotNavigationProvider(hands, hands.IndexOf(props.Hand)) : null);
+            var hands = props.GetListedHands();
+            OpenHandPlotWindow(props.Hand, hands != null ? new HandPlotNavigationProvider(hands, hands.IndexOf(props.Hand)) : null);
         }
 
         public static void OpenHandPlotWindow(ParseAndProcess.Hand hand, IHandPlotNavigationProvider navigationProvider)

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using ZenreVex.DataView.Controls;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -39,6 +41,16 @@ namespace ZenreVex.DataView
         {
             Context.ReplayerHandListProvider = provider;
             return this;
+        }
+
+        /// <summary>
+        /// The hands of the list this hand was shown in (its replayer hand list), which the hand
+        /// details window and the replayer step through; null when the hand has no such list.
+        /// </summary>
+        public List<Hand> GetListedHands()
+        {
+            var hands = (Context.ReplayerHandListProvider as IEnumerable<HandViewProps>)?.Select(x => x.Hand).ToList();
+            return hands != null && hands.Contains(Hand) ? hands : null;
         }
     }
 }

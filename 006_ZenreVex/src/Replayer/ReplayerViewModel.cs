@@ -1,7 +1,6 @@
 namespace ZenreVex.Replayer
 {
     using System.Collections.Generic;
-    using System.Linq;
     using System.Windows.Input;
 
     using Common;
@@ -38,8 +37,7 @@ namespace ZenreVex.Replayer
 
             // The list beside the table holds the hands of the list the hand was opened from, or
             // the hand alone.
-            var hands = (props.HandViewProps.Context.ReplayerHandListProvider as IEnumerable<HandViewProps>)?.Select(x => x.Hand).ToList();
-            HandList = new ReplayerHandListViewModel(hands != null && hands.Contains(props.HandViewProps.Hand) ? hands : new List<Hand> { props.HandViewProps.Hand },
+            HandList = new ReplayerHandListViewModel(props.HandViewProps.GetListedHands() ?? new List<Hand> { props.HandViewProps.Hand },
                 props.HandViewProps.Hand, props.HandViewProps.Heroname);
             ShowHandList = true;
         }
