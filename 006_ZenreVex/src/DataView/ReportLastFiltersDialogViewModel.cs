@@ -55,8 +55,10 @@ namespace ZenreVex.DataView
         {
             var item = Find(previousPath);
             if (item != null)
+            {
                 item.Model = filter;
                 item.SetModel(filter);
+            }
         }
 
         private ReportLastFilterViewModel MoveToTop(ReportFilterFileInfo filter)
