@@ -201,8 +201,7 @@ namespace ZenreVex.Replayer
             if (!wonAmount.IsGreaterZero())
                 return;
 
-            ChipsAmount = wonAmount.Rounded(2);
-            BetAmount = (ConfigReplayer.I.ShowBbsInsteadOfAmounts ? wonAmount / bbAmount : wonAmount).Rounded(2);
+            SetBet(new ReplayerSeatState { BetAmount = wonAmount, BetAmountInBB = wonAmount / bbAmount });
             ChipsToWinnerAnimated?.Invoke(ChipsAmount, BetAmount);
         }
 
