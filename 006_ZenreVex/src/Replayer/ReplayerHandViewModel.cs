@@ -291,7 +291,7 @@ namespace ZenreVex.Replayer
                     Pot = 0;
                     InitialPot = 0;
                     PotChipHeaps = null;
-                    Seats?.NotNull().ForEach(x => x.RaiseChipsToWinnerAnimated(Hand.Players.FirstOrDefault(p => p.Nickname == x.Nickname)?.PotWonAtSd ?? 0, Hand.BBAmount));
+                    Seats?.NotNull().ForEach(x => x.RaiseChipsToWinnerAnimated(Hand.FindPlayer(x.Nickname)?.PotWonAtSd ?? 0, Hand.BBAmount));
                 }
             }
             catch (Exception e)
