@@ -74,12 +74,7 @@ namespace ZenreVex.FilterEditor
             if (position != Positions.None && position != Positions.Any)
                 options[HandOptionParameters.PlayersPosition] = (int)position;
 
-            Range players = PlayersInHand.GetModel();
-            if (!players.Left.IsAlmostEqual(2))
-                options[HandOptionParameters.PlayersInHandLeft] = players.Left.RoundDeviation();
-            if (players.Right < 9.999999)
-                options[HandOptionParameters.PlayersInHandRight] = players.Right.RoundDeviation();
-
+            MassCloneHelper.SetPlayersInHand(options, PlayersInHand.GetModel());
             model.HandOptions = options;
             return model;
         }

@@ -368,17 +368,7 @@ namespace ZenreVex.PopupHudEditor
 
             if (!playersCount.IsFrom2To10)
             {
-                // The player-count bounds follow the same rule. 2 is the default lower bound and
-                // 10 the default upper bound. The upper bound is compared with a tolerance:
-                // 9.999999 or more counts as 10 and is not written.
-                if (!playersCount.Left.IsAlmostEqual(2))
-                {
-                    clone.HandOptions.AddOrSet(Model.HandOptionParameters.PlayersInHandLeft, playersCount.Left.RoundDeviation());
-                }
-                if (playersCount.Right < 9.999999)
-                {
-                    clone.HandOptions.AddOrSet(Model.HandOptionParameters.PlayersInHandRight, playersCount.Right.RoundDeviation());
-                }
+                SetPlayersInHand(clone.HandOptions, playersCount);
             }
             if (!playerEffStacksize.IsZeroToInf)
             {
@@ -405,6 +395,25 @@ namespace ZenreVex.PopupHudEditor
             }
 
             return clone;
+        }
+
+        /// <summary>
+        /// Writes the bounds of the players in the hand that narrow it (mass clone's parameters, the
+        /// filter editor's hand details).
+        /// </summary>
+        public static void SetPlayersInHand(Dictionary<HandOptionParameters, double> handOptions, Common.Range playersCount)
+        {
+            // The player-count bounds follow the stack bounds' rule. 2 is the default lower bound and
+            // 10 the default upper bound. The upper bound is compared with a tolerance:
+            // 9.999999 or more counts as 10 and is not written.
+            if (!playersCount.Left.IsAlmostEqual(2))
+            {
+                handOptions.AddOrSet(Model.HandOptionParameters.PlayersInHandLeft, playersCount.Left.RoundDeviation());
+            }
+            if (playersCount.Right < 9.999999)
+            {
+                handOptions.AddOrSet(Model.HandOptionParameters.PlayersInHandRight, playersCount.Right.RoundDeviation());
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
