@@ -41,14 +41,10 @@ namespace ZenreVex.PopupHudEditor
 
         private void OnTablePropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(StatsTableViewModel.ColumnsCount) || e.PropertyName == nameof(StatsTableViewModel.RowsCount)
-                || e.PropertyName == nameof(StatsTableViewModel.Cells))
-            {
-                if (e.PropertyName == nameof(StatsTableViewModel.Cells))
-                    Attach(table);
-                else
-                    Rebuild();
-            }
+            if (e.PropertyName == nameof(StatsTableViewModel.Cells))
+                Attach(table);
+            else if (e.PropertyName == nameof(StatsTableViewModel.ColumnsCount) || e.PropertyName == nameof(StatsTableViewModel.RowsCount))
+                Rebuild();
         }
 
         private void OnCellsChanged(object sender, NotifyCollectionChangedEventArgs e) => Rebuild();
