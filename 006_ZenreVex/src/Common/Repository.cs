@@ -44,6 +44,11 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
+        /// The entities the editors offer (those not hidden in them), copied as ListObjectsThreadSafe.
+        /// </summary>
+        public List<T> ListShownInEditors => ListObjectsThreadSafe.Where(x => !x.IsHiddenInEditor).ToList();
+
+        /// <summary>
         /// Adds every entity saved under the directory, subfolders included, the locked (encrypted)
         /// files of packs too; each keeps the folder it was found in. A file that can't be read is
         /// skipped.

@@ -1,4 +1,3 @@
-using System.Linq;
 using Common;
 using ZenreVex.PopupHudEditor;
 
@@ -12,7 +11,7 @@ namespace ZenreVex.Common
     {
         public T ShowSearchDialog()
         {
-            var viewModel = new SearchMultiEntityDialogViewModel<T>(Workflow.Get<Repository<T>>().ListObjectsThreadSafe.Where(x => !x.IsHiddenInEditor).ToList(), typeof(T).Name);
+            var viewModel = new SearchMultiEntityDialogViewModel<T>(Workflow.Get<Repository<T>>().ListShownInEditors, typeof(T).Name);
             var window = new SearchMultiEntityDialogWindow { DataContext = viewModel }.SetOpenInCenterMouse().ToMoveWindowByLeftMouse();
             // The list view closes the window itself on Enter, Escape and double-click, marking
             // the result on it; OK and Cancel of the view model do the same.

@@ -15,7 +15,7 @@ namespace ZenreVex.PopupHudEditor
     {
         public EditorViewModel(T profile = null)
         {
-            Profiles = Workflow.Get<Repository<T>>().ListObjectsThreadSafe.Where(x => !x.IsHiddenInEditor).ToList();
+            Profiles = Workflow.Get<Repository<T>>().ListShownInEditors;
             SaveCommand = new RelayCommand(SaveExecute, () => Profile != null && RootPopup != null);
             OnSelectedProfileChanged(profile);
         }
@@ -26,7 +26,7 @@ namespace ZenreVex.PopupHudEditor
         /// </summary>
         protected static T GetProfileOrFirst(int id)
         {
-            return id.GetEntity<T>() ?? Workflow.Get<Repository<T>>().ListObjectsThreadSafe.FirstOrDefault(x => !x.IsHiddenInEditor);
+            return id.GetEntity<T>() ?? Workflow.Get<Repository<T>>().ListShownInEditors.FirstOrDefault();
         }
 
         public T Profile { get; private set; }

@@ -24,7 +24,7 @@ namespace ZenreVex.PopupHudEditor
             TModel lastCustomValue, int lastTemplateId)
         {
             CustomEntity = createViewModel(lastCustomValue);
-            Templates = Workflow.Get<Repository<Template<TModel>>>().ListObjectsThreadSafe.Where(x => !x.IsHiddenInEditor).ToList();
+            Templates = Workflow.Get<Repository<Template<TModel>>>().ListShownInEditors;
             SelectedTemplate = Templates.FirstOrDefault(x => x.Id == lastTemplateId);
 
             OpenCommand = new RelayCommand(() => IsOpen = true);
