@@ -145,7 +145,7 @@ namespace ZenreVex.Import
 					// FreshHandsPeriodMin are imported here; the rest are left for Arhive below.
 					// Files are ordered by AutoImportFilesSorter so hands are imported in the
 					// sorter's order rather than enumeration order.
-					foreach (string file in (onlyFreshHands ? _autoImportHelper.GetFreshFilesToAutoImport((TimeSpan?)TimeSpan.FromMinutes(ConfigAutoImport.I.FreshHandsPeriodMin)) : ConfigAutoImport.I.AutoImportFolders.SelectMany(HandsFromFilesProvider.GetHhFilesExcludingTempData)).OrderBy((string path) => path, new AutoImportFilesSorter()))
+					foreach (string file in (onlyFreshHands ? _autoImportHelper.GetFreshFilesToAutoImport((TimeSpan?)TimeSpan.FromMinutes(ConfigAutoImport.I.FreshHandsPeriodMin)) : ConfigAutoImport.I.AutoImportFolders.Where(Directory.Exists).SelectMany(HandsFromFilesProvider.GetHhFilesExcludingTempData)).OrderBy((string path) => path, new AutoImportFilesSorter()))
 					{
 						try
 						{

@@ -6,6 +6,7 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Import
 {
@@ -91,13 +92,16 @@ namespace ZenreVex.Import
 		}
 
 		/// <summary>
-		/// Writes each new hand played from minDatePlayed on; hands already stored are counted as
-		/// duplicates.
+		/// Writes each new hand played from minDatePlayed on; hands already stored or written in this
+		/// batch are counted as duplicates. The regular/fish answers of the players updated are
+		/// dropped, as the auto-import does.
 		/// </summary>
 		private static void ImportLight(IEnumerable<HandLightParseResult> hands, CancellationToken cancellationToken,
 			LightImportObserver observer, DateTime minDatePlayed)
 		{
 			var statsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+			var regHelper = Workflow.Get<IRegHelper>() as RegHelper;
+			var written = new HashSet<(long, Rooms)>();
 			var minHandDatePlayed = DateTime.MaxValue;
 			var maxHandDatePlayed = DateTime.MinValue;
 			using (var writer = new SaveHandLightServiceCopyIn(DatabaseService.GetIntValue(DatabaseService.ImportNumberKey)))
@@ -108,14 +112,18 @@ namespace ZenreVex.Import
 						break;
 					if (hand.DatePlayed < minDatePlayed)
 						continue;
-					if (DatabaseService.DatabaseContainsHand(hand.GameNumber, hand.Room))
+					if (!written.Add((hand.GameNumber, hand.Room)) || DatabaseService.DatabaseContainsHand(hand.GameNumber, hand.Room))
 					{
 						observer.DuplicatesCount++;
 						continue;
 					}
 
 					writer.Write(hand);
-					hand.PlayersParseData.ForEach(x => statsRepository.UpdateBaseStats(x, hand.Room));
+					hand.PlayersParseData.ForEach(x =>
+					{
+						statsRepository.UpdateBaseStats(x, hand.Room);
+						regHelper?.RemoveFromCache(x.Nickname.ToNicknameRoom(hand.Room));
+					});
 					observer.HandsProcessedCount++;
 
 					if (hand.DatePlayed != null && hand.DatePlayed < minHandDatePlayed)

@@ -3,8 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Common;
+using Moq;
 using Xunit;
+using ZenreVex.Database;
 using ZenreVex.Import;
+using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 using CalsaLia.Tests.ZenreVex.Database;
@@ -65,6 +68,40 @@ namespace CalsaLia.Tests.ZenreVex.Import
             Assert.Equal((0, 2), (observer.HandsProcessedCount, observer.DuplicatesCount));
             Assert.Equal(4, "select count(*) from handhistory".ExecuteInt());
             Assert.Equal(new[] { (2, 2, 1, 2) }, Stats(Rooms.PokerStars, "Hero"));
+        }
+
+        [Fact]
+        public void HandTwiceInAFileIsStoredOnceAndItsPlayersCachedFishAnswersAreDropped()
+        {
+            UseNewDatabase();
+            var baseStats = new PlayersBaseStatsRepository();
+            baseStats.Load();
+            Workflow.RegisterInstance(baseStats);
+            Workflow.RegisterInstance(new Mock<IColorMarkersProvider>().Object);
+            var regHelper = new RegHelper();
+            Workflow.RegisterInstance<IRegHelper>(regHelper);
+            try
+            {
+                // Here a regular is a player with a hand: Dora has none yet and is cached as a fish.
+                var gameType = new GameTypeOption { FishRegOption = new FishRegOption { HandsRange = new global::ZenreVex.Common.Range(1) } };
+                Assert.False(regHelper.IsReg("Dora", Rooms.PokerStars, gameType));
+                string folder = Path.Combine(Environment.CurrentDirectory, "hh");
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, "twice.txt"), PokerStarsParserTests.CashHand + "\r\n\r\n\r\n" + PokerStarsParserTests.CashHand + "\r\n");
+
+                LightImportObserver observer = Import(folder);
+
+                Assert.Equal((1, 1), (observer.HandsProcessedCount, observer.DuplicatesCount));
+                Assert.Equal(1, "select count(*) from handhistory".ExecuteInt());
+                Assert.Equal(1, baseStats.Get("Dora", Rooms.PokerStars).Hands);
+                Assert.True(regHelper.IsReg("Dora", Rooms.PokerStars, gameType));
+            }
+            finally
+            {
+                Workflow.RegisterInstance<PlayersBaseStatsRepository>(null);
+                Workflow.RegisterInstance<IColorMarkersProvider>(null);
+                Workflow.RegisterInstance<IRegHelper>(null);
+            }
         }
     }
 }

@@ -124,8 +124,8 @@ namespace ZenreVex.Import.Helpers
 			}
 			if (_cachedSubscriptionInfo != null)
 			{
-				// The limit is inclusive, so a buy-in equal to MaxBuyinInCents passes.
-				return trnmntSummary.BuyIn <= _cachedSubscriptionInfo.MaxBuyinInCents;
+				// BuyIn is in dollars, the limit in cents; a buy-in equal to the limit passes.
+				return trnmntSummary.BuyIn * 100.0 <= _cachedSubscriptionInfo.MaxBuyinInCents;
 			}
 			return false;
 		}
