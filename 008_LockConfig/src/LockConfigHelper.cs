@@ -56,10 +56,10 @@ namespace LockConfig
                 // A null limit adds no hand option, so the filter keeps its current buy-in
                 // conditions.
                 if (options.MaxBb != null)
-                    filter.HandOptions.Add(HandOptionParameters.BuyInMaxBB, options.MaxBb.Value);
+                    filter.HandOptions.Add(HandOptionParameters.BBHiddenRight, options.MaxBb.Value);
 
                 if (options.MaxBuyIn != null)
-                    filter.HandOptions.Add(HandOptionParameters.BuyIn, options.MaxBuyIn.Value);
+                    filter.HandOptions.Add(HandOptionParameters.BuyInHiddenRight, options.MaxBuyIn.Value);
 
                 if (options.HideAutoDescriptions)
                 {
@@ -247,12 +247,12 @@ namespace LockConfig
         public string PackName;
 
         /// <summary>
-        /// Null means no BuyInMaxBB hand option is added.
+        /// Null means no BBHiddenRight hand option is added.
         /// </summary>
         public double? MaxBb;
 
         /// <summary>
-        /// Null means no BuyIn hand option is added.
+        /// Null means no BuyInHiddenRight hand option is added.
         /// </summary>
         public double? MaxBuyIn;
 

@@ -56,6 +56,25 @@ namespace CalsaLia.Tests.ConvertFrom20
             Assert.True(File.Exists(dir + "\\Config\\postflopGroups.cg"));
         }
 
+        [Fact]
+        public void ConvertedPlayerMarkersAreReadByTheProgram()
+        {
+            // The config's own marker: the converter adds none to it.
+            var marker = global::ZenreVex.Config.ConfigColorMarkers.I.ColorMarkers.First();
+            Directory.CreateDirectory(dir + "\\ColorMarkers");
+            new SaveLoadObjectXML().SaveObject(dir + "\\ColorMarkers\\fish.cm", new Old.PlayerColorMarker
+            {
+                Player = new Old.NicknameRoom { Nickname = "fish", Room = Rooms.PokerStars },
+                ColorMarker = new Old.ColorMarker { Id = marker.Id, Color = marker.Color, IsReg = marker.IsReg }
+            });
+
+            new ColorMarkersConverter().ConvertColorMarkers();
+
+            var repository = new global::ZenreVex.Database.ColorMarkersRepository();
+            repository.LoadAll();
+            Assert.Equal(marker.Id, repository.Get("fish".ToNicknameRoom(Rooms.PokerStars)).ColorMarker.Id);
+        }
+
         private static Old.Filter OldFilter(string name, string systemStr)
         {
             return new Old.Filter
@@ -96,7 +115,7 @@ namespace CalsaLia.Tests.ConvertFrom20
                         { 2, new Old.HandStrengthFilterCell { TurnBoardMask = Old.TurnBoard.KJ } }
                     }
                 },
-                HandOptions = new Dictionary<Old.HandOptionParameters, double> { { Old.HandOptionParameters.BuyIn, 10 } },
+                HandOptions = new Dictionary<Old.HandOptionParameters, double> { { Old.HandOptionParameters.BuyInHiddenRight, 10 } },
                 BetSizing = new Old.ConfigBetSizing
                 {
                     BetSizingOptions = new List<Old.BetSizingOption> { new Old.BetSizingOption { Description = "min raise", ActionType = ActionTypes.Raise, AmountRange = new Old.Range(1, 2) } }
@@ -119,7 +138,7 @@ namespace CalsaLia.Tests.ConvertFrom20
             Assert.Empty(filter.GroupsIds);
             Assert.Equal(new[] { 5 }, filter.BoardGroupsIds);
             Assert.False(filter.BuildSecondDiagram);
-            Assert.Equal(10, filter.HandOptions[HandOptionParameters.BuyIn]);
+            Assert.Equal(10, filter.HandOptions[HandOptionParameters.BuyInHiddenRight]);
             Assert.Equal("min raise", filter.BetSizing.BetSizingOptions.Single().Description);
             Assert.Equal(2, filter.BetSizing.BetSizingOptions.Single().AmountRange.Right);
 

@@ -11,7 +11,7 @@ namespace ConvertFrom2_0Lib
     {
         public void ConvertColorMarkers()
         {
-            DirectoryHelper.CreateIfNotExists(PathsProvider.GetAbsoluteDir<PlayerColorMarker>());
+            DirectoryHelper.CreateIfNotExists(Environment.CurrentDirectory + "\\ColorMarkers\\Players");
             RefactoredObjectConverter.ConvertAll<Old.PlayerColorMarker>(Environment.CurrentDirectory + "\\ColorMarkers", ".cm",
                 (oldMarker) =>
                 {
@@ -43,10 +43,10 @@ namespace ConvertFrom2_0Lib
                     // File name is nickname with restricted characters replaced, a comma, then the
                     // room abbreviation, e.g. "name,XX" plus the extension.
                     new SaveLoadObjectJson().SaveObject(
-                   PathsProvider.GetAbsoluteDir<PlayerColorMarker>() 
+                   Environment.CurrentDirectory + "\\ColorMarkers\\Players" 
                    + "\\" + convMarker.Player.Nickname.ReplaceRestrictedCharsInFileName() 
                    + "," + convMarker.Player.Room.ToAbbreviation()
-                   + PathsProvider.GetExtension<PlayerColorMarker>()
+                   + ".pcm"
                    , convMarker);                 
                 });
         }

@@ -106,7 +106,7 @@ namespace ZenreVex.Poker
         [Name("IPoker")]
         [ClassName("PTIODEVICE")]
         [Abbreviation("IP")]
-        [SideSoftware(SideSoftware.IPokerTools)]
+        [SideSoftware(SideSoftware.IPokerTools, SideSoftware.IPoker)]
         IPoker = 13,
 
         [Supported]

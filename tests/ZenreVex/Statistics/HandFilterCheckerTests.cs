@@ -88,6 +88,18 @@ namespace CalsaLia.Tests.ZenreVex.Statistics
         }
 
         [Fact]
+        public void ALockedPacksBigBlindLimitMissesHandsAboveIt()
+        {
+            // LockConfig writes a pack's limits into its filters as BBHiddenRight and BuyInHiddenRight.
+            Hand hand = SingleRaisedPot();
+            Filter openRaise = Filter.Create("RFI").PlayerRaises.FirstNonFoldAction.Compile();
+            openRaise.HandOptions[HandOptionParameters.BBHiddenRight] = 0.1;
+            Assert.Equal("-", Flags(openRaise, hand, "co"));
+            openRaise.HandOptions[HandOptionParameters.BBHiddenRight] = 0.25;
+            Assert.Equal("opp case", Flags(openRaise, hand, "co"));
+        }
+
+        [Fact]
         public void ParametersOfTheSituationMakeTheOpportunityAndThoseOfTheActionTheCase()
         {
             Hand hand = SingleRaisedPot();
