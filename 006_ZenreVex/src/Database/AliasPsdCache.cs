@@ -19,6 +19,7 @@ namespace ZenreVex.Database
 			: base((Func<int, PlayerStatisticsData>)null)
 		{
 			this.cache = cache;
+			Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(OnCaleredManualData);
 		}
 
 		public PlayerStatisticsData GetAliasPsd(int aliasId)

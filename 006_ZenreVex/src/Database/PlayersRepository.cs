@@ -55,6 +55,8 @@ namespace ZenreVex.Database
         {
             Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(OnNewHand);
             Workflow.EventAggregator.GetEvent<Import.TournamentSummaryAutoImported>().Subscribe(OnTournamentResult);
+            Workflow.EventAggregator.GetEvent<Import.StatisticsCleared>().Subscribe(OnStatisticsCleared);
+            Workflow.EventAggregator.GetEvent<Import.ManualImportStopped>().Subscribe(OnReloadRequested);
         }
 
         public int PlayersCount

@@ -23,6 +23,7 @@ namespace ZenreVex.Database
         public PsdCache()
             : base((Func<NicknameRoom, PlayerStatisticsData>)null)
         {
+            Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(a => Clear());
         }
 
         #region Properties

@@ -12,6 +12,11 @@ namespace ZenreVex.Import
     {
     }
 
+    /// <summary>Published after the players' statistics have been cleared.</summary>
+    public class StatisticsCleared : CompositePresentationEvent<object>
+    {
+    }
+
     /// <summary>Published after the first auto-import pass, with the number of hands it imported.</summary>
     public class InitialAutoImportIterationCompleted : CompositePresentationEvent<int>
     {

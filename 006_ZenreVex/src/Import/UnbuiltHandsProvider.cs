@@ -78,7 +78,8 @@ namespace ZenreVex.Import
         }
 
         /// <summary>
-        /// Deletes the players' statistics and marks every hand and tournament summary unbuilt.
+        /// Deletes the players' statistics and marks every hand and tournament summary unbuilt; the
+        /// statistics held in memory are dropped through StatisticsCleared.
         /// </summary>
         public static void ClearAllStatistics()
         {
@@ -88,6 +89,7 @@ namespace ZenreVex.Import
                 new NpgsqlParameter("lastBuilt", LastBuiltHandIdKey),
                 new NpgsqlParameter("maxSummary", DatabaseService.MaxImportedSummaryIdKey),
                 new NpgsqlParameter("summariesBuilt", "tournament_summaries_built_count"));
+            Workflow.EventAggregator.GetEvent<StatisticsCleared>().Publish(null);
         }
 
         /// <summary> Read row by row; hands that can't be parsed are skipped. </summary>

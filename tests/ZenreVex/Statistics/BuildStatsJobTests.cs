@@ -235,6 +235,71 @@ Board [Qc 8h 3s 2d Jc]"
             }
         }
 
+        /// <summary>
+        /// This test's own event bus, so only the objects it makes hear the events it raises.
+        /// </summary>
+        private void UseOwnEvents()
+        {
+            var events = Workflow.EventAggregator;
+            Workflow.EventAggregator = new Microsoft.Practices.Prism.Events.EventAggregator();
+            _unregister.Add(() => Workflow.EventAggregator = events);
+        }
+
+        // The players repository reloads when the build ends; clearing empties it and the
+        // statistics read through the cache, so the rebuild counts each hand once.
+        [Fact]
+        public void ClearingAfterAReadThenRebuildingGivesTheSameNumbersAndTheBuildListsNewPlayers()
+        {
+            UseOwnEvents();
+            GameTypeOption gameType = Setup();
+            try
+            {
+                var players = new PlayersRepository();
+                players.Load();
+                NicknameRoom hero = "Hero".ToNicknameRoom(Rooms.PokerStars);
+                ImportHelper.ImportLightFromHh(Hands, CancellationToken.None, new LightImportObserver(), System.DateTime.MinValue);
+                ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, new BuildStatsWorkerObserver());
+                Workflow.EventAggregator.GetEvent<ManualImportStopped>().Publish(null);
+                Assert.Equal(3, players.GetPlayer(hero).HandsCount);
+
+                Assert.Equal(3, Workflow.Get<PsdCache>().GetPsd(hero).TotalHandsCount);
+                UnbuiltHandsProvider.ClearAllStatistics();
+                Assert.Null(players.GetPlayer(hero));
+                ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, new BuildStatsWorkerObserver());
+                Assert.Equal((3, 6.4), (Statistics("Hero").HandsCount, System.Math.Round(Statistics("Hero").AmountWon, 3)));
+            }
+            finally
+            {
+                gameType.HudProfileId = _previousHudProfileId;
+            }
+        }
+
+        // A tournament hand gets its statistics, and an alias of its players adds them up.
+        [Fact]
+        public void TournamentHandIsBuiltAndAnAliasOfItsPlayersLoads()
+        {
+            GameTypeOption gameType = Setup();
+            try
+            {
+                var alias = new PlayerAlias { Id = 8401, Name = "both" };
+                alias.Players.AddRange(new[] { "Hero", "Gus" }.Select(x => x.ToNicknameRoom(Rooms.PokerStars)));
+                var aliases = new Repository<PlayerAlias>(new SaveLoadObjectJson(), Directory.GetCurrentDirectory(), ".alias", Directory.GetCurrentDirectory());
+                aliases.AddObject(alias);
+                Use(aliases);
+                ImportHelper.ImportLightFromHh(new[] { Parse.PokerStarsParserTests.TournamentHand }, CancellationToken.None, new LightImportObserver(), System.DateTime.MinValue);
+                ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, new BuildStatsWorkerObserver());
+
+                PlayerStatisticsData hero = new PsdFromDatabaseProvider().GetPsd("Hero".ToNicknameRoom(Rooms.PokerStars));
+                Assert.Equal((1, 1), (hero.TotalHandsCount, hero.TournamentSummaries.GetSummary(3100000001).HandsCount));
+                PlayerStatisticsData both = Workflow.Get<AliasPsdCache>().GetAliasPsd(alias.Id);
+                Assert.Equal((2, 2), (both.TotalHandsCount, both.TournamentSummaries.GetSummary(3100000001).HandsCount));
+            }
+            finally
+            {
+                gameType.HudProfileId = _previousHudProfileId;
+            }
+        }
+
         // A subfilter goes under its filter: in the case list when it needs the filter's case (the
         // c-bet needs the open raise), else in the opportunity list (an open from the cutoff is an
         // open raise's opportunity). The hand's filter data then hold each player's opportunities.
