@@ -52,6 +52,7 @@ namespace ZenreVex.Database
             Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(OnHandProcessed);
             Workflow.EventAggregator.GetEvent<TournamentSummaryAutoImported>().Subscribe(OnTournamentSummaryProcessed);
             Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(OnStatisticsCleared);
+            Workflow.EventAggregator.GetEvent<InitialAutoImportIterationCompleted>().Subscribe(OnBaseStatsUpdated);
             Workflow.EventAggregator.GetEvent<MultiEntityCreated<PlayerAlias>>().Subscribe(OnAliasAdded);
             Workflow.EventAggregator.GetEvent<MultiEntitySaved<PlayerAlias>>().Subscribe(OnAliasChanged);
             Workflow.EventAggregator.GetEvent<MultiEntityDeleted<PlayerAlias>>().Subscribe(OnAliasRemoved);
