@@ -44,6 +44,10 @@ namespace ZenreVex.Common
 			this.observer = observer;
 			this.playersRepository = Workflow.Get<PlayersRepository>();
 			this.importStateProvider = Workflow.Get<ImportStateProvider>();
+			this.Aliases = new ObservableCollection<PlayerAliasViewModel>();
+			foreach (PlayerAlias alias in Workflow.Get<Repository<PlayerAlias>>().ListObjects)
+				this.Aliases.Add(new PlayerAliasViewModel(alias));
+			this.LoadLastSelectedPlayers();
 		}
 
 		public ObservableCollection<PlayerAliasViewModel> Aliases
@@ -86,8 +90,9 @@ namespace ZenreVex.Common
 			set
 			{
 				// Choosing anything closes the open dropdown before listeners are told of the new
-				// selection.
+				// selection; the recent players are reloaded without it.
 				this._selectedObject = value;
+				this.LoadLastSelectedPlayers();
 				if (this.IsOpened)
 				{
 					this.IsOpened = false;
@@ -229,6 +234,16 @@ namespace ZenreVex.Common
 			// The newly selected player leaves the recent list, because that list only shows
 			// players other than the current one.
 			LinqExtensions.RemoveIfExists(this.LastSelectedPlayers, nicknameRoom);
+		}
+
+		/// <summary>
+		/// A window opens on the alias, else the player, last chosen in it (neither saved again nor told to
+		/// the observer): nobody is selected when there is none.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SelectLast(int aliasId, NicknameRoom? player)
+		{
+			this.SelectedObject = (object)this.Aliases.FirstOrDefault(x => x.Model.Id == aliasId) ?? player;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -16,7 +16,7 @@ namespace ZenreVex.DataModel
     public class PlayerTournamentSummaries
     {
         [ProtoMember(1)]
-        public Dictionary<long, PlayerTournamentSummary> Summaries;
+        public Dictionary<long, PlayerTournamentSummary> Summaries = new Dictionary<long, PlayerTournamentSummary>();
 
         private readonly object itemLock = new object();
 

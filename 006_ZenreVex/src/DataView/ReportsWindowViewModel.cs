@@ -211,6 +211,9 @@ namespace ZenreVex.DataView
 			// Each list shows its first report; the one of the list shown becomes SelectedReport.
 			SelectedCashReport = CashReports.First();
 			SelectedTournamentReport = TournamentReports.First();
+			// The window opens on the player or alias last chosen in it, when there is one.
+			PlayerDialog.SelectLast(ConfigReports.I.LastSelectedAliasId, ConfigReports.I.LastSelectedPlayer);
+			UpdateReports();
 			Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(OnHandRecieved);
 		}
 

@@ -34,6 +34,10 @@ namespace ZenreVex.DataView
             TournamentSessions.ReportDateRange = DateRange.LastAppliedDateRange;
             DateRange.DateRangeChanged += OnDateRangeSelected;
             IsTourneysMode = ConfigSessions.I.IsTourniesSessionsSelected;
+            // The window opens on the player or alias last chosen in it, when there is one.
+            PlayerDialog.SelectLast(ConfigSessions.I.LastSelectedAliasId, ConfigSessions.I.LastSelectedPlayer);
+            if (PlayerDialog.SelectedPlayersProvider != null)
+                LoadPlayerAliases(PlayerDialog.SelectedPlayersProvider);
         }
 
         private ReportDateRangeViewModel _dateRange;
