@@ -216,7 +216,30 @@ namespace ZenreVex.Model
 					new GameTypeOption(11, "Omaha Tourney",
 						new GameType { IsOmaha = true, IsHoldem = false, IsTourney = true }, "default", "default", null)
 				}
-			};
+			}.TakeProfilesByName();
+		}
+
+		/// <summary>
+		/// Each game type without a HUD or popup profile takes the one its HudProfileName or
+		/// PopupProfileName names, once the profiles are loaded (before that none is found).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ConfigGameTypes TakeProfilesByName()
+		{
+			foreach (GameTypeOption gameTypeOption in GameTypes)
+			{
+				if (gameTypeOption.HudProfileId == 0)
+					gameTypeOption.HudProfileId = ProfileId<HudProfile>(gameTypeOption.HudProfileName);
+				if (gameTypeOption.PopupProfileId == 0)
+					gameTypeOption.PopupProfileId = ProfileId<PopupProfile>(gameTypeOption.PopupProfileName);
+			}
+
+			return this;
+		}
+
+		private static int ProfileId<T>(string name) where T : MultiEntity
+		{
+			return Workflow.IsInitialized<Repository<T>>() ? Workflow.Get<Repository<T>>().GetByName(name)?.Id ?? 0 : 0;
 		}
 
 		private void OnBeforeRemoveProfile(PopupProfile profile)

@@ -31,6 +31,19 @@ namespace ZenreVex.Model
             RegisterRepository<Template<CellBackground>>();
             // Filter.ShortId, which the statistics are stored under, reads the short ids through it.
             Workflow.RegisterInstance(new FilterIdRepository());
+            UseDefaultProfiles();
+        }
+
+        /// <summary>
+        /// Once the profiles are loaded: a fresh install (no profile in the folders) gets the
+        /// default ones, and the game types without profiles take those their names name.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void UseDefaultProfiles()
+        {
+            if (Workflow.Get<Repository<HudProfile>>().ListObjects.Count == 0 && Workflow.Get<Repository<PopupProfile>>().ListObjects.Count == 0)
+                DefaultProfiles.Create();
+            ConfigGameTypes.I.TakeProfilesByName();
         }
 
         private static void RegisterRepository<T>() where T : MultiEntity

@@ -10,6 +10,7 @@ using Xunit;
 using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
+using ZenreVex.Hud;
 using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -103,13 +104,11 @@ Board [Qc 8h 3s 2d Jc]"
         private int _previousHudProfileId;
 
         /// <summary>
-        /// The services the build reads, fresh for this database; the filters (an open raise and
-        /// a flop c-bet sorted by a top-pair group) on the HUD profile of the hands' game type.
+        /// The services the build reads, fresh for a new database.
         /// </summary>
-        private GameTypeOption Setup()
+        private void UseServices()
         {
             UseNewDatabase();
-            string dir = Directory.GetCurrentDirectory();
             Use(new FilterIdRepository());
             Use(new FilterGroupsIdRepository());
             Use(new HeroIdProvider());
@@ -122,7 +121,16 @@ Board [Qc 8h 3s 2d Jc]"
             Use(new FilterCheckProxyProvider());
             Use(new PreparedFiltersRepository());
             Use(new Mock<IEncryptedMessageSender>().Object);
+        }
 
+        /// <summary>
+        /// The services, and the filters (an open raise and a flop c-bet sorted by a top-pair group)
+        /// on the HUD profile of the hands' game type.
+        /// </summary>
+        private GameTypeOption Setup()
+        {
+            UseServices();
+            string dir = Directory.GetCurrentDirectory();
             var filters = new Repository<Filter>(new SaveLoadObjectJson(), dir, ".filter", dir);
             _openRaise = Filter.Create("Open raise").PlayerRaises.FirstNonFoldAction.Compile();
             _cbet = Filter.Create("Flop cbet").PlayerRaises.FirstNonFoldAction.Flop.PlayerBets.Compile();
@@ -232,6 +240,72 @@ Board [Qc 8h 3s 2d Jc]"
             finally
             {
                 gameType.HudProfileId = _previousHudProfileId;
+            }
+        }
+
+        // A fresh install's first start (ModelModule.UseDefaultProfiles) saves the default VPIP
+        // and PFR filters and the "default" profiles, which Mono can't: their cells name WPF types
+        // and their files too (protobuf's model, JSON's contracts). Here they are the filters
+        // built as it builds them, on stat page items Mono loads. A start with them makes no more,
+        // and the default game types take them by name: statistics are built for their filters,
+        // and the HUD finds its profile by the hand's game type.
+        [Fact]
+        public void TheGameTypesTakeTheDefaultProfilesByNameAndTheirStatsAreBuilt()
+        {
+            UseServices();
+            string dir = Directory.GetCurrentDirectory();
+            var filters = new Repository<Filter>(new SaveLoadObjectJson(), dir, ".filter", dir);
+            var hudProfiles = new Repository<HudProfile>(new SaveLoadObjectJson(), dir, ".hud", dir);
+            var popupProfiles = new Repository<PopupProfile>(new SaveLoadObjectJson(), dir, ".popup", dir);
+            Use(filters);
+            Use(hudProfiles);
+            Use(popupProfiles);
+            ConfigGameTypes previous = ConfigGameTypes.I;
+            ConfigGameTypes.I = null;
+            try
+            {
+                GameTypeOption nlCash = ConfigGameTypes.I.FindGameType(1);
+                Filter vpip = DefaultProfiles.Vpip.Compile(), pfr = DefaultProfiles.Pfr.Compile();
+                vpip.Id = 8411;
+                pfr.Id = 8412;
+                filters.AddObject(vpip);
+                filters.AddObject(pfr);
+                var popup = new Popup(new StatPage { StatPageItems =
+                {
+                    new StatPageItem { Content = new HandsContainer { FilterId = vpip.Id } },
+                    new StatPageItem { Content = new HandsContainer { FilterId = pfr.Id } }
+                } });
+                hudProfiles.AddObject(new HudProfile { Id = 8401, Name = DefaultProfiles.Name, Popup = popup });
+                popupProfiles.AddObject(new PopupProfile(popup) { Id = 8402, Name = DefaultProfiles.Name });
+                Assert.Equal((0, 0), (nlCash.HudProfileId, nlCash.PopupProfileId));
+
+                ModelModule.UseDefaultProfiles();
+                Assert.Single(hudProfiles.ListObjects);
+                Assert.Single(popupProfiles.ListObjects);
+                Assert.Equal((8401, 8402), (nlCash.HudProfileId, nlCash.PopupProfileId));
+                Assert.Equal(8402, new ConfigGameTypes().Default().FindGameType(1).PopupProfileId);
+
+                ImportHelper.ImportLightFromHh(Hands, CancellationToken.None, new LightImportObserver(), System.DateTime.MinValue);
+                ImportHelper.BuildStats(new UnbuiltHandsProvider().GetUnbuiltHands(), CancellationToken.None, new BuildStatsWorkerObserver());
+                // Each acted preflop in the three hands; Hero opened and called a raise in the big
+                // blind, the others opened or called once.
+                var expected = new Dictionary<string, (string vpip, string pfr)>
+                {
+                    { "Hero", ("2/3", "1/3") }, { "Alice", ("1/3", "0/3") }, { "Carl", ("1/3", "1/3") }, { "Bob", ("1/3", "1/3") }, { "Dana", ("1/3", "0/3") }
+                };
+                foreach (var player in expected)
+                {
+                    GameTypeStatData data = Statistics(player.Key);
+                    Assert.Equal(player.Value, (CaseOpp(data.GetStatData(vpip.Id)), CaseOpp(data.GetStatData(pfr.Id))));
+                }
+
+                HudDataHelper.ProfileForGametypeProvider = new ProfileForGametypeProvider();
+                HudData hud = HudDataHelper.GetHudDataOnHandStart(Hand.FromHandHistory(Hands[0]), HandSources.AutoImport, null, LogSessions.Hud, new List<string>());
+                Assert.Equal((8401, 8402), (hud.HudProfile.Id, hud.MainPopupProfile.Id));
+            }
+            finally
+            {
+                ConfigGameTypes.I = previous;
             }
         }
 
