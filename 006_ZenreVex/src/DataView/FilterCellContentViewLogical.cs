@@ -53,6 +53,7 @@ namespace ZenreVex.DataView
             Opacity = 1;
             _vsHeroOpacity = 1;
             Update(statCellContent, data, context);
+            Workflow.Get<FiltersDataChangedEventAggregator>().Subscribe(statCellContent.EntityId, data.PlayerAliasKey, data.GameTypeOption?.GameType, this, x => x.OnFilterDataChanged());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -39,6 +39,8 @@ namespace ZenreVex.DataView
             _filter = filter;
             _isPreflopChart = isPreflopChart;
             _isPostflopChart = isPostflopChart;
+            if (filter != null)
+                Workflow.Get<FiltersDataChangedEventAggregator>().Subscribe(filter.Id, statData.PlayerAliasKey, statData.GameTypeOption?.GameType, this, x => x.OnFilterStatDataChanged());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace ZenreVex.PopupHudEditor
 {
@@ -9,5 +10,13 @@ namespace ZenreVex.PopupHudEditor
             InitializeComponent();
         }
 
+        /// <summary>
+        /// A press on the page itself, not on one of its items, is a click on empty space.
+        /// </summary>
+        private void Canvas_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            if (e.OriginalSource == sender)
+                (DataContext as StatPageViewModel)?.OnEmptySpaceClick();
+        }
     }
 }
