@@ -24,6 +24,7 @@ namespace ZenreVex.DataView
             this.statisticsViewData = statisticsViewData;
             this.statisticsViewContext = statisticsViewContext;
             Update();
+            Workflow.Get<FiltersDataChangedEventAggregator>().Subscribe(statCellContent.ColorRangesDependancyId, statisticsViewData.PlayerAliasKey, statisticsViewData.GameTypeOption?.GameType, this, x => x.OnColoraDependancyFilterDataChanged());
         }
 
         public void OnColoraDependancyFilterDataChanged()

@@ -54,6 +54,7 @@ namespace ZenreVex.DataView
             _vsHeroOpacity = 1;
             Update(statCellContent, data, context);
             Workflow.Get<FiltersDataChangedEventAggregator>().Subscribe(statCellContent.EntityId, data.PlayerAliasKey, data.GameTypeOption?.GameType, this, x => x.OnFilterDataChanged());
+            Workflow.Get<FiltersDataChangedEventAggregator>().Subscribe(statCellContent.ColorRangesDependancyId, data.PlayerAliasKey, data.GameTypeOption?.GameType, this, x => x.OnColoraDependancyFilterDataChanged());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
