@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Common;
+using ZenreVex.Config;
 using ZenreVex.DataView.Reports;
 
 namespace ZenreVex.DataView
@@ -24,7 +25,8 @@ namespace ZenreVex.DataView
         public ICommand ChooseFilterCommand => new RelayCommand<ReportLastFilterViewModel>(x => FilterChosen?.Invoke(x.Model));
 
         /// <summary>
-        /// Loaded files go to the top in the order given; a file already listed moves there.
+        /// Loaded files go to the top in the order given; a file already listed moves there. The list
+        /// keeps at most ConfigReports.MaxLastFiltersCount files, the oldest dropping out.
         /// </summary>
         public void HandleFiltersLoaded(List<ReportFilterFileInfo> filters)
         {
@@ -76,6 +78,7 @@ namespace ZenreVex.DataView
             }
 
             LastFilters.Insert(0, item);
+            if (LastFilters.Count > ConfigReports.I.MaxLastFiltersCount) LastFilters.RemoveLast();
             return item;
         }
 

@@ -86,6 +86,15 @@ namespace CalsaLia.Tests.ZenreVex.DataView
         }
 
         [Fact]
+        public void AReportKeepsOnlyTheNewestLastFilterFiles()
+        {
+            var report = new BbAmountReportViewModel();
+            report.FilterState.Load(new ReportFiltersState { LastFilters = Enumerable.Range(1, 7).Select(x => new ReportFilterFileInfo(null, $"f{x}.repf")).ToList() });
+
+            Assert.Equal(new[] { "f1", "f2", "f3", "f4", "f5" }, report.FilterState.LastFiltersDialog.LastFilters.Select(x => x.Name));
+        }
+
+        [Fact]
         public void MultiTableReportCountsTheTablesPlayedAtOnce()
         {
             // Two tables in turn, then one table alone once the other had no hand for four minutes.
