@@ -4,7 +4,6 @@ namespace ZenreVex.Replayer
     using System.Windows.Interop;
 
     using global::Common;
-    using ZenreVex.Config;
     using ZenreVex.Hud;
 
     /// <summary>
@@ -40,11 +39,6 @@ namespace ZenreVex.Replayer
             this.needUpdateWindowSize = needUpdateWindowSize;
             this.openNearMouse = openNearMouse;
             DataContext = viewModel;
-            // The hand view opens as wide as it last was (the mini replayer keeps its own width),
-            // else DefaultReplayerWidth; the window fits it until loaded.
-            double handViewWidth = viewModel.CurrentHand.IsMini ? ConfigReplayer.I.MiniReplayerWidth : ConfigReplayer.I.ReplayerWidth;
-            HandView.Width = handViewWidth > 0 ? handViewWidth : ConfigReplayer.DefaultReplayerWidth;
-            SizeToContent = SizeToContent.Width;
             Loaded += ReplayerWindow_Loaded;
             Closing += ReplayerWindow_OnClosing;
             Closed += ReplayerWindow_OnClosed;
@@ -73,9 +67,6 @@ namespace ZenreVex.Replayer
             // Half of the width left after the hand view and the hand list, treated as the margin
             // on each side.
             windowWidthWithoutHandView = (ActualWidth - HandView.ActualWidth - HandList.ActualWidth) / 2;
-            // From now on the hand view follows the window's size.
-            SizeToContent = SizeToContent.Manual;
-            HandView.Width = double.NaN;
 
             // The HUD overlay is created only when ShowHud was requested, and it needs the native
             // window handle, which exists only after load.
@@ -96,12 +87,6 @@ namespace ZenreVex.Replayer
         /// </summary>
         protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
         {
-            // The ratio and sizes above are taken on load: layouts before it keep the opening size.
-            if (!IsLoaded)
-            {
-                return;
-            }
-
             if (sizeInfo.WidthChanged)
             {
                 Width = (sizeInfo.NewSize.Height - windowHeightWithoutHandView) * widthToHeightRatio + 2 * windowWidthWithoutHandView + HandList.ActualWidth;
