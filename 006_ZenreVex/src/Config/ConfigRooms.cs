@@ -36,6 +36,8 @@ namespace ZenreVex.Config
 
         public int? GetCustomTimeShiftHours(Rooms room) => GetRoomOptions(room)?.CustomTimeZoneShiftHrs;
 
+        public string GetLiveHandsSavingDirectory(Rooms room) => GetRoomOptions(room)?.LiveHandsSavingDirectory;
+
         /// <summary>
         /// 0 when the room has no seat options.
         /// </summary>

@@ -13,7 +13,9 @@ using JalriVo.LiveActions;
 using PacketDotNet;
 using SharpPcap;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.Live;
+using ZenreVex.Poker;
 
 namespace ZenreVex.PokerMaster
 {
@@ -43,10 +45,12 @@ namespace ZenreVex.PokerMaster
 
         /// <summary>
         /// Made by the live module after it has registered the PokerMaster session service.
+        /// The hands' histories are also written to the room's LiveHandsSavingDirectory when one is set.
         /// </summary>
         public PokerMasterHub()
         {
             var logger = new PokerMasterLogger(LogSessions.PokerMaster);
+            string liveHandsDirectory = ConfigRooms.I.GetLiveHandsSavingDirectory(Rooms.PokerMaster);
             this.sessionService = Workflow.Get<PokerMasterSessionService>();
             this.bodyDecryptor = new PokerMasterBodyDecryptor();
             this.concatService = new PokerMasterPacketConcatService(logger);
@@ -54,7 +58,7 @@ namespace ZenreVex.PokerMaster
             this.liveActionsHub = new PokerMasterLiveActionsHub(
                 new LiveActionsToHandConverter(),
                 new PokerStarsLiveHhConverter(null),
-                new LiveHhSaver(),
+                liveHandsDirectory == null ? null : new LiveHhSaver { Directory = liveHandsDirectory },
                 new PMLiveActionsPostProcessor(),
                 LogSessions.PokerMaster);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xunit;
+using ZenreVex.Config;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
@@ -292,6 +293,33 @@ Hero wins $8.70 USD from the main pot with a pair of Kings.";
             Assert.Equal(1.55, hand.HeroPlayer.AmountWonInHand, 6);
             Assert.Equal(-1.5, hand.FindPlayer("Dan").AmountWonInHand, 6);
             Assert.Equal(-0.1, hand.FindPlayer("Anna").AmountWonInHand, 6);
+        }
+
+        /// <summary>
+        /// The room's custom time shift moves the hand's time; an iPoker hand inside the settings'
+        /// span has its uncalled bet already out of its win, so none is taken off again.
+        /// </summary>
+        [Fact]
+        public void IPokerHandTakesTheRoomsTimeShiftAndTheSpanWithoutReturnedBetsFromTheSettings()
+        {
+            string hh = IPokerHand.Substring(0, IPokerHand.IndexOf("<action no=\"6\"")).Replace("2018-03-16", "2017-03-16")
+                .Replace("€3.05", "€0.25").Replace("type=\"23\" sum=\"€0.85\"", "type=\"0\" sum=\"€0\"") + "</round></game></session>";
+            var shifted = new RoomOptions { Room = Rooms.IPoker, CustomTimeZoneShiftHrs = 2 };
+            ConfigRooms.I.RoomsOptions.Add(shifted);
+            TimeShiftHelper._shiftsCache.Clear();
+            try
+            {
+                Assert.Equal(-0.05, Hand.FromHandHistory(hh).HeroPlayer.AmountWonInHand, 6);
+                ConfigCustomOptions.I.IPokerAmountWonExcludesReturnedBetStartDate = new DateTime(2017, 1, 1);
+                Hand hand = Hand.FromHandHistory(hh);
+                Assert.Equal((new DateTime(2017, 3, 16, 22, 30, 24), 0.15), (hand.DatePlayed, Math.Round(hand.HeroPlayer.AmountWonInHand, 6)));
+            }
+            finally
+            {
+                ConfigCustomOptions.I.IPokerAmountWonExcludesReturnedBetStartDate = null;
+                ConfigRooms.I.RoomsOptions.Remove(shifted);
+                TimeShiftHelper._shiftsCache.Clear();
+            }
         }
     }
 }

@@ -6,6 +6,7 @@ using System.Text;
 using System.Xml.Linq;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.Import;
 using ZenreVex.ParseAndProcess.Parsers;
 using ZenreVex.Poker;
@@ -28,7 +29,8 @@ namespace ZenreVex.ParseAndProcess
     /// Round 0 holds the blinds and antes, rounds 1 to 4 the streets. Cards are written suit first
     /// ("HA", "S10"). An action's sum is what it adds: a raise (23) is read as the total it
     /// reaches, an all-in (7) is left for Hand.Process, which reads it the room's way. A player's
-    /// win holds an uncalled bet returned (PotWonIncludesReturnedBet); times are UTC, as
+    /// win holds an uncalled bet returned (PotWonIncludesReturnedBet) unless the hand falls in the
+    /// span ConfigCustomOptions sets (a missing bound is open); times are UTC, as
     /// TimeShiftHelper expects. The text of a hand is the session's general and one game (as
     /// IPokerArchiveHelper.SplitGames gives them); with several games the first is read.
     /// </summary>
@@ -49,11 +51,13 @@ namespace ZenreVex.ParseAndProcess
             XElement session = gameStart > 0 ? XElement.Parse(hand.Substring(0, gameStart)) : new XElement("general");
 
             result.GameNumber = long.Parse(game.Attribute("gamecode").Value, CultureInfo.InvariantCulture);
-            result.PotWonIncludesReturnedBet = true;
             ReadSession(session, result);
             string date = game.Element("general")?.Element("startdate")?.Value ?? session.Element("startdate")?.Value;
             if (date != null && DateTime.TryParseExact(date.Trim(), DateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime datePlayed))
                 result.DatePlayed = datePlayed;
+            ConfigCustomOptions options = ConfigCustomOptions.I;
+            result.PotWonIncludesReturnedBet = options.IPokerAmountWonExcludesReturnedBetStartDate == null && options.IPokerAmountWonExcludesReturnedBetEndDate == null
+                || result.DatePlayed < options.IPokerAmountWonExcludesReturnedBetStartDate || result.DatePlayed > options.IPokerAmountWonExcludesReturnedBetEndDate;
 
             foreach (XElement seat in game.Element("general")?.Element("players")?.Elements("player") ?? Enumerable.Empty<XElement>())
             {
