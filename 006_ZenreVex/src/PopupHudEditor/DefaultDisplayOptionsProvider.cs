@@ -8,7 +8,7 @@ namespace ZenreVex.PopupHudEditor
 	{
 		#region Fields
 
-		private DisplayOptionsViewModel displayOptions;
+		private DisplayOptionsViewModel displayOptions = new DisplayOptionsViewModel(new DisplayOptions());
 		private bool isDisplayOptionsHidden;
 
 		#endregion

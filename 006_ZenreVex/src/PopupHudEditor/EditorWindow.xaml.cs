@@ -70,8 +70,8 @@ namespace ZenreVex.PopupHudEditor
 				}
 			}
 
-			// Clipboard keys act only on the focused stats table of the selected popup's current
-			// page.
+			// Clipboard keys act on the focused stats table of the selected popup's current page;
+			// without one, Ctrl+C copies the page's selected items.
 			if (context.SelectedPopup != null)
 			{
 				StatsTableViewModel focusedStatsTable = context.SelectedPopup.SelectedStatPage?.FocusedStatsTable;
@@ -105,6 +105,10 @@ namespace ZenreVex.PopupHudEditor
 							context.SelectedPopup.SelectedStatPage.FocusedStatsTable.ClearCommand.Execute(null);
 						}
 					}
+				}
+				else if (isCtrlPressed && key == Key.C && context.SelectedPopup.SelectedStatPage?.CopySelectedItemsCommand.CanExecute(null) == true)
+				{
+					context.SelectedPopup.SelectedStatPage.CopySelectedItemsCommand.Execute(null);
 				}
 			}
 

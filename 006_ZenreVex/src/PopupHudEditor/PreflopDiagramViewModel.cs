@@ -1,3 +1,4 @@
+using Common;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Config;
@@ -142,6 +143,8 @@ namespace ZenreVex.PopupHudEditor
 			: base(model, undoRedoManager, parent)
 		{
 			this.undoRedoManager = undoRedoManager;
+			IncrementSizeCommand = new RelayCommand(IncrementSizeExecute);
+			DecrementSizeCommand = new RelayCommand(DecrementSizeExecute);
 		}
 
 		#endregion

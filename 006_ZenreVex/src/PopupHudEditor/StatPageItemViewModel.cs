@@ -44,6 +44,7 @@ namespace ZenreVex.PopupHudEditor
             UndoRedoManager = undoRedoManager;
             Content = content;
             SetModel(model);
+            CopyPageItemCommand = new RelayCommand(CopyPageItem);
         }
 
         /// <summary>

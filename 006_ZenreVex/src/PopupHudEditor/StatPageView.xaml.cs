@@ -18,5 +18,14 @@ namespace ZenreVex.PopupHudEditor
             if (e.OriginalSource == sender)
                 (DataContext as StatPageViewModel)?.OnEmptySpaceClick();
         }
+
+        /// <summary>
+        /// The page's menu acts where it was opened, in the page's own coordinates.
+        /// </summary>
+        private void Canvas_OnContextMenuOpening(object sender, ContextMenuEventArgs e)
+        {
+            if (DataContext is StatPageViewModel page)
+                page.ContextMenuOpenPoint = Mouse.GetPosition((Canvas)sender);
+        }
     }
 }
