@@ -26,7 +26,11 @@ namespace ZenreVex.Config
 		public static readonly DependencyProperty IsRaiseDiagramProperty =
 			DependencyProperty.Register("IsRaiseDiagram", typeof(bool), typeof(ConfigPreflopDiagramPreviewView), new PropertyMetadata(true));
 
-		private PreflopDiagramSize size;
+		/// <summary>
+		/// The smallest size that writes each cell's hand on it (the overlay drawn last), small
+		/// enough for the settings page.
+		/// </summary>
+		private PreflopDiagramSize size = PreflopDiagramAllowedSizes.Sizes.First(x => x.ShowCellAbbreviations);
 
 		/// <summary>
 		/// One cache is shared by every preview instance. The static constructor creates it once,
@@ -50,9 +54,22 @@ namespace ZenreVex.Config
 
 		private ConfigPreflopDiagramViewModel ViewModel => DataContext.Cast<ConfigPreflopDiagramViewModel>();
 
-		private int[][] raiseProbabilities;
+		/// <summary>
+		/// Sample hand counts per cell [row][column]. With k = row + column, from 0 (AA) to 24 (22),
+		/// a cell holds its weight times f(k)² hands: raises f = 12 - k, calls f = k - 6 (none
+		/// where f is not positive). Raises fill the stronger hands, calls the weaker, both between,
+		/// and frequencies run from a few percent to over four times their average, so every
+		/// colour range of the page shows.
+		/// </summary>
+		private int[][] raiseProbabilities = SampleCounts(k => 12 - k);
 
-		private int[][] callProbabilities;
+		private int[][] callProbabilities = SampleCounts(k => k - 6);
+
+		private static int[][] SampleCounts(Func<int, int> f)
+		{
+			return Enumerable.Range(0, 13).Select(i => Enumerable.Range(0, 13)
+				.Select(j => PreflopDiagramHelper.GetCellWeight(13 * i + j) * (int)Math.Pow(Math.Max(0, f(i + j)), 2)).ToArray()).ToArray();
+		}
 
 		protected override void OnInitialized(EventArgs e)
 		{
@@ -111,13 +128,13 @@ namespace ZenreVex.Config
 
 					if(raiseProbability > 0)
 					{
-						totalRaiseFrequency += (double)raiseProbability / PreflopDiagramHelper.GetCellWeight(13 * j + i);
+						totalRaiseFrequency += (double)raiseProbability / PreflopDiagramHelper.GetCellWeight(13 * i + j);
 						totalRaiseObservations++;
 					}
 
 					if(callProbability > 0)
 					{
-						totalCallFrequency += (double)callProbability / PreflopDiagramHelper.GetCellWeight(13 * j + i);
+						totalCallFrequency += (double)callProbability / PreflopDiagramHelper.GetCellWeight(13 * i + j);
 						totalCallObservations++;
 					}
 				}

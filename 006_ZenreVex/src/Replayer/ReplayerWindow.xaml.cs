@@ -15,6 +15,8 @@ namespace ZenreVex.Replayer
 
         private ReplayerViewModel viewModel;
 
+        private ReplayerViewProps props;
+
         private bool openNearMouse;
 
         /// <summary>
@@ -46,7 +48,7 @@ namespace ZenreVex.Replayer
 
         public static ReplayerWindow Create(ReplayerViewProps props, bool openNearMouse = true)
         {
-            return new ReplayerWindow(new ReplayerViewModel(props), props.Options.ShowHud, openNearMouse);
+            return new ReplayerWindow(new ReplayerViewModel(props), props.Options.ShowHud, openNearMouse) { props = props };
         }
 
         private void CloseReplayer()
@@ -75,7 +77,7 @@ namespace ZenreVex.Replayer
                 HudController = new ReplayerHudController(
                     new WindowInteropHelper(this).Handle,
                     viewModel,
-                    null);
+                    props.HudProfile) { IsEditorsPreview = props.Options.IsEditorsPreview };
                 HudController.OnHandStarted(viewModel.CurrentHand.Hand, viewModel.CurrentHand.NicknameOnPrefferedSeat);
             }
         }
