@@ -19,6 +19,7 @@ namespace ZenreVex.PopupHudEditor
 		public EditorWindow()
 		{
 			InitializeComponent();
+			AddHandler(LostFocusEvent, new RoutedEventHandler(OnTabTitleLostFocus));
 		}
 
 		/// <summary>
@@ -144,6 +145,15 @@ namespace ZenreVex.PopupHudEditor
 		private void OnFolderNameLostFocus(object sender, RoutedEventArgs e)
 		{
 			((FolderTreeItem)((FrameworkElement)sender).DataContext).IsInEditMode = false;
+		}
+
+		/// <summary>
+		/// A tab's title box (EditorResources) ends the renaming as it loses focus.
+		/// </summary>
+		private void OnTabTitleLostFocus(object sender, RoutedEventArgs e)
+		{
+			if (e.OriginalSource is TextBox box && box.DataContext is StatPageViewModel page)
+				page.IsHeaderInEditMode = false;
 		}
 
 		private void OnLeftPanelTreeDragDeltaStarted(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)

@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
@@ -8,6 +9,18 @@ namespace ZenreVex.PopupHudEditor
         public StatPageView()
         {
             InitializeComponent();
+            DataContextChanged += (sender, e) => UpdateVisibleAreaCenter(sender, null);
+        }
+
+        /// <summary>
+        /// The centre of the part of the page in view, in the page's own coordinates; the view is
+        /// shared by the tabs, so a page shown in it takes the centre too.
+        /// </summary>
+        private void UpdateVisibleAreaCenter(object sender, ScrollChangedEventArgs e)
+        {
+            if (DataContext is StatPageViewModel page)
+                page.VisibleAreaCenter = new Point(StatPageScrollViewer.HorizontalOffset + StatPageScrollViewer.ViewportWidth / 2,
+                    StatPageScrollViewer.VerticalOffset + StatPageScrollViewer.ViewportHeight / 2);
         }
 
         /// <summary>
