@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Replayer
@@ -17,5 +18,14 @@ namespace ZenreVex.Replayer
         /// The state's last action when this seat made it, else null.
         /// </summary>
         public ActionInHand LastAction { get; set; }
+
+        /// <summary>
+        /// The seat has folded by this state; its cards stay listed for the fold's fade.
+        /// </summary>
+        public bool IsFolded { get; set; }
+
+        public List<ReplayerCardViewModel> HiddenCards { get; set; }
+
+        public List<ReplayerCardViewModel> VisibleCards { get; set; }
     }
 }

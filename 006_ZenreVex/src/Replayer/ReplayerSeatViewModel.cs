@@ -20,6 +20,8 @@ namespace ZenreVex.Replayer
         private bool isActive;
         private bool isCardsHidden;
         private bool isCardsVisible;
+        private List<ReplayerCardViewModel> hiddenCards;
+        private List<ReplayerCardViewModel> visibleCards;
         private ReplayerSeatBounds seatBounds;
         private Point chipsLeftBottomCorner;
 
@@ -46,9 +48,23 @@ namespace ZenreVex.Replayer
 
         public ReplayerHandViewModel ParentHandViewModel { get; }
 
-        public List<ReplayerCardViewModel> HiddenCards { get; set; }
+        /// <summary>
+        /// The seat's cards drawn face down.
+        /// </summary>
+        public List<ReplayerCardViewModel> HiddenCards
+        {
+            get { return hiddenCards; }
+            set { hiddenCards = value; RaisePropertyChanged("HiddenCards"); }
+        }
 
-        public List<ReplayerCardViewModel> VisibleCards { get; set; }
+        /// <summary>
+        /// The seat's cards drawn face up.
+        /// </summary>
+        public List<ReplayerCardViewModel> VisibleCards
+        {
+            get { return visibleCards; }
+            set { visibleCards = value; RaisePropertyChanged("VisibleCards"); }
+        }
 
         public string Nickname
         {
@@ -97,12 +113,18 @@ namespace ZenreVex.Replayer
             }
         }
 
+        /// <summary>
+        /// The face-down cards are shown: while the seat is in the hand, and while its fold fades them.
+        /// </summary>
         public bool IsCardsHidden
         {
             get { return isCardsHidden; }
             set { isCardsHidden = value; RaisePropertyChanged("IsCardsHidden"); }
         }
 
+        /// <summary>
+        /// The face-up cards are shown, as IsCardsHidden.
+        /// </summary>
         public bool IsCardsVisible
         {
             get { return isCardsVisible; }
@@ -126,6 +148,9 @@ namespace ZenreVex.Replayer
             Nickname = state.Nickname;
             SetBet(state);
             IsActive = state.LastAction != null;
+            HiddenCards = state.HiddenCards;
+            VisibleCards = state.VisibleCards;
+            IsCardsHidden = IsCardsVisible = !state.IsFolded;
         }
 
         /// <summary>

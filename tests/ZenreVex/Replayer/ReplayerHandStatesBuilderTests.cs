@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
+using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 using ZenreVex.Replayer;
@@ -88,6 +90,51 @@ namespace CalsaLia.Tests.ZenreVex.Replayer
             Assert.True(end.IsRunningTwice);
             Assert.Equal("9h", end.RunItTwiceBoardState.FirstRunCards[4].ToString());
             Assert.Equal("Jc", end.RunItTwiceBoardState.SecondRunCards[4].ToString());
+        }
+
+        // Hero's cards are face up by ShowHerosCards; an opponent's known cards are face down until
+        // the showdown unless ShowOpponentsCards; a seat that folded shows none.
+        [Fact]
+        public void CardsShowBySwitchesAndAtShowdown()
+        {
+            Hand hand = RaisedPotWithFlop();
+            hand.Players.Add(new PlayerInHand { Nickname = "c" });
+            hand.StreetDatas[0].Actions.Insert(2, Action("c", ActionTypes.Fold, 0, Streets.Preflop));
+            hand.StreetDatas[1].Actions[1] = Action("b", ActionTypes.Call, 4, Streets.Flop);
+            hand.Players[0].IsHero = true;
+            hand.Players[0].PocketCards = "AsAd".TryParsePocketCards();
+            hand.Players[1].PocketCards = "KcKs".TryParsePocketCards();
+            hand.Players[1].WentToSd = true;
+            ConfigReplayer config = ConfigReplayer.I;
+            bool showHeros = config.ShowHerosCards, showOpponents = config.ShowOpponentsCards;
+            try
+            {
+                config.ShowHerosCards = true;
+                config.ShowOpponentsCards = false;
+                List<ReplayerHandState> states = ReplayerHandStatesBuilder.GetHandStates(hand);
+                Assert.Equal("As Ad", string.Join(" ", states[0].GetSeatState("a").VisibleCards.Select(x => x.Card)));
+                Assert.Empty(states[0].GetSeatState("a").HiddenCards);
+                Assert.Empty(states[7].GetSeatState("b").VisibleCards);
+                Assert.All(states[7].GetSeatState("b").HiddenCards, x => Assert.True(x.IsHidden));
+                Assert.Equal("Kc Ks", string.Join(" ", states.Last().GetSeatState("b").VisibleCards.Select(x => x.Card)));
+
+                var c = new ReplayerSeatViewModel(states[0].GetSeatState("c"), null, 3, null);
+                Assert.Equal(2, c.HiddenCards.Count);
+                Assert.True(c.IsCardsHidden);
+                c.SetState(states[3].GetSeatState("c"));
+                Assert.False(c.IsCardsHidden || c.IsCardsVisible);
+
+                config.ShowHerosCards = false;
+                config.ShowOpponentsCards = true;
+                states = ReplayerHandStatesBuilder.GetHandStates(hand);
+                Assert.Equal(2, states[0].GetSeatState("a").HiddenCards.Count);
+                Assert.Equal(2, states[0].GetSeatState("b").VisibleCards.Count);
+            }
+            finally
+            {
+                config.ShowHerosCards = showHeros;
+                config.ShowOpponentsCards = showOpponents;
+            }
         }
     }
 }
