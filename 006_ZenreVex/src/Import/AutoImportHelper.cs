@@ -183,17 +183,12 @@ namespace ZenreVex.Import
 			// it was already imported, so null means only a parse failure.
 			string handText = File.ReadAllText(filePath);
 
-			TournamentSummaryParseData tournamentSummary = TournamentSummaryParseHelper.ParseOrCatch(handText);
-			if (tournamentSummary == null || new TournamentSummaryDuplicatesService().IsImported(tournamentSummary.TournamentId, tournamentSummary.Room))
+			TournamentSummaryParseData tournamentSummary = ImportHelper.StoreTournamentSummary(handText, out bool stored);
+			if (!stored)
 			{
 				return tournamentSummary;
 			}
 
-			using (var writer = new SaveTournamentSummaryCopyIn(DatabaseService.GetIntValue(DatabaseService.ImportNumberKey)))
-			{
-				writer.Write(new TournamentSummarySaveData(tournamentSummary, handText));
-			}
-			Workflow.Get<UnbuiltTournamentSummariesProvider>().IncrementSummariesCount(1);
 			TournamentSummariesImportHelper.ImportSingleSummary(tournamentSummary, markPsdAsChangedByAutoImport: true);
 			Workflow.EventAggregator.GetEvent<TournamentSummaryAutoImported>().Publish(tournamentSummary);
 			return tournamentSummary;

@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.ParseAndProcess;
+using ZenreVex.ParseAndProcess.Entities;
+using ZenreVex.ParseAndProcess.Helpers;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Import
@@ -27,8 +30,8 @@ namespace ZenreVex.Import
 		}
 
 		/// <summary>
-		/// Stores the hands of hand-history files; files already imported unchanged are skipped,
-		/// the others are marked imported once read.
+		/// Stores the hands of hand-history files, and the summaries of tournament summary files;
+		/// files already imported unchanged are skipped, the others are marked imported once read.
 		/// </summary>
 		public static void ImportLightFromFiles(IEnumerable<string> files, CancellationToken cancellationToken,
 			LightImportObserver observer, DateTime minDatePlayed)
@@ -42,7 +45,10 @@ namespace ZenreVex.Import
 				{
 					if (!ImportedFilesService.IsFileImportedOrCatch(file, false))
 					{
-						ImportLight(HandsFromFilesProvider.GetHandsLightFromFile(file), cancellationToken, observer, minDatePlayed);
+						if (TournamentSummaryParseHelper.IsTournamentSummary(FileHelper.GetJustFileName(file)))
+							StoreTournamentSummary(File.ReadAllText(file), out _);
+						else
+							ImportLight(HandsFromFilesProvider.GetHandsLightFromFile(file), cancellationToken, observer, minDatePlayed);
 						if (!cancellationToken.IsCancellationRequested)
 							ImportedFilesService.MarkFileAsImported(file);
 					}
@@ -55,6 +61,23 @@ namespace ZenreVex.Import
 				observer.FilesProcessedCount++;
 			}
 			Complete(cancellationToken, observer);
+		}
+
+		/// <summary>
+		/// Stores a tournament summary, to be built with the statistics, unless it can't be parsed
+		/// (null is returned) or its tournament's summary is stored already.
+		/// </summary>
+		public static TournamentSummaryParseData StoreTournamentSummary(string text, out bool stored)
+		{
+			TournamentSummaryParseData summary = TournamentSummaryParseHelper.ParseOrCatch(text);
+			stored = summary != null && !new TournamentSummaryDuplicatesService().IsImported(summary.TournamentId, summary.Room);
+			if (stored)
+			{
+				using (var writer = new SaveTournamentSummaryCopyIn(DatabaseService.GetIntValue(DatabaseService.ImportNumberKey)))
+					writer.Write(new TournamentSummarySaveData(summary, text));
+				Workflow.Get<UnbuiltTournamentSummariesProvider>().IncrementSummariesCount(1);
+			}
+			return summary;
 		}
 
 		/// <summary>

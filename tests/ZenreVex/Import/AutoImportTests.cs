@@ -23,7 +23,7 @@ namespace CalsaLia.Tests.ZenreVex.Import
     [Collection(nameof(LocalPostgresCollection))]
     public class AutoImportTests : LocalPostgresTests
     {
-        private const string Summary = @"PokerStars Tournament #3100000001, No Limit Hold'em
+        internal const string Summary = @"PokerStars Tournament #3100000001, No Limit Hold'em
 Buy-In: $4.40/$0.50/$0.10 USD
 9 players
 Total Prize Pool: $44.00 USD

@@ -70,6 +70,22 @@ namespace CalsaLia.Tests.ZenreVex.Import
             Assert.Equal(new[] { (2, 2, 1, 2) }, Stats(Rooms.PokerStars, "Hero"));
         }
 
+        // A tournament summary file is stored as a summary, left for the build, and only once.
+        [Fact]
+        public void SummaryFileIsStoredOnceForTheBuild()
+        {
+            UseNewDatabase();
+            string folder = Path.Combine(Environment.CurrentDirectory, "hh");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "TS20211201 T3100000001 No Limit Hold'em $4.40 + $0.60.txt"), AutoImportTests.Summary);
+            File.WriteAllText(Path.Combine(folder, "TS20211201 T3100000001 copy.txt"), AutoImportTests.Summary);
+
+            Import(folder);
+
+            Assert.Equal(new[] { 3100000001L }, new UnbuiltTournamentSummariesProvider().GetUnbuiltSummaries().Select(x => x.Data.TournamentId));
+            Assert.Equal(0, "select count(*) from handhistory".ExecuteInt());
+        }
+
         [Fact]
         public void HandTwiceInAFileIsStoredOnceAndItsPlayersCachedFishAnswersAreDropped()
         {
