@@ -6,6 +6,7 @@ using Common;
 using Moq;
 using Xunit;
 using ZenreVex.Database;
+using ZenreVex.Database.Providers;
 using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -84,6 +85,29 @@ namespace CalsaLia.Tests.ZenreVex.Import
 
             Assert.Equal(new[] { 3100000001L }, new UnbuiltTournamentSummariesProvider().GetUnbuiltSummaries().Select(x => x.Data.TournamentId));
             Assert.Equal(0, "select count(*) from handhistory".ExecuteInt());
+        }
+
+        // A hand list's export of stored hands by their ids, as the replayer's list does it.
+        [Fact]
+        public void StoredHandsAreExportedWithTheSummaryOfTheirTournament()
+        {
+            UseNewDatabase();
+            string folder = Path.Combine(Environment.CurrentDirectory, "hh");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "hands.txt"), PokerStarsParserTests.CashHand + "\n\n\n" + PokerStarsParserTests.TournamentHand);
+            File.WriteAllText(Path.Combine(folder, "TS20211201 T3100000001.txt"), AutoImportTests.Summary);
+            // The players' counts stay with this test.
+            Workflow.RegisterInstance(new PlayersBaseStatsRepository());
+            Import(folder);
+            Workflow.RegisterInstance<PlayersBaseStatsRepository>(null);
+            var ids = "select hh_id from handhistory order by hh_id".ExecuteQuery(dr => dr[0].ToInt());
+            string export = Path.Combine(Environment.CurrentDirectory, "export");
+
+            HandsSaveResult result = new ExportHandsHelper().Export(ids.ToHandsFromDatabase(), export, CancellationToken.None, new TournamentSummaryRepository(), false);
+
+            Assert.Equal((2, 1), (result.HandsSaved, result.TournamentSummariesSaved));
+            Assert.StartsWith("PokerStars Hand #231000000002", File.ReadAllText(Path.Combine(export, "231000000002.txt")));
+            Assert.Equal(AutoImportTests.Summary.Replace("\r\n", "\n"), File.ReadAllText(Path.Combine(export, "TS3100000001.txt")));
         }
 
         [Fact]
