@@ -115,6 +115,7 @@ namespace ZenreVex.DataView
 
 						if (Summary != null)
 							Summary.WinningsData.Add(ReportHandData.FromHand(hand, hand.FindPlayer(player.Nickname), hand.IdInDatabase, _statsRepository));
+						OnSessionUpdated(sessionViewModel);
 					}
 				}
 			}

@@ -58,7 +58,8 @@ namespace ZenreVex.DataView
         public ObservableCollection<HandInTabsData> Hands => handsInTab ?? (handsInTab = LoadHands());
 
         /// <summary>
-        /// Amounts are in the main currency; the EV net won adds the all-in EV difference.
+        /// Cash amounts are in the main currency, tournament ones in chips; the EV net won adds the
+        /// all-in EV difference.
         /// </summary>
         private ObservableCollection<HandInTabsData> LoadHands()
         {
@@ -67,8 +68,8 @@ namespace ZenreVex.DataView
                             .Select(x => new HandInTabsData
                             {
                                 HandViewProps = HandViewProps.Create(x.Hand).Player(focusedPlayerProvider).Build(),
-                                NetWon = x.Data.AmountWon.InMainCurrency(x.Data.Currency),
-                                EvNetWon = (x.Data.AmountWon + x.Data.AllInEvDiff).InMainCurrency(x.Data.Currency),
+                                NetWon = InMainCurrency(x.Data, x.Data.AmountWon),
+                                EvNetWon = InMainCurrency(x.Data, x.Data.AmountWon + x.Data.AllInEvDiff),
                                 Heroname = focusedPlayerProvider?.GetFocusedPlayer(x.Hand).Nickname
                             })
                             .ToList();
@@ -83,6 +84,15 @@ namespace ZenreVex.DataView
             }
 
             return new ObservableCollection<HandInTabsData>(rows);
+        }
+
+        /// <summary>
+        /// As WinningsData adds a hand: a tournament hand's chips as they are, a cash hand's cents
+        /// in the main currency.
+        /// </summary>
+        private static double InMainCurrency(ReportHandData data, int amount)
+        {
+            return data.IsTourney ? amount : amount.InMainCurrency(data.Currency) / 100d;
         }
     }
 }

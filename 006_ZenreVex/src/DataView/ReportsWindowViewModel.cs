@@ -308,7 +308,7 @@ namespace ZenreVex.DataView
 		{
 			// A refresh is flagged only if the hand is from a selected player's room and that
 			// nickname appears in it.
-			if (PlayerDialog.SelectedPlayersProvider.GetPlayers().Any(x => x.Room == hand.Room && hand.FindPlayer(x.Nickname) != null))
+			if (PlayerDialog.GetPlayers().Any(x => x.Room == hand.Room && hand.FindPlayer(x.Nickname) != null))
 				IsRefreshRequired = true;
 		}
 

@@ -74,7 +74,8 @@ namespace ZenreVex.RangeResearch
         public bool HitsAllPlayers()
         {
             return (BaseStatsRange == null || BaseStatsRangeHelper.IsDefault(BaseStatsRange))
-                   && !IsReg && !IsFish && ColorMarkerId == Guid.Empty && Room == null && AliasId == 0;
+                   && !IsReg && !IsFish && ColorMarkerId == Guid.Empty && Room == null && AliasId == 0
+                   && string.IsNullOrWhiteSpace(Expression?.Value);
         }
     }
 }

@@ -13,7 +13,8 @@ namespace ZenreVex.RangeResearch
     {
         /// <summary>
         /// The players of the database that meet the report's conditions: room, alias, colour
-        /// marker, regular or fish (by the game type's option) and the base stats ranges. A player
+        /// marker, regular or fish (by the game type's option), the base stats ranges and the
+        /// report's expression (true over the player's statistics of the game type). A player
         /// without base stats is in the report only when its ranges let every player through.
         /// </summary>
         public static IEnumerable<NicknameRoom> FindPlayers(RangeReport report, CancellationToken cancellationToken, IRangeReportBuildObserver observer)
@@ -24,6 +25,8 @@ namespace ZenreVex.RangeResearch
             var regHelper = Workflow.Get<IRegHelper>();
             var colorMarkersProvider = Workflow.Get<IColorMarkersProvider>();
             bool hitsAllByStats = report.BaseStatsRange == null || BaseStatsRangeHelper.IsDefault(report.BaseStatsRange);
+            bool byExpression = !string.IsNullOrWhiteSpace(report.Expression?.Value);
+            var psds = new PsdFromDatabaseProvider { IgnoreReportData = true, PsdProtoModel = PlayerStatisticsData.RangeReseachTypeModel };
 
             foreach (PlayerHandsData playerData in Workflow.Get<PlayersRepository>().GetAllPlayers())
             {
@@ -55,6 +58,9 @@ namespace ZenreVex.RangeResearch
                     if (stats == null || !BaseStatsRangeHelper.Contains(report.BaseStatsRange, stats))
                         continue;
                 }
+
+                if (byExpression && !(report.Expression.TryEvaluate(psds.GetPsd(player)?.GetGameTypeDataFull(gameType.Id) ?? new GameTypeStatData()) is bool hits && hits))
+                    continue;
 
                 observer?.OnPlayerFound();
                 yield return player;

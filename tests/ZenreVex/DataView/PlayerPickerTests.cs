@@ -80,6 +80,22 @@ namespace CalsaLia.Tests.ZenreVex.DataView
             Assert.Equal(new[] { hero }, window.PlayerDialog.LastSelectedPlayers);
         }
 
+        // A hand of the chosen player asks for a refresh; with nobody chosen, a hand is no error
+        // (the import hands it on to the next listeners).
+        [Fact]
+        public void AnImportedHandOfTheChosenPlayerAsksTheReportsForARefresh()
+        {
+            var hand = new Hand { Room = Rooms.PokerStars, Currency = Currencies.Dollar, DatePlayed = DateTime.Now, Players = new List<PlayerInHand> { new PlayerInHand { Nickname = "hero" } } };
+            var window = new ReportsWindowViewModel();
+
+            Workflow.EventAggregator.GetEvent<HandAutoImported>().Publish(hand);
+            Assert.False(window.IsRefreshRequired);
+            window.PlayerDialog.SelectPlayerCommand.Execute(hero);
+            Workflow.EventAggregator.GetEvent<HandAutoImported>().Publish(hand);
+
+            Assert.True(window.IsRefreshRequired);
+        }
+
         [Fact]
         public void TheReportsWindowOpensOnThePlayerLastChosenInItAndShowsHisReports()
         {

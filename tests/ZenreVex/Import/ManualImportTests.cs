@@ -6,12 +6,15 @@ using Common;
 using Moq;
 using Xunit;
 using ZenreVex.Database;
+using ZenreVex.DataModel;
+using ZenreVex.DataView;
 using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 using CalsaLia.Tests.ZenreVex.Database;
 using CalsaLia.Tests.ZenreVex.Parse;
+using CalsaLia.Tests.ZenreVex.DataView;
 
 namespace CalsaLia.Tests.ZenreVex.Import
 {
@@ -102,6 +105,27 @@ namespace CalsaLia.Tests.ZenreVex.Import
                 Workflow.RegisterInstance<IColorMarkersProvider>(null);
                 Workflow.RegisterInstance<IRegHelper>(null);
             }
+        }
+
+        // The hands of a report row, read back into the hands tabs, show what the hero won: a cash
+        // hand's in dollars, a tournament hand's in chips.
+        [Fact]
+        public void TheHandsTabShowsEachHandsNetWonInDollarsOrChips()
+        {
+            UseNewDatabase();
+            MainCurrencySettings.SaveDollar();
+            var baseStats = Workflow.Get<PlayersBaseStatsRepository>();
+            Workflow.RegisterInstance(new PlayersBaseStatsRepository());
+            ImportHelper.ImportLightFromHh(new[] { PokerStarsParserTests.CashHand, PokerStarsParserTests.TournamentHand }, CancellationToken.None, new LightImportObserver(), DateTime.MinValue);
+            Workflow.RegisterInstance(baseStats);
+            var stored = "select hh_id, room_id, hh from handhistory order by gamenumber"
+                .ExecuteQuery(dr => Hand.FromDatabaseHh(dr[0].ToInt(), (Rooms)dr[1].ToInt(), dr[2].ToString())).ToList();
+            var datas = stored.Select(x => ReportHandData.FromHand(x, x.HeroPlayer, x.IdInDatabase, null)).ToList();
+
+            var tabs = new HandsTabsViewModel(datas, null, null, new BitPotPolicyByPotSize());
+
+            Assert.True(datas[1].IsTourney);
+            Assert.Equal(stored.Select(x => Math.Round(x.HeroPlayer.AmountWonInHand, 2)), tabs.Tabs[0].Hands.OrderBy(x => x.Hand.GameNumber).Select(x => Math.Round(x.NetWon, 2)));
         }
     }
 }

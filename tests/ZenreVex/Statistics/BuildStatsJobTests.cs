@@ -228,6 +228,14 @@ Board [Qc 8h 3s 2d Jc]"
                 Assert.Equal(3, observer.HandsProcessed);
                 Assert.Equal(2, observer.StatOpps);
 
+                // A report's expression keeps the players it is true for over their statistics.
+                var players = new PlayersRepository();
+                players.Reload();
+                Use(players);
+                var report = new RangeReport { GameTypeOptionId = gameType.Id, Expression = new StatisticalExpression { Value = "[Open raise] > 60" } };
+                Assert.False(report.HitsAllPlayers());
+                Assert.Equal(new[] { "Bob", "Hero" }, RangeReportBuildHelper.FindPlayers(report, CancellationToken.None, null).Select(x => x.Nickname).OrderBy(x => x));
+
                 // The filter editor's test finds the same, hand by hand.
                 var test = global::ZenreVex.FilterEditor.TestFilterSevice.Run(_cbet);
                 Assert.Equal((3, 2), (test.HandsCount, test.Cases));
