@@ -63,9 +63,9 @@ namespace ZenreVex.DataView
 							.Union(context.HudProfile?.Popup.GetAllNotesContainers() ?? new List<NotesContainer>()).ToList();
 					}
 
-					// A note matched only by group name is skipped when its id equals the id of a
-					// notes container in the popup or HUD profile.
-					if (notesContainers.All(x => x.Id != note.Id))
+					// A note matched only by group name is skipped when its own group is a notes
+					// container in the popup or HUD profile (it shows there).
+					if (notesContainers.All(x => x.Id != note.NoteGroupId))
 					{
 						yield return note;
 					}

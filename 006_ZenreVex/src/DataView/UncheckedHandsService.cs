@@ -149,7 +149,7 @@ namespace ZenreVex.DataView
 						continue;
 					}
 
-					RaiseUncheckedHandsCountChanged(new PlayerAliasKey {AliasId = playerAlias.Id}, number);
+					RaiseUncheckedHandsCountChanged(new PlayerAliasKey {AliasId = playerAlias.Id}, GetUncheckedHandsCount(playerAlias.Id));
 				}
 			}
 		}

@@ -22,6 +22,8 @@ namespace ZenreVex.Database
 		{
 			this.notesProvider = notesProvider;
 			this.aliasProvider = aliasProvider;
+			Workflow.EventAggregator.GetEvent<MultiEntitySaved<PlayerAlias>>().Subscribe(OnAddPlayerToAlias);
+			Workflow.EventAggregator.GetEvent<MultiEntityDeleted<PlayerAlias>>().Subscribe(OnRemovePlayerFromAlias);
 		}
 
 		public override PlayerNotes LoadItem(int aliasId)

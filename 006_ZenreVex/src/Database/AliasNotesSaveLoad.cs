@@ -22,6 +22,7 @@ namespace ZenreVex.Database
 			// One lock per instance serializes writes; reads are not locked.
 			lock (lockObject)
 			{
+				DirectoryHelper.CreateIfNotExists(dictionaryPath);
 				new SaveLoadObjectProto().SaveObject(
 					GetPath(aliasId),
 					notes);

@@ -20,6 +20,8 @@ namespace ZenreVex.Database
 		{
 			this.cache = cache;
 			Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(OnCaleredManualData);
+			Workflow.EventAggregator.GetEvent<MultiEntitySaved<PlayerAlias>>().Subscribe(OnAddPlayerToAlias);
+			Workflow.EventAggregator.GetEvent<MultiEntityDeleted<PlayerAlias>>().Subscribe(OnRemovePlayerFromAlias);
 		}
 
 		public PlayerStatisticsData GetAliasPsd(int aliasId)

@@ -23,7 +23,7 @@ namespace CalsaLia.Tests.ZenreVex.DataView
     public class PlayerPickerTests : IDisposable
     {
         // The statistics PsdCache gives a player with none stored, in place of the database.
-        private class Statistics : PsdCache
+        internal class Statistics : PsdCache
         {
             public override PlayerStatisticsData GetPsd(NicknameRoom player) => new PlayerStatisticsData { Player = player };
         }
