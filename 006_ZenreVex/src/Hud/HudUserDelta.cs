@@ -30,7 +30,7 @@ namespace ZenreVex.Hud
       // Every key field must match except IsReplayer, which is decided below.
       bool hits = pars.Room == Room &&
                     pars.TableSize == TableSize &&
-                    pars.GameType == GameType &&
+                    pars.GameType.Equals( GameType ) &&
                     pars.SeatNmb == SeatNmb &&
                     pars.ElementGuid.Equals( ElementGuid ) &&
                     pars.IsShownCards == IsShownCards

@@ -82,7 +82,17 @@ namespace ZenreVex.Hud
 
                     if (statPageItem.DisplayOptions != null)
                     {
-                        if (hand.IsInInitialState)
+                        // An auto-imported hand has ended: its players are judged as they will sit
+                        // in the next hand.
+                        if (hudData.HandSource == HandSources.AutoImport)
+                        {
+                            if (!DisplayOptionsHelper.HitsInitialOptionsBasedOnPreviousHand(hand, playerInHand, hero, statPageItem.DisplayOptions, statisticsViewData.HandsCount,
+                                    !statisticsViewData.IsReg, statisticsViewData.GameTypeStatData, statPageItem.ContentFilterId ?? 0))
+                            {
+                                continue;
+                            }
+                        }
+                        else if (hand.IsInInitialState)
                         {
                             if (!DisplayOptionsHelper.HitsOnHandStart(hand, playerInHand, hero, statPageItem.DisplayOptions, statisticsViewData.HandsCount,
                                     !statisticsViewData.IsReg, statisticsViewData.GameTypeStatData, statPageItem.ContentFilterId ?? 0))

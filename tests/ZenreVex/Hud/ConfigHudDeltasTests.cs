@@ -36,6 +36,9 @@ namespace CalsaLia.Tests.ZenreVex.Hud
                 Assert.Equal(element, saved.ElementGuid);
                 Assert.Equal(1, saved.SeatNmb);
                 Assert.True(saved.GameType.IsHoldem && saved.GameType.IsNoLimit && saved.GameType.IsCash);
+                // After a restart the seat's own game type (loaded anew) finds the saved offset.
+                var reloaded = new HudDeltaParams(Rooms.PokerStars, 6, new GameType { IsHoldem = true, IsNoLimit = true, IsCash = true }, 1, element, false);
+                Assert.Equal(new Point(0.75, -0.125), loaded.GetDelta(reloaded));
             }
             finally
             {
