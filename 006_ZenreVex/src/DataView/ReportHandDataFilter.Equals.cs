@@ -28,6 +28,8 @@ namespace ZenreVex.DataView
                     IsRegularTable != other.IsRegularTable ||
                     IsLimit != other.IsLimit ||
                     IsPotLimit != other.IsPotLimit ||
+                    WonHand != other.WonHand ||
+                    SomeonePostedBlindsOutOfQueue != other.SomeonePostedBlindsOutOfQueue ||
                     !PlayersInHand.Equals(other.PlayersInHand))
                 {
                     return false;

@@ -251,6 +251,11 @@ namespace ZenreVex.DataView
                 }
             }
 
+            if (WonHand && !data.WonHand || SomeonePostedBlindsOutOfQueue && !data.SomeonePostedBlindsOutOfQueue)
+            {
+                return false;
+            }
+
             return ActionFilter.Hits(data);
         }
 
@@ -288,7 +293,7 @@ namespace ZenreVex.DataView
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool HitsAllHands()
         {
-            if (IsCap || IsLimit || IsZoom || IsRegularTable || IsPotLimit || IsNoLimit || IsHoldem || IsOmaha)
+            if (IsCap || IsLimit || IsZoom || IsRegularTable || IsPotLimit || IsNoLimit || IsHoldem || IsOmaha || WonHand || SomeonePostedBlindsOutOfQueue)
             {
                 return false;
             }

@@ -72,6 +72,29 @@ namespace CalsaLia.Tests.ZenreVex.DataView
             Assert.Equal(1, report.Total.HandsCount);
         }
 
+        // "Won hand" keeps the hands the player won, "Blinds out of queue" those where someone
+        // posted the blinds out of turn.
+        [Fact]
+        public void WonHandAndBlindsOutOfQueueKeepOnlySuchHands()
+        {
+            ReportHandData won = Hand(0, Positions.BTN, 300), outOfQueue = Hand(1, Positions.BTN, -100);
+            won.WonHand = true;
+            outOfQueue.SomeonePostedBlindsOutOfQueue = true;
+            var report = NewReport(new PositionsReportViewModel(false), Player(won, outOfQueue, Hand(2, Positions.BTN, -50)));
+            ReportHandDataFilterViewModel filter = report.FilterState.ReportFilter.ReportHandDataFilter;
+
+            filter.WonHand = true;
+            report.FilterState.ApplyFilterCommand.Execute(null);
+            report.UpdateAsync().Wait();
+            Assert.Equal((1, 3.0), (report.Total.HandsCount, report.Total.AmountWon));
+
+            filter.WonHand = false;
+            filter.SomeonePostedBlindsOutOfQueue = true;
+            report.FilterState.ApplyFilterCommand.Execute(null);
+            report.UpdateAsync().Wait();
+            Assert.Equal((1, -1.0), (report.Total.HandsCount, report.Total.AmountWon));
+        }
+
         [Fact]
         public void AReportsFilterIsSavedAndComesBackWithTheReport()
         {
