@@ -453,6 +453,25 @@ namespace ZenreVex.RangeResearch
             Result.IsSelected = true;
         }
 
+        /// <summary>
+        /// Opens the saved result of the report: its stored data are read and shown as a build's
+        /// result is. A result that is shown and still loaded is kept.
+        /// </summary>
+        public async Task OpenReportAsync()
+        {
+            RangeReportResultHeader header = _rangeResearchDbService.GetReportHeader(Model.Id);
+            if (IsOpeningReport || Result?.IsLoaded == true || header == null)
+                return;
+
+            IsOpeningReport = true;
+            RangeReportResultData data = await Task.Factory.StartNew(() => _rangeResearchDbService.GetReportData(Model.Id, header.Report.GameTypeOptionId, this));
+            IsOpeningReport = false;
+
+            HasReportResult = data != null;
+            Result = new RangeReportResultViewModel(new RangeReportResult { Header = header, Data = data });
+            Result.IsSelected = true;
+        }
+
         public void SaveReport()
         {
             MultyEntityExtensions.SaveEntity(GetModel());

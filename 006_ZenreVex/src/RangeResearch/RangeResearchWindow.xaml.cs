@@ -23,6 +23,8 @@ namespace ZenreVex.RangeResearch
                 reports.EntitiesPool.Items.Add(new RangeReportViewModel(report));
             }
 
+            // The report chosen is opened: its saved result is loaded and shown.
+            reports.EntitiesPool.PropertyChanged += (sender, e) => reports.EntitiesPool.SelectedItem?.OpenReportAsync();
             reports.EntitiesPool.SelectedItem = reports.EntitiesPool.Items.First();
             DataContext = reports;
         }
