@@ -128,8 +128,8 @@ namespace ZenreVex.Database
         }
 
         /// <summary>
-        /// Same rules as the cash filter, applied to tournament hands, ROI and completed tournament
-        /// count.
+        /// Same rules as the cash filter, applied to tournament hands, ROI in percent and completed
+        /// tournament count.
         /// </summary>
         public bool HitsFilter(PlayersTournametnsFilter filter)
         {
@@ -139,7 +139,7 @@ namespace ZenreVex.Database
                     filter.VpipRange.Contains(this.BaseStats?.Vpip ?? 0) &&
                     filter.PfrRange.Contains(this.BaseStats?.Pfr ?? 0) &&
                     filter.WonRange.Contains(HandsData.WinningsSummary?.TournamentsWinData.NetWon ?? 0) &&
-                    filter.RoiRange.Contains(HandsData.WinningsSummary?.TournamentsWinData.Roi ?? 0) &&
+                    filter.RoiRange.Contains(HandsData.WinningsSummary?.TournamentsWinData.RoiInPercents ?? 0) &&
                     filter.TournamentsCountRange.Contains(this.HandsData.WinningsSummary?.TournamentsWinData.CompletedTournamentsCount ?? 0))
                     return true;
 

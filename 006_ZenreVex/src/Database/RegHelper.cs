@@ -11,7 +11,7 @@ namespace ZenreVex.Database
 {
     /// <summary>
     /// Decides whether a player or an alias group counts as a regular and caches each answer until
-    /// it is removed or the caches are cleared.
+    /// it is removed or the caches are cleared; a saved or deleted alias drops its answer.
     /// </summary>
     public class RegHelper : IRegHelper
     {
@@ -30,6 +30,8 @@ namespace ZenreVex.Database
             _playersStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
             Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigGameTypes>>().Subscribe(_heroHud_ConfigurationChanged);
             Workflow.EventAggregator.GetEvent<ColorMarkerChanged>().Subscribe(_colorMarkersProvider_AddedOrChangedMarker);
+            Workflow.EventAggregator.GetEvent<MultiEntitySaved<PlayerAlias>>().Subscribe(alias => RemoveFromCache(alias.Id));
+            Workflow.EventAggregator.GetEvent<MultiEntityDeleted<PlayerAlias>>().Subscribe(alias => RemoveFromCache(alias.Id));
         }
 
         IColorMarkersProvider ColorMarkersProvider => _colorMarkersProvider ?? (_colorMarkersProvider = Workflow.Get<IColorMarkersProvider>());

@@ -93,6 +93,7 @@ namespace ZenreVex.Hud
 			
 			// Handlers are attached only on success and removed only when this table's window
 			// closes; Dispose does not detach them.
+			HudBaseController = new HudBaseController();
 			HudBaseController.WindowSizeChanged += WindowSizeChangedHandler;
 			HudBaseController.WindowMoved += OnTableWindowMoved;
 			HudBaseController.WindowClosed += WindowClosedHandler;

@@ -11,8 +11,9 @@ using ZenreVex.Poker;
 
 namespace CalsaLia.Tests.ZenreVex.Database
 {
-    // An alias's notes and statistics are its players' ones, kept in caches: a player added to the
-    // alias in the aliases' settings reaches them, and the alias's own notes save on a fresh install.
+    // An alias's notes, statistics and regular/fish answer are its players' ones, kept in caches: a
+    // player added to the alias in the aliases' settings reaches them, and the alias's own notes
+    // save on a fresh install.
     public class AliasCachesTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "alias-caches-" + Guid.NewGuid().ToString("N"));
@@ -55,6 +56,8 @@ namespace CalsaLia.Tests.ZenreVex.Database
             var aliasPsd = new AliasPsdCache(new DataView.PlayerPickerTests.Statistics());
             Assert.Equal(new[] { "fish's" }, aliasNotes.GetItem(7).Notes.Select(x => x.NoteGroupName));
             Assert.Equal(new[] { fish }, aliasPsd.GetAliasPsd(7).AliasPlayers);
+            var regHelper = new RegHelper();
+            regHelper._aliasCache[7] = true;
 
             var edited = new PlayerAlias { Id = 7, Name = "same guy" };
             edited.Players.AddRange(new[] { fish, whale });
@@ -63,6 +66,7 @@ namespace CalsaLia.Tests.ZenreVex.Database
             PlayerNotes notes = aliasNotes.GetItem(7);
             Assert.Equal(new[] { "fish's", "whale's" }, notes.Notes.Select(x => x.NoteGroupName));
             Assert.Equal(new[] { fish, whale }, aliasPsd.GetAliasPsd(7).AliasPlayers);
+            Assert.False(regHelper._aliasCache.ContainsKey(7));
             notes.Notes.RemoveAt(0);
             aliasNotes.SaveNotes(notes);
             Assert.Equal(new[] { "whale's" }, new AliasNotesProvider(playerNotes).GetItem(7).Notes.Select(x => x.NoteGroupName));
