@@ -16,6 +16,11 @@ namespace ZenreVex.Model
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Initialize()
         {
+            // First: a cell's Templatable<T> takes its templates' repository once, as the first
+            // profile or page holding one loads.
+            RegisterRepository<Template<BorderOptions>>();
+            RegisterRepository<Template<FontOptions>>();
+            RegisterRepository<Template<CellBackground>>();
             RegisterRepository<Filter>();
             RegisterRepository<FilterGroup>();
             RegisterRepository<StatPage>();
@@ -26,9 +31,6 @@ namespace ZenreVex.Model
             RegisterRepository<Badge>();
             RegisterRepository<RangeReport>();
             RegisterRepository<PlayerAlias>();
-            RegisterRepository<Template<BorderOptions>>();
-            RegisterRepository<Template<FontOptions>>();
-            RegisterRepository<Template<CellBackground>>();
             // Filter.ShortId, which the statistics are stored under, reads the short ids through it.
             Workflow.RegisterInstance(new FilterIdRepository());
             UseDefaultProfiles();

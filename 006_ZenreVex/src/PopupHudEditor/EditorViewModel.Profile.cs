@@ -56,16 +56,17 @@ namespace ZenreVex.PopupHudEditor
         protected virtual void OnSelectedProfileChanged(T obj)
         {
             Profile = obj;
-            RootPopup = obj == null ? null : new PopupViewModel(obj.Popup ?? new Popup()) { IsRootPopup = true };
+            // A copy: the view models write their pages into it (preview too), not into the profile in use.
+            RootPopup = obj == null ? null : new PopupViewModel(obj.Popup?.Clone() ?? new Popup()) { IsRootPopup = true };
         }
 
         /// <summary>
-        /// The root view model writes the pop-up's pages into the profile's pop-up, which is saved
-        /// in the profile's file and announced as saved.
+        /// The root view model writes the pop-up's pages, and the profile takes a copy of them, which
+        /// is saved in the profile's file and announced as saved.
         /// </summary>
         private void SaveExecute()
         {
-            Profile.Popup = RootPopup.GetModel();
+            Profile.Popup = RootPopup.GetModel().Clone();
             Profile.SaveEntity();
         }
     }

@@ -296,7 +296,8 @@ namespace ZenreVex.PopupHudEditor
                 }
             }
 
-            return clon;
+            // After an overwrite the clone is gone: the cell takes the filter that holds its copy.
+            return FindClonedFilterBy(filter.Id).GetFilter();
         }
 
         /// <summary>

@@ -40,6 +40,8 @@ namespace ZenreVex.PopupHudEditor
             // Each page gets its own new UndoRedoManager, so page-level undo history is never
             // shared between pages or with TabsUndoRedoManager.
             StatPages = model.StatPages.ToObservableCollection(x => new StatPageViewModel(x, new UndoRedoManager(), this));
+            // The loaded pages report their selection as InsertStatPage's pages do.
+            StatPages.ForEach(x => { x.Selected += StatPage_Selected; x.Unselected += StatPage_Unselected; });
             
             // Null when the model has no stat pages.
             SelectedStatPage = StatPages.FirstOrDefault();
@@ -282,7 +284,7 @@ namespace ZenreVex.PopupHudEditor
         {
             using (new UndoTransaction(TabsUndoRedoManager, "AddNewTab"))
             {
-                StatPageViewModel viewModel = new StatPageViewModel(new StatPage() { Name = "New tab" }, new UndoRedoManager(), this);
+                StatPageViewModel viewModel = new StatPageViewModel(new StatPage() { Title = "New tab" }, new UndoRedoManager(), this);
                
                 AddStatPage(viewModel);
                 viewModel.IsSelected = true;

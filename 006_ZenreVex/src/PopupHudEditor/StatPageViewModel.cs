@@ -529,7 +529,7 @@ namespace ZenreVex.PopupHudEditor
 
         public PopupViewModel CreateTabs()
         {
-            return new PopupViewModel(new Popup{StatPages = new List<StatPage>{new StatPage{Name = "new tab"}}}, this);
+            return new PopupViewModel(new Popup{StatPages = new List<StatPage>{new StatPage{Title = "new tab"}}}, this);
         }
 
         public IEnumerable<IHasDisplayOptionsViewModel> GetSelectedDisplayOptionsProviders()
