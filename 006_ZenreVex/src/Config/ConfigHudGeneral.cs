@@ -6,7 +6,8 @@ namespace ZenreVex.Config
 {
     /// <summary>
     /// General HUD settings: gaps of the HUD area and between stats, hiding on fold, locking,
-    /// scaling, popups and when the HUD updates.
+    /// scaling, popups and when the HUD updates. Members whose default is not zero are written
+    /// even when zero (IsRequired), so a zero saved reads back as zero.
     /// </summary>
     [Serializable]
     [ProtoContract]
@@ -14,10 +15,10 @@ namespace ZenreVex.Config
     [ViewModel(typeof(ConfigHudGeneralViewModel))]
     public class ConfigHudGeneral : SingleFileObject<ConfigHudGeneral>
     {
-        [ProtoMember(1)]
-        public double HudAreaGapX;
-        [ProtoMember(2)]
-        public double HudAreaGapY;
+        [ProtoMember(1, IsRequired = true)]
+        public double HudAreaGapX = Hud.HudScaleHelper.DesignGap.Width;
+        [ProtoMember(2, IsRequired = true)]
+        public double HudAreaGapY = Hud.HudScaleHelper.DesignGap.Height;
         [ProtoMember(3)]
         public bool HideHudIfFolded;
         [ProtoMember(4)]
@@ -30,8 +31,8 @@ namespace ZenreVex.Config
         public double GapBetweenStatsY;
         [ProtoMember(8)]
         public bool HideHudIfHeroFolded;
-        [ProtoMember(9)]
-        public bool EnableHudScaling;
+        [ProtoMember(9, IsRequired = true)]
+        public bool EnableHudScaling = true;
         [ProtoMember(10)]
         public bool EnableHudBasedOnConvertedHh;
         [ProtoMember(11)]

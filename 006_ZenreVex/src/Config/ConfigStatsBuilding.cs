@@ -28,10 +28,11 @@ namespace ZenreVex.Config
         public bool AutoHeroIsFishOr1RegLeft;
 
         /// <summary>
-        /// The break is measured in minutes, as the Min suffix on the name indicates.
+        /// The break is measured in minutes, as the Min suffix on the name indicates; a longer
+        /// pause between two hands ends a session (SessionsHelper).
         /// </summary>
         [ProtoMember(2, IsRequired = true)]
-        public int MaxBreakDuringSessionMin;
+        public int MaxBreakDuringSessionMin = 30;
 
         [ProtoMember(3)]
         public bool ExcludePlayMoneyHandsFromStats;

@@ -7,11 +7,12 @@ namespace ZenreVex.DataView
 {
     /// <summary>
     /// Splits a player's cash hands into sessions: a pause longer than MaxInactiveIntervalInSession
-    /// between two hands ends one session and starts the next.
+    /// (the stats building settings' MaxBreakDuringSessionMin) between two hands ends one session
+    /// and starts the next.
     /// </summary>
     public static class SessionsHelper
     {
-        public static readonly TimeSpan MaxInactiveIntervalInSession = TimeSpan.FromMinutes(30);
+        public static TimeSpan MaxInactiveIntervalInSession => TimeSpan.FromMinutes(Config.ConfigStatsBuilding.I.MaxBreakDuringSessionMin);
 
         /// <summary>
         /// The sessions in date order, and over all of them the summed length and winnings.

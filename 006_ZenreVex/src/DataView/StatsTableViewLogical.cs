@@ -463,11 +463,11 @@ namespace ZenreVex.DataView
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Thickness GetPadding(StatsTableCell cell)
         {
-            // With a custom HUD gap, the Y gap is used for both left and top, and the top is
-            // reduced by 3; a gap of 5 gives a left padding of 5 and a top padding of 2. The
+            // With a custom HUD gap, the X gap is the left padding and the Y gap, reduced by 3,
+            // the top; gaps of 2 and 5 give a left padding of 2 and a top padding of 2. The
             // cell's own padding is ignored in that case.
             if (ConfigHudGeneral.I.CustomGapBetweenStats && statViewContext.IsHud)
-                return new Thickness(ConfigHudGeneral.I.GapBetweenStatsY, ConfigHudGeneral.I.GapBetweenStatsY - 3, 0, 0);
+                return new Thickness(ConfigHudGeneral.I.GapBetweenStatsX, ConfigHudGeneral.I.GapBetweenStatsY - 3, 0, 0);
 
             return cell.Padding.ToThickness();
         }

@@ -53,6 +53,75 @@ namespace CalsaLia.Tests.ZenreVex.Config
             Assert.Equal(new ConfigBetSizing().Default().BetSizingOptions.Select(x => x.IdShort), saved.BetSizingOptions.Select(x => x.IdShort));
         }
 
+        // The stats building page's longest break within a session is what cuts a player's hands
+        // into sessions: with 60 minutes, a pause of 45 no longer starts a new one.
+        [Fact]
+        public void BreakSavedOnTheStatsBuildingPageCutsSessions()
+        {
+            var before = ConfigStatsBuilding.I.Clone();
+            var page = new ConfigPage("Stats Building", () => ConfigPage.CreateViewModel(typeof(ConfigStatsBuilding)), typeof(ConfigStatsBuilding));
+            try
+            {
+                var hand = new global::ZenreVex.DataModel.ReportHandData { Date = new DateTime(2026, 3, 1, 18, 0, 0), Currency = global::ZenreVex.Poker.Currencies.Dollar };
+                var later = new global::ZenreVex.DataModel.ReportHandData { Date = hand.Date.AddMinutes(45), Currency = hand.Currency };
+                global::ZenreVex.DataView.SessionsSummary summary;
+                CalsaLia.Tests.ZenreVex.DataView.MainCurrencySettings.SaveDollar();
+                Assert.Equal(2, global::ZenreVex.DataView.SessionsHelper.GetSessions(new[] { hand, later }, out summary).Count);
+
+                ((ConfigStatsBuildingViewModel)page.ViewModel).MaxBreakDuringSessionMin = 60;
+                ConfigPage.Save(new[] { page });
+
+                Assert.Equal(60, new ConfigStatsBuilding().Load().MaxBreakDuringSessionMin);
+                Assert.Single(global::ZenreVex.DataView.SessionsHelper.GetSessions(new[] { hand, later }, out summary));
+            }
+            finally
+            {
+                Restore(ConfigStatsBuilding.I, before);
+            }
+        }
+
+        // The HUD page's area gaps and scaling are what the HUD's area is made of: scaling off
+        // keeps the HUD's size on a table twice the design size, on, its smallest scale holds it
+        // at 1 on a table half the design size; the saved switch reads back off.
+        [Fact]
+        public void HudAreaFollowsTheHudPagesGapsAndScaling()
+        {
+            var before = ConfigHudGeneral.I.Clone();
+            var page = new ConfigPage("Hud General", () => ConfigPage.CreateViewModel(typeof(ConfigHudGeneral)), typeof(ConfigHudGeneral));
+            var hud = (ConfigHudGeneralViewModel)page.ViewModel;
+            var design = global::ZenreVex.Hud.HudScaleHelper.DesignSize;
+            try
+            {
+                hud.EnableHudScaling = false;
+                hud.HudAreaGapX = 20;
+                hud.HudAreaGapY = 0;
+                ConfigPage.Save(new[] { page });
+
+                Assert.False(new ConfigHudGeneral().Load().EnableHudScaling);
+                Assert.Equal(0, new ConfigHudGeneral().Load().HudAreaGapY);
+                var area = global::ZenreVex.Hud.HudScaleHelper.GetHudTableArea(new System.Windows.Rect(100, 50, 2 * design.Width, 2 * design.Height));
+                Assert.Equal(1, area.ScaleX);
+                Assert.Equal(new System.Windows.Rect(80, 50, 2 * design.Width + 40, 2 * design.Height), area.Area);
+
+                hud.EnableHudScaling = true;
+                hud.MinScaleRatio = 1;
+                ConfigPage.Save(new[] { page });
+                area = global::ZenreVex.Hud.HudScaleHelper.GetHudTableArea(new System.Windows.Rect(0, 0, design.Width / 2, design.Height / 2));
+                Assert.Equal(1, area.ScaleY);
+                Assert.Equal(design.Width / 2 + 40, area.Area.Width);
+            }
+            finally
+            {
+                Restore(ConfigHudGeneral.I, before);
+            }
+        }
+
+        private static void Restore<T>(T settings, T before)
+        {
+            foreach (var field in typeof(T).GetFields())
+                field.SetValue(settings, field.GetValue(before));
+        }
+
         // The databases page: a new database is named and activated; the settings go to
         // SwitchDatabase.exe (here a script that keeps its argument) and the program ends, which
         // needs WPF; the program's start on those settings (Loader) then makes the database.
