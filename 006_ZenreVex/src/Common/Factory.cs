@@ -54,7 +54,8 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
-        /// A deep copy under a fresh id and the new name; written to its file only when toSave.
+        /// A deep copy under a fresh id and the new name, in its source's folder (where the trees
+        /// place it); written to its file only when toSave.
         /// </summary>
         public virtual T CloneObject(string newName, T obj2clone, bool toSave = true)
         {
@@ -62,6 +63,7 @@ namespace ZenreVex.Common
             newObj.Id = IdHelper.GenerateUniqueId();
             newObj.Name = newName;
             newObj.IsBase = ToCreateBaseObject;
+            newObj.PathDirectory = obj2clone.PathDirectory;
 
             Repository.AddObject(newObj);
 

@@ -174,7 +174,10 @@ namespace ZenreVex.FilterEditor
 
         private void ActionsOnCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs notifyCollectionChangedEventArgs)
         {
-            ViewModelTreeHelper.FindParent<StreetFilterOptionsViewModel>(this).OnChildRowItemsChanged( this );
+            // A row loading its model is not in its street's rows yet; the street adds it and its
+            // blank row itself.
+            if (!isLoadingModel)
+                ViewModelTreeHelper.FindParent<StreetFilterOptionsViewModel>(this).OnChildRowItemsChanged( this );
 
             // Reassigning raises the change notification for the derived empty flag.
             IsActionsEmpty = Actions.Count == 0;

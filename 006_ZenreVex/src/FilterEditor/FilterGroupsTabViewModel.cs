@@ -14,6 +14,8 @@ namespace ZenreVex.FilterEditor
         {
             UndoRedoManager = undoRedoManager;
             SetModel(model);
+            // The saved filter groups, from which the postflop and board groups are chosen.
+            AvailableGroups = new AvailableFilterGroupsViewModel(new UndoRedoManager());
         }
 
         private UndoRedoManager _undoRedoManager;

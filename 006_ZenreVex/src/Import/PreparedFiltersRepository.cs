@@ -14,7 +14,7 @@ namespace ZenreVex.Import
 	/// (their stats are read together), with the filters they depend on and the required stats
 	/// their cells need (built by RequiredStatsBuilder, stored under the stat's number as filter
 	/// id, as GameTypeStatData.GetRequiredStatData reads them). They are prepared once and kept
-	/// until a filter or profile is saved.
+	/// until a filter, filter group, expression stat or profile is saved.
 	/// </summary>
 	public class PreparedFiltersRepository
 	{
@@ -29,6 +29,8 @@ namespace ZenreVex.Import
 		public PreparedFiltersRepository()
 		{
 			Workflow.EventAggregator.GetEvent<MultiEntitySaved<Filter>>().Subscribe(x => Clear());
+			Workflow.EventAggregator.GetEvent<MultiEntitySaved<FilterGroup>>().Subscribe(x => Clear());
+			Workflow.EventAggregator.GetEvent<MultiEntitySaved<ExpressionStat>>().Subscribe(x => Clear());
 			Workflow.EventAggregator.GetEvent<MultiEntitySaved<HudProfile>>().Subscribe(x => Clear());
 			Workflow.EventAggregator.GetEvent<MultiEntitySaved<PopupProfile>>().Subscribe(x => Clear());
 		}

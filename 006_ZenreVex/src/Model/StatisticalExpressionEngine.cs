@@ -51,7 +51,10 @@ namespace ZenreVex.Model
             return GetFilters(expressionStat).Any(x => x.DependsOnHoleCardsPs());
         }
 
-        private static IEnumerable<Filter> GetFilters(ExpressionStat expressionStat)
+        /// <summary>
+        /// The filters the expression names, whose stats it is evaluated over.
+        /// </summary>
+        public static IEnumerable<Filter> GetFilters(this ExpressionStat expressionStat)
         {
             var names = new HashSet<string>(StatNameRegex.Matches(expressionStat.Expression?.Value ?? "").Cast<Match>().Select(x => x.Groups[1].Value));
             return Workflow.Get<Repository<Filter>>().ListObjectsThreadSafe.Where(x => names.Contains(x.Name));

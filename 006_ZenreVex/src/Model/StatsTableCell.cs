@@ -129,6 +129,9 @@ namespace ZenreVex.Model
             int? filterId = ContentFilterId;
             if (filterId.HasValue && filterId.Value != 0)
                 result = result.Concat(new[] { filterId.Value });
+            ExpressionStat expressionStat = ContentExpressionStatId?.GetEntity<ExpressionStat>();
+            if (expressionStat != null)
+                result = result.Concat(expressionStat.GetFilters().Select(x => x.Id));
             if (DisplayOptions != null)
                 result = result.Concat(DisplayOptions.GetFiltersToImport(importedItemsIds));
             return result;

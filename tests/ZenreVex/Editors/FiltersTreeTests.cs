@@ -90,5 +90,42 @@ namespace CalsaLia.Tests.ZenreVex.Editors
             Assert.True(Directory.Exists(made + @"\Calls"));
             Assert.NotNull(Folder(Folder(popupEditorTree, madeName), "Calls"));
         }
+
+        /// <summary> The protobuf copy of the program (which Mono can't make of a filter): its saved members. </summary>
+        private class FilterCopier : global::Common.ObjectCopier.IObjectCopier
+        {
+            public T Clone<T>(T obj) => (T)(object)new Filter { Name = ((Filter)(object)obj).Name };
+        }
+
+        // A filter cloned in a folder of the tree is saved in that folder, beside its source, where
+        // the tree shows it (not in the filters' folder, to be found there at the next start).
+        [Fact]
+        public void AFilterClonedInAFolderIsSavedInThatFolder()
+        {
+            var source = new Filter { Id = 5105, Name = "Squeeze", PathDirectory = made };
+            repository.AddObject(source);
+            Repository<Filter> previous = Workflow.IsInitialized<Repository<Filter>>() ? Workflow.Get<Repository<Filter>>() : null;
+            Workflow.RegisterInstance(repository);
+            Workflow.RegisterInstance(new Factory<Filter>(new FilterCopier(), false));
+            try
+            {
+                var sync = new TreesSyncManager<Filter>();
+                var tree = new MultiEntityRootFolder<Filter>(repository, sync);
+                sync.Add(tree);
+                FolderTreeItem folder = Folder(tree, made.Substring(root.Length + 1));
+
+                folder.GetChildrenExceptFolders().Cast<MultiEntityTreeItem<Filter>>().Single().CloneCommand.Execute(null);
+
+                Filter clone = folder.GetChildrenExceptFolders().Cast<MultiEntityTreeItem<Filter>>().Select(x => x.Entity).Single(x => x != source);
+                Assert.Equal("Squeeze", clone.Name);
+                Assert.True(File.Exists(made + @"\" + clone.GetFileName()));
+                Assert.False(File.Exists(root + @"\" + clone.GetFileName()));
+            }
+            finally
+            {
+                Workflow.RegisterInstance<Factory<Filter>>(null);
+                Workflow.RegisterInstance(previous);
+            }
+        }
     }
 }
