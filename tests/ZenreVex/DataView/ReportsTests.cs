@@ -83,16 +83,25 @@ namespace CalsaLia.Tests.ZenreVex.DataView
             var report = NewReport(new PositionsReportViewModel(false), Player(won, outOfQueue, Hand(2, Positions.BTN, -50)));
             ReportHandDataFilterViewModel filter = report.FilterState.ReportFilter.ReportHandDataFilter;
 
-            filter.WonHand = true;
-            report.FilterState.ApplyFilterCommand.Execute(null);
-            report.UpdateAsync().Wait();
-            Assert.Equal((1, 3.0), (report.Total.HandsCount, report.Total.AmountWon));
+            try
+            {
+                filter.WonHand = true;
+                report.FilterState.ApplyFilterCommand.Execute(null);
+                report.UpdateAsync().Wait();
+                Assert.Equal((1, 3.0), (report.Total.HandsCount, report.Total.AmountWon));
 
-            filter.WonHand = false;
-            filter.SomeonePostedBlindsOutOfQueue = true;
-            report.FilterState.ApplyFilterCommand.Execute(null);
-            report.UpdateAsync().Wait();
-            Assert.Equal((1, -1.0), (report.Total.HandsCount, report.Total.AmountWon));
+                filter.WonHand = false;
+                filter.SomeonePostedBlindsOutOfQueue = true;
+                report.FilterState.ApplyFilterCommand.Execute(null);
+                report.UpdateAsync().Wait();
+                Assert.Equal((1, -1.0), (report.Total.HandsCount, report.Total.AmountWon));
+            }
+            finally
+            {
+                // The applied filter is the positions report's last one (ConfigReports.I): the next test's starts clear.
+                filter.WonHand = filter.SomeonePostedBlindsOutOfQueue = false;
+                report.FilterState.ApplyFilterCommand.Execute(null);
+            }
         }
 
         [Fact]
