@@ -103,7 +103,9 @@ namespace CalsaLia
 				}
 
 				new ShutDownWindow().Show();
-				ApplicationHelper.ShutDown();
+				// Shut down once the dispatcher has drawn the window's message: the closing work
+				// blocks this thread.
+				Dispatcher.BeginInvoke(new Action(ApplicationHelper.ShutDown), System.Windows.Threading.DispatcherPriority.Background);
 			}
 		}
 

@@ -4,10 +4,6 @@ namespace ZenreVex.PopupHudEditor
 {
 	public partial class HandsContainerView : UserControl
 	{
-		/// <summary>
-		/// The markup declares no content, so InitializeComponent only wires up the generated
-		/// class.
-		/// </summary>
 		public HandsContainerView()
 		{
 			InitializeComponent();
