@@ -99,6 +99,8 @@ namespace ZenreVex
             LogSessions.Main.LogMessage("Connected to server");
 
             var versionInfo = await sender.RequestUntilConnectedAsync<VersionInfo>(new VersionInfoRequest { CurrentClientVersion = VersionProvider.VersionString.ToString() }, observer);
+            // Read first: a required update downloads from the installer address of this answer.
+            ExternalUrlProvider.ReadLinksFromVersionInfo(versionInfo);
 
             // Unsupported versions stop loading. A required version stops it only when this
             // client's version string differs from the server's current one; an optional update
@@ -123,7 +125,6 @@ namespace ZenreVex
             }
 
             VersionProvider.VersionInfo = versionInfo;
-            ExternalUrlProvider.ReadLinksFromVersionInfo(versionInfo);
 
             if (!SerialKeyProvider.SerialKey.HasValue)
             {

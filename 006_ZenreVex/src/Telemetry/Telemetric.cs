@@ -57,8 +57,8 @@ namespace ZenreVex.Telemetry
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static TelemetryClient SetContextProperty(string property, object value)
         {
-            // The value is stored as its string form; a null value throws here.
-            Main.Context.Properties[property] = value.ToString();
+            // The value is stored as its string form; a null value (no add-on trial) is stored as null.
+            Main.Context.Properties[property] = value?.ToString();
 
             return Main;
         }
