@@ -299,6 +299,7 @@ namespace ZenreVex.DataView
                 HandHistory = hand.HHString,
                 DatePlayed = hand.DatePlayed,
                 SmallBlind = hand.SBAmount,
+                BigBet = hand.BigBetAmount.GetValueOrDefault(),
                 GameType = GameTypeInHand.FromHand(hand),
                 Players = hand.Players.Select(x => PlayerHandPlotInfo.FromPlayerInHand(x, baseStatsProvider?.Get(x.Nickname, hand.Room))).ToList(),
                 StreetInfos = hand.StreetDatas.Where(x => !hand.ContainsRunItTwice || ((int)x.Street <= (int)hand.RunItTwiceBoard.RunItTwiceStreet)).Select(StreetHandPlotInfo.FromStreetData).ToList(),

@@ -88,7 +88,7 @@ namespace ZenreVex.DataView
                 if(_filter.IsPreflopFilter())
                     group = null;
                 else
-                    group = _statData.StatData?.PostflopDiagramData.HandsIds?.Last(x => x.HandId == hand.IdInDatabase).FilterGroupId.Cast<int>().GetEntity<FilterGroup>();
+                    group = _statData.StatData?.PostflopDiagramData.HandsIds?.Last(x => x.HandId == hand.IdInDatabase).FilterGroupId.GetFilterGroupLongId().GetEntity<FilterGroup>();
 
                 // Insert at index 0 so each new hand appears first; with several hands, the last
                 // one enumerated ends on top.

@@ -87,6 +87,15 @@ namespace CalsaLia.Tests.ZenreVex.DataView
             Assert.Equal(new[] { 9, 7 }, handsById.Asked);
         }
 
+        // The title of a limit hand gives its small and big bet.
+        [Fact]
+        public void ALimitHandsTitleGivesItsBets()
+        {
+            Hand hand = Hand.FromHandHistory(Parse.PokerStarsParserTests.LimitHand);
+
+            Assert.Equal("15/30 LIM Texas Hold'em", HandPlotInfo.FromHand(hand, null).GameTypeString);
+        }
+
         // A setting changed in the window is saved at once and the plot is told to rebuild.
         [Fact]
         public void AChangedSettingIsSavedAndAnnounced()

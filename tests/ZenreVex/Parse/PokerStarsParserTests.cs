@@ -256,7 +256,14 @@ Seat 3: Cc (big blind) showed [As Ad 3c 3s] and won ($12.30)");
         [Fact]
         public void LimitHandTakesItsBlindsFromTheBets()
         {
-            Hand hand = Hand.FromHandHistory(@"PokerStars Hand #240000000002:  Hold'em Limit ($15/$30 USD) - 2021/01/14 20:15:30 ET
+            Hand hand = Hand.FromHandHistory(LimitHand);
+
+            Assert.True(hand.IsLimit);
+            Assert.Equal((10.0, 15.0, (double?)30), (hand.SBAmount, hand.BBAmount, hand.BigBetAmount));
+            Assert.Equal((40.0, -10.0), (hand.FindPlayer("Aa").AmountWonInHand, hand.FindPlayer("Bb").AmountWonInHand));
+        }
+
+        public const string LimitHand = @"PokerStars Hand #240000000002:  Hold'em Limit ($15/$30 USD) - 2021/01/14 20:15:30 ET
 Table 'Lim' 9-max Seat #1 is the button
 Seat 1: Aa ($500 in chips)
 Seat 2: Bb ($500 in chips)
@@ -277,11 +284,6 @@ Aa: doesn't show hand
 *** SUMMARY ***
 Total pot $70 | Rake $0
 Board [2c 3d 4h]
-Seat 1: Aa (button) collected ($70)");
-
-            Assert.True(hand.IsLimit);
-            Assert.Equal((10.0, 15.0, (double?)30), (hand.SBAmount, hand.BBAmount, hand.BigBetAmount));
-            Assert.Equal((40.0, -10.0), (hand.FindPlayer("Aa").AmountWonInHand, hand.FindPlayer("Bb").AmountWonInHand));
-        }
+Seat 1: Aa (button) collected ($70)";
     }
 }
