@@ -6,6 +6,7 @@ using ZenreVex.DataModel;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ZenreVex.Database
 {
@@ -17,14 +18,14 @@ namespace ZenreVex.Database
     {
         PlayersBaseStatsRepository _playersStatsRepository;
         IColorMarkersProvider _colorMarkersProvider;
-        public Dictionary<NicknameRoom, bool> _cache;
+        public Dictionary<(NicknameRoom, int?), bool> _cache;
         public Dictionary<int, bool> _aliasCache;
 
         public object _lockObject;
 
         public RegHelper()
         {
-            _cache = new Dictionary<NicknameRoom, bool>();
+            _cache = new Dictionary<(NicknameRoom, int?), bool>();
             _aliasCache = new Dictionary<int, bool>();
             _lockObject = new object();
             _playersStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
@@ -44,7 +45,8 @@ namespace ZenreVex.Database
         {
             lock (this._lockObject)
             {
-                NicknameRoom key = nickname.ToNicknameRoom(room);
+                // Each game type defines its regulars, so an answer is kept per game type.
+                var key = (nickname.ToNicknameRoom(room), gameTypeOption?.Id);
                 bool result;
                 if (this._cache.TryGetValue(key, out result))
                 {
@@ -149,7 +151,8 @@ namespace ZenreVex.Database
         {
             lock (_lockObject)
             {
-                _cache.RemoveIfExists(player);
+                foreach (var key in _cache.Keys.Where(x => x.Item1.Equals(player)).ToList())
+                    _cache.Remove(key);
             }
         }
 

@@ -114,7 +114,7 @@ namespace CalsaLia.Tests.ZenreVex.Import
         }
 
         [Fact]
-        public void HandTwiceInAFileIsStoredOnceAndItsPlayersCachedFishAnswersAreDropped()
+        public void HandTwiceInAFileIsStoredOnceAndItsPlayersCachedFishAnswersAreDroppedAndKeptPerGameType()
         {
             UseNewDatabase();
             var baseStats = new PlayersBaseStatsRepository();
@@ -138,6 +138,9 @@ namespace CalsaLia.Tests.ZenreVex.Import
                 Assert.Equal(1, "select count(*) from handhistory".ExecuteInt());
                 Assert.Equal(1, baseStats.Get("Dora", Rooms.PokerStars).Hands);
                 Assert.True(regHelper.IsReg("Dora", Rooms.PokerStars, gameType));
+                // Another game type's definition gets its own answer: there a regular has two hands.
+                var twoHands = new GameTypeOption { Id = 4, FishRegOption = new FishRegOption { HandsRange = new global::ZenreVex.Common.Range(2) } };
+                Assert.False(regHelper.IsReg("Dora", Rooms.PokerStars, twoHands));
             }
             finally
             {
