@@ -75,8 +75,6 @@ namespace ZenreVex.DataModel
 
             // Example: Prize 50, BuyIn 10, RebuyAmount 5, RebuysCount 2 gives 50 - 10 - 10 = 30.
             double result = Prize - info.BuyIn.Value;
-            // A null RebuyAmount makes the product null, which lifts to make the whole net result
-            // null even when BuyIn is known.
             double? rebuysTotal = RebuysCount * info.RebuyAmount;
             double? x = result - rebuysTotal;
             return x;
@@ -97,8 +95,6 @@ namespace ZenreVex.DataModel
                 return null;
             }
 
-            // The BuyIn check above keeps NetWon from being null through BuyIn, but a null
-            // RebuyAmount still makes Value throw.
             return NetWon(info).Value.ToDollar(info.Currency);
         }
 
@@ -112,7 +108,7 @@ namespace ZenreVex.DataModel
 
             double? buyIn = info.BuyIn;
             double? rebuysTotal = RebuysCount * info.RebuyAmount;
-            // Example: BuyIn 10 plus 2 rebuys of 5 gives 20; null if RebuyAmount is null.
+            // Example: BuyIn 10 plus 2 rebuys of 5 gives 20.
             double? x = buyIn + rebuysTotal;
             return x;
         }
@@ -125,7 +121,6 @@ namespace ZenreVex.DataModel
                 return null;
             }
 
-            // Value throws if RebuyAmount is null, since only BuyIn is checked.
             return TotalMoneyInvested(info).Value.ToDollar(info.Currency);
         }
 

@@ -16,9 +16,10 @@ namespace ZenreVex.Database
         }
 
         /// <summary>
-        /// When off, TournamentInfoRepository takes nothing from hands or summaries.
+        /// When off, TournamentInfoRepository takes nothing from hands or summaries; on unless
+        /// turned off, as the tournament reports and sessions read only what it took.
         /// </summary>
         [ProtoMember(1)]
-        public bool EnableDebugParsing;
+        public bool EnableDebugParsing = true;
     }
 }

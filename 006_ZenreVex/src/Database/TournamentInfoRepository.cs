@@ -20,6 +20,7 @@ namespace ZenreVex.Database
             : base("tournament_info", x => x.Id)
         {
             locker = new object();
+            Workflow.EventAggregator.GetEvent<Import.StatisticsCleared>().Subscribe(ClearAndSave);
         }
         #region Methods
 

@@ -23,7 +23,7 @@ namespace ZenreVex.Poker
         public float? Rake { get; set; }
 
         [ProtoMember(4)]
-        public float? RebuyAmount { get; set; }
+        public float RebuyAmount { get; set; }
 
         [ProtoMember(5)]
         public Currencies Currency { get; set; }

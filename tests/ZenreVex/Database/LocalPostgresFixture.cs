@@ -65,6 +65,8 @@ namespace CalsaLia.Tests.ZenreVex.Database
             DatabaseService.CreateDatabase(LocalServer(), name);
             ConfigDbServer.I.SetCustomServer(LocalServer(), name);
             ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
+            // As DatabaseModule does at start: the tournaments repository saves there when statistics are cleared.
+            LargeObjectsTableHelper.CreateTableIfNotExists();
             return name;
         }
     }

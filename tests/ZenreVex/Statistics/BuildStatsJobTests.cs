@@ -113,7 +113,10 @@ Board [Qc 8h 3s 2d Jc]"
             Use(new FilterGroupsIdRepository());
             Use(new HeroIdProvider());
             Use(new PlayersBaseStatsRepository());
-            Use(new TournamentInfoRepository());
+            // Loaded, as DatabaseModule has it loaded: a tournament hand waits for the load.
+            var tournaments = new TournamentInfoRepository();
+            tournaments.Load();
+            Use(tournaments);
             Use(new ProcessedSummariesProvider());
             var psdCache = new PsdCache();
             Use(psdCache);

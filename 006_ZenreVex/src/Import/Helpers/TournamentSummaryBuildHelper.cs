@@ -88,8 +88,8 @@ namespace ZenreVex.Import.Helpers
 				}
 
 				// The amount invested is the buy-in with rake times the number of entries. For
-				// example, 10 with 3 entries records 30 invested.
-				playerStatisticsData.WinnningsSummary.TournamentsWinData.OnFinishedTournament(current.Prize, CurrencyExtensions.ConvertCurrencies(summaryData.BuyInWithRake, summaryData.Currency, playerStatisticsData.WinnningsSummary.TournamentsWinData.Currency) * current.EntriesCount);
+				// example, 10 with 3 entries records 30 invested. Both are taken into the totals' currency.
+				playerStatisticsData.WinnningsSummary.TournamentsWinData.OnFinishedTournament(CurrencyExtensions.ConvertCurrencies(current.Prize, summaryData.Currency, playerStatisticsData.WinnningsSummary.TournamentsWinData.Currency), CurrencyExtensions.ConvertCurrencies(summaryData.BuyInWithRake, summaryData.Currency, playerStatisticsData.WinnningsSummary.TournamentsWinData.Currency) * current.EntriesCount);
 				if (markPsdAsChangedByAutoImport)
 				{
 					playerStatisticsData.IsChangedByAutoImport = true;
