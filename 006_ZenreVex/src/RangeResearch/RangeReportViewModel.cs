@@ -459,8 +459,10 @@ namespace ZenreVex.RangeResearch
         /// </summary>
         public async Task OpenReportAsync()
         {
+            if (IsOpeningReport || Result?.IsLoaded == true)
+                return;
             RangeReportResultHeader header = _rangeResearchDbService.GetReportHeader(Model.Id);
-            if (IsOpeningReport || Result?.IsLoaded == true || header == null)
+            if (header == null)
                 return;
 
             IsOpeningReport = true;
