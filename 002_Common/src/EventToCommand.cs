@@ -162,12 +162,12 @@ namespace Common
         }
 
         /// <summary>
-        /// cmd is not null-checked here; Execute runs only when CanExecute returns true for the
+        /// A null cmd is skipped; Execute runs only when CanExecute returns true for the
         /// same parameter.
         /// </summary>
         private static void ExecuteCommand(ICommand cmd, object par)
         {
-            if (cmd.CanExecute(par))
+            if (cmd != null && cmd.CanExecute(par))
                 cmd.Execute(par);
         }
     }
