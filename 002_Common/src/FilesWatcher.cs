@@ -59,8 +59,10 @@ namespace Common
             {
                 _watcher.EnableRaisingEvents = value;
 
-                // A new timer is created each time the setter receives true, so repeated enabling
-                // adds another timer.
+                // Any earlier timer is released first, so at most one timer runs at a time and
+                // setting false stops scanning by timer.
+                _scanTimer?.Dispose();
+                _scanTimer = null;
                 if (value && EnableScanByTimer)
                 {
                     _scanTimer = new Timer(ScanFilesIntervalMs);
