@@ -91,9 +91,9 @@ namespace Common
             // prior sample existed.
             this.OnMemoryLimitReached(usedMemoryMb, availableMemoryMb);
 
-            // Clearing the history makes the next over-limit sample count as a fresh crossing.
-            this.prevAvailableMemory = null;
-            this.prevUsedMemory = null;
+            // Storing this sample makes further over-limit samples count as the same crossing.
+            this.prevAvailableMemory = availableMemoryMb;
+            this.prevUsedMemory = usedMemoryMb;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
