@@ -49,6 +49,7 @@ namespace Common
 
             // The parent window can only be found once the element is in the visual tree, so the
             // lookup waits for Loaded.
+            element.Loaded -= OnElementLoaded;
             element.Loaded += OnElementLoaded;
         }
 
