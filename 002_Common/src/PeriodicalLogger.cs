@@ -37,7 +37,8 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void UpdateLogTime(string group)
         {
-            _dicGroup_LatLogTime.AddOrSet(group, DateTime.Now);
+            if (group != null)
+                _dicGroup_LatLogTime.AddOrSet(group, DateTime.Now);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
