@@ -30,7 +30,7 @@ namespace Common
         {
             this._serverConnection    = new ServerConnection();
             this._serverConnection.ConnectionString = DBConnectionString;
-
+            this._dbName           = new NpgsqlConnectionStringBuilder(DBConnectionString).Database;
             this._copyCmd          = CopyCmd;
         }
         protected abstract void WriteIntoStream(T obj, NpgsqlBinaryImporter writer);
