@@ -27,7 +27,7 @@ namespace Common
         public static void IsCheckedRealChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             _byCode = true;
-            ((RadioButtonExtended)d).IsChecked = (bool)e.NewValue;
+            ((RadioButtonExtended)d).IsChecked = (bool?)e.NewValue;
             _byCode = false;
         }
         /// <summary>
