@@ -7,7 +7,7 @@ namespace Common
 {
   /// <summary>
   /// Wraps an enumerator so that an exception thrown by MoveNext is logged and enumeration goes on
-  /// with the next item.
+  /// with the next item; an InvalidOperationException ends the enumeration.
   /// </summary>
   public class TryCatchEnumerator<T> : IEnumerator<T>
   {
@@ -30,7 +30,7 @@ namespace Common
       bool result = false;
 
       // An enumerator that keeps throwing makes this loop run forever; the loop ends only on
-      // success or when the end is reached.
+      // success, when the end is reached, or when the enumerator becomes invalid.
       while (!result)
       {
         try
@@ -45,6 +45,12 @@ namespace Common
             result = false;
             break;
           }
+        }
+        catch (System.InvalidOperationException x)
+        {
+          log?.LogExceptionUnique($"in IEnumerator<{typeof(T).Name}>.MoveNext", x);
+          result = false;
+          break;
         }
         catch (System.Exception x)
         {
