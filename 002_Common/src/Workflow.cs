@@ -25,9 +25,9 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static TEventType GetEvent<TEventType>() where TEventType : Microsoft.Practices.Prism.Events.EventBase, new()
         {
-            // This resolves the aggregator through Get from the repository, which can be a
-            // different object from the EventAggregator property used by Subscribe.
-            return Get<Microsoft.Practices.Prism.Events.IEventAggregator>().GetEvent<TEventType>();
+            // This resolves the aggregator through the EventAggregator property, the same
+            // object used by Subscribe.
+            return EventAggregator.GetEvent<TEventType>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -177,7 +177,7 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Subscribe<T, K>(Action<K> action) where T : Microsoft.Practices.Prism.Events.CompositePresentationEvent<K>, new()
         {
-            // This subscribes on the EventAggregator property, not on the aggregator that GetEvent
+            // This subscribes on the EventAggregator property, the same aggregator that GetEvent
             // resolves.
             EventAggregator.GetEvent<T>().Subscribe(action);
         }

@@ -85,14 +85,14 @@ namespace CalsaLia.Tests.Common
         }
 
         [Fact]
-        public void GetEventUsesTheRegisteredAggregator()
+        public void GetEventUsesTheAggregatorSubscribeUses()
         {
             IEventAggregator registered = new EventAggregator();
             IEventAggregator before = Workflow.Get<IEventAggregator>();
             Workflow.RegisterInstance(registered);
             try
             {
-                Assert.Same(registered.GetEvent<Announced>(), Workflow.GetEvent<Announced>());
+                Assert.Same(Workflow.EventAggregator.GetEvent<Announced>(), Workflow.GetEvent<Announced>());
             }
             finally
             {
