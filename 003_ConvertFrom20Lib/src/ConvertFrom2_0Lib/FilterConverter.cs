@@ -36,9 +36,10 @@ namespace ConvertFrom2_0Lib
             RefactoredObjectConverter.ConvertAll<StreetFilter>(Environment.CurrentDirectory + @"\Config\Filters\", ".filter", (oldFilter) =>
             {
                 var filter = ConvertFilter(oldFilter);
-                // Finds the first marker file whose path contains the filter name followed by
-                // ".f". Its folder gives the filter's place in the tree.
-                string subDir = filterTreeMarkers.FirstOrDefault(x => x.Contains(oldFilter.Name + ".f"));
+                // Finds the first marker file whose path ends with the filter name followed by
+                // ".f", directly after a folder separator or '%'. Its folder gives the filter's
+                // place in the tree.
+                string subDir = filterTreeMarkers.FirstOrDefault(x => x.EndsWith("\\" + oldFilter.Name + ".f", StringComparison.Ordinal) || x.EndsWith("%" + oldFilter.Name + ".f", StringComparison.Ordinal));
 
                 string saveDir = PathsProvider.GetAbsoluteDir<Filter>();
                 if (subDir != null)
