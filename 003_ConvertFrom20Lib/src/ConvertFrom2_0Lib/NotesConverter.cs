@@ -18,13 +18,15 @@ namespace ConvertFrom2_0Lib
                 {
                     var file = files[i];
 
-                    // A file that fails to load yields null; it is skipped but still deleted
-                    // below.
+                    // A file that fails to load yields null; it is skipped and left in
+                    // place.
                     var notes = new Common.SaveLoadObjectXML().TryLoadObject<ZenreVex.DataModel.PlayerNotes>(file);
                     if (notes != null)
+                    {
                         new ZenreVex.Database.PlayerNotesSaveLoad().SaveNotes(notes);
 
-                    File.Delete(file);
+                        File.Delete(file);
+                    }
                 }
             }
         }
