@@ -33,7 +33,7 @@ namespace CalsaLia.PokerMasterCore
 					x.PostedStraddle ? startHand.Straddle : 0);
 			});
 
-			// Stacks start with the ante and the seat's blind taken off, floored at zero.
+			// Stacks start with the ante and the seat's blind or straddle taken off, floored at zero.
 			Dictionary<int, double> stacksizes = startHand.Seats.ToDictionary(x => x.SeatNmb, x =>
 			{
 				double amount = x.Stacksize - startHand.Ante;
@@ -42,6 +42,8 @@ namespace CalsaLia.PokerMasterCore
 					amount -= startHand.BBAmount;
 				else if (x.SeatNmb == startHand.GetSmallBlindsSeatNmb())
 					amount -= startHand.SBAmount;
+				else if (x.PostedStraddle)
+					amount -= startHand.Straddle;
 
 				return Math.Max(0, amount);
 			});
