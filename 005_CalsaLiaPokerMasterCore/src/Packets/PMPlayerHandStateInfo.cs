@@ -535,12 +535,12 @@ namespace CalsaLia.PokerMasterCore.Packets
 
         /// <summary>
         /// A heroUuid of 0 never matches by id, so seats whose uuid is 0 are not picked that way.
-        /// Because &amp;&amp; binds before ||, a non-null VCurrentHands makes this true whatever
-        /// heroUuid is. Throws if UserInfo is null and the id test is reached.
+        /// When heroUuid is 0, a non-null VCurrentHands makes this true instead. Throws if
+        /// UserInfo is null and the id test is reached.
         /// </summary>
         public bool IsHero(long heroUuid)
         {
-            return (heroUuid != 0) && (this.UserInfo.Uuid == heroUuid) || (this.VCurrentHands != null);
+            return ((heroUuid != 0) && (this.UserInfo.Uuid == heroUuid)) || ((heroUuid == 0) && (this.VCurrentHands != null));
         }
 
         /// <summary>
