@@ -25,6 +25,13 @@ public partial class BadgePreviewView
 	/// </summary>
 	private void OnDataContextChange(object sender, DependencyPropertyChangedEventArgs e)
 	{
+		if (e.OldValue is BadgeViewModel old)
+		{
+			old.PropertyChanged -= OnViewModelChange;
+			old.FontOptions.PropertyChanged -= OnFontOptionsChange;
+			old.Border.PropertyChanged -= OnBorderChange;
+		}
+
 		RefreshView();
 
 		//Run any time when badge is changed
