@@ -229,11 +229,13 @@ namespace ZenreVex.Common
         {
             // Rotates about the arrow's centre, which is why this waits until the arrow has an
             // ActualWidth and ActualHeight.
-            rotateTransform = new RotateTransform(GetRotateTransformAngle(IsCollapsed), arrowFrameworkElement.ActualWidth / 2, arrowFrameworkElement.ActualHeight / 2);
+            var isHorizontal = CollapsingDirection == CollapsingDirections.LeftToRight ||
+                CollapsingDirection == CollapsingDirections.RightToLeft;
+            rotateTransform = new RotateTransform(isHorizontal ? GetRotateTransformAngle(IsCollapsed) : 0, arrowFrameworkElement.ActualWidth / 2, arrowFrameworkElement.ActualHeight / 2);
 
             arrowFrameworkElement.RenderTransform = rotateTransform;
 
-            if (IsCollapsed)
+            if (IsCollapsed && isHorizontal)
             {
                 // The initial collapsed state is applied without animation. Here the width is the
                 // bare arrow width, without the extra 2 used when animating.
