@@ -11,7 +11,7 @@ namespace ZenreVex.Common.Controls.CustomControls {
   public class MultiBoolComboBoxItem : ComboBoxItem {
     public static readonly DependencyProperty PropertyProperty = DependencyProperty.Register("Property", typeof (bool), typeof (MultiBoolComboBoxItem), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, PropertyChanged));
 
-    private static bool isUpdating = false;
+    private bool isUpdating = false;
 
     public bool Property {
       [MethodImpl(MethodImplOptions.NoInlining)]
@@ -23,9 +23,9 @@ namespace ZenreVex.Common.Controls.CustomControls {
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void PropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
       // While set, OnSelected and OnUnselected skip writing back, so setting IsSelected here does
-      // not loop into Property. The flag is static and shared by every item.
-      isUpdating = true;
+      // not loop into Property. The flag belongs to this item only.
       var item = (MultiBoolComboBoxItem)d;
+      item.isUpdating = true;
       // Before initialization the value is only stored; OnInitialized copies it into IsSelected
       // later.
       if (item.IsInitialized) {
@@ -33,7 +33,7 @@ namespace ZenreVex.Common.Controls.CustomControls {
           item.IsSelected = (bool)item.GetValue(PropertyProperty);
         }
       }
-      isUpdating = false;
+      item.isUpdating = false;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
