@@ -20,9 +20,8 @@ namespace ZenreVex.Common
 			{
 				if (_handCursor == null)
 				{
-					// Loaded once on first use from the current working directory, so a changed
-					// working directory changes which file is read.
-					_handCursor = new Cursor(Environment.CurrentDirectory + "\\Cursor1.cur");
+					// Loaded once on first use from the application's base directory.
+					_handCursor = new Cursor(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cursor1.cur"));
 				}
 				return _handCursor;
 			}
