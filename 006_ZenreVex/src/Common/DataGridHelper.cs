@@ -247,12 +247,33 @@ namespace ZenreVex.Common
                     dependencyPropertyDescriptor.AddValueChanged(dataGrid, ItemsSourceChanged);
 
                 SetSubscribedOnItemsChanged(dataGrid, true);
+                dataGrid.Loaded -= DataGrid_Loaded;
+                dataGrid.Loaded += DataGrid_Loaded;
+                dataGrid.Unloaded -= DataGrid_Unloaded;
+                dataGrid.Unloaded += DataGrid_Unloaded;
 
 
             }
             // The data is sorted again only when the id really changes.
             if (args.OldValue != args.NewValue)
                 SortData(dataGrid, (string)args.NewValue);
+        }
+
+        private static void DataGrid_Unloaded(object sender, RoutedEventArgs e)
+        {
+            var dataGrid = (DataGrid)sender;
+            if (!GetSubscribedOnItemsChanged(dataGrid)) return;
+            DependencyPropertyDescriptor.FromProperty(ItemsControl.ItemsSourceProperty, typeof(DataGrid))?.RemoveValueChanged(dataGrid, ItemsSourceChanged);
+            SetSubscribedOnItemsChanged(dataGrid, false);
+        }
+
+        private static void DataGrid_Loaded(object sender, RoutedEventArgs e)
+        {
+            var dataGrid = (DataGrid)sender;
+            if (GetSubscribedOnItemsChanged(dataGrid)) return;
+            DependencyPropertyDescriptor.FromProperty(ItemsControl.ItemsSourceProperty, typeof(DataGrid))?.AddValueChanged(dataGrid, ItemsSourceChanged);
+            SetSubscribedOnItemsChanged(dataGrid, true);
+            ItemsSourceChanged(dataGrid, EventArgs.Empty);
         }
 
         private static void ItemsSourceChanged(object sender, EventArgs e)
