@@ -58,9 +58,9 @@ namespace ZenreVex.Common
         [MethodImpl( MethodImplOptions.NoInlining )]
         public static DateTime ToDateTime( this ushort date )
         {
-            // This passes year bits as ticks to the DateTime constructor, then adds the low-bit
+            // This builds 1 January of the year from the upper bits, then adds the low-bit
             // days.
-            return new DateTime( 2010 + ( date >> 3 ) ) + new TimeSpan( BitHelper.GetBits( date, 3, 0 ), 0, 0, 0 );
+            return new DateTime( 2010 + ( date >> 3 ), 1, 1 ) + new TimeSpan( BitHelper.GetBits( date, 3, 0 ), 0, 0, 0 );
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
