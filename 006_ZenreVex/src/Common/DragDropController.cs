@@ -194,13 +194,18 @@ namespace ZenreVex.Common
         private static void IsDropTargetChanged(DependencyObject a, DependencyPropertyChangedEventArgs c)
         {
             var targetElement = a as FrameworkElement;
-            // Only the change to true attaches handlers; resetting to false leaves AllowDrop and
-            // the handlers in place, and each new true attaches them again.
-            if (targetElement != null && Equals(c.NewValue, true))
+            // The change to true attaches handlers; resetting to false clears AllowDrop and
+            // detaches them, so each element holds at most one set.
+            if (targetElement != null)
             {
-                targetElement.AllowDrop = true;
-                targetElement.Drop += HandleDrop;
-                targetElement.DragOver += HandleDragOver;
+                targetElement.AllowDrop = Equals(c.NewValue, true);
+                targetElement.Drop -= HandleDrop;
+                targetElement.DragOver -= HandleDragOver;
+                if (Equals(c.NewValue, true))
+                {
+                    targetElement.Drop += HandleDrop;
+                    targetElement.DragOver += HandleDragOver;
+                }
             }
         }
 
@@ -214,10 +219,10 @@ namespace ZenreVex.Common
         {
             // Moves the preview here too, because a target that sets Handled stops the
             // window-level DragOver handler from running.
-            ShowDraggedAdorner(c.GetPosition(_topWindow));
             var element = a as FrameworkElement;
             if (_dragInfo != null)
             {
+                ShowDraggedAdorner(c.GetPosition(_topWindow));
                 // Data that depends on the drop target is updated before CanDrop is asked, so the
                 // answer can reflect the element currently under the cursor.
                 _dragInfo.GetDatasDependantOnDropTarget().ForEach(x => x.OnDragOver(element));
@@ -418,18 +423,19 @@ namespace ZenreVex.Common
         private static void ShowDraggedAdorner(Point currentPosition)
         {
             // The preview is created lazily on the first drag event and reused while dragging;
-            // with no AdornerTemplate on the source nothing is shown, and this check repeats on
+            // with no adorner template for the source nothing is shown, and this check repeats on
             // every event.
             if (_dragAdorner == null)
             {
-                if (GetAdornerTemplate(_dragSource) == null)
+                var template = GetAdornerTemplate(_dragSource, _dragInfo);
+                if (template == null)
                 {
                     return;
                 }
                 // The adorner layer is looked up from the window's content, so the content must be
                 // a FrameworkElement placed under an adorner decorator.
                 var adornerLayer = AdornerLayer.GetAdornerLayer(_topWindow.Content as FrameworkElement);
-                _dragAdorner = new DraggedAdorner(_dragSource.DataContext, GetAdornerTemplate(_dragSource), _dragSource, adornerLayer);
+                _dragAdorner = new DraggedAdorner(_dragSource.DataContext, template, _dragSource, adornerLayer);
             }
             // The preview keeps the grab point's horizontal offset inside the source and is
             // centred on it. Example: cursor X 300, press X 280, grab X 40, preview width 100
@@ -481,11 +487,16 @@ namespace ZenreVex.Common
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void IsDragSourceChanged(DependencyObject a, DependencyPropertyChangedEventArgs c)
         {
-            // Runs on any change of the value, including to false, and each call adds another pair
-            // of handlers.
-            StartDragEvent.SetEnabled(a, true);
-            StartDragEvent.AddDragInitiatedHandler(a, HandleDragInitiated);
-            StartDragEvent.AddPreviewDragInitiatedHandler(a, HandleDragInitiatedPreview);
+            // Runs on any change of the value and removes the pair of handlers; only true adds
+            // them back, so each element holds at most one pair and false stops the drag.
+            StartDragEvent.RemoveDragInitiatedrHandler(a, HandleDragInitiated);
+            (a as UIElement)?.RemoveHandler(StartDragEvent.PreviewDragInitiatedEvent, (RoutedEventHandler)HandleDragInitiatedPreview);
+            if (Equals(c.NewValue, true))
+            {
+                StartDragEvent.SetEnabled(a, true);
+                StartDragEvent.AddDragInitiatedHandler(a, HandleDragInitiated);
+                StartDragEvent.AddPreviewDragInitiatedHandler(a, HandleDragInitiatedPreview);
+            }
         }
 
         /// <summary>
