@@ -126,23 +126,29 @@ namespace ZenreVex.Common
         /// </summary>
         private static void OnEnableChanged(DependencyObject o, DependencyPropertyChangedEventArgs a)
         {
-            // Any change of Enabled subscribes again, so setting it false or setting true twice
-            // adds a second set of handlers and doubles every event; the cast also throws if the
-            // target is not a FrameworkElement.
+            // Any change of Enabled removes the handlers first and adds them again only when the
+            // new value is true; the cast also throws if the target is not a FrameworkElement.
             var fe = (FrameworkElement) o;
+            fe.MouseEnter -= fe_MouseEnter;
+            fe.MouseLeave -= fe_MouseLeave;
+            fe.MouseMove -= fe_MouseMove;
+            RemoveMouseEnterDrawnElementHandler(fe, OnMouseEnterDrawnElement);
+            if (!(bool) a.NewValue) return;
             fe.MouseEnter += fe_MouseEnter;
             fe.MouseLeave += fe_MouseLeave;
             fe.MouseMove += fe_MouseMove;
-            AddMouseEnterDrawnElementHandler(fe, delegate(object s, DrawnElementEventArgs x)
-            {
-                // One timer is created per enter event and carries its args in Tag; the hover
-                // check compares those args with the tracked element when the timer fires.
-                var dispatcherTimer =
-                    new DispatcherTimer(TimeSpan.FromMilliseconds(GetDelayMs(x.DrawnElementsContainer)),
-                        DispatcherPriority.Send, CheckDrawnElements, Application.Current.Dispatcher);
-                dispatcherTimer.Tag = x;
-                dispatcherTimer.Start();
-            });
+            AddMouseEnterDrawnElementHandler(fe, OnMouseEnterDrawnElement);
+        }
+
+        private static void OnMouseEnterDrawnElement(object s, DrawnElementEventArgs x)
+        {
+            // One timer is created per enter event and carries its args in Tag; the hover
+            // check compares those args with the tracked element when the timer fires.
+            var dispatcherTimer =
+                new DispatcherTimer(TimeSpan.FromMilliseconds(GetDelayMs(x.DrawnElementsContainer)),
+                    DispatcherPriority.Send, CheckDrawnElements, Application.Current.Dispatcher);
+            dispatcherTimer.Tag = x;
+            dispatcherTimer.Start();
         }
 
         /// <summary>
@@ -211,8 +217,8 @@ namespace ZenreVex.Common
                         DrawnElementsContainer = mouseEnterDrawnElementsContainer, DrawnElement = mouseEnterDrawnElement});
                 if (hge != null)
                     fe.RaiseEvent(new DrawnElementEventArgs {RoutedEvent = MouseEnterDrawnElementEvent, DrawnElementsContainer = fe, DrawnElement = hge});
-                // The container field is not updated here, so it still holds the container
-                // recorded on mouse enter.
+                // The container field is updated together with the element.
+                mouseEnterDrawnElementsContainer = fe;
                 mouseEnterDrawnElement = hge;
             }
         }
