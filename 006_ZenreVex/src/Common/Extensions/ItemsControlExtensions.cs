@@ -17,8 +17,8 @@ namespace ZenreVex.Common.Extensions
             if (!itemsControl.TryScrollToCenterOfView(item))
             {
                 // Otherwise wait until everything is loaded, then scroll 
-                if (itemsControl is ListView)
-                    ((ListView) itemsControl).ScrollIntoView(item);
+                if (itemsControl is ListBox)
+                    ((ListBox) itemsControl).ScrollIntoView(item);
 
                 // ScrollIntoView makes the container exist; centring is retried once layout
                 // reaches Loaded priority, and its result is ignored.
