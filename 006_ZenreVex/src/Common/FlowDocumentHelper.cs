@@ -26,7 +26,11 @@ namespace ZenreVex.Common
             var document = dependencyObject as FlowDocument;
             // Clearing first means the document never shows more than one paragraph.
             document.Blocks.Clear();
-            document.Blocks.Add(GetParagraph(dependencyObject) as Paragraph);
+            var paragraph = GetParagraph(dependencyObject) as Paragraph;
+            if (paragraph != null)
+            {
+                document.Blocks.Add(paragraph);
+            }
         }
     }
 }
