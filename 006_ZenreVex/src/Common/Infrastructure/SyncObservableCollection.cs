@@ -36,6 +36,15 @@ namespace ZenreVex.Common.Infrastructure
                         RemoveAt(e.OldStartingIndex);
                     break;
 
+                case NotifyCollectionChangedAction.Replace:
+                    for (var i = 0; i < e.NewItems.Count; i++)
+                        this[e.NewStartingIndex + i] = Converter.Convert((TIn) e.NewItems[i]);
+                    break;
+
+                case NotifyCollectionChangedAction.Move:
+                    Move(e.OldStartingIndex, e.NewStartingIndex);
+                    break;
+
                 // On reset the whole mirror is rebuilt from the current source contents.
                 case NotifyCollectionChangedAction.Reset:
                     Clear();
