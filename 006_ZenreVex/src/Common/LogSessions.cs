@@ -72,7 +72,8 @@ namespace ZenreVex.Common
         public static string LogsDirectory = Environment.CurrentDirectory + "\\logs";
 
         /// <summary>
-        /// Lock object for creating and removing sessions in the name-mask and handle dictionaries.
+        /// Lock object for creating and removing sessions in the name-mask, handle and player/table
+        /// dictionaries.
         /// </summary>
         private static object _TableSessionCreateSync = new object();
 
@@ -141,18 +142,21 @@ namespace ZenreVex.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static SessionAdvanced GetSession(NicknameRoom player, string tableName)
         {
-            // The struct's default equality compares both fields, so the same nickname at another
-            // table gets its own session.
-            NicknameTableDesignator key = new NicknameTableDesignator{Nickname = player, TableName = tableName };
-            SessionAdvanced res;
-            if(_TableSessionsByPlayerAndTableName.TryGetValue(key, out res))
-                return res;
+            lock (_TableSessionCreateSync)
+            {
+                // The struct's default equality compares both fields, so the same nickname at another
+                // table gets its own session.
+                NicknameTableDesignator key = new NicknameTableDesignator{Nickname = player, TableName = tableName };
+                SessionAdvanced res;
+                if(_TableSessionsByPlayerAndTableName.TryGetValue(key, out res))
+                    return res;
 
-            // The session name takes the form "nickname,tableName".
-            res = new SessionAdvanced(SiAuto.Si, player.Nickname + "," + tableName)
-            { Active = ConfigLogging.I.EnableHudLogging };
-            _TableSessionsByPlayerAndTableName.Add(key, res);
-            return res;
+                // The session name takes the form "nickname,tableName".
+                res = new SessionAdvanced(SiAuto.Si, player.Nickname + "," + tableName)
+                { Active = ConfigLogging.I.EnableHudLogging };
+                _TableSessionsByPlayerAndTableName.Add(key, res);
+                return res;
+            }
         }
 
         /// <summary>
