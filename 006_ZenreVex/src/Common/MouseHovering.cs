@@ -194,7 +194,7 @@ namespace ZenreVex.Common
 		{
 			// Recorded only while the pointer is still inside; the handler is then detached, so
 			// further presses during the same delay do nothing.
-			if (Object.Equals(sender, capturedSource) && hasMouseEntered)
+			if (Object.Equals(sender, capturedSource.Element) && hasMouseEntered)
 			{
 				MouseHovering.SetMousePressedUntilHoverEvent(sender as DependencyObject, true);
 				capturedSource.RemovePreviewMouseDown(OnPreviewMouseDown);
