@@ -88,7 +88,11 @@ namespace ZenreVex.Common
 				// fires, so replacing it later still routes to the current one.
 				el.FindParent<Popup>().Closed += delegate(object s, EventArgs e2)
 				{
-					GetParentPopupClosedObserver(el).OnParentPopupClosed();
+					IParentPopupClosedObserver observer = GetParentPopupClosedObserver(el);
+					if (observer != null)
+					{
+						observer.OnParentPopupClosed();
+					}
 				};
 			}
 		}
