@@ -170,9 +170,8 @@ namespace ZenreVex.Common
                         if (foundColumn != null)
                         {
 
-                            // Each info applies its own sort direction; the grid's
-                            // SortDescriptions collection is passed but ColumnInfo.Apply does not
-                            // add to it.
+                            // Each info applies its own sort direction and adds the matching
+                            // sort description to the grid's SortDescriptions collection.
                             info.Apply(foundColumn, Columns.Count, Items.SortDescriptions);
                         }
                     }
@@ -288,7 +287,11 @@ namespace ZenreVex.Common
 
             // Columns that cannot be sorted keep their current sort direction.
             if (column.CanUserSort)
+            {
                 column.SortDirection = this.SortDirection;
+                if (this.SortDirection.HasValue)
+                    sortDescriptions.Add(new SortDescription(column.SortMemberPath, this.SortDirection.Value));
+            }
 
             // We can't reorder a column when the user may not reorder it.
             if (column.DisplayIndex != DisplayIndex && column.CanUserReorder)
