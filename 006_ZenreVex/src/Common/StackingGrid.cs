@@ -24,9 +24,11 @@ namespace ZenreVex.Common
 
 			// Rebuilt on every measure pass; arrange reads this table, so arrange must follow a
 			// measure.
-			cells = new List<UIElement>[RowDefinitions.Count][];
-			for ( int row = 0; row < RowDefinitions.Count; row++ )
-				cells[ row ] = new List<UIElement>[ ColumnDefinitions.Count ];
+			int rowCount = Math.Max( 1, RowDefinitions.Count );
+			int columnCount = Math.Max( 1, ColumnDefinitions.Count );
+			cells = new List<UIElement>[rowCount][];
+			for ( int row = 0; row < rowCount; row++ )
+				cells[ row ] = new List<UIElement>[ columnCount ];
 
 			// Children are measured with no size limit, so the constraint never shrinks them.
 			Size availableSize = new Size( double.PositiveInfinity, double.PositiveInfinity );
@@ -39,14 +41,14 @@ namespace ZenreVex.Common
 
 				// Out-of-range row or column indexes fall into the last row or column instead of
 				// throwing.
-				if ( row >= RowDefinitions.Count )
+				if ( row >= rowCount )
 				{
-					row = RowDefinitions.Count - 1;
+					row = rowCount - 1;
 				}
 
-				if ( column >= ColumnDefinitions.Count )
+				if ( column >= columnCount )
 				{
-					column = ColumnDefinitions.Count - 1;
+					column = columnCount - 1;
 				}
 
 				List<UIElement> cellData = cells[ row ][ column ];
@@ -61,10 +63,10 @@ namespace ZenreVex.Common
 				}
 			}
 
-			for ( int row = 0; row < RowDefinitions.Count; row++ )
+			for ( int row = 0; row < rowCount; row++ )
 			{
 				var width = new Size();
-				for ( int column = 0; column < ColumnDefinitions.Count; column++ )
+				for ( int column = 0; column < columnCount; column++ )
 				{
 					var innerCell = cells[ row ][ column ];
 					if ( innerCell == null )
@@ -72,9 +74,9 @@ namespace ZenreVex.Common
 						continue;
 					}
 
-					// Several children in one cell add only the widest of them, e.g. widths 30 and
-					// 50 add 50, not 80.
-					width.Width += innerCell.MaxOrDefault( x => x.DesiredSize.Width );
+					// Several children in one cell add all their widths, e.g. widths 30 and
+					// 50 add 80.
+					width.Width += innerCell.Sum( x => x.DesiredSize.Width );
 					width.Height = Math.Max( width.Height, innerCell.MaxOrDefault( x => x.DesiredSize.Height ) );
 				}
 
@@ -90,7 +92,7 @@ namespace ZenreVex.Common
 		{
 			double y = 0;
 			double maxWidth = 0;
-			for ( int row = 0; row < RowDefinitions.Count; row++ )
+			for ( int row = 0; row < cells.Length; row++ )
 			{
 				IEnumerable<UIElement> elements = cells[ row ].NotNull().SelectMany( x => x ).NotNull();
 
