@@ -41,19 +41,32 @@ namespace ZenreVex.Common
             string text = ((string)dependencyPropertyChangedEventArgs.NewValue) ?? string.Empty;
 
             // Wrapping in a Span with the presentation namespace lets bare inline tags parse;
-            // xml:space keeps spaces and line breaks as written. The text must be well-formed XML,
-            // so a stray "<" or "&" makes the load throw.
+            // xml:space keeps spaces and line breaks as written. The text must be well-formed XML;
+            // if it is not, the load throws and the text is shown as plain text instead.
             text = string.Format("<Span xml:space=\"preserve\" xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\">{0}</Span>", text);
 
             //Clear Text
             textBlock.Inlines.Clear();
 
             //Build Text
-            using (XmlReader xmlReader = XmlReader.Create(new StringReader(text)))
+            try
             {
-                // The root element is always the Span built above, so the cast matches.
-                Span span = (Span)XamlReader.Load(xmlReader);
-                textBlock.Inlines.Add(span);
+                using (XmlReader xmlReader = XmlReader.Create(new StringReader(text)))
+                {
+                    // The root element is always the Span built above, so the cast matches.
+                    Span span = (Span)XamlReader.Load(xmlReader);
+                    textBlock.Inlines.Add(span);
+                }
+            }
+            catch (XmlException)
+            {
+                textBlock.Inlines.Clear();
+                textBlock.Inlines.Add(new Run(((string)dependencyPropertyChangedEventArgs.NewValue) ?? string.Empty));
+            }
+            catch (XamlParseException)
+            {
+                textBlock.Inlines.Clear();
+                textBlock.Inlines.Add(new Run(((string)dependencyPropertyChangedEventArgs.NewValue) ?? string.Empty));
             }
         }
     }
