@@ -131,7 +131,7 @@ namespace ZenreVex.Common
                 _pendingSelection = o;
 
                 // Returns null for nested items or ones whose containers are not yet generated;
-                // the selection is then only remembered.
+                // the selection is then retried after the next layout pass.
                 var item = (TreeViewItem)_view.ItemContainerGenerator.ContainerFromItem(o);
                 if (item != null)
                 {
@@ -141,6 +141,11 @@ namespace ZenreVex.Common
                     // IsBroughtIntoViewWhenSelected.
                     if (GetIsBroughtIntoViewWhenSelected(item))
                         item.BringIntoView();
+                }
+                else
+                {
+                    _view.LayoutUpdated -= view_Initialized;
+                    _view.LayoutUpdated += view_Initialized;
                 }
             }
 
@@ -154,6 +159,9 @@ namespace ZenreVex.Common
 
                 TreeViewItem item =
                     (TreeViewItem)_view.ItemContainerGenerator.ContainerFromItem(_pendingSelection);
+
+                if (item == null)
+                    return;
 
                 item.IsSelected = true;
 
