@@ -22,6 +22,7 @@ namespace ZenreVex.Common
 			{
 				// PathDirectory must be updated before computing newFilePath, since the new path
 				// is derived from the entity's directory.
+				string previousPathDirectory = multiEntityTreeItem.Entity.PathDirectory;
 				multiEntityTreeItem.Entity.PathDirectory = TreeHelper.GetAbsolutePath(destination);
 				oldFilePath = TreeHelper.GetAbsolutePath(origin) + @"\" + multiEntityTreeItem.Entity.GetFileName();
 				string newFilePath = TreeHelper.GetAbsolutePath(multiEntityTreeItem);
@@ -30,6 +31,10 @@ namespace ZenreVex.Common
 				if (File.Exists(oldFilePath) && !File.Exists(newFilePath))
 				{
 					File.Move(oldFilePath, newFilePath);
+				}
+				else if (File.Exists(oldFilePath))
+				{
+					multiEntityTreeItem.Entity.PathDirectory = previousPathDirectory;
 				}
 			}
 
