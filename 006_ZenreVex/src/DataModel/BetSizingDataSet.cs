@@ -78,8 +78,8 @@ namespace ZenreVex.DataModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CasesOpps GetCaseOpp(int id)
         {
-            // Throws if Datas is null; an unknown Id yields an empty CasesOpps instead of null.
-            var caseOppsNextData = Datas.FirstOrDefault(x => x.Id == id);
+            // A null Datas or an unknown Id yields an empty CasesOpps instead of null.
+            var caseOppsNextData = Datas?.FirstOrDefault(x => x.Id == id);
 
             return caseOppsNextData?.CaseOpps ?? new CasesOpps();
         }
