@@ -39,7 +39,7 @@ namespace ZenreVex.DataModel
                 if (subtypes.Count == 0)
                 {
                     // A leaf type returns the stored data itself, possibly null, not a copy; on a
-                    // recursive call the return value is discarded.
+                    // recursive call the caller combines the return value into its accumulator.
                     return current;
                 }
 
@@ -53,7 +53,11 @@ namespace ZenreVex.DataModel
                 foreach (GameTypeOption option in subtypes)
                 {
                     // Each subtype adds into the same res, so the whole tree sums into one object.
-                    CalculateValue(res, option);
+                    GameTypeStatData sub = CalculateValue(res, option);
+                    if (sub != null && sub != res)
+                    {
+                        res.CombineWith(sub);
+                    }
                 }
             }
 
