@@ -31,20 +31,20 @@ namespace ZenreVex.DataModel
             // An unknown game type returns the passed result, which is null at the top-level call.
             if (gameType != null)
             {
-                result = result ?? new GameTypeStatData();
                 var some = Psd.GetHerosGameTypeData(key);
                 List<GameTypeOption> subTypes = ConfigGameTypes.I.GetSubtypes(gameType).ToList();
-                // A game type with no subtypes returns its own data directly, and that data may be
+                // A top-level game type with no subtypes returns its own data directly, and that data may be
                 // null.
-                if (subTypes.Count == 0)
+                if (subTypes.Count == 0 && result == null)
                     return some;
+                result = result ?? new GameTypeStatData();
                 if (some != null)
                     result.CombineWith(some);
-                // Every subtype is walked with the same result object, so data builds up in one
-                // instance.
+                // Every subtype is walked with the same result object and its own key, so data
+                // builds up in one instance.
                 foreach (var c in subTypes)
                 {
-                    GetHerosGameTypeData(result, c, key);
+                    GetHerosGameTypeData(result, c, new HerosGameTypeDataKey { GameTypeOptionId = c.Id, HeroId = key.HeroId });
                 }
             }
 
