@@ -306,9 +306,11 @@ namespace ZenreVex.DataModel
 
 			if (key.HeroId == 0)
 			{
-				// HeroId 0 unites every entry for every game type option, not only the key's own
-				// option.
-				return GameTypeStatData.Union(HerosGameTypeDatas.Values);
+				// HeroId 0 unites every hero's entry for the key's own game type option.
+				return GameTypeStatData.Union(HerosGameTypeDatas
+					.Where(kv => kv.Key.GameTypeOptionId == key.GameTypeOptionId)
+					.Select(kv => kv.Value)
+					.ToList());
 			}
 
 			HerosGameTypeDatas.TryGetValue(key, out gameTypeStatData);
