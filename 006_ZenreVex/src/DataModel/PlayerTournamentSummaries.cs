@@ -117,6 +117,8 @@ namespace ZenreVex.DataModel
                 summary.RebuysCount = (short)(summaryData.EntriesCount - 1);
                 summary.ReceivedDataFromSummary = true;
             }
+            #else
+            oldSummary = null;
             #endif
         }
 
