@@ -81,8 +81,8 @@ namespace ZenreVex.DataModel
         public static PlayerWinningsSummary FromTournamentSummary(PlayerTournamentSummaryParseData playerSummary, TournamentSummaryParseData tournamentSummary)
         {
             PlayerWinningsSummary result = new PlayerWinningsSummary();
-            // Buy-in is converted into the win data's currency; the prize is passed unconverted.
-            result.TournamentsWinData.OnFinishedTournament(playerSummary.Prize, tournamentSummary.BuyInWithRake.ConvertCurrencies(tournamentSummary.Currency, result.TournamentsWinData.Currency));
+            // Prize and buy-in are converted into the win data's currency.
+            result.TournamentsWinData.OnFinishedTournament(playerSummary.Prize.ConvertCurrencies(tournamentSummary.Currency, result.TournamentsWinData.Currency), tournamentSummary.BuyInWithRake.ConvertCurrencies(tournamentSummary.Currency, result.TournamentsWinData.Currency));
             return result;
         }
     }
