@@ -41,7 +41,7 @@ namespace ZenreVex.DataModel
                     var cellData = ListPostflopDiagramCellData.SingleOrDefault(d => d.FilterGroupId == groupId);
                     if (cellData == null)
                     {
-                        cellData = new PostflopDiagramCellData { FilterGroupId = groupId };
+                        cellData = new PostflopDiagramCellData { FilterGroupId = groupId, ListAvailableHandsId = new List<int>() };
                         ListPostflopDiagramCellData.Add(cellData);
                     }
 
