@@ -21,15 +21,15 @@ namespace ZenreVex.DataModel
         }
 
         /// <summary>
-        /// Bit 15 is the sign bit of the short, so this shift stays negative when the bit is set
-        /// and the test is false; with it clear the result is 0 and the test is also false.
+        /// Bit 15 is the sign bit of the short, so the mask is read as unsigned before the shift;
+        /// the test is true when the bit is set and false when it is clear.
         /// </summary>
         public bool StoresRaiseCount
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return (this.HandsCountMask >> 15) > 0;
+                return ((ushort)this.HandsCountMask >> 15) > 0;
             }
         }
 
