@@ -60,9 +60,9 @@ namespace ZenreVex.DataModel
 
             if (cellData == null)
             {
-                // ListAvailableHandsId is left unset here, so it must be set before the Contains
+                // ListAvailableHandsId is set here, so it is ready for the Contains
                 // check that follows.
-                cellData = new PreflopDiagramCellData() { CellNmb = cellNmb };
+                cellData = new PreflopDiagramCellData() { CellNmb = cellNmb, ListAvailableHandsId = new List<int>() };
                 this.ListCellData.Add(cellData);
             }
 
