@@ -97,12 +97,12 @@ namespace ZenreVex.DataModel {
         /// <summary> Substracts funds and time </summary>
         public static WinGraphVector operator -( WinGraphVector vector1, WinGraphVector vector2 ) {
             // Refuses a result with negative Period before any field is built; a Period of zero on
-            // both sides reaches the scaling below with a zero divisor unless HandsCount is 1.
+            // both sides subtracts the hand counts instead of scaling them, unless HandsCount is 1.
             if ( vector1.Period < vector2.Period ) throw new InvalidOperationException( String.Format( "{0} can't has negative {1}", nameof( WinGraphVector ), nameof( Period ) ) );
 
             WinGraphVector result = new WinGraphVector( ) {
                 Period = vector1.Period - vector2.Period,
-                HandsCount = vector1.HandsCount == 1 ? 1 : (int) Math.Round( vector1.HandsCount * (vector1.Period - vector2.Period).Divide( vector1.Period ) ),
+                HandsCount = vector1.HandsCount == 1 ? 1 : vector1.Period == TimeSpan.Zero ? vector1.HandsCount - vector2.HandsCount : (int) Math.Round( vector1.HandsCount * (vector1.Period - vector2.Period).Divide( vector1.Period ) ),
 
                 AmountWon = vector1.AmountWon - vector2.AmountWon,
                 AmountWonAtSD = vector1.AmountWonAtSD - vector2.AmountWonAtSD,
