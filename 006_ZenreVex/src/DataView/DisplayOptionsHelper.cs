@@ -110,10 +110,10 @@ namespace ZenreVex.DataView
 			if (displayOptions.HandHasNotStraddle && hand.HasStraddle)
 				return false;
 
-			// This repeats the earlier straddle check, so a hero straddle option can only pass
-			// when the hero posted the straddle, and then this line rejects it.
+			// The "not posted" options: neither this player nor the hero may have posted the
+			// straddle.
 			if (displayOptions.PlayerNotPostedStraddle && player.PostedStraddle
-				|| displayOptions.HeroPostedStraddle && hand.PlayerOnStraddle != null && hand.PlayerOnStraddle.IsHero)
+				|| displayOptions.HeroNotPostedStraddle && hand.PlayerOnStraddle != null && hand.PlayerOnStraddle.IsHero)
 				return false;
 			// A set game must equal the hand's game; no game set means every game passes.
 			if (displayOptions.PokerGame != null)
@@ -217,7 +217,7 @@ namespace ZenreVex.DataView
 				return false;
 
 			if (displayOptions.PlayerNotPostedStraddle && player.PostedStraddle
-				|| displayOptions.HeroPostedStraddle && hand.PlayerOnStraddle != null && hand.PlayerOnStraddle.IsHero)
+				|| displayOptions.HeroNotPostedStraddle && hand.PlayerOnStraddle != null && hand.PlayerOnStraddle.IsHero)
 				return false;
 
 			if (displayOptions.PokerGame != null)
