@@ -60,12 +60,23 @@ namespace ZenreVex.DataView
 		public async void GetLinkExecute()
 		{
 			IsPosting = true;
-			// IsPosting is reset only if Post returns; an exception leaves the spinner showing.
-			var hash = await HandPostService.Post(hand.HandHistory);
-			// An empty or whitespace result opens nothing.
-			if (!string.IsNullOrWhiteSpace(hash))
-				UrlHelper.OpenUrl(hash);
-			IsPosting = false;
+			try
+			{
+				// IsPosting is reset whether Post returns or throws.
+				var hash = await HandPostService.Post(hand.HandHistory);
+				// An empty or whitespace result opens nothing.
+				if (!string.IsNullOrWhiteSpace(hash))
+					UrlHelper.OpenUrl(hash);
+			}
+			catch (Exception ex)
+			{
+				// A failed post is logged and opens nothing.
+				LogSessions.Main.LogException("in HandPlotLinkButton.GetLinkExecute", ex);
+			}
+			finally
+			{
+				IsPosting = false;
+			}
 		}
 	}
 }
