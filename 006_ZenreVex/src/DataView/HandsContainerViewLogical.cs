@@ -55,9 +55,9 @@ namespace ZenreVex.DataView
 
             //contsruct last hand id depending on current situation
             if (_filter.IsPreflopFilter())
-                lastHandId = _statData.StatData?.PreflopDiagramData?.PreflopCellDatas?.Last().HandId;
+                lastHandId = _statData.StatData?.PreflopDiagramData?.PreflopCellDatas?.Select(x => (int?)x.HandId).LastOrDefault();
             else
-                lastHandId = _statData.StatData?.PostflopDiagramData?.HandsIds?.Last().HandId;
+                lastHandId = _statData.StatData?.PostflopDiagramData?.HandsIds?.Select(x => (int?)x.HandId).LastOrDefault();
 
             // Null when any link in the chain is null; nothing is queued and no update is
             // requested.
