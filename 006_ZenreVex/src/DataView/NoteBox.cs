@@ -146,7 +146,15 @@ namespace ZenreVex.DataView
         public void SetCaretAfterFirstBlock()
         {
             DispatcherHelper.Invoke(() => this.Focus(), DispatcherPriority.Input);
-            this.CaretPosition = this.Document.Blocks.FirstBlock.Cast<Paragraph>().Inlines.FirstInline.ContentEnd;
+            var paragraph = this.Document.Blocks.FirstBlock as Paragraph;
+
+            if (paragraph == null)
+                return;
+
+            if (paragraph.Inlines.FirstInline != null)
+                this.CaretPosition = paragraph.Inlines.FirstInline.ContentEnd;
+            else
+                this.CaretPosition = paragraph.ContentEnd;
         }
 
         public void SetCaretBeforeFirstBlock()
