@@ -67,12 +67,24 @@ namespace ZenreVex.DataView
                     }
                 }
 
+            var previous = new List<Inline>();
             foreach (var tuple in paired)
             {
+                previous.Add(tuple.Item2.PreviousInline);
                 tuple.Item1.Inlines.Remove(tuple.Item2);
             }
 
             data.DocumentsXaml = XamlWriter.Save(doc);
+
+            for (int i = paired.Count - 1; i >= 0; i--)
+            {
+                if (previous[i] != null)
+                    paired[i].Item1.Inlines.InsertAfter(previous[i], paired[i].Item2);
+                else if (paired[i].Item1.Inlines.FirstInline != null)
+                    paired[i].Item1.Inlines.InsertBefore(paired[i].Item1.Inlines.FirstInline, paired[i].Item2);
+                else
+                    paired[i].Item1.Inlines.Add(paired[i].Item2);
+            }
 
             return data;
         }
