@@ -34,16 +34,26 @@ namespace ZenreVex.DataView
 					GameType = gameType
 				};
 
-				if (Subscribers.TryGetValue(dataKey, out var subject))
+				List<SubjectAction> subject, actions = null;
+				lock (eventLock)
+				{
+					if (Subscribers.TryGetValue(dataKey, out subject))
+						actions = subject.ToList();
+				}
+
+				if (actions != null)
 				{
 					// Walks over a copy, because subscribers whose target has been collected are
 					// removed from the live list during the loop.
-					foreach (var action in subject.ToList())
+					foreach (var action in actions)
 					{
 						object subjectObject = action.SubjectWeakReference.Target;
 
 						if (subjectObject == null)
-							subject.Remove(action);
+						{
+							lock (eventLock)
+								subject.Remove(action);
+						}
 						else 
 							action.Action(subjectObject); 
 					}
