@@ -285,9 +285,17 @@ namespace ZenreVex.DataView
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsMouseOverPopupTree(Guid popupTreeGuid)
         {
-            // Only the element directly under the pointer is checked for the ID. A child element
-            // without its own Guid value reads Guid.Empty and does not count.
-            return HitTestHelper.GetElementUnderMouse() is UIElement el && GetGuid(el) == popupTreeGuid;
+            // The element under the pointer counts if it carries the ID itself or if the window
+            // that hosts it carries the ID, so ordinary child elements of a popup also count.
+            if (!(HitTestHelper.GetElementUnderMouse() is UIElement el))
+                return false;
+
+            if (GetGuid(el) == popupTreeGuid)
+                return true;
+
+            var parentWindow = el.FindParentWindow();
+
+            return parentWindow != null && GetGuid(parentWindow) == popupTreeGuid;
         }
 
         /// <summary>
