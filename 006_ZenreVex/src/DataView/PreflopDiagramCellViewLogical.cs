@@ -158,11 +158,13 @@ public class PreflopDiagramCellViewLogical : FrameworkElementLogical
 		Grid grid = (Grid)panel;
 		grid.ColumnDefinitions.Add(new ColumnDefinition());
 		grid.ColumnDefinitions.Add(new ColumnDefinition());
+		grid.RowDefinitions.Add(new RowDefinition());
+		grid.RowDefinitions.Add(new RowDefinition());
 		Brush callBrush = CallColor.ToBrush();
 		// The triangle size is one thirteenth of the chart edge, one cell of the 13 by 13 hand
 		// grid; with an edge of 260 that is 20.
-		panel.Children.Add(PrimitivesHelper.CreateTriangleDown(diagramSize.Edge / 13.0, RaiseColor.ToBrush()).SetGridSpan(2, 1));
-		panel.Children.Add(PrimitivesHelper.CreateTriangleUp(diagramSize.Edge / 13.0, callBrush).SetGridSpan(2, 1));
+		panel.Children.Add(PrimitivesHelper.CreateTriangleDown(diagramSize.Edge / 13.0, RaiseColor.ToBrush()).SetGridSpan(2, 2));
+		panel.Children.Add(PrimitivesHelper.CreateTriangleUp(diagramSize.Edge / 13.0, callBrush).SetGridSpan(2, 2));
 		if (diagramSize.ShowHandsCounts)
 		{
 			// The circle is 60% of the cell, so for a 20 pixel cell it is 12 across, and the
@@ -178,7 +180,7 @@ public class PreflopDiagramCellViewLogical : FrameworkElementLogical
 				VerticalAlignment = VerticalAlignment.Bottom,
 				Margin = new Thickness(-2.0, 0.0, 0.0, -2.0)
 			}.SetRowAndColumn(1, 0));
-			panel.Children.Add(CreateCountText(RaiseHands.Count, RaiseColor));
+			panel.Children.Add(CreateCountText(RaiseHands.Count, RaiseColor).SetRowAndColumn(0, 1));
 			// The call count shares row 1, column 0 with the circle, and takes the call colour's
 			// contrast brush so it stays readable on it.
 			panel.Children.Add(CreateCountText(CallHands.Count, CallColor).SetRowAndColumn(1, 0));
