@@ -73,14 +73,14 @@ public class PreflopDiagramViewLogical : GridLogical
 	private void Update()
 	{
 		// A hand id of 0, or no stat data at all, counts as nothing to refresh; the grid is
-		// rebuilt only when the last recorded hand already appears in a call or raise list of the
-		// current cells.
+		// rebuilt only when the last recorded hand does not yet appear in a call or raise list of
+		// the current cells.
 		int? lastHandId = _data.GameTypeStatData?.GetStatData(_options.FilterId)?.PreflopDiagramData?.PreflopCellDatas?.LastOrDefault().HandId;
 		if (!lastHandId.HasValue)
 		{
 			return;
 		}
-		if (lastHandId.Value == 0 || !Cells.Any((PreflopDiagramCellRenderData x) => x.CallHands.Contains(lastHandId.Value) || x.RaiseHands.Contains(lastHandId.Value)))
+		if (lastHandId.Value == 0 || Cells.Any((PreflopDiagramCellRenderData x) => x.CallHands.Contains(lastHandId.Value) || x.RaiseHands.Contains(lastHandId.Value)))
 		{
 			return;
 		}
