@@ -49,6 +49,8 @@ namespace ZenreVex.DataView
 
 		public Currencies Currency { get; set; }
 
+		private int roiTournamentsCount;
+
 		/// <summary>
 		/// Увеличие выигрышей по указанному
 		/// </summary>
@@ -60,7 +62,8 @@ namespace ZenreVex.DataView
 			{
 				// Running mean of per-tournament ROI, computed before the count grows: with Roi
 				// 0.5 over 1 tournament, prize 30 and buy-in 10 give (0.5 + 2) / 2 = 1.25.
-				this.Roi = (this.Roi * this.TournamentsCount + (prize - buyins) / buyins) / (this.TournamentsCount + 1);
+				this.Roi = (this.Roi * this.roiTournamentsCount + (prize - buyins) / buyins) / (this.roiTournamentsCount + 1);
+				this.roiTournamentsCount++;
 			}
 
 			this.TournamentsCount++;
