@@ -30,6 +30,7 @@ namespace ZenreVex.DataView
 		private bool isCashReportsSelected;
 		private ReportViewModel selectedReport;
 		private bool isLoading;
+		private int playersLoadVersion;
 
 		#endregion
 
@@ -255,6 +256,7 @@ namespace ZenreVex.DataView
 		/// </summary>
 		public async void OnSelectedPlayersChanged(IEnumerable<NicknameRoom> players)
 		{
+		    int loadVersion = ++playersLoadVersion;
 		    IsLoading = true;
 
 		    // Player statistics need tournament info, so this waits for that repository to finish
@@ -264,6 +266,10 @@ namespace ZenreVex.DataView
 
 
 		    PlayerStatisticsData psd = await AliasHelper.GetPlayersPsdAsync(players.ToList());
+
+		    // A newer selection has started meanwhile; its load owns the reports and IsLoading.
+		    if (loadVersion != playersLoadVersion)
+		        return;
 
 		    // A player with tournament data but no cash data is switched to the tournament tab;
 		    // the other case is not switched.
