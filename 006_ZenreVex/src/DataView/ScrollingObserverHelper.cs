@@ -50,7 +50,7 @@ namespace ZenreVex.DataView
                         {
                             // The observer is read again on each event, so replacing the attached
                             // value redirects calls without re-subscribing.
-                            GetVerticalScrollingObserver(parentControl).OnVerticalScroll(
+                            GetVerticalScrollingObserver(parentControl)?.OnVerticalScroll(
                                 scrollViewer.ExtentHeight, scrollViewer.VerticalOffset,
                                 scrollViewer.ViewportHeight);
                         }
