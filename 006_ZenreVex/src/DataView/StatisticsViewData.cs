@@ -69,9 +69,12 @@ namespace ZenreVex.DataView
                 GameTypeStatData = GameTypeStatData,
                 NoteGroups = NoteGroups,
                 CurrentHand = CurrentHand,
+                PlayerInHand = PlayerInHand,
                 PlayerNotes = PlayerNotes,
                 StatData = StatData,
-                PlayerAliasKey = PlayerAliasKey
+                PlayerAliasKey = PlayerAliasKey,
+                FilterIdsWithNotes = FilterIdsWithNotes,
+                PlayerDynamicDisplayData = PlayerDynamicDisplayData
             };
         }
 
