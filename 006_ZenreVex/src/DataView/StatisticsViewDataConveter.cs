@@ -18,8 +18,8 @@ namespace ZenreVex.DataView
             object parameter,
             CultureInfo culture)
         {
-            var data = (StatisticsViewData) values[0];
-            var context = (StatisticsViewContext) values[1];
+            var data = values[0] as StatisticsViewData;
+            var context = values[1] as StatisticsViewContext;
 
             if (data == null || context == null)
             {
