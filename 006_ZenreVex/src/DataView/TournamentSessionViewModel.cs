@@ -74,6 +74,7 @@ namespace ZenreVex.DataView
 					{
 						// A hash set keeps the filter linear in the number of hands; duplicate
 						// tournament ids collapse to one entry.
+						if (psd.ReportData == null) return new List<ReportHandData>();
 						var sessionTournamentsHashSet = session.Tournaments.Select(x => x.TournamentInfo.Id).ToHashSet();
 						return psd.ReportData.TourneysDatas.Where(x => sessionTournamentsHashSet.Contains(x.TournamentId)).ToList();
 					}
