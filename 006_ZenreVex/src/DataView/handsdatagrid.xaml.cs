@@ -19,15 +19,23 @@ namespace ZenreVex.DataView
             InitializeComponent();
         }
 
+        private ObservableCollection<HandInTabsData> _subscribedSource;
+
         /// <summary>
         /// Runs when a binding on the grid updates its target. The cast requires ItemsSource to be
         /// an ObservableCollection&lt;HandInTabsData&gt;.
         /// </summary>
         void OnHandsDataGridTargetUpdated(object sender, DataTransferEventArgs e)
         {
+            if (_subscribedSource != null)
+            {
+                _subscribedSource.CollectionChanged -= OnSrcCollectionChanged;
+                _subscribedSource = null;
+            }
             if (RootDataGrid.ItemsSource != null)
             {
-                ((object) RootDataGrid.ItemsSource).Cast<ObservableCollection<HandInTabsData>>().CollectionChanged += 
+                _subscribedSource = ((object) RootDataGrid.ItemsSource).Cast<ObservableCollection<HandInTabsData>>();
+                _subscribedSource.CollectionChanged += 
                     new NotifyCollectionChangedEventHandler(OnSrcCollectionChanged);
             }
         }
