@@ -55,8 +55,8 @@ namespace ZenreVex.Database
 		{
 			lock (locker)
 			{
-				// Returns true when the cache holds no notes for the player.
-				return cache.GetItem(player) == null;
+				// Returns true when the cache holds notes for the player.
+				return cache.GetItem(player) != null;
 			}
 		}
 
