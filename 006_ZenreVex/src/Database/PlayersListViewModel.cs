@@ -418,6 +418,8 @@ namespace ZenreVex.Database
             // their assignments to FilteredPlayers. Every path past this wait reaches the Release
             // below.
             await _sema.WaitAsync();
+            try
+            {
 
             // Both repositories must be loaded before the lists are read. The clearing flag is
             // checked again because it may have been set while this call waited on the semaphore.
@@ -425,6 +427,8 @@ namespace ZenreVex.Database
             {
 
                 IsUpdatingPlayers = true;
+                try
+                {
                 // ClearPlayers cancels the most recent source. A cancelled build stops collecting,
                 // and its result is thrown away below instead of replacing the cleared list.
                 _cts = new CancellationTokenSource();
@@ -480,10 +484,17 @@ namespace ZenreVex.Database
 
                     PlayersCount = _playersRepository.PlayersCount;
                 }
-                IsUpdatingPlayers = false;
+                }
+                finally
+                {
+                    IsUpdatingPlayers = false;
+                }
             }
-
-            _sema.Release();
+            }
+            finally
+            {
+                _sema.Release();
+            }
 
             LogSessions.Main.LeaveMethod("PlayerListViewModel.UpdateAllPlayers");
         }
