@@ -277,18 +277,29 @@ namespace ZenreVex.Database
                     }
 
                     // Per-nickname money from hands is kept by tournament id so a later summary
-                    // can roll it back and not count it twice; AddOrSet keeps only the latest
-                    // hand's values for each nickname.
+                    // can roll it back and not count it twice; values from every hand are summed
+                    // for each nickname.
                     if (wins.TournamentsWinData.Prizes > 0 || wins.TournamentsWinData.BuyIns > 0 || wins.TournamentsWinData.Bounties > 0)
                     {
-                        summaryDatas.GetOrCreate(hand.TournamentInfo.TournamentId, null)
-                                    .AddOrSet(nr.Nickname, new TourneySummaryData
+                        Dictionary<string, TourneySummaryData> tourneyData = summaryDatas.GetOrCreate(hand.TournamentInfo.TournamentId, null);
+                        TourneySummaryData existing = tourneyData.GetValue(nr.Nickname);
+                        if (existing == null)
+                        {
+                            tourneyData.AddOrSet(nr.Nickname, new TourneySummaryData
                                     {
                                         Prizes = wins.TournamentsWinData.Prizes,
                                         Bounties = wins.TournamentsWinData.Bounties,
                                         BuyIns = wins.TournamentsWinData.BuyIns,
                                         Currency = wins.TournamentsWinData.Currency
                                     });
+                        }
+                        else
+                        {
+                            Currencies from = wins.TournamentsWinData.Currency;
+                            existing.Prizes += CurrencyExtensions.ConvertCurrencies(wins.TournamentsWinData.Prizes, from, existing.Currency);
+                            existing.Bounties += CurrencyExtensions.ConvertCurrencies(wins.TournamentsWinData.Bounties, from, existing.Currency);
+                            existing.BuyIns += CurrencyExtensions.ConvertCurrencies(wins.TournamentsWinData.BuyIns, from, existing.Currency);
+                        }
                     }
                 }
 
