@@ -73,6 +73,8 @@ namespace ZenreVex.Database
                 var sw = Stopwatch.StartNew();
                 _canWorkWithPsdMre.Reset();
 
+                try
+                {
                 var summaryIds = QueryExtensions.ExecuteQuery(
                     $"select tournament_id from tournament_summaries where id <= {DatabaseService.GetValue(DatabaseService.MaxImportedSummaryIdKey)} or last_import_nmb = {DatabaseService.GetValue(DatabaseService.ImportNumberKey)}", 
                     dr => (long)dr[0]);
@@ -80,9 +82,13 @@ namespace ZenreVex.Database
                 _tournamentIds.UnionWith(summaryIds.ToHashSet());
 
                 IsLoaded = true;
+                }
+                finally
+                {
                 IsLoading = false;
 
                 _canWorkWithPsdMre.Set();
+                }
                 sw.Stop();
                 LogSessions.Import.LeaveMethod(
                     $"ProcessedSummariesProvider.Load: loaded {_tournamentIds.Count} summaries for {sw.Elapsed}");
