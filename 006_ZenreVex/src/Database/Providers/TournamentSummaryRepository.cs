@@ -110,25 +110,31 @@ namespace ZenreVex.Database.Providers
 
                 _sumObjectsLoadHasCompletedEvent.Reset();
                 IsLoading = true;
-                var i = 0;
-
-                var sw = Stopwatch.StartNew();
-                // Reads every stored blob and deserializes it; rows whose key is already cached
-                // are skipped, not added again.
-                foreach (var sum in "select data from tournament_summaries".ExecuteQuery(r => ProtoHelper.Deserialize<TournamentSummaryParseData>((byte[])r[0])))
+                try
                 {
-                    i++;
-                    _sumObjects.AddIfNotExists(new TournamentKey(sum), sum);
+                    var i = 0;
+
+                    var sw = Stopwatch.StartNew();
+                    // Reads every stored blob and deserializes it; rows whose key is already cached
+                    // are skipped, not added again.
+                    foreach (var sum in "select data from tournament_summaries".ExecuteQuery(r => ProtoHelper.Deserialize<TournamentSummaryParseData>((byte[])r[0])))
+                    {
+                        i++;
+                        _sumObjects.AddIfNotExists(new TournamentKey(sum), sum);
+                    }
+
+                    sw.Stop();
+                    LogSessions.Database.LogMessage($"Loaded {i} summaries for {sw.Elapsed}.");
+
+                    IsLoaded = true;
                 }
-
-                sw.Stop();
-                LogSessions.Database.LogMessage($"Loaded {i} summaries for {sw.Elapsed}.");
-
-                // The flags are switched before the event is set, so anyone woken by it sees
-                // IsLoaded already true.
-                IsLoading = false;
-                IsLoaded = true;
-                _sumObjectsLoadHasCompletedEvent.Set();
+                finally
+                {
+                    // The flags are switched before the event is set, so anyone woken by it after
+                    // a successful load sees IsLoaded already true.
+                    IsLoading = false;
+                    _sumObjectsLoadHasCompletedEvent.Set();
+                }
 
                 LogSessions.Database.LeaveMethod("TournamentSummaryRepository.Load");
             }
