@@ -181,13 +181,13 @@ namespace ZenreVex.Database.Queries
             ";
 
         /// <summary>
-        /// Adds winnings_summary as text only when the column is missing, so running this again on
+        /// Adds winnings_summary as bytea only when the column is missing, so running this again on
         /// the same database does nothing.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void UpdateDatabase()
         {
-            global::Common.PgDatabaseHelper.AddColumnIfNotExists("player_pdi", "winnings_summary", "text");
+            global::Common.PgDatabaseHelper.AddColumnIfNotExists("player_pdi", "winnings_summary", "bytea");
         }
         
         /// <summary>
