@@ -14,9 +14,9 @@ namespace ZenreVex.Database.Services
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsOutOfMemoryLimit(float availableMemoryMb, float usedMemoryMb)
         {
-            // The field is compared with used memory here, so it acts as a cap on usage whatever
-            // its name says.
-            if (usedMemoryMb > _minAvailableMb)
+            // The field is compared with available memory here, so it acts as the least free memory
+            // allowed before the import pauses.
+            if (availableMemoryMb < _minAvailableMb)
             {
                 return true;
             }
