@@ -191,13 +191,13 @@ namespace ZenreVex
 
             // Four consecutive distinct ranks: open-ended unless the run touches an ace end. With
             // A-2-3-4 (held as 1) or J-Q-K-A only one end extends, so it is a gutshot whose out is
-            // the ace value, 14 or 1.
+            // the rank at the open end, 10 or 5.
             if (values.IsInARowForDistinct()) // 2345, 3456, 5678 etc.
             {
                 if (maxValue != 14 && minValue != 1) // не Ace-low и не Ace-hight
                     return 2; // OESD
 
-                gutShoutOut = maxValue == 14 ? 14 : 1;
+                gutShoutOut = maxValue == 14 ? 10 : 5;
 
                 return 1; // A234, JQKA
             }

@@ -69,7 +69,7 @@ namespace CalsaLia.Tests.ZenreVex.Evaluators
             Assert.Equal(1, DrawEvaluate_Holdem.GetStraightOuts(new List<int> { 5, 6, 8, 9 }, out var inside));
             Assert.Equal(7, inside);
             Assert.Equal(1, DrawEvaluate_Holdem.GetStraightOuts(new List<int> { 11, 12, 13, 14 }, out var broadway));
-            Assert.Equal(14, broadway);
+            Assert.Equal(10, broadway);
             Assert.Equal(1, DrawEvaluate_Holdem.GetStraightOuts(new List<int> { 14, 2, 3, 5 }, out var wheel));
             Assert.Equal(4, wheel);
             Assert.Equal(0, DrawEvaluate_Holdem.GetStraightOuts(new List<int> { 2, 6, 10, 13 }, out _));
