@@ -73,7 +73,7 @@ namespace ZenreVex.FilterEditor
         {
             // OK is disabled outside dialog mode, and also when the action, hand-strength and
             // preflop parts are all at their defaults, that is, when the filter is empty.
-            if (!IsInDialogMode
+            if (!IsInDialogMode || EntitiesPool.SelectedItem == null
                 || (EntitiesPool.SelectedItem.ActionTab.IsDefault
                     && EntitiesPool.SelectedItem.HandStrengthTab.ExpressionPanelPanel.IsDefault
                     && EntitiesPool.SelectedItem.PreflopTab.HandDetails.IsDefault))
