@@ -54,10 +54,10 @@ namespace ZenreVex.FilterEditor
 
             // Modifiers must equal Control exactly, so Ctrl+Shift+Z does not trigger undo.
             if (e.Key == Key.Z && Keyboard.Modifiers == ModifierKeys.Control)
-                DataContext.Cast<FilterEditorViewModel>().EntitiesPool.SelectedItem.UndoExecute();
+                DataContext.Cast<FilterEditorViewModel>().EntitiesPool.SelectedItem?.UndoExecute();
 
             if (e.Key == Key.Y && Keyboard.Modifiers == ModifierKeys.Control)
-                DataContext.Cast<FilterEditorViewModel>().EntitiesPool.SelectedItem.RedoExecute();
+                DataContext.Cast<FilterEditorViewModel>().EntitiesPool.SelectedItem?.RedoExecute();
         }
     }
 }
