@@ -1,3 +1,4 @@
+using System;
 using Common;
 
 namespace ZenreVex.Common
@@ -8,6 +9,11 @@ namespace ZenreVex.Common
     public class SelectableMultiEntityViewModel<T> : ViewModelBase<T> where T : MultiEntity
     {
         private T selectedEntity;
+
+        /// <summary>
+        /// Raised with the chosen entity's name when the choice changes.
+        /// </summary>
+        public event Action<string> DescriptionChanged;
 
         public SelectableMultiEntityViewModel(T model, bool withEmptyEntity = false, object parent = null) : base(model, true, parent)
         {
@@ -20,6 +26,7 @@ namespace ZenreVex.Common
             {
                 selectedEntity = value;
                 RaisePropertyChanged(nameof(SelectedEntity));
+                DescriptionChanged?.Invoke(value?.Name);
             }
         }
 

@@ -20,6 +20,7 @@ namespace ZenreVex.FilterEditor
 
         public FilterGroupViewModel() : base(null)
         {
+            PropertyChanged += ViewModel_PropertyChanged;
         }
 
         public FilterGroupViewModel(FilterGroup model) : base(model)
@@ -35,6 +36,7 @@ namespace ZenreVex.FilterEditor
 
             Abbreviation = model.Abbreviation;
             Filter = new SelectableMultiEntityViewModel<Filter>(model.FilterId.GetEntity<Filter>(), true, null);
+            Filter.DescriptionChanged += SelectableMultiEntityViewModel_DescriptionChanged;
             ColorPicker = new ColorPickerViewModel(model.Color);
             ColorPicker.PropertyChanged += ColorPicker_PropertyChanged;
             IsWeak = model.IsWeak;
