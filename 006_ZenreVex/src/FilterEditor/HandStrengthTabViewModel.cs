@@ -74,7 +74,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 expressionPanel = value;
-                RaisePropertyChanged("ExpressionPanel");
+                RaisePropertyChanged("ExpressionPanelPanel");
             }
         }
     }
