@@ -26,9 +26,12 @@ namespace ZenreVex
             if (expression.Length <= 25)
             {
                 bool retval;
-                if (ShortCache.TryGetValue(expression, out retval))
+                lock (ShortCache)
                 {
-                    return retval;
+                    if (ShortCache.TryGetValue(expression, out retval))
+                    {
+                        return retval;
+                    }
                 }
                 lock (ShortCache)
                 {
@@ -45,9 +48,12 @@ namespace ZenreVex
                     return retval;
                 }
             }
-            if (LongCache.TryGetValue(expression, out outp))
+            lock (LongCache)
             {
-                return outp;
+                if (LongCache.TryGetValue(expression, out outp))
+                {
+                    return outp;
+                }
             }
             lock (LongCache)
             {
