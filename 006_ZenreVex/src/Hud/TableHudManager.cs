@@ -406,6 +406,7 @@ namespace ZenreVex.Hud
                 _tableHudViewManager = new TableHudViewManager();
 
                 CurrentHudData = hudData;
+                var created = false;
                 // Waits for the UI thread so the view exists before IsHudCreated is set and later
                 // updates are sent to it.
                 DispatcherHelper.Invoke(
@@ -413,6 +414,7 @@ namespace ZenreVex.Hud
 					{
 						try {
 							_tableHudViewManager.Create(_hudViewLogical, hudData, Log);
+							created = true;
 						}
 						catch (Exception e) {
 							Log.LogExceptionUnique("Failed to create HDD in  _tableHudViewManager.Create", e, null, Gurock.SmartInspect.Level.Warning);
@@ -421,9 +423,9 @@ namespace ZenreVex.Hud
 					},
                     DispatcherPriority.Normal).Wait();
 
-                // Runs after the dispatched call and so sets IsHudCreated to true even when Create
-                // failed and the handler set it to false.
-                IsHudCreated = true;
+                // Runs after the dispatched call and sets IsHudCreated only when Create succeeded,
+                // so a failed creation is tried again on the next hand.
+                IsHudCreated = created;
             }
             finally
             {
