@@ -386,6 +386,8 @@ namespace ZenreVex.Hud
 				.On("Omaha", x => res.IsOmaha = true)
 				.On("Tournament", x => res.IsTourney = true);
 
+			res.IsHoldem = !res.IsOmaha;
+
 			return res;
 		}
 	}
