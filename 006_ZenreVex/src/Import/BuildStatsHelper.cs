@@ -167,8 +167,8 @@ namespace ZenreVex.Import
 				}
 			}
 
-			// This runs outside the lock, and psd is reassigned to each opponent's statistics, so
-			// these updates are not guarded by the lock taken above.
+			// This runs outside the lock above, and psd is reassigned to each opponent's statistics, so
+			// each opponent's updates are guarded by that opponent's own lock.
 			if (updateHeroStats &&
 				playerData.Player.Nickname == hand.HeroPlayerByConfig?.Nickname)
 			{
@@ -179,6 +179,9 @@ namespace ZenreVex.Import
 					    .NotEqual(hand.HeroPlayerByConfig.Nickname))
 				{
 				    psd = PsdCache.GetItem(villanousPlayerBeforeHero.ToNicknameRoom(hand.Room));
+
+				    lock (psd)
+				    {
 
 				    // Only filters where the hero had an opportunity are credited to each
 				    // opponent's record against this hero.
@@ -202,6 +205,7 @@ namespace ZenreVex.Import
 						.GetHerosGameTypeDateOrCreate(hand.GameTypeOption.Id, heroId)
 						.IncrementHandsCount()
 						.IncrementAmountWon(playerData.AmountWon / hand.BBAmount);
+				    }
 				}
 			}
 		}
