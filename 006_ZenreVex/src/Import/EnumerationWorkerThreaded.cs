@@ -40,7 +40,11 @@ namespace ZenreVex.Import
                 // OnStarted fires.
                 Thread.Sleep(100);
                 lock (tasks)
-                    tasks.Add(Task.Factory.StartNew(WorkerThread).ContinueWith(OnTaskCompleted));
+                {
+                    Task task = Task.Factory.StartNew(WorkerThread);
+                    tasks.Add(task);
+                    task.ContinueWith(OnTaskCompleted);
+                }
             }
 
             OnStarted();
