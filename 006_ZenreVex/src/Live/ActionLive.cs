@@ -69,15 +69,14 @@ namespace ZenreVex.Live
 		}
 
 		/// <summary>
-		/// Hashes the raw amount, not the rounded one, so two actions that are equal here may hash
-		/// differently.
+		/// Hashes the amount rounded to two places, the same way Equals compares it.
 		/// </summary>
 		public override int GetHashCode()
 		{
 			unchecked
 			{
 				var hashCode = (Player != null ? Player.GetHashCode() : 0);
-				hashCode = (hashCode * 397) ^ Amount.GetHashCode();
+				hashCode = (hashCode * 397) ^ Amount.Rounded(2).GetHashCode();
 				hashCode = (hashCode * 397) ^ (int) Type;
 				return hashCode;
 			}
