@@ -40,7 +40,7 @@ namespace ZenreVex.Live
             {
                 foreach (var player in a.Players)
                 {
-                    sb.AppendLine(string.Format("Player {0} ante ({1})", player.Nickname, a.Ante));
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "Player {0} ante ({1})", player.Nickname, a.Ante));
                 }
             }
             sb.AppendLine(string.Format("Player {0} has small blind ({1})", a.GetSmallBlindPlayer().Nickname, a.SBAmount.ToStringInv()));
@@ -140,7 +140,7 @@ namespace ZenreVex.Live
                     else
                         playerCardsString += string.Format("Player {0} doesn't show cards.", player.Nickname);
 
-                    playerCardsString += string.Format(" Bets: {0}. Collects: {1}. Wins: {2}", player.InvestmentInHand, player.PotWonAtSd, player.AmountWonInHand);
+                    playerCardsString += string.Format(CultureInfo.InvariantCulture, " Bets: {0}. Collects: {1}. Wins: {2}", player.InvestmentInHand, player.PotWonAtSd, player.AmountWonInHand);
 
                     sb.AppendLine(playerCardsString);
                 }
