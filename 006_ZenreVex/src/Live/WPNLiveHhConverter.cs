@@ -40,7 +40,7 @@ namespace ZenreVex.Live
             {
                 foreach (var player in startHand.Seats)
                 {
-                    sb.AppendLine(string.Format("Player {0} ante ({1})", player.Nickname, startHand.Ante));
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "Player {0} ante ({1})", player.Nickname, startHand.Ante));
                 }
             }
             sb.AppendLine(string.Format("Player {0} has small blind ({1})", startHand.GetSmallBlind().Nickname, startHand.SBAmount.ToStringInv()));
@@ -153,7 +153,7 @@ namespace ZenreVex.Live
 
                         // Bets and Wins are always written as 0, because live events give only the
                         // pot each seat won.
-                        playerCardsString += string.Format(" Bets: 0. Collects: {0}. Wins: 0", summaryInfo?.PotWon ?? 0);
+                        playerCardsString += string.Format(CultureInfo.InvariantCulture, " Bets: 0. Collects: {0}. Wins: 0", summaryInfo?.PotWon ?? 0);
 
                         sb.AppendLine(playerCardsString);
                     }
