@@ -382,12 +382,11 @@ namespace ZenreVex.Model
             {
                 IsReg = false; // if user chosen IS FISH leave is REG empty
             }
-            // For this pair and the straddle pairs, the flag is cleared on the incoming options,
-            // not on this instance. The copy has already run, so only the incoming object changes;
-            // this instance keeps whatever the copy wrote.
+            // For this pair and the straddle pairs, the opposite flag is cleared on this instance
+            // after the copy has run.
             if (options.IsReg)
             {
-                options.IsFish = false;
+                IsFish = false;
             }
 
             if (options.IsInPositionToHero)
@@ -457,28 +456,28 @@ namespace ZenreVex.Model
 
             if (options.HandHasStraddle)
             {
-                options.HandHasNotStraddle = false;
+                HandHasNotStraddle = false;
             }
             if (options.PlayerPostedStraddle)
             {
-                options.PlayerNotPostedStraddle = false;
+                PlayerNotPostedStraddle = false;
             }
             if (options.HeroPostedStraddle)
             {
-                options.HeroNotPostedStraddle = false;
+                HeroNotPostedStraddle = false;
             }
 
             if (options.HandHasNotStraddle)
             {
-                options.HandHasStraddle = false;
+                HandHasStraddle = false;
             }
             if (options.PlayerNotPostedStraddle)
             {
-                options.PlayerPostedStraddle = false;
+                PlayerPostedStraddle = false;
             }
             if (options.HeroNotPostedStraddle)
             {
-                options.HeroPostedStraddle = false;
+                HeroPostedStraddle = false;
             }
         
             return this;
