@@ -519,7 +519,7 @@ namespace ZenreVex.Model
 		/// </summary>
 		public IEnumerable<int> GetDependancyFilterIds()
 		{
-			return this.GetAllActions().SelectMany(x => x.StatRanges).NotNull().Select(x => x.FilterId);
+			return this.GetAllActions().Where(x => x.StatRanges != null).SelectMany(x => x.StatRanges).NotNull().Select(x => x.FilterId);
 		}
 
 		public Filter SetActions(List<ActionInFilter> actions, Streets street)
