@@ -77,13 +77,13 @@ namespace ZenreVex.ParseAndProcess
                         // When nobody is marked as posting the big blind, it is taken as two seats
                         // after the dealer, or one seat heads-up. With the dealer at index 4 of 6,
                         // that gives 6, which wraps to 0.
-                        posIndentsFromBB = Players.Count > 2 ? posIndentsFromBtn + 2 : posIndentsFromBtn + 1;
+                        posIndentsFromBB = posIndentsFromBtn == -1 ? -1 : Players.Count > 2 ? posIndentsFromBtn + 2 : posIndentsFromBtn + 1;
                         if (posIndentsFromBB >= Players.Count)
                             posIndentsFromBB -= Players.Count;
                     }
 
                     // Still -1 only when neither a big-blind poster nor a dealer was found,
-                    // because the button fallback then gives -1+1 or -1+2.
+                    // because the button fallback then keeps -1.
                     if (posIndentsFromBB == -1)
                         throw new InvalidOperationException("Can't find BB position");
 
@@ -939,10 +939,9 @@ namespace ZenreVex.ParseAndProcess
                     }
 
                     p.EstimatedEffInitialStackInNextHand = Math.Min(p.EstimatedInitialStackInNextHand, Players.NotEqual(p).Max(x => x.EstimatedInitialStackInNextHand)) - Ante;
-                    // The BB and M values here come from the player's own estimated stack, not the
-                    // effective one computed just above.
-                    p.EstimatedEffInitialStackInNextHandInBB = (p.EstimatedInitialStackInNextHand / BBAmount).RoundDeviation();
-                    p.EstimatedEffInitialStackInNextHandInM = (p.EstimatedInitialStackInNextHand / M).RoundDeviation();
+                    // The BB and M values here come from the effective stack computed just above.
+                    p.EstimatedEffInitialStackInNextHandInBB = (p.EstimatedEffInitialStackInNextHand / BBAmount).RoundDeviation();
+                    p.EstimatedEffInitialStackInNextHandInM = (p.EstimatedEffInitialStackInNextHand / M).RoundDeviation();
                     
                     totalPotWinSum += p.PotWonAtSd;
                     totalInvestmentSum += p.InvestmentInHand - p.UncalledBet;
