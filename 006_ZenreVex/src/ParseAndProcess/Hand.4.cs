@@ -249,7 +249,7 @@ namespace ZenreVex.ParseAndProcess
             // GetCardsOnStreet returns null for Preflop. Passing Preflop adds nothing here,
             // because the loop starts at Flop.
             for (var i = Streets.Flop; i <= street; i++)
-                cards.AddRange(GetCardsOnStreet(i));
+                cards.AddRange(GetCardsOnStreet(i) ?? new List<Card>());
             return cards;
         }
 
