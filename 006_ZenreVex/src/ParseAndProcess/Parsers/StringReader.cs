@@ -192,7 +192,7 @@ namespace ZenreVex.ParseAndProcess.Parsers
 		{
 			if (Index > 0)
 			{
-				var position = Stroke.LastIndexOf(c, Index);
+				var position = Stroke.LastIndexOf(c, System.Math.Min(Index, Stroke.Length - 1));
 
 				// LastIndexOf starts at Index itself, so if the current character is c the cursor
 				// moves to just after it and does not move back.
@@ -670,11 +670,12 @@ namespace ZenreVex.ParseAndProcess.Parsers
 		{
 			Card card;
 			// A ten written as "10" is mapped to 'T', taking the suit from the third character;
-			// only two characters are skipped, so the cursor ends on the suit.
+			// all three characters are consumed, so the cursor ends after the suit.
 			if (Current == '1')
 			{
 				if (!Card.TryParse('T', NextNext, out card))
 					return null;
+				Index++;
 			}
 			else if (!Card.TryParse(Current, NextChar, out card))
 				return null;
