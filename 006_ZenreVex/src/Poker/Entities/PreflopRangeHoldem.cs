@@ -18,6 +18,7 @@ namespace ZenreVex.Poker.Entities
 
         public PreflopRangeHoldem()
         {
+            this.PreflopHandNumbers = new List<byte>();
         }
 
         /// <summary>
