@@ -107,7 +107,8 @@ namespace ZenreVex.Poker
         public bool Equals(GameType other)
         {
             if (this.IsCash == other.IsCash && this.IsTourney == other.IsTourney && this.PlayersInHandRange.Equals(other.PlayersInHandRange) && this.TableSizeRange.Equals(other.TableSizeRange)
-                && this.IsHoldem == other.IsHoldem && this.IsOmaha == other.IsOmaha && this.IsCap == other.IsCap && this.IsNoLimit == other.IsNoLimit && this.IsPotLimit == other.IsPotLimit && this.IsLimit == other.IsLimit  && this.IsZoom == other.IsZoom && this.BBAmountRange.Equals(other.BBAmountRange) && this.HasStraddlePoster == other.HasStraddlePoster && this.AnteRange.Equals(other.AnteRange) && this.Room == other.Room)
+                && this.IsHoldem == other.IsHoldem && this.IsOmaha == other.IsOmaha && this.IsCap == other.IsCap && this.IsNoLimit == other.IsNoLimit && this.IsPotLimit == other.IsPotLimit && this.IsLimit == other.IsLimit  && this.IsZoom == other.IsZoom && this.BBAmountRange.Equals(other.BBAmountRange) && this.HasStraddlePoster == other.HasStraddlePoster && this.AnteRange.Equals(other.AnteRange) && this.Room == other.Room
+                && this.IsNoLimitOrPotLimit == other.IsNoLimitOrPotLimit)
                 return true;
             return false;
         }
