@@ -84,7 +84,7 @@ namespace ZenreVex.Poker
                 IsTourney = hand.IsTourney,
                 IsOmaha = hand.IsOmaha,
                 IsZoom = hand.IsZoom,
-                IsPotLimit = hand.IsPotLimit || hand.IsOmaha,
+                IsPotLimit = hand.IsPotLimit,
                 IsHoldem = !hand.IsOmaha,
                 IsNoLimit = !hand.IsPotLimit && !hand.IsLimit,
                 PlayersInHand = hand.ActivePlayersCount,
