@@ -197,7 +197,7 @@ namespace ZenreVex.Poker
 
 		    if (pos == Positions.Straddle)
 		    { 
-                return (Positions)(1 << (playerCount - 1));
+                return (Positions)(1 << (playerCount - 2));
             }
 
 		    // Any other seat moves one bit down; a seat already at the lowest bit would give 0.
