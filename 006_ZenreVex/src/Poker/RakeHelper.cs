@@ -42,7 +42,7 @@ namespace ZenreVex.Poker
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double GetRakeApprox(double pot)
         {
-            return GetRakeApprox(pot, 0);
+            return GetRakeApprox(pot, pot);
         }
         #endregion
 
