@@ -12,10 +12,11 @@ namespace ZenreVex.Poker
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ReplaceTimeZoneAbbr(string dateStr)
         {
-            // Replaces every key as a plain substring, in dictionary order. Keys that contain
-            // other keys can therefore collide: "PT" or "AT" can match inside longer abbreviations
-            // or words before their own entry is applied.
-            return _replaceMap.Aggregate(dateStr, (current, kv) => current.Replace(kv.Key, kv.Value));
+            // Replaces every key as a plain substring, longest keys first, so longer abbreviations
+            // are applied before the shorter keys they contain. Short keys such as "PT" or "AT"
+            // can still match inside ordinary words.
+            return _replaceMap.OrderByDescending(kv => kv.Key.Length)
+                .Aggregate(dateStr, (current, kv) => current.Replace(kv.Key, kv.Value));
         }
 
         static TimeZoneHelper()
