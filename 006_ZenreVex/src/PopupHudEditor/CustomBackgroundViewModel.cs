@@ -50,10 +50,10 @@ namespace ZenreVex.PopupHudEditor {
         }
 
         /// <summary>
-        /// Adds without a duplicate check or size limit, unlike the popup-close path.
+        /// Applies the clicked recent colour as the background.
         /// </summary>
         private void ItemClicked(string color) {
-            LastSelectedColors.Add(color);
+            Background = color;
         }
 
         private void SelectedColorChanged(string color) {
