@@ -176,11 +176,6 @@ namespace ZenreVex.PopupHudEditor
 			IsPlayerDidOpenRaise = model.IsPlayerDidOpenRaise;
 			IsHuOnFlop = model.IsHuOnFlop;
 
-			IsSettingModel = false;
-			// Invoked without a null check, so a handler must be attached before SetModel is
-			// called.
-			ModelUpdated.Invoke();
-
 			PlayersInHandRange.PropertyChanged += ViewModel_PropertyChanged;
 			BigBlindRange.PropertyChanged += ViewModel_PropertyChanged;
 			AnteRange.PropertyChanged += ViewModel_PropertyChanged;
@@ -218,6 +213,7 @@ namespace ZenreVex.PopupHudEditor
 			// exist, the shown selection is the includes (or all rooms) minus the excludes.
 			// Otherwise it is the includes, or every room when no include list is stored.
 			RoomsDialog = new RoomsDialogViewModel(model.ExcludingRooms != null && model.ExcludingRooms.Count > 0 ? (model.IncludingRooms ?? RoomsHelper.AllRooms).Except(model.ExcludingRooms).ToList() : model.IncludingRooms ?? AllRoomsList, true, null);
+			RoomsDialog.Rooms.ForEach(x => x.PropertyChanged += ViewModel_PropertyChanged);
 			PlayerPostedStraddle = model.PlayerPostedStraddle;
 			HeroPostedStraddle = model.HeroPostedStraddle;
 			HandHasStraddle = model.HandHasStraddle;
@@ -231,6 +227,11 @@ namespace ZenreVex.PopupHudEditor
 				IsOmaha = model.PokerGame == PokerGames.Omaha;
 				IsHoldem = model.PokerGame == PokerGames.TexasHoldem;
 			}
+
+			IsSettingModel = false;
+			// Invoked without a null check, so a handler must be attached before SetModel is
+			// called.
+			ModelUpdated.Invoke();
 		}
 
 		/// <summary>
