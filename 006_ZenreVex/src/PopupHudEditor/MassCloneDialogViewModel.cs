@@ -41,8 +41,8 @@ namespace ZenreVex.PopupHudEditor
         public MassCloneDialogViewModel(List<int> filtersToClone, MassCloneDialogResult initialDialogResult)
             : base(initialDialogResult, true, null)
         {
-            // Parameter-based cloning is the default until SetModel applies the saved result.
-            _cloneByParameters = true;
+            // Parameter-based cloning is the default when no saved result is given.
+            _cloneByParameters = initialDialogResult?.CloneByParameters ?? true;
             FiltersToClone = filtersToClone;
 
             CreateCustomFilterCommand = new RelayCommand(CreateCustomFilter);
