@@ -32,6 +32,7 @@ namespace ZenreVex.PopupHudEditor
 			base.OnInitialized(e1);
 
 			Unloaded += TextCellContentViewManual_Unloaded;
+			Loaded += TextCellContentViewManual_Loaded;
 			Background = Brushes.Transparent;
 
 			// Builds the initial child from the current mode before subscribing, so the first
@@ -66,6 +67,18 @@ namespace ZenreVex.PopupHudEditor
 		private void TextCellContentViewManual_Unloaded(object sender, RoutedEventArgs e)
 		{
 			textCellContentViewModel.PropertyChanged -= TextCellContentViewModel_PropertyChanged;
+		}
+
+		private void TextCellContentViewManual_Loaded(object sender, RoutedEventArgs e)
+		{
+			textCellContentViewModel.PropertyChanged -= TextCellContentViewModel_PropertyChanged;
+			textCellContentViewModel.PropertyChanged += TextCellContentViewModel_PropertyChanged;
+
+			if (textCellContentViewModel.IsInEditMode != (Child is TextBox))
+				textCellContentViewModel_IsInEditModeChanged(textCellContentViewModel.IsInEditMode);
+
+			VerticalAlignment = textCellContentViewModel.VerticalAlignment;
+			HorizontalAlignment = textCellContentViewModel.HorizontalAlignment;
 		}
 
 		private void textCellContentViewModel_IsInEditModeChanged(bool isInEditMode)
