@@ -68,6 +68,7 @@ namespace ZenreVex.PopupHudEditor
 			base.OnInitialized(e);
 			// Set after base initialization so the grid accepts dropped items once it is built.
 			DragDropController.SetIsDropTarget(this, true);
+			ReloadData();
 		}
 	}
 }
