@@ -111,7 +111,7 @@ namespace ZenreVex.PopupHudEditor
 
 			// Only cells that dropped out of the covered set are unhighlighted, which avoids
 			// flicker on cells that stay covered.
-			previousCellsToHightlight.Where(x => !cellsToHightlight.Contains(x)).ForEach(x => x.IsHighLighted = false);
+			previousCellsToHightlight?.Where(x => !cellsToHightlight.Contains(x)).ForEach(x => x.IsHighLighted = false);
 			cellsToHightlight.ForEach(x => x.IsHighLighted = true);
 
 			previousCellsToHightlight = cellsToHightlight;
