@@ -128,7 +128,7 @@ namespace ZenreVex.PopupHudEditor
                     // popups, leaving that deeper popup as the target.
                     if (pageItemRectangle.Contains(dragedItemCenter) && popupViewModel.SelectedStatPage != null && popupViewModel.SelectedStatPage.StatPageItems.Where(x => x.Content is PopupViewModel).All(x =>
                         {
-                            var currItemBounds = x.Bounds.GetModel();
+                            var currItemBounds = x.GetVisibleBoundsRelativeToRoot();
                             return !currItemBounds.Contains(dragedItemCenter);
                         }))
                     {
