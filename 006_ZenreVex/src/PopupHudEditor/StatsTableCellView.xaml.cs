@@ -42,6 +42,7 @@ namespace ZenreVex.PopupHudEditor
             ViewModel.PropertyChanged += new PropertyChangedEventHandler(OnViewModelPropertyChanged);
             ViewModel.Background.ValueChanged += OnBackgroundChanged;
             Unloaded += OnUnloaded;
+            Loaded += OnLoaded;
             DragDropController.SetIsDropTarget(this, true);
             AllowDrop = true;
             // Created after InitializeBackground, so a root border added there is at the bottom
@@ -374,6 +375,14 @@ namespace ZenreVex.PopupHudEditor
         {
             ViewModel.PropertyChanged -= new PropertyChangedEventHandler(OnViewModelPropertyChanged);
             ViewModel.Background.ValueChanged -= OnBackgroundChanged;
+        }
+
+        void OnLoaded(object _, RoutedEventArgs _1)
+        {
+            ViewModel.PropertyChanged -= new PropertyChangedEventHandler(OnViewModelPropertyChanged);
+            ViewModel.PropertyChanged += new PropertyChangedEventHandler(OnViewModelPropertyChanged);
+            ViewModel.Background.ValueChanged -= OnBackgroundChanged;
+            ViewModel.Background.ValueChanged += OnBackgroundChanged;
         }
     }
 }
