@@ -170,12 +170,12 @@ namespace ZenreVex.PopupHudEditor
 
         public StatsTableCellViewModel GetRightNeightbour(StatsTableCellViewModel cell)
         {
-            return Cells.FirstOrDefault(x => x.Row == cell.Row && x.Column == cell.Column + 1);
+            return Cells.FirstOrDefault(x => x.Row == cell.Row && x.Column == cell.Column + cell.ColumnSpan);
         }
 
         public StatsTableCellViewModel GetBottomNeightbour(StatsTableCellViewModel cell)
         {
-            return Cells.FirstOrDefault(x => x.Column == cell.Column && x.Row == cell.Row + 1);
+            return Cells.FirstOrDefault(x => x.Column == cell.Column && x.Row == cell.Row + cell.RowSpan);
         }
 
         private void cellModel_OnRemoveEvent(StatsTableCell cell)
@@ -369,7 +369,7 @@ namespace ZenreVex.PopupHudEditor
 
         private void onAddTextConten(StatsTableCellViewModel x)
         {
-            x.SetContent(new TextCellContentViewModel(new TextCellContent(), UndoRedoManager, this, true));
+            x.SetContent(new TextCellContentViewModel(new TextCellContent(), UndoRedoManager, x, true));
         }
 
         private void onDeleteCell(StatsTableCellViewModel x)
