@@ -118,8 +118,8 @@ namespace ZenreVex.PopupHudEditor
                 int height = cells.Max(c => c.Row);
                 int currentColumn = FocusedCell.Column;
                 int currentRow = FocusedCell.Row;
-                int maxColumn = currentColumn + width - 1;
-                int maxRow = currentRow + height - 1;
+                int maxColumn = currentColumn + width;
+                int maxRow = currentRow + height;
                 for (int row = currentRow; row <= maxRow; row++)
                 {
                     // A target row that already holds non-default cells gets a fresh row inserted
@@ -245,7 +245,7 @@ namespace ZenreVex.PopupHudEditor
                     wide.Where(x => x.Column + x.ColumnSpan <= index + 1)
                         .ForEach(x => x.DecrementColumnSpan());
                 }
-                indexes.ForEach(c => ShiftCells(c + 1, 0, -1, 0));
+                indexes.OrderByDescending(c => c).ToList().ForEach(c => ShiftCells(c + 1, 0, -1, 0));
             }
         }
 
@@ -332,7 +332,7 @@ namespace ZenreVex.PopupHudEditor
                     wide.Where(x => x.Row + x.RowSpan <= index + 1)
                         .ForEach(x => x.DecrementRowSpan());
                 }
-                indexes.ForEach(c => ShiftCells(0, c + 1, 0, -1));
+                indexes.OrderByDescending(c => c).ToList().ForEach(c => ShiftCells(0, c + 1, 0, -1));
             }
         }
 
