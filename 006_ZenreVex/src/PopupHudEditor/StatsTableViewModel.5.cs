@@ -73,7 +73,7 @@ namespace ZenreVex.PopupHudEditor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public double GetColumnActualWidth(int column)
 		{
-			int maxColumnSpan = int.MinValue;
+			int maxColumnSpan = int.MaxValue;
 			double columnWidth = 0;
 			foreach (var cell in Cells.Where(c => c.Column == column))
 			{				
@@ -83,8 +83,8 @@ namespace ZenreVex.PopupHudEditor
 					return cell.ActualWidth;
 
 				// Otherwise, only a cell with a smaller span than any seen so far replaces the
-				// width; maxColumnSpan starts at int.MinValue, so every later spanning cell is
-				// skipped. Returns 0 when no cell starts in the column.
+				// width; maxColumnSpan starts at int.MaxValue, so the first spanning cell always
+				// counts. Returns 0 when no cell starts in the column.
 				if (cell.ColumnSpan >= maxColumnSpan)
 					continue;
 
@@ -108,12 +108,12 @@ namespace ZenreVex.PopupHudEditor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public double GetRowActualHeight(int row)
 		{
-			int maxRowSpan = int.MinValue;
+			int maxRowSpan = int.MaxValue;
 			double rowHeight = 0;
 			foreach (var cell in Cells.Where(c => c.Row == row))
 			{
 				// Same rule as the column width: a single-row cell gives the height at once,
-				// otherwise only the first spanning cell counts.
+				// otherwise the first spanning cell counts, replaced only by one with a smaller span.
 				if (cell.RowSpan == 1)
 					return cell.ActualHeight;
 
@@ -322,13 +322,17 @@ namespace ZenreVex.PopupHudEditor
 		private void CreateAlignmentDialog()
 		{
 			AlignmentDialog = new AlignmentDialogViewModel();
-			// The handler applies the alignment to FocusedCell, so it relies on a cell being
-			// focused when alignment changes.
+			// The handler applies the alignment to FocusedCell, or to the selected cells when no
+			// cell is focused.
 			AlignmentDialog.AlignmentChanged += (alignmentDialog, args) =>
 			{
 				using (new UndoTransaction(UndoRedoManager, "CreateAlignmentDialog"))
 				{
-					FocusedCell.SetAlignment(args.HorizontalAlignment, args.VerticalAlignment);
+					if (FocusedCell != null)
+						FocusedCell.SetAlignment(args.HorizontalAlignment, args.VerticalAlignment);
+					else
+						foreach (var selectedCell in SelectedCells.ToList())
+							selectedCell.SetAlignment(args.HorizontalAlignment, args.VerticalAlignment);
 				}
 			};
 		}
