@@ -83,13 +83,13 @@ namespace ZenreVex.Replayer
         }
 
         /// <summary>
-        /// A width change recomputes width from the new height; otherwise height is derived from
+        /// A height change recomputes width from the new height; otherwise height is derived from
         /// the new width. E.g. ratio 1.5, chrome height 40, side margins 5, list 200 and new width
         /// 810 give height 40 + (810 - 10 - 200) / 1.5 = 440.
         /// </summary>
         protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
         {
-            if (sizeInfo.WidthChanged)
+            if (!sizeInfo.WidthChanged)
             {
                 Width = (sizeInfo.NewSize.Height - windowHeightWithoutHandView) * widthToHeightRatio + 2 * windowWidthWithoutHandView + HandList.ActualWidth;
             }
