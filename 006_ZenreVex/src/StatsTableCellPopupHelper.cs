@@ -73,7 +73,8 @@ namespace ZenreVex
 			else
 			{
 				var page = global::Common.Workflow.Get<Repository<PopupProfile>>().ListObjects
-				                 .SelectMany(x => x.Popup?.StatPages).FirstOrDefault(x => x.Id == popupOnHoverId);
+				                 .Where(x => x.Popup?.StatPages != null)
+				                 .SelectMany(x => x.Popup.StatPages).FirstOrDefault(x => x.Id == popupOnHoverId);
 
 				if (page != null)
 				{
