@@ -27,13 +27,14 @@ namespace JalriVo
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ILiveAction Clone()
         {
-            // RaiseAmountDifference is not set on the copy.
+            // Every field, RaiseAmountDifference included, is set on the copy.
             return new ActionLive
                    {
                        SeatNmb = this.SeatNmb,
                        Type = this.Type,
                        IsAllin = this.IsAllin,
-                       Amount = this.Amount
+                       Amount = this.Amount,
+                       RaiseAmountDifference = this.RaiseAmountDifference
                    };
         }
 
