@@ -116,7 +116,7 @@ namespace MaterialDalronexDesign
         private void CreateControlItems()
         {
             // Made invisible to hit testing so the overlay never steals clicks from the content
-            // below; mouse events are instead taken from another element.
+            // below; mouse events are instead taken from another element when one is available.
             IsHitTestVisible = false;
 
             _ink = new Ellipse();
@@ -165,6 +165,8 @@ namespace MaterialDalronexDesign
                 }
                 else if (TemplatedParent == null)
                 {
+                    // used directly, so this control itself must receive the mouse events
+                    IsHitTestVisible = true;
                     PreviewMouseLeftButtonDown += MouseDownEventHandler;
                     PreviewMouseLeftButtonUp += MouseUpEventHandler;
                 }
