@@ -158,7 +158,11 @@ namespace MaterialDalronexDesign {
             // content switch animation
             
             if(SelectedIndex == -1)
+            {
+                base.OnSelectionChanged(e);
+                _prevSelectedIndex = SelectedIndex;
                 return;
+            }
 
             // calc shiftXByTabs
             int shiftXByTabs = _prevSelectedIndex - SelectedIndex < 0 ? 50 : -50;
@@ -192,7 +196,7 @@ namespace MaterialDalronexDesign {
         {
             var selectedItem = SelectedItem;
 
-            if (selectedItem == null)
+            if (selectedItem == null || selectionMarker == null)
                 return;
 
             var selectedTabItem = GetSelectedTabItem();
@@ -238,7 +242,8 @@ namespace MaterialDalronexDesign {
                     // marker moves only after that, once its layout slot is final.
                     selectedTabItem.Loaded += (s, e1) =>
                     {
-                        animateTab(selectedTabItem, () => AnimateSelectionMarker());
+                        if (animateTab(selectedTabItem, () => AnimateSelectionMarker()) == null)
+                            AnimateSelectionMarker();
                     };
                 }
                 else
