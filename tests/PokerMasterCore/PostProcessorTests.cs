@@ -85,6 +85,20 @@ namespace CalsaLia.Tests.PokerMasterCore
         }
 
         [Fact]
+        public void AStraddleIsTakenOffTheStackSoCallingAllOfItIsAllIn()
+        {
+            var hand = Hand(Act(1, ActionType.Raise, 10), Act(2, ActionType.Fold, 0), Act(3, ActionType.Call, 10));
+            hand.StartHandLive.Straddle = 4;
+            hand.StartHandLive.Seats.Add(new PlayerSeatInfoLive { SeatNmb = 3, Nickname = "C", Stacksize = 10, PostedStraddle = true });
+
+            new PMLiveActionsPostProcessor().Process(hand);
+
+            var call = hand.Actions.OfType<ActionLive>().Last();
+            Assert.Equal(6, call.Amount);
+            Assert.True(call.IsAllin);
+        }
+
+        [Fact]
         public void AHandWithoutAStartOrACallWithoutAmountIsRefused()
         {
             var processor = new PMLiveActionsPostProcessor();
