@@ -128,6 +128,12 @@ namespace CalsaLia.Tests.JalriVo
         }
 
         [Fact]
+        public void ACloneOfAHandWithARaiseStillVerifies()
+        {
+            PlayedHand().Clone().Verify();
+        }
+
+        [Fact]
         public void FromLiveActionsListTakesTheFirstItemAsTheStart()
         {
             var hand = LiveHandActions.FromLiveActionsList(new List<ILiveAction> { StartHand(), Act(5, ActionType.Fold) });
