@@ -57,6 +57,17 @@ namespace CalsaLia.Tests.ConvertFrom20
         }
 
         [Fact]
+        public void UnreadableOldNotesStay()
+        {
+            Directory.CreateDirectory(dir + "\\Notes");
+            File.WriteAllText(dir + "\\Notes\\fish.h2nnote", "not xml");
+
+            NotesConverter.ConvertAllNotes();
+
+            Assert.True(File.Exists(dir + "\\Notes\\fish.h2nnote"));
+        }
+
+        [Fact]
         public void ConvertedPlayerMarkersAreReadByTheProgram()
         {
             // The config's own marker: the converter adds none to it.
