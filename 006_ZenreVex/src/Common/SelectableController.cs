@@ -69,7 +69,10 @@ namespace ZenreVex.Common
 		private static void EnableByBubble_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			// Bubbling variant: ancestors that also enable selection see the same press after this
-			// element. The handler is added on every value change, including a change to false.
+			// element. Any change removes the handlers; only true adds them back.
+			d.Cast<UIElement>().MouseLeftButtonDown -= new MouseButtonEventHandler(SelectableController_MouseLeftButtonDown);
+			d.Cast<UIElement>().MouseRightButtonDown -= new MouseButtonEventHandler(SelectableController_MouseRightButtonDown);
+			if (!(bool)e.NewValue) return;
 			d.Cast<UIElement>().MouseLeftButtonDown += new MouseButtonEventHandler(SelectableController_MouseLeftButtonDown);
 			d.Cast<UIElement>().MouseRightButtonDown += new MouseButtonEventHandler(SelectableController_MouseRightButtonDown);
 		}
@@ -77,7 +80,10 @@ namespace ZenreVex.Common
 		private static void Enabled_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			// Tunnelling variant: the handler runs before child controls can mark the press
-			// handled. It is added on every change, so toggling the value stacks handlers.
+			// handled. Any change removes the handlers; only true adds them back.
+			d.Cast<UIElement>().PreviewMouseLeftButtonDown -= new MouseButtonEventHandler(SelectableController_MouseLeftButtonDown);
+			d.Cast<UIElement>().PreviewMouseRightButtonDown -= new MouseButtonEventHandler(SelectableController_MouseRightButtonDown);
+			if (!(bool)e.NewValue) return;
 			d.Cast<UIElement>().PreviewMouseLeftButtonDown += new MouseButtonEventHandler(SelectableController_MouseLeftButtonDown);
 			d.Cast<UIElement>().PreviewMouseRightButtonDown += new MouseButtonEventHandler(SelectableController_MouseRightButtonDown);
 		}
