@@ -99,18 +99,19 @@ namespace ZenreVex.Common
 
 		private static void OnClosedOnClickChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			// Only the change to true attaches a handler. Setting false afterwards leaves the
-			// existing handler in place, and each false-to-true change adds another.
+			// Any change removes the handler; only the change to true attaches it again.
+			// Precondition: the target must be a Popup, because any other type gives null here.
+			Popup popup = d as Popup;
+			popup.MouseLeftButtonDown -= ClosePopupOnClick;
 			if (GetCloseOnClick(d))
 			{
-				// Precondition: the target must be a Popup, because any other type gives null
-				// here.
-				Popup popup = d as Popup;
-				popup.MouseLeftButtonDown += delegate(object s, MouseButtonEventArgs e1)
-				{
-					popup.IsOpen = false;
-				};
+				popup.MouseLeftButtonDown += ClosePopupOnClick;
 			}
+		}
+
+		private static void ClosePopupOnClick(object s, MouseButtonEventArgs e1)
+		{
+			((Popup)s).IsOpen = false;
 		}
 
 		/// <summary>
