@@ -35,13 +35,21 @@ namespace ZenreVex.Common
 		private static void OnEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			FrameworkElement el = (FrameworkElement)d;
+			el.SizeChanged -= WriteSize;
+			el.Loaded -= WriteSize;
 			if ((bool)e.NewValue)
 			{
-				el.SizeChanged += (object s, SizeChangedEventArgs e1) => SetSize(el, new Size(el.ActualWidth, el.ActualHeight));
+				el.SizeChanged += WriteSize;
 				// Loaded also writes the size, which covers a first layout that raises no
-				// SizeChanged. Turning the flag off does not remove either handler.
-				el.Loaded += (object s, RoutedEventArgs e1) => SetSize(el, new Size(el.ActualWidth, el.ActualHeight));
+				// SizeChanged. Turning the flag off removes both handlers.
+				el.Loaded += WriteSize;
 			}
+		}
+
+		private static void WriteSize(object s, RoutedEventArgs e1)
+		{
+			FrameworkElement el = (FrameworkElement)s;
+			SetSize(el, new Size(el.ActualWidth, el.ActualHeight));
 		}
 	}
 }
