@@ -140,10 +140,16 @@ namespace ZenreVex.DataView
             }
         }
 
+        private int _playersLoadVersion;
+
         private async void LoadPlayerAliases(IPlayersProvider playersProvider)
         {
+            int loadVersion = ++_playersLoadVersion;
             IsLoading = true;
             PlayerStatisticsData psd = await AliasHelper.GetPlayersPsdAsync(playersProvider.GetPlayers().ToList());
+            // A newer selection has started meanwhile; its load owns the sessions and IsLoading.
+            if (loadVersion != _playersLoadVersion)
+                return;
             IsLoading = false;
             if (psd != null)
             {
