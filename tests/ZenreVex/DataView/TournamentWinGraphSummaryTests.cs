@@ -46,5 +46,18 @@ namespace CalsaLia.Tests.ZenreVex.DataView
             Assert.Equal(100, summary.RoiInPercents);
             Assert.Equal(15, summary.NetWon);
         }
+
+        [Fact]
+        public void AFreerollBeforePaidTournamentsLeavesTheirAverageRoiAlone()
+        {
+            var summary = new TournamentWinGraphSummary();
+            summary.IncrementWinnings(5, 0);
+
+            summary.IncrementWinnings(20, 10);
+            summary.IncrementWinnings(40, 10);
+
+            // (1 + 3) / 2 = 2: the freeroll weighs nothing in the average.
+            Assert.Equal(200, summary.RoiInPercents);
+        }
     }
 }
