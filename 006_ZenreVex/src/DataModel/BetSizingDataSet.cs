@@ -141,8 +141,8 @@ namespace ZenreVex.DataModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NextHerosActionsStatData GetNexHerosAction(int id)
         {
-            // Throws if Datas is null; returns null for an unknown Id.
-            var caseOppsNextData = Datas.FirstOrDefault(x => x.Id == id);
+            // Returns null for a null Datas or an unknown Id.
+            var caseOppsNextData = Datas?.FirstOrDefault(x => x.Id == id);
             if (caseOppsNextData == null)
                 return null;
 
