@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 using ZenreVex.DataModel;
+using ZenreVex.Model;
 using ZenreVex.Poker;
 
 namespace CalsaLia.Tests.ZenreVex.Statistics
@@ -49,6 +51,36 @@ namespace CalsaLia.Tests.ZenreVex.Statistics
             Assert.Equal(new[] { 1000, 0, 0 }, chunks.Select(x => x.HandsCount));
             Assert.Equal(1000, joined.HandsCount);
             Assert.Equal(15, joined.FiltersData.Values.Sum(x => x.Cases));
+        }
+
+        // A hand is kept under the most specific game type it hits, so a game type's statistics
+        // add up its own and its subtypes' data, for all players and for one hero alike; hero 0
+        // stands for all heroes of that game type only.
+        [Fact]
+        public void GameTypeStatisticsAddUpTheSubtypes()
+        {
+            ConfigGameTypes previous = ConfigGameTypes.I;
+            var holdem = new GameTypeOption { Id = 9001, GameType = new GameType() };
+            var stars = new GameTypeOption { Id = 9002, GameType = new GameType { Room = Rooms.PokerStars } };
+            ConfigGameTypes.I = new ConfigGameTypes { GameTypes = new List<GameTypeOption> { holdem, stars } };
+            try
+            {
+                var psd = new PlayerStatisticsData();
+                psd.GetGameTypeDateOrCreate(holdem.Id).IncrementHandsCount(2);
+                psd.GetGameTypeDateOrCreate(stars.Id).IncrementHandsCount(3);
+                psd.GetHerosGameTypeDateOrCreate(holdem.Id, 1).IncrementHandsCount(2);
+                psd.GetHerosGameTypeDateOrCreate(stars.Id, 1).IncrementHandsCount(3);
+                psd.GetHerosGameTypeDateOrCreate(stars.Id, 2).IncrementHandsCount(4);
+
+                Assert.Equal(5, psd.GetGameTypeDataFull(holdem.Id).HandsCount);
+                Assert.Equal(3, psd.GetGameTypeDataFull(stars.Id).HandsCount);
+                Assert.Equal(5, psd.GetHerosGameTypeDataFull(holdem.Id, 1).HandsCount);
+                Assert.Equal(7, psd.GetHerosGameTypeDataFull(stars.Id, 0).HandsCount);
+            }
+            finally
+            {
+                ConfigGameTypes.I = previous;
+            }
         }
     }
 }
