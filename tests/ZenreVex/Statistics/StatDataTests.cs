@@ -53,6 +53,17 @@ namespace CalsaLia.Tests.ZenreVex.Statistics
             Assert.Equal(15, joined.FiltersData.Values.Sum(x => x.Cases));
         }
 
+        // A bet-sizing set that never met an opportunity holds no data; its sizings read as empty.
+        [Fact]
+        public void BetSizingSetWithoutDataReadsAsEmpty()
+        {
+            var set = new BetSizingDataSet();
+            set.Increment(3, true, false, ActionTypes.Unknown, null, 0);
+
+            Assert.Equal(0, set.GetStatValue(3).Opps);
+            Assert.Null(set.GetNexHerosAction(3));
+        }
+
         // A hand is kept under the most specific game type it hits, so a game type's statistics
         // add up its own and its subtypes' data, for all players and for one hero alike; hero 0
         // stands for all heroes of that game type only.
