@@ -74,5 +74,14 @@ namespace CalsaLia.Tests.ZenreVex.Evaluators
             Assert.Equal(4, wheel);
             Assert.Equal(0, DrawEvaluate_Holdem.GetStraightOuts(new List<int> { 2, 6, 10, 13 }, out _));
         }
+
+        // A9 on KQJ: only a ten makes a straight (AKQJT or KQJT9), so it is one gutshot, not two.
+        [Fact]
+        public void TwoGutshotsToTheSameTenAreOneGutshot()
+        {
+            var draw = new DrawEvaluate_Holdem("Ah9c".GetCards(), "KdQsJh".GetCards()).Evaluate();
+            Assert.True(draw.Gutshot);
+            Assert.False(draw.StraightDraw);
+        }
     }
 }
