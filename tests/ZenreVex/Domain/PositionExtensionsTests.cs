@@ -27,6 +27,18 @@ namespace CalsaLia.Tests.ZenreVex.Domain
             Assert.Equal("UTG", Positions.MP1.ToPosAbbr(6));
         }
 
+        // The straddle takes the seat after the big blind; the seats after it go on from MP2.
+        [Fact]
+        public void SixMaxTableWithAStraddleKeepsTheCutoff()
+        {
+            var seats = Enumerable.Range(1, 6).Select(n => new Seat { SeatNmb = n }).ToList();
+
+            seats.FillPositions(dealerSeatNmb: 3, hasStraddle: true, tableSize: 6);
+
+            Assert.Equal(new[] { Positions.MP2, Positions.CO, Positions.BTN, Positions.SB, Positions.BB, Positions.Straddle },
+                seats.Select(x => x.Position).ToArray());
+        }
+
         [Fact]
         public void HeadsUpTheDealerIsTheSmallBlind()
         {
