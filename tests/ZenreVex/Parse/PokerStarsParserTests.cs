@@ -153,6 +153,17 @@ Seat 7: Hero (big blind) showed [9c 9d] and won (2700) with a pair of Nines";
             Assert.Equal(0, hand.Rake);
         }
 
+        // Next hand Hero has 5110 and Finn, the next biggest, 4200: Hero's effective stack is
+        // 4200 less the ante of 10, 41.9 big blinds.
+        [Fact]
+        public void NextHandsEffectiveStackInBigBlindsIsCappedByTheNextBiggestStack()
+        {
+            Hand hand = Hand.FromHandHistory(TournamentHand);
+
+            Assert.Equal(4190, hand.FindPlayer("Hero").EstimatedEffInitialStackInNextHand, 6);
+            Assert.Equal(41.9, hand.FindPlayer("Hero").EstimatedEffInitialStackInNextHandInBB, 6);
+        }
+
         // The big blind posts the ante for the table: he alone puts it in, and it is dead money
         // in the main pot, matching no one's bet.
         [Fact]
