@@ -76,7 +76,7 @@ namespace ZenreVex.PopupHudEditor
 				{
 					// The old parent gets an empty text cell so it is not left holding the moved
 					// content.
-					CellContent.ParentCell.SetContent(new TextCellContentViewModel(new TextCellContent(), CellContent.ParentCell.UndoRedoManager, CellContent, true));
+					CellContent.ParentCell.SetContent(new TextCellContentViewModel(new TextCellContent(), CellContent.ParentCell.UndoRedoManager, CellContent.ParentCell, true));
 					cell.SetContent(CellContent as ViewModelBase);
 				}
 
