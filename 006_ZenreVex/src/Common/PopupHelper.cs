@@ -88,25 +88,30 @@ namespace ZenreVex.Common
 				// fires, so replacing it later still routes to the current one.
 				el.FindParent<Popup>().Closed += delegate(object s, EventArgs e2)
 				{
-					GetParentPopupClosedObserver(el).OnParentPopupClosed();
+					IParentPopupClosedObserver observer = GetParentPopupClosedObserver(el);
+					if (observer != null)
+					{
+						observer.OnParentPopupClosed();
+					}
 				};
 			}
 		}
 
 		private static void OnClosedOnClickChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			// Only the change to true attaches a handler. Setting false afterwards leaves the
-			// existing handler in place, and each false-to-true change adds another.
+			// Any change removes the handler; only the change to true attaches it again.
+			// Precondition: the target must be a Popup, because any other type gives null here.
+			Popup popup = d as Popup;
+			popup.MouseLeftButtonDown -= ClosePopupOnClick;
 			if (GetCloseOnClick(d))
 			{
-				// Precondition: the target must be a Popup, because any other type gives null
-				// here.
-				Popup popup = d as Popup;
-				popup.MouseLeftButtonDown += delegate(object s, MouseButtonEventArgs e1)
-				{
-					popup.IsOpen = false;
-				};
+				popup.MouseLeftButtonDown += ClosePopupOnClick;
 			}
+		}
+
+		private static void ClosePopupOnClick(object s, MouseButtonEventArgs e1)
+		{
+			((Popup)s).IsOpen = false;
 		}
 
 		/// <summary>

@@ -76,7 +76,7 @@ namespace ZenreVex.PopupHudEditor
 				{
 					// The old parent gets an empty text cell so it is not left holding the moved
 					// content.
-					CellContent.ParentCell.SetContent(new TextCellContentViewModel(new TextCellContent(), CellContent.ParentCell.UndoRedoManager, CellContent, true));
+					CellContent.ParentCell.SetContent(new TextCellContentViewModel(new TextCellContent(), CellContent.ParentCell.UndoRedoManager, CellContent.ParentCell, true));
 					cell.SetContent(CellContent as ViewModelBase);
 				}
 
@@ -111,7 +111,7 @@ namespace ZenreVex.PopupHudEditor
 
 			// Only cells that dropped out of the covered set are unhighlighted, which avoids
 			// flicker on cells that stay covered.
-			previousCellsToHightlight.Where(x => !cellsToHightlight.Contains(x)).ForEach(x => x.IsHighLighted = false);
+			previousCellsToHightlight?.Where(x => !cellsToHightlight.Contains(x)).ForEach(x => x.IsHighLighted = false);
 			cellsToHightlight.ForEach(x => x.IsHighLighted = true);
 
 			previousCellsToHightlight = cellsToHightlight;

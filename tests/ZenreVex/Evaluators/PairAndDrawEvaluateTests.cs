@@ -69,10 +69,19 @@ namespace CalsaLia.Tests.ZenreVex.Evaluators
             Assert.Equal(1, DrawEvaluate_Holdem.GetStraightOuts(new List<int> { 5, 6, 8, 9 }, out var inside));
             Assert.Equal(7, inside);
             Assert.Equal(1, DrawEvaluate_Holdem.GetStraightOuts(new List<int> { 11, 12, 13, 14 }, out var broadway));
-            Assert.Equal(14, broadway);
+            Assert.Equal(10, broadway);
             Assert.Equal(1, DrawEvaluate_Holdem.GetStraightOuts(new List<int> { 14, 2, 3, 5 }, out var wheel));
             Assert.Equal(4, wheel);
             Assert.Equal(0, DrawEvaluate_Holdem.GetStraightOuts(new List<int> { 2, 6, 10, 13 }, out _));
+        }
+
+        // A9 on KQJ: only a ten makes a straight (AKQJT or KQJT9), so it is one gutshot, not two.
+        [Fact]
+        public void TwoGutshotsToTheSameTenAreOneGutshot()
+        {
+            var draw = new DrawEvaluate_Holdem("Ah9c".GetCards(), "KdQsJh".GetCards()).Evaluate();
+            Assert.True(draw.Gutshot);
+            Assert.False(draw.StraightDraw);
         }
     }
 }
