@@ -161,21 +161,21 @@ namespace ZenreVex.Common
             var fe = (FrameworkElement) sender;
             // The sender must implement IDrawnElementsHitTester; a null result means the cursor is
             // over no drawn element.
-            var hge = fe.Cast<IDrawnElementsHitTester>().GetHitedDrawnElement(e.GetPosition(fe));
-            if (hge != mouseEnterDrawnElement)
+            var hitDrawnElement = fe.Cast<IDrawnElementsHitTester>().GetHitedDrawnElement(e.GetPosition(fe));
+            if (hitDrawnElement != mouseEnterDrawnElement)
             {
                 // Leave is raised on the previously tracked container, which may differ from this
                 // one when the cursor moves straight between containers.
                 if (mouseEnterDrawnElement != null)
                     mouseEnterDrawnElementsContainer.RaiseEvent(new DrawnElementEventArgs {RoutedEvent = MouseLeaveDrawnElementEvent,
                         DrawnElementsContainer = mouseEnterDrawnElementsContainer, DrawnElement = mouseEnterDrawnElement});
-                if (hge != null)
-                    fe.RaiseEvent(new DrawnElementEventArgs {RoutedEvent = MouseEnterDrawnElementEvent, DrawnElementsContainer = fe, DrawnElement = hge});
+                if (hitDrawnElement != null)
+                    fe.RaiseEvent(new DrawnElementEventArgs {RoutedEvent = MouseEnterDrawnElementEvent, DrawnElementsContainer = fe, DrawnElement = hitDrawnElement});
             }
             // Container and element are recorded even when unchanged or null, so a later leave or
             // move compares against this container.
             mouseEnterDrawnElementsContainer = fe;
-            mouseEnterDrawnElement = hge;
+            mouseEnterDrawnElement = hitDrawnElement;
         }
 
         /// <summary>
@@ -207,19 +207,19 @@ namespace ZenreVex.Common
         private static void fe_MouseMove(object sender, MouseEventArgs e)
         {
             var fe = (FrameworkElement) sender;
-            var hge = fe.Cast<IDrawnElementsHitTester>().GetHitedDrawnElement(e.GetPosition(fe));
+            var hitDrawnElement = fe.Cast<IDrawnElementsHitTester>().GetHitedDrawnElement(e.GetPosition(fe));
             // Enter and leave fire only when the hit element changes; moving within the same
             // element raises nothing.
-            if (hge != mouseEnterDrawnElement)
+            if (hitDrawnElement != mouseEnterDrawnElement)
             {
                 if (mouseEnterDrawnElement != null)
                     mouseEnterDrawnElementsContainer.RaiseEvent(new DrawnElementEventArgs {RoutedEvent = MouseLeaveDrawnElementEvent,
                         DrawnElementsContainer = mouseEnterDrawnElementsContainer, DrawnElement = mouseEnterDrawnElement});
-                if (hge != null)
-                    fe.RaiseEvent(new DrawnElementEventArgs {RoutedEvent = MouseEnterDrawnElementEvent, DrawnElementsContainer = fe, DrawnElement = hge});
+                if (hitDrawnElement != null)
+                    fe.RaiseEvent(new DrawnElementEventArgs {RoutedEvent = MouseEnterDrawnElementEvent, DrawnElementsContainer = fe, DrawnElement = hitDrawnElement});
                 // The container field is updated together with the element.
                 mouseEnterDrawnElementsContainer = fe;
-                mouseEnterDrawnElement = hge;
+                mouseEnterDrawnElement = hitDrawnElement;
             }
         }
 

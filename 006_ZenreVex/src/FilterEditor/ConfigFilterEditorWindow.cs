@@ -20,7 +20,7 @@ namespace ZenreVex.FilterEditor
         public double ActionDetailsPanelWidth;
 
         #region Factory
-        private static ConfigFilterEditorWindow edi;
+        private static ConfigFilterEditorWindow instance;
         
         public static ConfigFilterEditorWindow I
         {
@@ -29,7 +29,7 @@ namespace ZenreVex.FilterEditor
             {
                 // Loads the settings from disk on first access only; every later access and Save
                 // works on that same cached instance.
-                return edi ?? (edi = new ConfigFilterEditorWindow().Load());
+                return instance ?? (instance = new ConfigFilterEditorWindow().Load());
             }
         }
         #endregion

@@ -15,7 +15,7 @@ namespace ZenreVex.Model
 	[ViewModel(typeof(ConfigGameTypesViewModel))]
 	public class ConfigGameTypes : SingleFileObject<ConfigGameTypes>, IHasDefault<ConfigGameTypes>
 	{
-		private static ConfigGameTypes mai;
+		private static ConfigGameTypes instance;
 		[ProtoMember(1)] public List<GameTypeOption> GameTypes;
 		[ProtoMember(2)] public bool RequiresProfilesDialog;
 		[ProtoMember(3)] public ExpirableList<GameTypeOption> PreviousGameTypesInPopup = new ExpirableList<GameTypeOption>();
@@ -27,21 +27,21 @@ namespace ZenreVex.Model
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)] get
 			{
-				if (mai == null)
+				if (instance == null)
 				{
-					// Loads once on first access (the defaults when nothing is saved) and caches the instance in mai; later reads
+					// Loads once on first access (the defaults when nothing is saved) and caches the instance; later reads
 					// return the cached object until the setter replaces it.
-					mai = new ConfigGameTypes().Default().Load();
-					if (!IsOk(mai))
+					instance = new ConfigGameTypes().Default().Load();
+					if (!IsOk(instance))
 					{
-						mai.Save();
+						instance.Save();
 					}
 				}
 
-				return mai;
+				return instance;
 			}
 
-			[MethodImpl(MethodImplOptions.NoInlining)] set => mai = value;
+			[MethodImpl(MethodImplOptions.NoInlining)] set => instance = value;
 		}
 
 

@@ -10,56 +10,56 @@ namespace ZenreVex.ParseAndProcess
 {
     public partial class Hand
     {
-        private Streets jqj;
-        private Streets? jqk;
-        private double jql;
-        private List<PlayerInHand> jqm;
-        private double jqn;
-        private List<StreetData> jqo;
-        private IntPtr jqp;
-        private string jqq;
-        private int jqr;
-        private string jqs;
-        private bool jqt;
-        private bool jqu;
-        private bool jqv;
-        private int jqw;
-        private bool jqx;
-        private PlayerInHand jqy;
-        private PlayerInHand jqz;
-        private bool jra;
-        private bool jrb;
-        private PlayerInHand jrc;
-        private int jrd;
-        private PlayerInHand jre;
-        private SideSoftware jrf;
-        private PlayerInHand jrg;
-        private bool jrh;
-        private double jri;
-        private bool jrj;
-        private RunItTwiceBoard jrk;
-        private HandTournamentInfo jrl;
-        private int? jrm;
-        private Positions? jrn;
-        private DynamicMessagesSequence jro;
-        private bool jrp;
-        private bool jrq;
-        private HhConverters? jrr;
-        private Rooms jrs;
-        private bool jrt;
+        private Streets _lastStreet;
+        private Streets? _lastStreetWithAction;
+        private double _m;
+        private List<PlayerInHand> _players;
+        private double _sbAmount;
+        private List<StreetData> _streetDatas;
+        private IntPtr _tableHwnd;
+        private string _tableName;
+        private int _tableSize;
+        private string _tableTitle;
+        private bool _somebodyDidVip;
+        private bool _isInInitialState;
+        private bool _isStartupDynamicHand;
+        private int _estimatedPlayersCountInNextHand;
+        private bool _somebodyPostedBbOutOfQueue;
+        private PlayerInHand _playerOnBB;
+        private PlayerInHand _playerOnStraddle;
+        private bool _isFishOnBb;
+        private bool _isFishOnSb;
+        private PlayerInHand _heroPlayerByConfig;
+        private int _playersLeftCount;
+        private PlayerInHand _heroPlayerSitOuted;
+        private SideSoftware _sideSoftware;
+        private PlayerInHand _firstPlayerToAct;
+        private bool _hasAllinComparison;
+        private double _rake;
+        private bool _containsRunItTwice;
+        private RunItTwiceBoard _runItTwiceBoard;
+        private HandTournamentInfo _tournamentInfo;
+        private int? _tableNumber;
+        private Positions? _positionOfFirstRaiser;
+        private DynamicMessagesSequence _dynamicMessage;
+        private bool _isProcessed;
+        private bool _isAnonimousTable;
+        private HhConverters? _converter;
+        private Rooms _hhFormatRoom;
+        private bool _isAutoAllinAfterBlinds;
 
         [Dynamic]
         public Streets LastStreet
         {
-            get { return this.jqj; }
-            set { this.jqj = value; }
+            get { return this._lastStreet; }
+            set { this._lastStreet = value; }
         }
 
         [Dynamic]
         public Streets? LastStreetWithAction
         {
-            get { return this.jqk; }
-            set { this.jqk = value; }
+            get { return this._lastStreetWithAction; }
+            set { this._lastStreetWithAction = value; }
         }
 
         /// <summary>
@@ -69,8 +69,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public double M
         {
-            get { return this.jql; }
-            set { this.jql = value; }
+            get { return this._m; }
+            set { this._m = value; }
         }
 
         /// <summary>
@@ -79,8 +79,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial] [Converter(typeof(ListLogConverter))]
         public List<PlayerInHand> Players
         {
-            get { return this.jqm; }
-            set { this.jqm = value; }
+            get { return this._players; }
+            set { this._players = value; }
         }
 
         /// <summary>
@@ -89,8 +89,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public double SBAmount
         {
-            get { return this.jqn; }
-            set { this.jqn = value; }
+            get { return this._sbAmount; }
+            set { this._sbAmount = value; }
         }
 
         /// <summary>
@@ -99,8 +99,8 @@ namespace ZenreVex.ParseAndProcess
         [LogIgnore]
         public List<StreetData> StreetDatas
         {
-            get { return this.jqo; }
-            set { this.jqo = value; }
+            get { return this._streetDatas; }
+            set { this._streetDatas = value; }
         }
 
         /// <summary>
@@ -109,8 +109,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public IntPtr TableHwnd
         {
-            get { return this.jqp; }
-            set { this.jqp = value; }
+            get { return this._tableHwnd; }
+            set { this._tableHwnd = value; }
         }
 
         /// <summary>
@@ -119,8 +119,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public string TableName
         {
-            get { return this.jqq; }
-            set { this.jqq = value; }
+            get { return this._tableName; }
+            set { this._tableName = value; }
         }
 
         /// <summary>
@@ -129,8 +129,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public int TableSize
         {
-            get { return this.jqr; }
-            set { this.jqr = value; }
+            get { return this._tableSize; }
+            set { this._tableSize = value; }
         }
 
         /// <summary>
@@ -139,29 +139,29 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public string TableTitle
         {
-            get { return this.jqs; }
-            set { this.jqs = value; }
+            get { return this._tableTitle; }
+            set { this._tableTitle = value; }
         }
 
         [Dynamic]
         public bool SomebodyDidVip
         {
-            get { return this.jqt; }
-            set { this.jqt = value; }
+            get { return this._somebodyDidVip; }
+            set { this._somebodyDidVip = value; }
         }
 
 
         [Dynamic]
         public bool IsInInitialState
         {
-            get { return this.jqu; }
-            set { this.jqu = value; }
+            get { return this._isInInitialState; }
+            set { this._isInInitialState = value; }
         }
 
         public bool IsStartupDynamicHand
         {
-            get { return this.jqv; }
-            set { this.jqv = value; }
+            get { return this._isStartupDynamicHand; }
+            set { this._isStartupDynamicHand = value; }
         }
 
         /// <summary>
@@ -170,8 +170,8 @@ namespace ZenreVex.ParseAndProcess
         [Final]
         public int EstimatedPlayersCountInNextHand
         {
-            get { return this.jqw; }
-            set { this.jqw = value; }
+            get { return this._estimatedPlayersCountInNextHand; }
+            set { this._estimatedPlayersCountInNextHand = value; }
         }
 
         /// <summary>
@@ -180,8 +180,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public bool SomebodyPostedBbOutOfQueue
         {
-            get { return this.jqx; }
-            set { this.jqx = value; }
+            get { return this._somebodyPostedBbOutOfQueue; }
+            set { this._somebodyPostedBbOutOfQueue = value; }
         }
 
         /// <summary>
@@ -190,8 +190,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public PlayerInHand PlayerOnBB
         {
-            get { return this.jqy; }
-            set { this.jqy = value; }
+            get { return this._playerOnBB; }
+            set { this._playerOnBB = value; }
         }
 
         /// <summary>
@@ -200,8 +200,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public PlayerInHand PlayerOnStraddle
         {
-            get { return this.jqz; }
-            set { this.jqz = value; }
+            get { return this._playerOnStraddle; }
+            set { this._playerOnStraddle = value; }
         }
 
         /// <summary>
@@ -210,8 +210,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public bool IsFishOnBb
         {
-            get { return this.jra; }
-            set { this.jra = value; }
+            get { return this._isFishOnBb; }
+            set { this._isFishOnBb = value; }
         }
 
         /// <summary>
@@ -220,15 +220,15 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public bool IsFishOnSb
         {
-            get { return this.jrb; }
-            set { this.jrb = value; }
+            get { return this._isFishOnSb; }
+            set { this._isFishOnSb = value; }
         }
 
         [Initial]
         public PlayerInHand HeroPlayerByConfig
         {
-            get { return this.jrc; }
-            set { this.jrc = value; }
+            get { return this._heroPlayerByConfig; }
+            set { this._heroPlayerByConfig = value; }
         }
 
         /// <summary>
@@ -237,8 +237,8 @@ namespace ZenreVex.ParseAndProcess
         [Dynamic]
         public int PlayersLeftCount
         {
-            get { return this.jrd; }
-            set { this.jrd = value; }
+            get { return this._playersLeftCount; }
+            set { this._playersLeftCount = value; }
         }
 
         /// <summary>
@@ -247,8 +247,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public PlayerInHand HeroPlayerSitOuted
         {
-            get { return this.jre; }
-            set { this.jre = value; }
+            get { return this._heroPlayerSitOuted; }
+            set { this._heroPlayerSitOuted = value; }
         }
 
         /// <summary>
@@ -257,8 +257,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public SideSoftware SideSoftware
         {
-            get { return this.jrf; }
-            set { this.jrf = value; }
+            get { return this._sideSoftware; }
+            set { this._sideSoftware = value; }
         }
 
         /// <summary>
@@ -267,8 +267,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public PlayerInHand FirstPlayerToAct
         {
-            get { return this.jrg; }
-            set { this.jrg = value; }
+            get { return this._firstPlayerToAct; }
+            set { this._firstPlayerToAct = value; }
         }
 
         /// <summary>
@@ -277,8 +277,8 @@ namespace ZenreVex.ParseAndProcess
         [Final]
         public bool HasAllinComparison
         {
-            get { return this.jrh; }
-            set { this.jrh = value; }
+            get { return this._hasAllinComparison; }
+            set { this._hasAllinComparison = value; }
         }
 
         /// <summary>
@@ -287,8 +287,8 @@ namespace ZenreVex.ParseAndProcess
         [Final]
         public double Rake
         {
-            get { return this.jri; }
-            set { this.jri = value; }
+            get { return this._rake; }
+            set { this._rake = value; }
         }
 
         /// <summary>
@@ -297,8 +297,8 @@ namespace ZenreVex.ParseAndProcess
         [Final]
         public bool ContainsRunItTwice
         {
-            get { return this.jrj; }
-            set { this.jrj = value; }
+            get { return this._containsRunItTwice; }
+            set { this._containsRunItTwice = value; }
         }
 
         /// <summary>
@@ -307,8 +307,8 @@ namespace ZenreVex.ParseAndProcess
         [Final]
         public RunItTwiceBoard RunItTwiceBoard
         {
-            get { return this.jrk; }
-            set { this.jrk = value; }
+            get { return this._runItTwiceBoard; }
+            set { this._runItTwiceBoard = value; }
         }
 
         /// <summary>
@@ -317,8 +317,8 @@ namespace ZenreVex.ParseAndProcess
         [Final]
         public HandTournamentInfo TournamentInfo
         {
-            get { return this.jrl; }
-            set { this.jrl = value; }
+            get { return this._tournamentInfo; }
+            set { this._tournamentInfo = value; }
         }
 
         /// <summary>
@@ -327,8 +327,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public int? TableNumber
         {
-            get { return this.jrm; }
-            set { this.jrm = value; }
+            get { return this._tableNumber; }
+            set { this._tableNumber = value; }
         }
 
         /// <summary>
@@ -338,8 +338,8 @@ namespace ZenreVex.ParseAndProcess
         [Dynamic]
         public Positions? PositionOfFirstRaiser
         {
-            get { return this.jrn; }
-            set { this.jrn = value; }
+            get { return this._positionOfFirstRaiser; }
+            set { this._positionOfFirstRaiser = value; }
         }
 
         /// <summary>
@@ -353,8 +353,8 @@ namespace ZenreVex.ParseAndProcess
 
         public DynamicMessagesSequence DynamicMessage
         {
-            get { return this.jro; }
-            set { this.jro = value; }
+            get { return this._dynamicMessage; }
+            set { this._dynamicMessage = value; }
         }
 
         /// <summary>
@@ -362,8 +362,8 @@ namespace ZenreVex.ParseAndProcess
         /// </summary>
         public bool IsProcessed
         {
-            get { return this.jrp; }
-            set { this.jrp = value; }
+            get { return this._isProcessed; }
+            set { this._isProcessed = value; }
         }
 
         /// <summary>
@@ -372,8 +372,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public bool IsAnonimousTable
         {
-            get { return this.jrq; }
-            set { this.jrq = value; }
+            get { return this._isAnonimousTable; }
+            set { this._isAnonimousTable = value; }
         }
 
         /// <summary>
@@ -382,8 +382,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public HhConverters? Converter
         {
-            get { return this.jrr; }
-            set { this.jrr = value; }
+            get { return this._converter; }
+            set { this._converter = value; }
         }
 
         /// <summary>
@@ -392,8 +392,8 @@ namespace ZenreVex.ParseAndProcess
         [Initial]
         public Rooms HhFormatRoom
         {
-            get { return this.jrs; }
-            set { this.jrs = value; }
+            get { return this._hhFormatRoom; }
+            set { this._hhFormatRoom = value; }
         }
 
         /// <summary>
@@ -401,8 +401,8 @@ namespace ZenreVex.ParseAndProcess
         /// </summary>
         public bool IsAutoAllinAfterBlinds
         {
-            get { return this.jrt; }
-            set { this.jrt = value; }
+            get { return this._isAutoAllinAfterBlinds; }
+            set { this._isAutoAllinAfterBlinds = value; }
         }
 
         /// <summary>

@@ -398,11 +398,11 @@ namespace ZenreVex.PopupHudEditor
 
         private void alignmentDialogChanged(AlignmentDialogViewModel dialogViewModel, AlignmentDialogChangedEventArgs e)
         {
-            // hgw blocks re-entry: while it is set, a nested call returns without doing anything,
+            // isSettingAlignment blocks re-entry: while it is set, a nested call returns without doing anything,
             // so alignment changes made inside this handler never open a second undo transaction.
-            if (!hgw)
+            if (!isSettingAlignment)
             {
-                hgw = true;
+                isSettingAlignment = true;
 
                 // Every selected cell changes inside one transaction, so a single undo restores
                 // the alignment of the whole selection.
@@ -425,7 +425,7 @@ namespace ZenreVex.PopupHudEditor
                         }
                     });
                 }
-                hgw = false;
+                isSettingAlignment = false;
             }
         }
     }

@@ -19,8 +19,8 @@ namespace ZenreVex.PopupHudEditor
 
             var index = Cells.IndexOf(cell);
 
-            // hgq runs while the cell is still in Cells and subscribed; hgu runs after it is gone.
-            hgq(cell);
+            // RaisePreviewCellDeleted runs while the cell is still in Cells and subscribed; RaiseCellAddedOrRemoved runs after it is gone.
+            RaisePreviewCellDeleted(cell);
 
             // Clearing selection before removal lets the selection handler still see the cell as
             // part of this table.
@@ -33,13 +33,13 @@ namespace ZenreVex.PopupHudEditor
             cell.DisplayOptionsChanged -= Cell_DisplayOptionsChanged;
             cell.IsHighLightedChanged -= Cell_IsHighLightedChanged;
             HighlightedCells.RemoveIfExists(cell);
-            hgv.RemoveIfExists(cell);
+            dragOverHighlightedCells.RemoveIfExists(cell);
 
             // The undo entry re-inserts at the index the cell had before removal, so undo restores
             // its original position in Cells.
             UndoRedoManager.Push(new UndoRedoOperation<StatsTableViewModel>(vm => vm.InsertCell(index, cell)), this, "");
 
-            hgu(cell);
+            RaiseCellAddedOrRemoved(cell);
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace ZenreVex.PopupHudEditor
             Cells.Insert(index, cell);
             ((ViewModelBase)cell).Parent = this;
 
-            hgu(cell);
+            RaiseCellAddedOrRemoved(cell);
             return cell;
         }
 
@@ -297,14 +297,14 @@ namespace ZenreVex.PopupHudEditor
         public void SetColumnsCount(int count)
         {
             // The current count is captured before the change so undo can restore it.
-            var buf = hgz;
+            var buf = ColumnsCount;
             UndoRedoManager.Push(new UndoRedoOperation<StatsTableViewModel>(vm => vm.SetColumnsCount(buf)), this, "");
             ColumnsCount = count;
         }
 
         public void SetRowsCount(int count)
         {
-            var buf = hgy;
+            var buf = RowsCount;
             UndoRedoManager.Push(new UndoRedoOperation<StatsTableViewModel>(vm => vm.SetRowsCount(buf)), this, "");
             RowsCount = count;
         }

@@ -355,11 +355,11 @@ namespace ZenreVex.PopupHudEditor
 			
 			// Clears the highlight only on cells from the previous drag-over that fall outside the
 			// new target, so cells still under the drop keep it.
-			hgv.Where(c => cellsToHighlight.Contains(c) == false)
+			dragOverHighlightedCells.Where(c => cellsToHighlight.Contains(c) == false)
 			   .ForEach(c => c.IsHighLighted = false);
 			
 			// Remembers the highlighted set so the next drag-over or the drop can clear it.
-			hgv = cellsToHighlight;
+			dragOverHighlightedCells = cellsToHighlight;
 			return true;
 		}
 
@@ -388,7 +388,7 @@ namespace ZenreVex.PopupHudEditor
 				cell.SetContent(new PostflopDiagramCellContentViewModel(dragInfo.Diagram, cell, UndoRedoManager, true));
 				// The highlight is cleared inside the undo transaction, after the new content is
 				// set.
-				hgv.ForEach(c => c.IsHighLighted = false);
+				dragOverHighlightedCells.ForEach(c => c.IsHighLighted = false);
 				cell.SetAlignment(System.Windows.HorizontalAlignment.Stretch, System.Windows.VerticalAlignment.Stretch);
 				cell.SetPadding(new Thickness());
 			}

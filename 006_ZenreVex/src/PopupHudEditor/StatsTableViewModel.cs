@@ -35,21 +35,17 @@ namespace ZenreVex.PopupHudEditor
         /// <summary>
         /// Cells highlighted by the last drag-over of a postflop diagram.
         /// </summary>
-        private List<StatsTableCellViewModel> hgv = new List<StatsTableCellViewModel>();
+        private List<StatsTableCellViewModel> dragOverHighlightedCells = new List<StatsTableCellViewModel>();
 
         /// <summary>
         /// Re-entry guard of the alignment dialog handler.
         /// </summary>
-        private bool hgw;
-
-        private int hgz => ColumnsCount;
-
-        private int hgy => RowsCount;
+        private bool isSettingAlignment;
 
         /// <summary>
         /// Runs before a cell leaves the table.
         /// </summary>
-        private void hgq(StatsTableCellViewModel cell)
+        private void RaisePreviewCellDeleted(StatsTableCellViewModel cell)
         {
             PreviewCellDeleted?.Invoke(cell);
         }
@@ -57,7 +53,7 @@ namespace ZenreVex.PopupHudEditor
         /// <summary>
         /// Runs after a cell joined or left the table, and tells which of the two happened.
         /// </summary>
-        private void hgu(StatsTableCellViewModel cell)
+        private void RaiseCellAddedOrRemoved(StatsTableCellViewModel cell)
         {
             if (Cells.Contains(cell))
                 CellAdded?.Invoke(cell);

@@ -14,14 +14,14 @@ namespace JalriVo.HandHistoryConverter
     /// </summary>
     public class PokerStarsLiveHhConverter : ILiveActionHhConverter
     {
-        private readonly string ia;
+        private readonly string tableNamePrefix;
 
         /// <summary>
-        /// ia, when not null, is written before the table name with an underscore.
+        /// tableNamePrefix, when not null, is written before the table name with an underscore.
         /// </summary>
-        public PokerStarsLiveHhConverter(string ia)
+        public PokerStarsLiveHhConverter(string tableNamePrefix)
         {
-            this.ia = ia;
+            this.tableNamePrefix = tableNamePrefix;
         }
 
         public StringBuilder Convert(LiveHandActions liveHandActions)
@@ -34,9 +34,9 @@ namespace JalriVo.HandHistoryConverter
             }
 
             hhBuilder.Append($"PokerStars Hand #{startHand.GameNumber}:  Hold'em No Limit ({startHand.Currency.ToSymbol()}{startHand.SBAmount.ToString(CultureInfo.InvariantCulture)}/{startHand.Currency.ToSymbol()}{startHand.BBAmount.ToString(CultureInfo.InvariantCulture)} USD) - {startHand.Date.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture)}");
-            // When ia is set, the table name gets it and an underscore as a prefix. Seats are
+            // When tableNamePrefix is set, the table name gets it and an underscore as a prefix. Seats are
             // stored zero-based, so a dealer at index 2 is printed as Seat #3.
-            hhBuilder.Append($"\nTable '{(!(ia is null) ? ia + "_" : null)}{startHand.TableName}' {startHand.TableSize}-max Seat #{startHand.GetDealerSeatNmb() + 1} is the button");
+            hhBuilder.Append($"\nTable '{(!(tableNamePrefix is null) ? tableNamePrefix + "_" : null)}{startHand.TableName}' {startHand.TableSize}-max Seat #{startHand.GetDealerSeatNmb() + 1} is the button");
             foreach (var playerSeatInfo in startHand.Seats)
             {
                 hhBuilder.Append($"\nSeat {playerSeatInfo.SeatNmb + 1}: {playerSeatInfo.Nickname} ({startHand.Currency.ToSymbol()}{playerSeatInfo.Stacksize.ToString(CultureInfo.InvariantCulture)} in chips)");
