@@ -32,7 +32,7 @@ namespace CalsaLia
 		bool _isLoadCompleted = false;
 		bool _isCloseConfirmed = false;
 		public const int WM_COPYDATA = 0x004A;
-		private static IntPtr ElliTakeIntPtr = new IntPtr(0x101);
+		private static IntPtr Hm2ReplyIntPtr = new IntPtr(0x101);
 		private static IntPtr SnapShotIntPtr = new IntPtr(0x101);
 		const int bufferSize = 4096;
 		private readonly byte[] buff = new byte[bufferSize];
@@ -179,7 +179,7 @@ namespace CalsaLia
 						{
 							LogSessions.Hud.LogExceptionUnique("in MainWindow.WndProc", ex);
 						}
-						return ElliTakeIntPtr;
+						return Hm2ReplyIntPtr;
 					}
 
 					if (copyData.dwData == new IntPtr(0x51))

@@ -5,7 +5,7 @@ namespace ZenreVex.DataView
 	/// <summary>
 	/// Data for a hand that was noted: the tag, the note group and the note text.
 	/// </summary>
-	public class PribeVexdEventArgs
+	public class HandNotedEventArgs
 	{
 		public Guid TagGuid;
 

@@ -121,7 +121,7 @@ namespace ZenreVex.DataView
                 RaisePropertyChanged(nameof(IsTourneysMode));
                 // Runs after the change is raised, so SelectedSessions already points at the newly
                 // chosen view.
-                OnTysmodeSwiched();
+                OnTourneysModeSwitched();
             }
         }
 
@@ -203,7 +203,7 @@ namespace ZenreVex.DataView
             await SelectedSessions.Load();
         }
 
-        private async void OnTysmodeSwiched()
+        private async void OnTourneysModeSwitched()
         {
             // Loads only a view that is not current yet, so switching back and forth does not
             // query again.

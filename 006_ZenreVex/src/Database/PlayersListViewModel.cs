@@ -436,7 +436,7 @@ namespace ZenreVex.Database
                 var newFilteredPlayers = await Task.Factory.StartNew(() =>
                 {
                     var players = new List<PlayerInListViewModel>();
-                    foreach (var playerInList in FastListy())
+                    foreach (var playerInList in GetAllPlayersInList())
                     {
                         if (_cts.IsCancellationRequested)
                             break;
@@ -505,7 +505,7 @@ namespace ZenreVex.Database
         /// loop. Players that belong to an alias are not excluded, so they can also appear as
         /// separate rows.
         /// </summary>
-        private IEnumerable<PlayerInListViewModel> FastListy()
+        private IEnumerable<PlayerInListViewModel> GetAllPlayersInList()
         {
             foreach (var alias in _aliasesRepository.ListObjects.ToList())
             {
@@ -514,11 +514,11 @@ namespace ZenreVex.Database
                     yield return aliasPlayer;
             }
 
-            var handsDataListy = _playersRepository.GetAllPlayers();
-            using (var enumeratorListyHandsData = ConvertHandsDataToPlayerInListViewModel(handsDataListy).GetEnumerator())
+            var handsData = _playersRepository.GetAllPlayers();
+            using (var enumeratorHandsData = ConvertHandsDataToPlayerInListViewModel(handsData).GetEnumerator())
             {
-                while (enumeratorListyHandsData.MoveNext())
-                    yield return enumeratorListyHandsData.Current;
+                while (enumeratorHandsData.MoveNext())
+                    yield return enumeratorHandsData.Current;
             }
         }
 
@@ -554,9 +554,9 @@ namespace ZenreVex.Database
         }
 
         private IEnumerable<PlayerInListViewModel> ConvertHandsDataToPlayerInListViewModel(
-            IEnumerable<PlayerHandsData> handsDataListy)
+            IEnumerable<PlayerHandsData> handsData)
         {
-            return handsDataListy.Select(x => new PlayerInListViewModel(x, _baseStatsRepository.Get(x.Player.Nickname, x.Player.Room)));
+            return handsData.Select(x => new PlayerInListViewModel(x, _baseStatsRepository.Get(x.Player.Nickname, x.Player.Room)));
         }
 
         public void OnSearchStarted()
