@@ -13,11 +13,11 @@ namespace Common
         public static readonly DependencyProperty ColumnCountProperty =
             DependencyProperty.Register(
             "ColumnCount", typeof(int), typeof(DynamicGrid),
-            new FrameworkPropertyMetadata((int)(0), new PropertyChangedCallback(OnColumnCountPropertyChanged)));
+            new FrameworkPropertyMetadata(0, new PropertyChangedCallback(OnColumnCountPropertyChanged)));
 
         public static readonly DependencyProperty RowCountProperty =
             DependencyProperty.Register("RowCount", typeof(int), typeof(DynamicGrid),
-            new UIPropertyMetadata((int)(0), new PropertyChangedCallback(OnRowCountPropertyChanged)));
+            new UIPropertyMetadata(0, new PropertyChangedCallback(OnRowCountPropertyChanged)));
 
         public int ColumnCount
         {

@@ -124,7 +124,7 @@ namespace CalsaLia
             // appears while the app is closing.
             if (ApplicationHelper.IsShuttingDown)
             {
-                ((Session)LogSessions.Main).LogException("Unhanlded exception while shutting down in the main thread", ex);
+                LogSessions.Main.LogException("Unhanlded exception while shutting down in the main thread", ex);
                 d.Handled = true;
                 return;
             }
@@ -151,7 +151,7 @@ namespace CalsaLia
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ProcessUnhandledException(object a, UnobservedTaskExceptionEventArgs d)
         {
-            this.ProcessUnhandledException((Exception)d.Exception);
+            this.ProcessUnhandledException(d.Exception);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -163,7 +163,7 @@ namespace CalsaLia
 
             if (ApplicationHelper.IsShuttingDown)
             {
-                ((Session)LogSessions.Main).LogException("Unhanlded exception while shutting down in a background thread", ex);
+                LogSessions.Main.LogException("Unhanlded exception while shutting down in a background thread", ex);
                 return;
             }
 

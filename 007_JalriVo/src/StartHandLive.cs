@@ -51,7 +51,7 @@ public class StartHandLive : IVerifiableLiveAction, ILiveAction
   [MethodImpl(MethodImplOptions.NoInlining)]
   public PlayerSeatInfoLive GetPlayer(string nickname)
   {
-    return this.FindPlayer(nickname) ?? throw new InvalidOperationException(string.Format("Player \"{0}\" not found.", (object) nickname));
+    return this.FindPlayer(nickname) ?? throw new InvalidOperationException(string.Format("Player \"{0}\" not found.", nickname));
   }
 
   [MethodImpl(MethodImplOptions.NoInlining)]
@@ -304,7 +304,7 @@ public class StartHandLive : IVerifiableLiveAction, ILiveAction
   [MethodImpl(MethodImplOptions.NoInlining)]
   ILiveAction ILiveAction.Clone()
   {
-    return (ILiveAction) this.Clone();
+    return this.Clone();
   }
 }
 }

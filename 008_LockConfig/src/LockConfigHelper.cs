@@ -41,7 +41,7 @@ namespace LockConfig
 
             foreach (string file in Directory.GetFiles(PathsProvider.GetAbsoluteDir<Filter>(), $"*{PathsProvider.GetExtension<Filter>()}", SearchOption.AllDirectories))
             {
-                Filter filter = (Filter)new SaveLoadObjectProto().LoadObject<Filter>(file);
+                Filter filter = new SaveLoadObjectProto().LoadObject<Filter>(file);
                 if (filter == null ||
                     filter.IsBase ||
                     filter.IsLocked ||
@@ -85,7 +85,7 @@ namespace LockConfig
             List<int> es_processedIds = new List<int>();
             foreach (string filePath in Directory.GetFiles(PathsProvider.GetAbsoluteDir<ExpressionStat>(), $"*{PathsProvider.GetExtension<ExpressionStat>()}", SearchOption.AllDirectories))
             {
-                ExpressionStat expStat = (ExpressionStat)new SaveLoadObjectProto().LoadObject<ExpressionStat>(filePath);
+                ExpressionStat expStat = new SaveLoadObjectProto().LoadObject<ExpressionStat>(filePath);
                 if (expStat != null && !expStat.IsBase && !expStat.IsLocked)
                     if (!es_processedIds.Contains(expStat.Id))
                     {
@@ -107,7 +107,7 @@ namespace LockConfig
 
             foreach (string file in Directory.GetFiles(PathsProvider.GetAbsoluteDir<HudProfile>(), $"*{PathsProvider.GetExtension<HudProfile>()}", SearchOption.AllDirectories))
             {
-                HudProfile hudProfile = (HudProfile)new SaveLoadObjectProto().LoadObject<HudProfile>(file);
+                HudProfile hudProfile = new SaveLoadObjectProto().LoadObject<HudProfile>(file);
                 if (hudProfile == null)
                     continue;
 
@@ -166,7 +166,7 @@ namespace LockConfig
 
             foreach (string file in Directory.GetFiles(PathsProvider.GetAbsoluteDir<PopupProfile>(), $"*{PathsProvider.GetExtension<PopupProfile>()}", SearchOption.AllDirectories))
             {
-                PopupProfile popupProfile = (PopupProfile)new SaveLoadObjectProto().LoadObject<PopupProfile>(file);
+                PopupProfile popupProfile = new SaveLoadObjectProto().LoadObject<PopupProfile>(file);
                 if (popupProfile == null)
                     continue;
 

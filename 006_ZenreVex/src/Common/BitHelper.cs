@@ -11,7 +11,7 @@ namespace ZenreVex.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetBits(this int data, int count, int offset)
         {
-            return (int)GetBits((long)(uint)data, count, offset);
+            return (int)GetBits((uint)data, count, offset);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -27,7 +27,7 @@ namespace ZenreVex.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int SetBits(int data, int value, int count, int offset)
         {
-            return (int)SetBits((long)(uint)data, (long)(uint)value, count, offset);
+            return (int)SetBits((uint)data, (uint)value, count, offset);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

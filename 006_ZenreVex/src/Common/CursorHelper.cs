@@ -40,7 +40,7 @@ namespace ZenreVex.Common
 			var memoryStream = new MemoryStream();
 
 			// Byte 2 is the file type field: 2 marks a cursor where an icon has 1.
-			buffer[2] = (byte)2;
+			buffer[2] = 2;
 			// In a cursor the entry's fields at offsets 10 and 12 hold the hotspot, so only values
 			// up to 255 fit.
 			buffer[10] = hotspotx;

@@ -11,13 +11,13 @@ namespace ZenreVex.Common
 
 		public object CurrentValue
 		{
-			get => (object)GetValue(CurrentValueProperty);
+			get => GetValue(CurrentValueProperty);
 			set => SetValue(CurrentValueProperty, value);
 		}
 
 		public object DefaultValue
 		{
-			get => (object)GetValue(DefaultValueProperty);
+			get => GetValue(DefaultValueProperty);
 			set => SetValue(DefaultValueProperty, value);
 		}
 

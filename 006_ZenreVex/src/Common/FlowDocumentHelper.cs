@@ -26,7 +26,7 @@ namespace ZenreVex.Common
             var document = dependencyObject as FlowDocument;
             // Clearing first means the document never shows more than one paragraph.
             document.Blocks.Clear();
-            var paragraph = GetParagraph(dependencyObject) as Paragraph;
+            var paragraph = GetParagraph(dependencyObject);
             if (paragraph != null)
             {
                 document.Blocks.Add(paragraph);

@@ -258,7 +258,7 @@ namespace ZenreVex.Common
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnEditAliasesExecuted()
 		{
-			ContentControl configWindow = (ContentControl)OpenWindowHelper.OpenWindowOrActivate<ConfigWindow>(() => WindowPositionHelper.SetOpenInCenterMouse<ConfigWindow>(new ConfigWindow()));
+			ContentControl configWindow = OpenWindowHelper.OpenWindowOrActivate<ConfigWindow>(() => WindowPositionHelper.SetOpenInCenterMouse<ConfigWindow>(new ConfigWindow()));
 			FrameworkElementExtensions.FindChild<ConfigView>(ObjectExtensions.Cast<FrameworkElement>(configWindow.Content)).AliasesTab.IsSelected = true;
 			// Jumps straight to the aliases tab of the config window, then closes this dropdown.
 			this.IsOpened = false;

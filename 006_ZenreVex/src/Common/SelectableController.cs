@@ -129,7 +129,7 @@ namespace ZenreVex.Common
 				ISelectable item = target as ISelectable ?? UIElementExtensions.FindParentsDataContext<ISelectable>(target.Cast<UIElement>());
 				// Only the element whose data context is the clicked item may start selection.
 				// This keeps ancestors on the route from selecting on its behalf.
-				if (item == null || (object)item != sender.Cast<FrameworkElement>().DataContext)
+				if (item == null || item != sender.Cast<FrameworkElement>().DataContext)
 				{
 					continue;
 				}

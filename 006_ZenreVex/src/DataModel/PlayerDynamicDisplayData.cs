@@ -69,7 +69,7 @@ namespace ZenreVex.DataModel
                     continue;
                 }
 
-                ((ValueListViewerContext)context).AppendKeyValue(fi.Name, fi.GetValue(this));
+                context.AppendKeyValue(fi.Name, fi.GetValue(this));
             }
 
             if (HitedDisplayFiltersIds.Count == 0)

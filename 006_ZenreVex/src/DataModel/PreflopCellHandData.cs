@@ -47,7 +47,7 @@ namespace ZenreVex.DataModel
             // Profit is narrowed to float, so some double precision is lost.
             this.ActionProfit = (float)actionProfit;
 
-            this.HeroId = (byte)heroId;
+            this.HeroId = heroId;
         }
 
         public byte CellNmb

@@ -114,7 +114,7 @@ namespace ZenreVex.DataModel
                 if (value == 10)
                     BitData = BitHelper.SetBool(BitData, 34, true);
                 else
-                    BitData = BitHelper.SetBits(BitData, (long)(value - 2), 3, 22);
+                    BitData = BitHelper.SetBits(BitData, value - 2, 3, 22);
             }
         }
         public int InitialPlayersCount
@@ -129,7 +129,7 @@ namespace ZenreVex.DataModel
                 if (value == 10)
                     BitData = BitHelper.SetBool(BitData, 35, true);
                 else
-                    BitData = BitHelper.SetBits(BitData, (long)(value - 2), 3, 25);
+                    BitData = BitHelper.SetBits(BitData, value - 2, 3, 25);
             }
         }
 

@@ -50,8 +50,8 @@ namespace ZenreVex.DataView
                 return FilterEditor.IsFishOrAtLeast2RegsLeft;
             PropertyInfo property = typeof(FilterEditor).GetProperty(par.ToString().Remove("Left").Remove("Right").Remove("InBB").Remove("InM"));
             if (property == null)
-                throw new InvalidOperationException(string.Format("No description for parameter {0}", (object) par));
-            return (string) property.GetValue((object) null);
+                throw new InvalidOperationException(string.Format("No description for parameter {0}", par));
+            return (string) property.GetValue(null);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
@@ -69,7 +69,7 @@ namespace ZenreVex.DataView
                 string name = pair.Key.ToString();
                 // Names ending in "Left" or "Right" are treated as the two bounds of one range;
                 // IsFishOrAtLeast2RegsLeft is excluded because its "Left" suffix is not a bound.
-                bool isLeft = name.EndsWith("Left") && !object.Equals((object) pair.Key, (object) ActionParameters.IsFishOrAtLeast2RegsLeft);
+                bool isLeft = name.EndsWith("Left") && !object.Equals(pair.Key, ActionParameters.IsFishOrAtLeast2RegsLeft);
                 bool isRight = name.EndsWith("Right");
                 if (!isLeft && !isRight)
                 {
@@ -114,7 +114,7 @@ namespace ZenreVex.DataView
             int num = flag1 | flag2 ? 1 : 0;
             // The resource lookup throws if the stripped name has no static property on
             // resourcedDic.
-            return range.GetDescription((string) resourcedDic.GetProperty(propertyName.Remove("Range").Remove("InBB").Remove("InBb").Remove("InM")).GetValue((object) null), 2) + (num != 0 ? (flag2 ? " bb" : " M") : (string) null);
+            return range.GetDescription((string) resourcedDic.GetProperty(propertyName.Remove("Range").Remove("InBB").Remove("InBb").Remove("InM")).GetValue(null), 2) + (num != 0 ? (flag2 ? " bb" : " M") : null);
         }
     }
 }

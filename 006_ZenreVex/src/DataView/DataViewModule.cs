@@ -9,7 +9,7 @@ namespace ZenreVex.DataView
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Initialize()
         {
-            global::Common.Workflow.RegisterInstance<IUncheckedHandsService>((IUncheckedHandsService) new UncheckedHandsService());
+            global::Common.Workflow.RegisterInstance<IUncheckedHandsService>(new UncheckedHandsService());
             global::Common.Workflow.RegisterInstance<FiltersDataChangedEventAggregator>(new FiltersDataChangedEventAggregator());
             global::Common.Workflow.RegisterInstance<ReportFilterFileInfoRepository>(new ReportFilterFileInfoRepository(new ReportFilterSaveLoad()));
             global::Common.Workflow.RegisterInstance<Replayer.IShowHandHistoryService>(new Replayer.ShowHandHistoryService());

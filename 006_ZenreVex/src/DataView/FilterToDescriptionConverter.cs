@@ -17,14 +17,14 @@ namespace ZenreVex.DataView
           CultureInfo culture)
         {
             if (value == null)
-                return (object) null;
+                return null;
             // Any value that is not a Filter is unboxed as an int id, so a value of another type
             // throws.
             Filter filter = value as Filter ?? MultyEntityExtensions.GetFilter((int) value);
             if (filter == null)
-                return (object) null;
+                return null;
             // The returned view is built in its expanded form.
-            return (object) new AutoDescriptionView(filter, true);
+            return new AutoDescriptionView(filter, true);
         }
     }
 }

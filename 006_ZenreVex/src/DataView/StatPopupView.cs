@@ -119,7 +119,7 @@ namespace ZenreVex.DataView
             // The sign picks the colour, and zero counts as positive.
             grid.AddChild(new TextBlock().WithInlines(new Run(" " + strongActionProfit.ToString(CultureInfo.InvariantCulture)).WithFontOptions(
                 strongActionProfit >= 0 ? AmountWonPositiveFontOptions : AmountWonNegativeFontOptions),
-                new Run(string.Format(" (±{0})", Math.Round((double)Data.StatData.ActionProfitDispersion))).WithFontOptions(StatValueFontOptions)), 2, row);
+                new Run(string.Format(" (±{0})", Math.Round(Data.StatData.ActionProfitDispersion))).WithFontOptions(StatValueFontOptions)), 2, row);
 
             // A weak profit that is both near zero average and near zero dispersion, or a NaN
             // average, adds no "Weak" columns. This leaves columns 3 and 4 of the row empty.

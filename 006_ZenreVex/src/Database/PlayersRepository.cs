@@ -419,7 +419,7 @@ namespace ZenreVex.Database
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnStatisticsCleared()
         {
-            ((Session)LogSessions.Main).EnterMethod("PlayersRepository.OnStatisticsCleared");
+            LogSessions.Main.EnterMethod("PlayersRepository.OnStatisticsCleared");
             // Hand totals are left as they were, unlike Reload.
             lock (this.lockObject)
             {
@@ -428,7 +428,7 @@ namespace ZenreVex.Database
                 AddedTournaments.Clear();
                 summaryDatas.Clear();
             }
-            ((Session)LogSessions.Main).LeaveMethod("PlayersRepository.OnStatisticsCleared");
+            LogSessions.Main.LeaveMethod("PlayersRepository.OnStatisticsCleared");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

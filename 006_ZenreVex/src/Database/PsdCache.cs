@@ -155,7 +155,7 @@ namespace ZenreVex.Database
 
         public void FlushChangedByAutoImport()
         {
-            ((Session)LogSessions.AutoImport).EnterMethod("FlushChangedByAutoImport");
+            LogSessions.AutoImport.EnterMethod("FlushChangedByAutoImport");
 
             List<PlayerStatisticsData> itemList;
 
@@ -175,7 +175,7 @@ namespace ZenreVex.Database
                 }
             }
 
-            ((Session)LogSessions.AutoImport).LeaveMethod("FlushChangedByAutoImport");
+            LogSessions.AutoImport.LeaveMethod("FlushChangedByAutoImport");
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace ZenreVex.Database
             {
                 for (int i = 0; i < itemList.Count; i++)
                 {
-                    ((Session)LogSessions.Main).IncCounter($"SavedPsd tot = {itemList.Count}, {flushId}");
+                    LogSessions.Main.IncCounter($"SavedPsd tot = {itemList.Count}, {flushId}");
                     var item = itemList[i];
 
                     // The reference is cleared before writing so already written entries can be

@@ -59,7 +59,7 @@ namespace ZenreVex.Hud
 				// menu sits inside a Grid.
 				var area = _context.TableHudManager?.GetTablePrescaleClientArea();
 				var parent = frameworkElement.FindParent<Grid>();
-				if ((object) parent != null && area.HasValue)
+				if (parent != null && area.HasValue)
 				{
 					// The delta is made relative to the table size so other tables of different
 					// sizes can apply it proportionally.
@@ -86,7 +86,7 @@ namespace ZenreVex.Hud
 			if (args.HudMenuLogical.HudDeltaParams.EqualsIgnoringIsReplayer(HudDeltaParams) &&  ReferenceEquals(args.HudMenuLogical, this) == false && (Config.ConfigReplayer.I.SynscronizeHUDWithRealGame || IsReplayer == args.HudMenuLogical.IsReplayer))
 			{
 				var tableHudManager = _context.TableHudManager;
-				if ((object)tableHudManager != null)
+				if (tableHudManager != null)
 				{
 					var area = tableHudManager.GetTablePrescaleClientArea();
 					if (area != null)

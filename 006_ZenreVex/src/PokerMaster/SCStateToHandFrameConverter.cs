@@ -182,7 +182,7 @@ namespace ZenreVex.PokerMaster
 							PlayerFrame winnerFrame = handFrame.GetPlayerFrame(winner.Nickname);
 							// Winnings from several pots add up per nickname, e.g. 300 from the
 							// main pot and 120 from a side pot give PotWon 420.
-							global::Common.DictionaryExtensions.AddOrIncrement<string>(wonPots, winnerFrame.Player.Nickname, (double)pot);
+							global::Common.DictionaryExtensions.AddOrIncrement<string>(wonPots, winnerFrame.Player.Nickname, pot);
 						}
 					}
 				}

@@ -103,7 +103,7 @@ namespace ZenreVex.PopupHudEditor
                 // popups that contain them.
                 pageItemsWithPopupHud.Reverse();
                 // Captured once so the item cannot be dropped into one of its own descendants.
-                draggItemChildren = ((IParent)item).GetAllChildren().ToList();
+                draggItemChildren = item.GetAllChildren().ToList();
             }
             catch (Exception e)
             {

@@ -104,7 +104,7 @@ namespace ZenreVex.PopupHudEditor
             cell.IsHighLightedChanged += Cell_IsHighLightedChanged;
 
             Cells.Insert(index, cell);
-            ((ViewModelBase)cell).Parent = this;
+            cell.Parent = this;
 
             RaiseCellAddedOrRemoved(cell);
             return cell;

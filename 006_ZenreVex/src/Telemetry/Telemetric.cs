@@ -43,7 +43,7 @@ namespace ZenreVex.Telemetry
             // null check.
             TrackedOneTimeEvents = new HashSet<string>();
 
-            ((CompositePresentationEvent<object>) global::Common.Workflow.EventAggregator.GetEvent<ApplicationClosing>())
+            global::Common.Workflow.EventAggregator.GetEvent<ApplicationClosing>()
                 .Subscribe(x =>
                 {
                     Main.TrackEvent(TeleEvents.ApplicationClosing, HudTelemetry.GetProperties());
