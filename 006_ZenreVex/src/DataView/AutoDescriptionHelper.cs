@@ -109,12 +109,12 @@ namespace ZenreVex.DataView
         {
             // "InBB" and "InBb" are both accepted as the big-blind unit; when both units match, bb
             // is chosen.
-            bool flag1 = propertyName.Contains("InM");
-            bool flag2 = propertyName.Contains("InBB") || propertyName.Contains("InBb");
-            int num = flag1 | flag2 ? 1 : 0;
+            bool isInM = propertyName.Contains("InM");
+            bool isInBb = propertyName.Contains("InBB") || propertyName.Contains("InBb");
+            int hasUnit = isInM | isInBb ? 1 : 0;
             // The resource lookup throws if the stripped name has no static property on
             // resourcedDic.
-            return range.GetDescription((string) resourcedDic.GetProperty(propertyName.Remove("Range").Remove("InBB").Remove("InBb").Remove("InM")).GetValue(null), 2) + (num != 0 ? (flag2 ? " bb" : " M") : null);
+            return range.GetDescription((string) resourcedDic.GetProperty(propertyName.Remove("Range").Remove("InBB").Remove("InBb").Remove("InM")).GetValue(null), 2) + (hasUnit != 0 ? (isInBb ? " bb" : " M") : null);
         }
     }
 }
