@@ -186,8 +186,7 @@ namespace ZenreVex.PopupHudEditor
 
         private bool canMergeCells()
         {
-            var result = SelectedCells.Any(x => x.Column + x.ColumnSpan - x.ParentTable.ColumnsCount == 1);
-            return result;
+            return SelectedCells.Any(x => x.Column + x.ColumnSpan - x.ParentTable.ColumnsCount == 1);
         }
 
         private void AddColumnLeftExecute()
