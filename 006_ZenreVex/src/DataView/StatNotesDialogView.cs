@@ -20,8 +20,7 @@ namespace ZenreVex.DataView
 		private int filterId;
 
 		/// <summary>
-		/// Hands offered in the insert menu; the provider call below passes the literal 50 rather
-		/// than this constant.
+		/// Hands offered in the insert menu.
 		/// </summary>
 		private const int LAST_HANDS_COUNT = 50;
 
@@ -104,7 +103,7 @@ namespace ZenreVex.DataView
 			handsMenu.Heroname = statisticsViewData.Player.Nickname;
 			// Kept as a delegate so the menu can fetch recent hands again when needed instead of
 			// holding a copy.
-			handsMenu.GetSourceHands = () => global::Common.Workflow.Get<ILastHandsProvider>().GetLastHands(statisticsViewData.PlayerAliasKey, 50);
+			handsMenu.GetSourceHands = () => global::Common.Workflow.Get<ILastHandsProvider>().GetLastHands(statisticsViewData.PlayerAliasKey, LAST_HANDS_COUNT);
 			// The menu is hidden when the player has no recent hands, since there would be nothing
 			// to insert.
 			if (!handsMenu.GetSourceHands().Any())
