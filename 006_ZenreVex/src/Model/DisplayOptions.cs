@@ -276,6 +276,38 @@ namespace ZenreVex.Model
         /// fields changes what counts as default everywhere.
         /// </summary>
         public static DisplayOptions Default = new DisplayOptions();
+
+        /// <summary>
+        /// Options that hide nothing: every range spans zero to infinity, but the player-count and
+        /// players-left ranges, which span 2 to 10; all positions, every street, no filters.
+        /// </summary>
+        public DisplayOptions()
+        {
+            InitialPlayersRange = new Range(2, 10);
+            PlayersLeftRange = new Range(2, 10);
+            BBRange = Range.ZeroToInf;
+            InitialStacksizeInMRange = Range.ZeroToInf;
+            EffInitialStacksizeInMRange = Range.ZeroToInf;
+            InitialStacksizeInBBRange = Range.ZeroToInf;
+            EffInitialStacksizeInBBRange = Range.ZeroToInf;
+            HandsRange = Range.ZeroToInf;
+            HerosInitialStacksizeInBBRange = Range.ZeroToInf;
+            HerosInitialStacksizeInMRange = Range.ZeroToInf;
+            Ante = Range.ZeroToInf;
+            EffInitialStackVsHeroInBB = Range.ZeroToInf;
+            EffInitialStackVsHeroInM = Range.ZeroToInf;
+            Chipsum = Range.ZeroToInf;
+            EffStackOnFirstActionRange = Range.ZeroToInf;
+            EffStackOnFirstActionAmongVpipedRange = Range.ZeroToInf;
+            Opportunities = Range.ZeroToInf;
+            EffInitialStackAmongNextPlayersInBB = Range.ZeroToInf;
+            EffInitialStackAmongNextPlayersInM = Range.ZeroToInf;
+            Position = Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB;
+            HerosPosition = Position;
+            ShowOnPreflop = ShowOnFlop = ShowOnTurn = ShowOnRiver = true;
+            FiltersToHit = new List<int>();
+            ExcludingFilters = new List<int>();
+        }
         
 
         [MethodImpl(MethodImplOptions.NoInlining)]

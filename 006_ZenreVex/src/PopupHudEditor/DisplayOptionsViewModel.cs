@@ -229,9 +229,8 @@ namespace ZenreVex.PopupHudEditor
 			}
 
 			IsSettingModel = false;
-			// Invoked without a null check, so a handler must be attached before SetModel is
-			// called.
-			ModelUpdated.Invoke();
+			// The base constructor calls SetModel before anyone can subscribe.
+			ModelUpdated?.Invoke();
 		}
 
 		/// <summary>
@@ -1111,11 +1110,11 @@ namespace ZenreVex.PopupHudEditor
 
 		/// <summary>
 		/// Any change inside a child range, position, filter or rooms view model is reported as one
-		/// Changed event. Like ModelUpdated, it needs a subscriber.
+		/// Changed event.
 		/// </summary>
 		private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			Changed.Invoke();
+			Changed?.Invoke();
 		}
 
 		/// <summary>
@@ -1147,12 +1146,12 @@ namespace ZenreVex.PopupHudEditor
 		/// </summary>
 		private void Items_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
-			Changed.Invoke();
+			Changed?.Invoke();
 		}
 
 		private void Items_CollectionChanged1(object sender, NotifyCollectionChangedEventArgs e)
 		{
-			Changed.Invoke();
+			Changed?.Invoke();
 		}
 
 		#endregion

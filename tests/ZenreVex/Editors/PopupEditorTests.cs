@@ -4,7 +4,12 @@ using System.Linq;
 using Xunit;
 using ZenreVex.Common;
 using ZenreVex.Common.RoomsDialog;
+using ZenreVex.DataView;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
+using ZenreVex.PopupHudEditor;
+using CalsaLia.Tests.ZenreVex.Statistics;
 
 namespace CalsaLia.Tests.ZenreVex.Editors
 {
@@ -25,6 +30,21 @@ namespace CalsaLia.Tests.ZenreVex.Editors
 
             Assert.True(dialog.WasSelectionChanged);
             Assert.Equal(new List<Rooms> { all[1], all[2] }, dialog.GetModel());
+        }
+
+        // A panel's fresh display options hide nothing: the editor loads them as they are, and
+        // every player of a hand passes them.
+        [Fact]
+        public void FreshDisplayOptionsLoadInTheEditorAndHideNoPlayer()
+        {
+            DisplayOptions options = new DisplayOptionsViewModel(new DisplayOptions()).GetModel();
+            Assert.True(options.IsDefault());
+
+            Hand hand = new TestHand("mp", "co", "btn", "sb", "bb")
+                .Preflop("mp folds", "co raises 0.75", "btn folds", "sb folds", "bb folds")
+                .Wins("co", 1.25)
+                .Process();
+            Assert.All(hand.Players, p => Assert.True(DisplayOptionsHelper.HitsInitialOptions(hand, p, null, options, 100, false, null, 0)));
         }
 
         private class Source : IDragSource
