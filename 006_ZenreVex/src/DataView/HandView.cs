@@ -402,10 +402,10 @@ namespace ZenreVex.DataView
 		public TextBlock CreatePotTextBlock(Streets street)
 		{
 			// A pot that rounds to zero shows no text, so an empty block keeps the layout.
-			double num = (Config.AmountInBB ? Math.Round(Hand.GetStreetData(street).InitialPotInBB) : Math.Round(Hand.GetStreetData(street).InitialPot));
+			double pot = (Config.AmountInBB ? Math.Round(Hand.GetStreetData(street).InitialPotInBB) : Math.Round(Hand.GetStreetData(street).InitialPot));
 			return new TextBlock
 			{
-				Text = (num.IsAlmostZero() ? null : (Config.IsPotInScopes ? ("(" + num + ")") : num.ToString(CultureInfo.InvariantCulture)))
+				Text = (pot.IsAlmostZero() ? null : (Config.IsPotInScopes ? ("(" + pot + ")") : pot.ToString(CultureInfo.InvariantCulture)))
 			}.WithFontOptions(new FontOptions
 			{
 				FontSize = Config.PotFontSize,
@@ -420,8 +420,7 @@ namespace ZenreVex.DataView
 			// line.
 			textBlock.Text = (isWrapping ? FilterGroupAbbr.Split(' ').AggregateToStr("\n") : FilterGroupAbbr);
 			textBlock.TextWrapping = (isWrapping ? TextWrapping.Wrap : TextWrapping.NoWrap);
-			TextBlock textBlock2 = textBlock;
-			return textBlock2.WithFontOptions(new FontOptions
+			return textBlock.WithFontOptions(new FontOptions
 			{
 				FontSize = Config.GroupFontSize,
 				Foreground = Config.GroupColor
@@ -448,76 +447,76 @@ namespace ZenreVex.DataView
 					// The stack size in brackets is shown at most once per street, on the first
 					// action of the player in focus; once showEffStacksize is true the check is
 					// skipped for the rest of the street.
-					bool flag;
+					bool showEffStacksizeHere;
 					if (Config.ShowEffStacksize && action.Nickname == PlayrInFocus && !showEffStacksize)
 					{
-						showEffStacksize = (flag = ShowEffStacksize(list[i], i, list, street));
+						showEffStacksize = (showEffStacksizeHere = ShowEffStacksize(list[i], i, list, street));
 					}
 					else
 					{
-						flag = false;
+						showEffStacksizeHere = false;
 					}
-					stackPanel.Children.Add(CreateActionTextBlock(action, flag).WithMargin((i == 0) ? 15.0 : 4.0, 0.0, 0.0, 0.0));
+					stackPanel.Children.Add(CreateActionTextBlock(action, showEffStacksizeHere).WithMargin((i == 0) ? 15.0 : 4.0, 0.0, 0.0, 0.0));
 				}
 				return stackPanel;
 			}
 			if (Config.IsEveryActionInOneRow)
 			{
-				StackPanel stackPanel2 = new StackPanel().AlignLeftCenter().WithMargin(15.0, 0.0, 0.0, 0.0);
-				parentPanel.Children.Add(stackPanel2);
+				StackPanel columnPanel = new StackPanel().AlignLeftCenter().WithMargin(15.0, 0.0, 0.0, 0.0);
+				parentPanel.Children.Add(columnPanel);
 				for (int j = 0; j < list.Count; j++)
 				{
-					ActionInHand action2 = list[j];
-					bool flag2;
-					if (Config.ShowEffStacksize && action2.Nickname == PlayrInFocus && !showEffStacksize)
+					ActionInHand action = list[j];
+					bool showEffStacksizeHere;
+					if (Config.ShowEffStacksize && action.Nickname == PlayrInFocus && !showEffStacksize)
 					{
-						showEffStacksize = (flag2 = ShowEffStacksize(list[j], j, list, street));
+						showEffStacksize = (showEffStacksizeHere = ShowEffStacksize(list[j], j, list, street));
 					}
 					else
 					{
-						flag2 = false;
+						showEffStacksizeHere = false;
 					}
-					stackPanel2.Children.Add(CreateActionTextBlock(action2, flag2));
+					columnPanel.Children.Add(CreateActionTextBlock(action, showEffStacksizeHere));
 				}
-				return stackPanel2;
+				return columnPanel;
 			}
 			// Names already seen in the current row; when a player acts again a new row starts, so
 			// each row holds one lap of action around the table.
-			List<string> list2 = new List<string>();
-			StackPanel stackPanel3 = new StackPanel().AlignLeftCenter().WithMargin(15.0, 0.0, 0.0, 0.0);
-			parentPanel.Children.Add(stackPanel3);
+			List<string> namesInRow = new List<string>();
+			StackPanel rowsPanel = new StackPanel().AlignLeftCenter().WithMargin(15.0, 0.0, 0.0, 0.0);
+			parentPanel.Children.Add(rowsPanel);
 			StackPanel rowPanel = new StackPanel
 			{
 				Orientation = Orientation.Horizontal
 			};
-			stackPanel3.Children.Add(rowPanel);
+			rowsPanel.Children.Add(rowPanel);
 			for (int k = 0; k < list.Count; k++)
 			{
 				ActionInHand actionInHand = list[k];
 				// Example: actions by A, B, A give rows [A B] and [A], since A's second action
 				// finds A in the list.
-				if (list2.Contains(actionInHand.Nickname))
+				if (namesInRow.Contains(actionInHand.Nickname))
 				{
-					list2.Clear();
+					namesInRow.Clear();
 					rowPanel = new StackPanel
 					{
 						Orientation = Orientation.Horizontal
 					};
-					stackPanel3.Children.Add(rowPanel);
+					rowsPanel.Children.Add(rowPanel);
 				}
-				list2.Add(actionInHand.Nickname);
-				bool flag3;
+				namesInRow.Add(actionInHand.Nickname);
+				bool showEffStacksizeHere;
 				if (Config.ShowEffStacksize && actionInHand.Nickname == PlayrInFocus && !showEffStacksize)
 				{
-					showEffStacksize = (flag3 = ShowEffStacksize(list[k], k, list, street));
+					showEffStacksize = (showEffStacksizeHere = ShowEffStacksize(list[k], k, list, street));
 				}
 				else
 				{
-					flag3 = false;
+					showEffStacksizeHere = false;
 				}
-				rowPanel.Children.Add(CreateActionTextBlock(actionInHand, flag3).WithMargin((rowPanel.Children.Count == 0) ? 0.0 : 4.0, 0.0, 0.0, 0.0).AlignLeftCenter());
+				rowPanel.Children.Add(CreateActionTextBlock(actionInHand, showEffStacksizeHere).WithMargin((rowPanel.Children.Count == 0) ? 0.0 : 4.0, 0.0, 0.0, 0.0).AlignLeftCenter());
 			}
-			return stackPanel3;
+			return rowsPanel;
 		}
 
 		public TextBlock CreateDateTextBlock()
@@ -534,48 +533,48 @@ namespace ZenreVex.DataView
 
 		public FrameworkElement CreateBlindsView()
 		{
-			string text;
+			string blinds;
 			if (Hand.IsTourney)
 			{
 				// Tournament big blinds above 1 go through the big-number formatter as integers; 1
 				// or less are printed as is.
-				string text5 = ((!(Hand.BBAmount > 1.0)) ? Hand.BBAmount.ToString(CultureInfo.InvariantCulture) : BigNumberHelper.GetFormatted((int)Hand.BBAmount));
+				string bigBlind = ((!(Hand.BBAmount > 1.0)) ? Hand.BBAmount.ToString(CultureInfo.InvariantCulture) : BigNumberHelper.GetFormatted((int)Hand.BBAmount));
 				// Antes under 10 keep two decimals, larger ones are rounded to whole units.
-				text = text5 + ((Config.ShowAnte && Hand.Ante > 0.0) ? (" " + ((Hand.Ante < 10.0) ? Math.Round(Hand.Ante, 2) : Math.Round(Hand.Ante))) : null);
+				blinds = bigBlind + ((Config.ShowAnte && Hand.Ante > 0.0) ? (" " + ((Hand.Ante < 10.0) ? Math.Round(Hand.Ante, 2) : Math.Round(Hand.Ante))) : null);
 			}
 			else
 			{
 				if (Hand.IsLimit)
 				{
-					text = "lim";
+					blinds = "lim";
 				}
 				else if (Hand.IsOmaha)
 				{
-					text = "omaha PL";
+					blinds = "omaha PL";
 				}
 				else if (Hand.IsPotLimit)
 				{
-					text = "pl";
+					blinds = "pl";
 				}
 				else
 				{
-					text = "nl";
+					blinds = "nl";
 				}
 				// Limit games show small bet/big bet as BB and twice BB, e.g. 4/8; other games
 				// show BB times 100, e.g. 0.5 becomes 50, with " S" for a straddle.
-				text += (Hand.IsLimit ? (Hand.BBAmount.IsAlmostEqual(Hand.BBAmount.Rounded(0), 1E-06) ? string.Format("{0}/{1}", BigNumberHelper.GetFormatted((int)Hand.BBAmount), BigNumberHelper.GetFormatted((int)Hand.BBAmount * 2)) : string.Format("{0}/{1}", Hand.BBAmount.Rounded(2), Hand.BBAmount.Rounded(2) * 2.0)) : (BigNumberHelper.GetFormatted((int)(Hand.BBAmount * 100.0)) + (Hand.HasStraddle ? " S" : null)));
+				blinds += (Hand.IsLimit ? (Hand.BBAmount.IsAlmostEqual(Hand.BBAmount.Rounded(0), 1E-06) ? string.Format("{0}/{1}", BigNumberHelper.GetFormatted((int)Hand.BBAmount), BigNumberHelper.GetFormatted((int)Hand.BBAmount * 2)) : string.Format("{0}/{1}", Hand.BBAmount.Rounded(2), Hand.BBAmount.Rounded(2) * 2.0)) : (BigNumberHelper.GetFormatted((int)(Hand.BBAmount * 100.0)) + (Hand.HasStraddle ? " S" : null)));
 				if (Hand.IsCap)
 				{
-					text += "C";
+					blinds += "C";
 				}
 				if (Config.ShowAnte && Hand.Ante > 0.0)
 				{
-					text = text + " " + ((Hand.Ante < 10.0) ? Math.Round(Hand.Ante, 2) : Math.Round(Hand.Ante));
+					blinds = blinds + " " + ((Hand.Ante < 10.0) ? Math.Round(Hand.Ante, 2) : Math.Round(Hand.Ante));
 				}
 			}
 			return new TextBlock
 			{
-				Text = text,
+				Text = blinds,
 				TextWrapping = TextWrapping.Wrap
 			}.WithFontOptions(new FontOptions
 			{
@@ -623,7 +622,7 @@ namespace ZenreVex.DataView
 		private void BuildMenu(Hand a)
 		{
 			ContextMenu = new ContextMenu();
-			MenuItem menuItem = new MenuItem
+			MenuItem handHistoryItem = new MenuItem
 			{
 				Header = Properties.Poker.HandHistory,
 				Command = new RelayCommand(delegate
@@ -645,7 +644,7 @@ namespace ZenreVex.DataView
 					}
 				})
 			};
-			MenuItem menuItem2 = new MenuItem
+			MenuItem copyHandHistoryItem = new MenuItem
 			{
 				Header = Properties.Poker.CopyHandHistory,
 				Command = new RelayCommand(delegate
@@ -656,7 +655,7 @@ namespace ZenreVex.DataView
 					}
 				})
 			};
-			MenuItem menuItem3 = new MenuItem
+			MenuItem markItem = new MenuItem
 			{
 				Header = Properties.MainWindow.MarkHand,
 				Command = new RelayCommand(delegate
@@ -665,8 +664,8 @@ namespace ZenreVex.DataView
 					OnIsMarkedChanged(isMarked: true);
 				}, () => !_markedHandsProvider.IsHandMarked(a))
 			};
-			CollapseOnDisabled.SetEnable(menuItem3, true);
-			MenuItem menuItem4 = new MenuItem
+			CollapseOnDisabled.SetEnable(markItem, true);
+			MenuItem unmarkItem = new MenuItem
 			{
 				Header = Properties.MainWindow.UnmarkHand,
 				Command = new RelayCommand(delegate
@@ -675,8 +674,8 @@ namespace ZenreVex.DataView
 					OnIsMarkedChanged(isMarked: false);
 				}, () => _markedHandsProvider.IsHandMarked(a))
 			};
-			CollapseOnDisabled.SetEnable(menuItem4, true);
-			MenuItem menuItem5 = new MenuItem
+			CollapseOnDisabled.SetEnable(unmarkItem, true);
+			MenuItem handDetailsItem = new MenuItem
 			{
 				Header = Properties.Common.HandDetails,
 				Command = new RelayCommand(delegate
@@ -693,12 +692,12 @@ namespace ZenreVex.DataView
 				})
 			};
 			// Menu order: mark, unmark, hand details, replayer, hand history, copy history.
-			ContextMenu.Items.Add(menuItem3);
-			ContextMenu.Items.Add(menuItem4);
-			ContextMenu.Items.Add(menuItem5);
+			ContextMenu.Items.Add(markItem);
+			ContextMenu.Items.Add(unmarkItem);
+			ContextMenu.Items.Add(handDetailsItem);
 			ContextMenu.Items.Add(replayerItem);
-			ContextMenu.Items.Add(menuItem);
-			ContextMenu.Items.Add(menuItem2);
+			ContextMenu.Items.Add(handHistoryItem);
+			ContextMenu.Items.Add(copyHandHistoryItem);
 		}
 
 		private bool ShowEffStacksize(ActionInHand action, int actionIndex, List<ActionInHand> actionsOnStreet, Streets street)
