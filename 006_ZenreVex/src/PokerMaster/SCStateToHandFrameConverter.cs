@@ -161,9 +161,9 @@ namespace ZenreVex.PokerMaster
 				Dictionary<string, double> wonPots = new Dictionary<string, double>();
 				List<GamePotResultInfo> list = new List<GamePotResultInfo>();
 				GamePotResultInfo[] stGamePotResultInfo = handStateInfo.StGameResultInfo.StGamePotResultInfo;
-				for (int num2 = 0; num2 < stGamePotResultInfo.Length; num2++)
+				for (int i = 0; i < stGamePotResultInfo.Length; i++)
 				{
-					GamePotResultInfo potResultInfo = stGamePotResultInfo[num2];
+					GamePotResultInfo potResultInfo = stGamePotResultInfo[i];
 					// Pot results repeated in the same message are skipped by IsDuplicate, so a
 					// winner is not credited twice for the same pot.
 					if (list.Any((GamePotResultInfo x) => x.IsDuplicate(potResultInfo)))
@@ -173,10 +173,10 @@ namespace ZenreVex.PokerMaster
 					list.Add(potResultInfo);
 					// StUserWiner and LUserPots are read in parallel by index; a winner whose pot
 					// share is zero or negative is not credited.
-					for (int num3 = 0; num3 < potResultInfo.StUserWiner.Length; num3++)
+					for (int j = 0; j < potResultInfo.StUserWiner.Length; j++)
 					{
-						UserInfo winner = potResultInfo.StUserWiner[num3];
-						long pot = potResultInfo.LUserPots[num3];
+						UserInfo winner = potResultInfo.StUserWiner[j];
+						long pot = potResultInfo.LUserPots[j];
 						if (pot > 0L)
 						{
 							PlayerFrame winnerFrame = handFrame.GetPlayerFrame(winner.Nickname);
@@ -256,12 +256,12 @@ namespace ZenreVex.PokerMaster
 		{
 			// The return value is false when any of dealer, big blind, small blind or a required
 			// straddle could not be found; the flags found are set anyway.
-			bool flag = true;
+			bool allFound = true;
 
 			PMPlayerHandStateInfo dealer = scState.HandStateInfo.PlayerHandStateInfos.FirstOrDefault((PMPlayerHandStateInfo x) => x.IsDealer);
 			if (dealer == null)
 			{
-				flag = false;
+				allFound = false;
 			}
 			else
 			{
@@ -275,7 +275,7 @@ namespace ZenreVex.PokerMaster
 			}
 			else
 			{
-				flag = false;
+				allFound = false;
 			}
 
 			PMPlayerHandStateInfo smallBlind = scState.FindSmallBlindPlayer();
@@ -285,12 +285,12 @@ namespace ZenreVex.PokerMaster
 			}
 			else
 			{
-				flag = false;
+				allFound = false;
 			}
 
 			if (!scState.HandStateInfo.HasStraddle)
 			{
-				return flag;
+				return allFound;
 			}
 
 			PMPlayerHandStateInfo straddle = scState.FindStraddlePlayer();
@@ -300,9 +300,9 @@ namespace ZenreVex.PokerMaster
 			}
 			else
 			{
-				flag = false;
+				allFound = false;
 			}
-			return flag;
+			return allFound;
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
