@@ -32,17 +32,17 @@ namespace ZenreVex.Packages
             if (PackageNameHelper.IsBetSizingParameter(y))
                 return -1;
 
-            int num = order.IndexOf(x);
-            int num2 = order.IndexOf(y);
+            int xPriority = order.IndexOf(x);
+            int yPriority = order.IndexOf(y);
             // A parameter that is not in the list and not a position or sizing makes sorting
             // throw, so new parameter texts must be added to the list.
-            if (num == -1)
+            if (xPriority == -1)
                 throw new InvalidOperationException($"Undefined priority for parameter \"{x}\"");
 
-            if (num2 == -1)
+            if (yPriority == -1)
                 throw new InvalidOperationException($"Undefined priority for parameter \"{y}\"");
 
-            return num.CompareTo(num2);
+            return xPriority.CompareTo(yPriority);
         }
 
         static StatParameterPriorityComparer()

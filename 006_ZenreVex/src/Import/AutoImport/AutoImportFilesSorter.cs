@@ -17,11 +17,11 @@ namespace ZenreVex.Import.AutoImport
 		{
 			// Only the file name is tested, so folder names cannot change the group a file falls
 			// into.
-			bool flag = TournamentSummaryParseHelper.IsTournamentSummary(FileHelper.GetJustFileName(x));
-			bool flag2 = TournamentSummaryParseHelper.IsTournamentSummary(FileHelper.GetJustFileName(y));
-			if (flag != flag2)
+			bool xIsSummary = TournamentSummaryParseHelper.IsTournamentSummary(FileHelper.GetJustFileName(x));
+			bool yIsSummary = TournamentSummaryParseHelper.IsTournamentSummary(FileHelper.GetJustFileName(y));
+			if (xIsSummary != yIsSummary)
 			{
-				if (!flag)
+				if (!xIsSummary)
 				{
 					return -1;
 				}
