@@ -142,9 +142,9 @@ namespace ZenreVex.Packages
             // Only the first '[' and first ']' are used, so this relies on a single well-formed
             // bracket block.
             int startIndex = statName.IndexOf('[');
-            int num = statName.IndexOf(']');
+            int endIndex = statName.IndexOf(']');
 
-            int count = num - startIndex + 1;
+            int count = endIndex - startIndex + 1;
             return statName.Remove(startIndex, count).Trim();
         }
 
@@ -195,10 +195,10 @@ namespace ZenreVex.Packages
 
             // The suffix goes before the bracket block so parameters stay at the end: "VPIP [BTN]"
             // plus "X" gives "VPIPX [BTN]".
-            int num = statName.IndexOf(" [", StringComparison.Ordinal);
+            int bracketIndex = statName.IndexOf(" [", StringComparison.Ordinal);
 
-            if (num != -1)
-                return statName.Insert(num, suffix);
+            if (bracketIndex != -1)
+                return statName.Insert(bracketIndex, suffix);
 
             return statName + suffix;
         }
