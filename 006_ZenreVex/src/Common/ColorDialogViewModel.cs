@@ -41,9 +41,9 @@ namespace ZenreVex.Common
 			{
 				// SelectedColorChanged fires only when the value actually differs. PropertyChanged
 				// is raised on every assignment, including setting the same value again.
-				bool flag = this._selectedColor != value;
+				bool changed = this._selectedColor != value;
 				this._selectedColor = value;
-				if (flag)
+				if (changed)
 				{
 					this.SelectedColorChanged(this, new SingleValueEventArgs<string>(value));
 				}

@@ -162,14 +162,14 @@ public class ActionInFilterViewModel : ViewModelBase<ActionInFilter>, ISelectabl
 			// Events are published only when the value actually changes, so setting the same value
 			// again does not re-announce a selection or deselection. PropertyChanged is raised
 			// either way.
-			bool flag = _isSelected != value;
+			bool changed = _isSelected != value;
 			_isSelected = value;
 			RaisePropertyChanged("IsSelected");
-			if (flag && value)
+			if (changed && value)
 			{
 				Workflow.EventAggregator.GetEvent<ActionInFilterSelected>().Publish(this);
 			}
-			if (flag && !value)
+			if (changed && !value)
 			{
 				Workflow.EventAggregator.GetEvent<ActionInFilterUnselected>().Publish(this);
 			}
@@ -1100,12 +1100,12 @@ public class ActionInFilterViewModel : ViewModelBase<ActionInFilter>, ISelectabl
 		}
 		// GetModel writes into the bound model and clears its Pars before refilling them, so every
 		// change handled here rewrites the stored action, not a copy.
-		bool flag = GetModel().IsDefault();
+		bool isDefault = GetModel().IsDefault();
 		// Setting IsDefault only when it changes keeps its PropertyChanged from firing on every
 		// edit.
-		if (flag != IsDefault)
+		if (isDefault != IsDefault)
 		{
-			IsDefault = flag;
+			IsDefault = isDefault;
 		}
 	}
 }
