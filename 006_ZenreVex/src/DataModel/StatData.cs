@@ -114,14 +114,14 @@ namespace ZenreVex.DataModel
 			{
 				// This is the average of both sides, weighted by their case counts. Example: 2
 				// over 3 cases merged with 6 over 1 case gives (6 + 6) / 4 = 3.
-				float num2 = (statData.ActionProfitAverage * statData.Cases + ActionProfitAverage * Cases) / (statData.Cases + Cases);
+				float newAverage = (statData.ActionProfitAverage * statData.Cases + ActionProfitAverage * Cases) / (statData.Cases + Cases);
 				// The dispersion has to be computed before line 119 overwrites
 				// ActionProfitAverage, and before Cases is summed below, because it needs each
 				// side's own average and count. Example: one side has average 2 over 1 case and
 				// the other has 4 over 1 case, both with dispersion 0, so the new average is 3 and
 				// the dispersion comes out as 1.
-				ActionProfitDispersion = CalculateDispersion(ActionProfitDispersion, ActionProfitAverage, Cases, statData.ActionProfitDispersion, statData.ActionProfitAverage, statData.Cases, num2);
-				ActionProfitAverage = num2;
+				ActionProfitDispersion = CalculateDispersion(ActionProfitDispersion, ActionProfitAverage, Cases, statData.ActionProfitDispersion, statData.ActionProfitAverage, statData.Cases, newAverage);
+				ActionProfitAverage = newAverage;
 			}
 			Cases += statData.Cases;
 			Opportunities += statData.Opportunities;
@@ -457,8 +457,8 @@ namespace ZenreVex.DataModel
 		private static float CalculateNewDispersion(double prevDispersion, int prevCases, double newData, double oldAverage, out float average)
 		{
 			average = (float)(1.0 / (prevCases + 1.0) * (oldAverage * prevCases + newData));
-			double num = (double)average - oldAverage;
-			return (float)Math.Sqrt(1.0 / (double)(prevCases + 1) * ((double)prevCases * (prevDispersion * prevDispersion + num * num) + Math.Pow(newData - (double)average, 2.0)));
+			double averageShift = (double)average - oldAverage;
+			return (float)Math.Sqrt(1.0 / (double)(prevCases + 1) * ((double)prevCases * (prevDispersion * prevDispersion + averageShift * averageShift) + Math.Pow(newData - (double)average, 2.0)));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
