@@ -53,12 +53,12 @@ namespace Common
                 }
 
                 // The number prefixed to the title ties the log entry to its counter.
-                int num = IdHelper.GenerateUniqueId();
+                int id = IdHelper.GenerateUniqueId();
 
-                this.LogException($"#{num}: {title}", ex, level);
+                this.LogException($"#{id}: {title}", ex, level);
 
-                _list_LoggedExceptionHashId.Add(new ExceptionLogItem() { Index = num, Message = groupNameToUse });
-                this.IncCounter(num.ToString());
+                _list_LoggedExceptionHashId.Add(new ExceptionLogItem() { Index = id, Message = groupNameToUse });
+                this.IncCounter(id.ToString());
             }
         }
 
