@@ -108,22 +108,22 @@ namespace ZenreVex.Common.SearchDialog
         public void OnKeyArrowDownDown()
         {
             // While searching, the filtered SearchResults are walked instead of the full Items.
-            ObservableCollection<T> obj = SearchBox.IsSearching ? SearchResults : Items;
+            ObservableCollection<T> activeList = SearchBox.IsSearching ? SearchResults : Items;
             if (SelectedItem == null)
             {
                 return;
             }
-            var num = obj.IndexOf(SelectedItem);
-            if (num == -1)
+            var selectedIndex = activeList.IndexOf(SelectedItem);
+            if (selectedIndex == -1)
             {
                 return;
             }
-            for (var i = num + 1; i < obj.Count; i++)
+            for (var i = selectedIndex + 1; i < activeList.Count; i++)
             {
-                var item = obj[i];
+                var item = activeList[i];
                 if (item.HitsSearchCriteria)
                 {
-                    SelectedItem = obj[i];
+                    SelectedItem = activeList[i];
                     return;
                 }
             }
@@ -134,22 +134,22 @@ namespace ZenreVex.Common.SearchDialog
         /// </summary>
         public void OnKeyArrowUpDown()
         {
-            ObservableCollection<T> obj = SearchBox.IsSearching ? SearchResults : Items;
+            ObservableCollection<T> activeList = SearchBox.IsSearching ? SearchResults : Items;
             if (SelectedItem == null)
             {
                 return;
             }
-            var num = obj.IndexOf(SelectedItem);
-            if (num == -1)
+            var selectedIndex = activeList.IndexOf(SelectedItem);
+            if (selectedIndex == -1)
             {
                 return;
             }
-            for (var i = num - 1; i >= 0; i--)
+            for (var i = selectedIndex - 1; i >= 0; i--)
             {
-                var item = obj[i];
+                var item = activeList[i];
                 if (item.HitsSearchCriteria)
                 {
-                    SelectedItem = obj[i];
+                    SelectedItem = activeList[i];
                     return;
                 }
             }
