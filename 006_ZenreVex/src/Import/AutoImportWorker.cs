@@ -309,8 +309,8 @@ namespace ZenreVex.Import
 					else
 					{
 						LogSessions.AutoImport.EnterMethod($"_autoImportHelper.ImportNewHands from {file}");
-						int num = _autoImportHelper.ImportNewHands(_autoImportHelper.GetHandsToImportFromFile(file));
-						LogSessions.AutoImport.LeaveMethod($"_autoImportHelper.ImportNewHands {num} hands imported from {file}");
+						int importedCount = _autoImportHelper.ImportNewHands(_autoImportHelper.GetHandsToImportFromFile(file));
+						LogSessions.AutoImport.LeaveMethod($"_autoImportHelper.ImportNewHands {importedCount} hands imported from {file}");
 						// Only files reached through ArchiveOldFiles are archived. Files reported
 						// by the watcher are imported but left in place.
 						if (fetchFreshHands && !StopRequested && !ApplicationHelper.IsShuttingDown && fileShare != FileShare.ReadWrite)
