@@ -126,13 +126,12 @@ namespace ZenreVex.Hud
 		{
 			lock (_locker)
 			{
-				Dictionary<IntPtr, TablePsdCacheData> tableDatas = TableDatas;
 				// Nicknames cached for this window but not in playersAtTheTable; null when the
 				// window has no cache.
-				List<string> list = tableDatas?.GetValue(hWnd)?.Datas.Keys.Where((string x) => !playersAtTheTable.Contains(x)).ToList();
-				if (list?.Count > 0)
+				List<string> missingNicknames = TableDatas?.GetValue(hWnd)?.Datas.Keys.Where((string x) => !playersAtTheTable.Contains(x)).ToList();
+				if (missingNicknames?.Count > 0)
 				{
-					foreach (string absentPlayer in list)
+					foreach (string absentPlayer in missingNicknames)
 					{
 						// Only the first sighting is recorded, so the twenty-minute timer does not
 						// restart on later checks.
@@ -152,18 +151,18 @@ namespace ZenreVex.Hud
 				_absentPlayers.RemoveAll((AbsentPlayer x) => x.TableHwnd == hWnd && playersAtTheTable.Contains(x.Nickname));
 				// Expired entries are collected first because _absentPlayers cannot change while
 				// being enumerated.
-				List<AbsentPlayer> list2 = new List<AbsentPlayer>();
-				foreach (AbsentPlayer absentPlayer2 in _absentPlayers)
+				List<AbsentPlayer> expiredPlayers = new List<AbsentPlayer>();
+				foreach (AbsentPlayer absentPlayer in _absentPlayers)
 				{
 					// This covers absent players at every table, not just hWnd. For example, one
 					// gone since 10:00 is removed on the first check after 10:20.
-					if ((DateTime.Now - absentPlayer2.Time).TotalMinutes > 20.0)
+					if ((DateTime.Now - absentPlayer.Time).TotalMinutes > 20.0)
 					{
-						RemovePlayer(absentPlayer2.TableHwnd, absentPlayer2.Nickname);
-						list2.Add(absentPlayer2);
+						RemovePlayer(absentPlayer.TableHwnd, absentPlayer.Nickname);
+						expiredPlayers.Add(absentPlayer);
 					}
 				}
-				list2.ForEach(delegate(AbsentPlayer x)
+				expiredPlayers.ForEach(delegate(AbsentPlayer x)
 				{
 					_absentPlayers.Remove(x);
 				});
