@@ -20,8 +20,8 @@ namespace ZenreVex
 
       FlopBoard flopBoard = 0;
 
-      var f3 = 0;
-      var f4 = 0;
+      var pairRank = 0;
+      var otherRank = 0;
 
       // Ranks run from 14 for ace down to 2. Every rank of 7 or below goes into the single
       // HighCard72 bucket.
@@ -174,11 +174,11 @@ namespace ZenreVex
       {
         flopBoard |= FlopBoard.ThreeOnBoard;
       }
-      else if (board.IsFlopPaired(out f3, out f4))
+      else if (board.IsFlopPaired(out pairRank, out otherRank))
       {
-        // The paired flag depends only on how f3 compares with f4. If they are equal, the pair
-        // counts as above the third card.
-        if (f3 < f4)
+        // The paired flag depends only on how pairRank compares with otherRank. If they are
+        // equal, the pair counts as above the third card.
+        if (pairRank < otherRank)
           flopBoard |= FlopBoard.BoardPairedBelowThirdCard;
         else
           flopBoard |= FlopBoard.BoardPairedAboveThirdCard;
