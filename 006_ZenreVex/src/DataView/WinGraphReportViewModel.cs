@@ -239,7 +239,7 @@ namespace ZenreVex.DataView
 			// (false).
 			if (allTimeDatas.Count > 0)
 			{
-				WinGraphReportViewModel winGraphReportViewModel2 = new WinGraphReportViewModel(allTimeDatas, false);
+				WinGraphReportViewModel allTimeGraph = new WinGraphReportViewModel(allTimeDatas, false);
 				base.Items.Add(new System.Windows.Controls.TabItem
 				{
 					Header = ZenreVex.Properties.Common.AllTime,
@@ -247,15 +247,15 @@ namespace ZenreVex.DataView
 					{
 						Content = new System.Windows.Controls.ContentControl
 						{
-							Content = winGraphReportViewModel2
+							Content = allTimeGraph
 						},
-						IRequireLoad = winGraphReportViewModel2
+						IRequireLoad = allTimeGraph
 					}.WithMargin(20.0, 20.0, 20.0, 20.0)
 				});
 			}
 			if (sixMonthsDatas.Count > 0)
 			{
-				WinGraphReportViewModel winGraphReportViewModel3 = new WinGraphReportViewModel(sixMonthsDatas, false);
+				WinGraphReportViewModel sixMonthsGraph = new WinGraphReportViewModel(sixMonthsDatas, false);
 				base.Items.Add(new System.Windows.Controls.TabItem
 				{
 					Header = ZenreVex.Properties.Common.SixMonths,
@@ -263,15 +263,15 @@ namespace ZenreVex.DataView
 					{
 						Content = new System.Windows.Controls.ContentControl
 						{
-							Content = winGraphReportViewModel3
+							Content = sixMonthsGraph
 						},
-						IRequireLoad = winGraphReportViewModel3
+						IRequireLoad = sixMonthsGraph
 					}.WithMargin(20.0, 20.0, 20.0, 20.0)
 				});
 			}
 			if (threeMonthsDatas.Count > 0)
 			{
-				WinGraphReportViewModel winGraphReportViewModel4 = new WinGraphReportViewModel(threeMonthsDatas, false);
+				WinGraphReportViewModel threeMonthsGraph = new WinGraphReportViewModel(threeMonthsDatas, false);
 				base.Items.Add(new System.Windows.Controls.TabItem
 				{
 					Header = ZenreVex.Properties.Common.ThreeMonths,
@@ -279,15 +279,15 @@ namespace ZenreVex.DataView
 					{
 						Content = new System.Windows.Controls.ContentControl
 						{
-							Content = winGraphReportViewModel4
+							Content = threeMonthsGraph
 						},
-						IRequireLoad = winGraphReportViewModel4
+						IRequireLoad = threeMonthsGraph
 					}.WithMargin(20.0, 20.0, 20.0, 20.0)
 				});
 			}
 			if (lastMonthDatas.Count > 0)
 			{
-				WinGraphReportViewModel winGraphReportViewModel5 = new WinGraphReportViewModel(lastMonthDatas, false);
+				WinGraphReportViewModel lastMonthGraph = new WinGraphReportViewModel(lastMonthDatas, false);
 				base.Items.Add(new System.Windows.Controls.TabItem
 				{
 					Header = ZenreVex.Properties.Common.LastMonth,
@@ -295,9 +295,9 @@ namespace ZenreVex.DataView
 					{
 						Content = new System.Windows.Controls.ContentControl
 						{
-							Content = winGraphReportViewModel5
+							Content = lastMonthGraph
 						},
-						IRequireLoad = winGraphReportViewModel5
+						IRequireLoad = lastMonthGraph
 					}.WithMargin(20.0, 20.0, 20.0, 20.0)
 				});
 			}
