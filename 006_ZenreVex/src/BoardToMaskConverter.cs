@@ -435,69 +435,69 @@ namespace ZenreVex
       if(board.IsEmptyOnStreet(Streets.River))
         return 0;
 
-      RiverBoard board2 = 0;
+      RiverBoard riverBoard = 0;
 
       // The river pairing shapes work the same way: at most one flag is set, and none when no
       // shape matches.
       if (board.IsRiverXXYYZ)
-        board2 |= RiverBoard.xxyyz;
+        riverBoard |= RiverBoard.xxyyz;
       else if (board.IsRiverXXXYZ)
-        board2 |= RiverBoard.xxxyz;
+        riverBoard |= RiverBoard.xxxyz;
       else if (board.IsRiverXXXYY)
-        board2 |= RiverBoard.xxxyy;
+        riverBoard |= RiverBoard.xxxyy;
       else if (board.IsRiverXXXXY)
-        board2 |= RiverBoard.xxxxy;
+        riverBoard |= RiverBoard.xxxxy;
 
       if (board.IsRiverOvercard)
-        board2 |= RiverBoard.RiverIsOvercard;
+        riverBoard |= RiverBoard.RiverIsOvercard;
 
       switch (board.RiverCard.Rank)
       {
         case 14:
         {
-          board2 |= RiverBoard.RiverCardA;
+          riverBoard |= RiverBoard.RiverCardA;
           break;
         }
 
         case 13:
         {
-          board2 |= RiverBoard.RiverCardK;
+          riverBoard |= RiverBoard.RiverCardK;
           break;
         }
 
         case 12:
         {
-          board2 |= RiverBoard.RiverCardQ;
+          riverBoard |= RiverBoard.RiverCardQ;
           break;
         }
 
         case 11:
         {
-          board2 |= RiverBoard.RiverCardJ;
+          riverBoard |= RiverBoard.RiverCardJ;
           break;
         }
 
         case 10:
         {
-          board2 |= RiverBoard.RiverCardT;
+          riverBoard |= RiverBoard.RiverCardT;
           break;
         }
 
         case 9:
         {
-          board2 |= RiverBoard.RiverCard9;
+          riverBoard |= RiverBoard.RiverCard9;
           break;
         }
 
         case 8:
         {
-          board2 |= RiverBoard.RiverCard8;
+          riverBoard |= RiverBoard.RiverCard8;
           break;
         }
 
         default:
         {
-          board2 |= RiverBoard.RiverCard72;
+          riverBoard |= RiverBoard.RiverCard72;
           break;
         }
       }
@@ -506,49 +506,49 @@ namespace ZenreVex
       {
         case 14:
         {
-          board2 |= RiverBoard.HighCardA;
+          riverBoard |= RiverBoard.HighCardA;
           break;
         }
 
         case 13:
         {
-          board2 |= RiverBoard.HighCardK;
+          riverBoard |= RiverBoard.HighCardK;
           break;
         }
 
         case 12:
         {
-          board2 |= RiverBoard.HighCardQ;
+          riverBoard |= RiverBoard.HighCardQ;
           break;
         }
 
         case 11:
         {
-          board2 |= RiverBoard.HighCardJ;
+          riverBoard |= RiverBoard.HighCardJ;
           break;
         }
 
         case 10:
         {
-          board2 |= RiverBoard.HighCardT;
+          riverBoard |= RiverBoard.HighCardT;
           break;
         }
 
         case 9:
         {
-          board2 |= RiverBoard.HighCard9;
+          riverBoard |= RiverBoard.HighCard9;
           break;
         }
 
         case 8:
         {
-          board2 |= RiverBoard.HighCard8;
+          riverBoard |= RiverBoard.HighCard8;
           break;
         }
 
         default:
         {
-          board2 |= RiverBoard.HighCard72;
+          riverBoard |= RiverBoard.HighCard72;
           break;
         }
       }
@@ -557,43 +557,43 @@ namespace ZenreVex
       {
         case 13:
         {
-          board2 |= RiverBoard.SecondCardK;
+          riverBoard |= RiverBoard.SecondCardK;
           break;
         }
 
         case 12:
         {
-          board2 |= RiverBoard.SecondCardQ;
+          riverBoard |= RiverBoard.SecondCardQ;
           break;
         }
 
         case 11:
         {
-          board2 |= RiverBoard.SecondCardJ;
+          riverBoard |= RiverBoard.SecondCardJ;
           break;
         }
 
         case 10:
         {
-          board2 |= RiverBoard.SecondCardT;
+          riverBoard |= RiverBoard.SecondCardT;
           break;
         }
 
         case 9:
         {
-          board2 |= RiverBoard.SecondCard9;
+          riverBoard |= RiverBoard.SecondCard9;
           break;
         }
 
         case 8:
         {
-          board2 |= RiverBoard.SecondCard8;
+          riverBoard |= RiverBoard.SecondCard8;
           break;
         }
 
         default:
         {
-          board2 |= RiverBoard.SecondCard72;
+          riverBoard |= RiverBoard.SecondCard72;
           break;
         }
       }
@@ -601,26 +601,26 @@ namespace ZenreVex
       // The river flush flags are independent ifs, so both may be set on the same board if both
       // properties hold.
       if (board.IsRiverBoard5f)
-        board2 |= RiverBoard.FiveFlushCardOnBoard;
+        riverBoard |= RiverBoard.FiveFlushCardOnBoard;
 
       if(board.IsRiverBoard4f)
-        board2 |= RiverBoard.FourFlushCardsOnBoard;
+        riverBoard |= RiverBoard.FourFlushCardsOnBoard;
 
       // ThirdCardToFlush is set only when the river, not the turn, brings the third card of a
       // suit. That means the turn board must not already be three-suited.
       if ((board.IsFlop2f || board.IsTurn2f) && !board.IsTurnBoard3f && board.IsRiverBoard3f)
-        board2 |= RiverBoard.ThirdCardToFlush;
+        riverBoard |= RiverBoard.ThirdCardToFlush;
 
       if(board.IsRiver5s)
-        board2 |= RiverBoard.StraightOnBoard;
+        riverBoard |= RiverBoard.StraightOnBoard;
 
       if (board.IsRiverBoardInARowWith1Gap)
-        board2 |= RiverBoard.FourCardInRowWith1Gap;
+        riverBoard |= RiverBoard.FourCardInRowWith1Gap;
 
       if (board.IsRiverBoard4s)
-        board2 |= RiverBoard.FourCardsInARow;
+        riverBoard |= RiverBoard.FourCardsInARow;
 
-      return board2;
+      return riverBoard;
     }
   }
 }

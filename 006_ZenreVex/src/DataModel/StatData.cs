@@ -332,14 +332,14 @@ namespace ZenreVex.DataModel
 				{
 					foreach (ushort hitedBoardGroup in checkData.HitedBoardGroups)
 					{
-						BoardGroupStatData orCreate = GetBoardStatDatas().GetOrCreate((BoardGroupStatData m) => m.BoardGroupId == hitedBoardGroup, new object[] { hitedBoardGroup });
+						BoardGroupStatData boardGroupData = GetBoardStatDatas().GetOrCreate((BoardGroupStatData m) => m.BoardGroupId == hitedBoardGroup, new object[] { hitedBoardGroup });
 						// Board groups store ushort counters, so each hand adds at most 1 to them.
-						orCreate.Cases += (ushort)(checkData.HitCaseOpp.Case ? 1 : 0);
-						orCreate.Opportunites += (ushort)(checkData.HitCaseOpp.Opp ? 1 : 0);
-						NextHerosActionsStatData nextActionData = orCreate.GetNextHerosActionsStatData();
+						boardGroupData.Cases += (ushort)(checkData.HitCaseOpp.Case ? 1 : 0);
+						boardGroupData.Opportunites += (ushort)(checkData.HitCaseOpp.Opp ? 1 : 0);
+						NextHerosActionsStatData nextActionData = boardGroupData.GetNextHerosActionsStatData();
 						if (checkData.HitCaseOpp.Case)
 						{
-							orCreate.ActionProfit += checkData.ActionProfit;
+							boardGroupData.ActionProfit += checkData.ActionProfit;
 						}
 						if (checkData.NextHerosActionType.HasValue && checkData.HitCaseOpp.Case)
 						{
@@ -358,15 +358,15 @@ namespace ZenreVex.DataModel
 				}
 				if (checkData.HitCaseOpp.Case && checkData.HitedActionType != default(ActionTypes))
 				{
-					NextActionStatDataSet nextActionData2 = GetNextActionStatDatas();
+					NextActionStatDataSet nextActionStatDatas = GetNextActionStatDatas();
 					if (checkData.NextHerosActionType.HasValue)
 					{
-						nextActionData2.Increment(true, checkData.NextHerosActionType.Value, true, true);
+						nextActionStatDatas.Increment(true, checkData.NextHerosActionType.Value, true, true);
 						checkData.NextHerosActionType.Value.GetAnalogActionTypes().ForEach(delegate(ActionTypes analogActionType)
 						{
 							if (analogActionType != ActionTypes.Raise || checkData.NextHerosAction.IsRaisePossible)
 							{
-								nextActionData2.Increment(true, analogActionType, false, true);
+								nextActionStatDatas.Increment(true, analogActionType, false, true);
 							}
 						});
 					}
@@ -376,27 +376,27 @@ namespace ZenreVex.DataModel
 						// case, with call and raise counted only as opportunities.
 						if ((checkData.HitedAction.Type == ActionTypes.Raise || checkData.HitedAction.Type == ActionTypes.Bet) && (checkData.NextVillainsActionType == ActionTypes.Check || checkData.NextVillainsActionType == ActionTypes.Bet))
 						{
-							nextActionData2.Increment(false, ActionTypes.Fold, true, true);
-							nextActionData2.Increment(false, ActionTypes.Call, false, true);
-							nextActionData2.Increment(false, ActionTypes.Raise, false, true);
+							nextActionStatDatas.Increment(false, ActionTypes.Fold, true, true);
+							nextActionStatDatas.Increment(false, ActionTypes.Call, false, true);
+							nextActionStatDatas.Increment(false, ActionTypes.Raise, false, true);
 						}
 						else
 						{
-							nextActionData2.Increment(false, checkData.NextVillainsActionType.Value, true, true);
+							nextActionStatDatas.Increment(false, checkData.NextVillainsActionType.Value, true, true);
 							checkData.NextVillainsActionType.Value.GetAnalogActionTypes().ForEach(delegate(ActionTypes analogActionType)
 							{
 								if (analogActionType != ActionTypes.Raise || checkData.NextVillainsAction.IsRaisePossible)
 								{
-									nextActionData2.Increment(false, analogActionType, false, true);
+									nextActionStatDatas.Increment(false, analogActionType, false, true);
 								}
 							});
 						}
 					}
 					else if (checkData.HitedAction.Type != ActionTypes.Call || !checkData.HitedAction.IsAlmostAllin)
 					{
-						nextActionData2.Increment(false, ActionTypes.Fold, true, true);
-						nextActionData2.Increment(false, ActionTypes.Call, false, true);
-						nextActionData2.Increment(false, ActionTypes.Raise, false, true);
+						nextActionStatDatas.Increment(false, ActionTypes.Fold, true, true);
+						nextActionStatDatas.Increment(false, ActionTypes.Call, false, true);
+						nextActionStatDatas.Increment(false, ActionTypes.Raise, false, true);
 					}
 				}
 				if (checkData.BetSizingData.Count > 0)
@@ -470,15 +470,15 @@ namespace ZenreVex.DataModel
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void UpdateMadeBetStat(byte boardGroupId, int cases, int opps)
 		{
-			BoardGroupStatData orCreate = GetBoardStatDatas().GetOrCreate((BoardGroupStatData x) => x.BoardGroupId == (int)boardGroupId, new object[] { boardGroupId });
+			BoardGroupStatData boardGroupData = GetBoardStatDatas().GetOrCreate((BoardGroupStatData x) => x.BoardGroupId == (int)boardGroupId, new object[] { boardGroupId });
 			// Stops before the ushort opportunity counter reaches 32767. The update is dropped as
 			// a whole, so Cases never grows past Opportunites.
-			if (orCreate.Opportunites + opps >= 32767)
+			if (boardGroupData.Opportunites + opps >= 32767)
 			{
 				return;
 			}
-			orCreate.Cases += (ushort)cases;
-			orCreate.Opportunites += (ushort)opps;
+			boardGroupData.Cases += (ushort)cases;
+			boardGroupData.Opportunites += (ushort)opps;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
