@@ -55,9 +55,9 @@ namespace ZenreVex.Packages
             List<string> parameters = GetParameters(statName);
             parameters.Remove(IsPositionParameter);
 
-            string arg = playerPositions.ToStringRepresentation();
-            string arg2 = villainPositions.ToStringRepresentation();
-            parameters.Insert(0, $"{arg} vs {arg2}");
+            string playerPositionsText = playerPositions.ToStringRepresentation();
+            string villainPositionsText = villainPositions.ToStringRepresentation();
+            parameters.Insert(0, $"{playerPositionsText} vs {villainPositionsText}");
 
             return ReplaceParameters(statName, parameters);
         }
@@ -157,8 +157,8 @@ namespace ZenreVex.Packages
 
             // Sorting here means every list-based write reorders parameters by priority.
             list.Sort(new StatParameterPriorityComparer());
-            string arg = list.AggregateToStr("; ").Trim();
-            return $"{statName} [{arg}]";
+            string parametersText = list.AggregateToStr("; ").Trim();
+            return $"{statName} [{parametersText}]";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
