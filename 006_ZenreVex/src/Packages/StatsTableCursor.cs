@@ -241,11 +241,11 @@ namespace ZenreVex.Packages {
 
         public Filter RetrieveStatOrThrow() {
             int? filterId;
-            StatsTableCell cell2 = Cell;
+            StatsTableCell cell = Cell;
 
             // Cell may be null here, and it is also passed to GetColumnName and GetRowName while
             // the message is built.
-            if (cell2 == null || !cell2.ContentFilterId.HasValue) {
+            if (cell == null || !cell.ContentFilterId.HasValue) {
                 throw new InvalidOperationException($"No filter in cell ({Cell}) [{Table.GetColumnName(Cell)}] [{Table.GetRowName(Cell)}]");
             }
 
@@ -256,10 +256,10 @@ namespace ZenreVex.Packages {
         
         public ExpressionStat RetrieveExpressionStatOrThrow() {
             int? exhStatId;
-            StatsTableCell cell2 = Cell;
+            StatsTableCell cell = Cell;
 
             // This mirrors RetrieveStatOrThrow, but for the expression stat id.
-            if (cell2 == null || !cell2.ContentExpressionStatId.HasValue) {
+            if (cell == null || !cell.ContentExpressionStatId.HasValue) {
                 throw new InvalidOperationException($"No expression stat in cell ({Cell}) [{Table.GetColumnName(Cell)}] [{Table.GetRowName(Cell)}]");
             }
 

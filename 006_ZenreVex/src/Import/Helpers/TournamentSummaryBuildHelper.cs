@@ -79,12 +79,12 @@ namespace ZenreVex.Import.Helpers
 				if (oldSummary != null && newTournament != null && newTournament.BuyIn.HasValue)
 				{
 					Currencies currency = newTournament.Currency;
-					Currencies currency2 = playerStatisticsData.WinnningsSummary.TournamentsWinData.Currency;
+					Currencies totalsCurrency = playerStatisticsData.WinnningsSummary.TournamentsWinData.Currency;
 					double? totalMoneyInvested = oldSummary.TotalMoneyInvested(newTournament);
 					// Bounties are subtracted from the prize before it is rolled back. Both
 					// amounts are converted from the tournament currency into the currency the
 					// totals are kept in.
-					playerStatisticsData.WinnningsSummary.TournamentsWinData.RollbackTournament(CurrencyExtensions.ConvertCurrencies(oldSummary.Prize - oldSummary.Bounties, currency, currency2), CurrencyExtensions.ConvertCurrencies(totalMoneyInvested ?? 0.0, currency, currency2), 0.0);
+					playerStatisticsData.WinnningsSummary.TournamentsWinData.RollbackTournament(CurrencyExtensions.ConvertCurrencies(oldSummary.Prize - oldSummary.Bounties, currency, totalsCurrency), CurrencyExtensions.ConvertCurrencies(totalMoneyInvested ?? 0.0, currency, totalsCurrency), 0.0);
 				}
 
 				// The amount invested is the buy-in with rake times the number of entries. For
