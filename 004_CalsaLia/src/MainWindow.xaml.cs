@@ -171,8 +171,8 @@ namespace CalsaLia
                         {
 							
 							Marshal.Copy(copyData.lpData, buff, 0, copyData.cbData);
-							string msg2 = Encoding.Unicode.GetString(buff, 0, copyData.cbData);
-							OnMsgReceived(msg2, SideSoftware.HM2);
+							string message = Encoding.Unicode.GetString(buff, 0, copyData.cbData);
+							OnMsgReceived(message, SideSoftware.HM2);
 							handled = true;
 						}
 						catch (Exception ex)
@@ -187,8 +187,8 @@ namespace CalsaLia
 						try
 						{
 							Marshal.Copy(copyData.lpData, buff, 0, copyData.cbData);
-							string msg2 = Encoding.Unicode.GetString(buff, 0, copyData.cbData);
-							OnMsgReceived(msg2, SideSoftware.UPTHoldem);
+							string message = Encoding.Unicode.GetString(buff, 0, copyData.cbData);
+							OnMsgReceived(message, SideSoftware.UPTHoldem);
 							handled = true;
 						}
 						catch (Exception ex)
@@ -201,64 +201,64 @@ namespace CalsaLia
 					if (copyData.dwData == new IntPtr(0x888))
 					{
 						Marshal.Copy(copyData.lpData, buff, 0, copyData.cbData);
-						string msg2 = Encoding.Unicode.GetString(buff, 0, copyData.cbData);
-						OnMsgReceived(msg2, SideSoftware.CoinPoker);
+						string message = Encoding.Unicode.GetString(buff, 0, copyData.cbData);
+						OnMsgReceived(message, SideSoftware.CoinPoker);
 					}
 
 					if (copyData.dwData == new IntPtr(0x8882))
 					{
 						Marshal.Copy(copyData.lpData, buff, 0, copyData.cbData);
-						string msg2 = Encoding.Unicode.GetString(buff, 0, copyData.cbData);
-						OnMsgReceived(msg2, SideSoftware.PartyPokerOld);
+						string message = Encoding.Unicode.GetString(buff, 0, copyData.cbData);
+						OnMsgReceived(message, SideSoftware.PartyPokerOld);
 					}
 
 					if (copyData.dwData == new IntPtr(0xF117))
 					{
 						Marshal.Copy(copyData.lpData, buff, 0, copyData.cbData);
-						string msg2 = Encoding.Unicode.GetString(buff, 0, copyData.cbData);
-						OnMsgReceived(msg2, SideSoftware.PokerStars);
+						string message = Encoding.Unicode.GetString(buff, 0, copyData.cbData);
+						OnMsgReceived(message, SideSoftware.PokerStars);
 					}
 
 					if (copyData.dwData == new IntPtr(0x66))
 					{
 						Marshal.Copy(copyData.lpData, buff, 0, copyData.cbData);
-						string msg2 = Encoding.ASCII.GetString(buff, 0, copyData.cbData);
-						OnMsgReceived(msg2, SideSoftware.OltpPro);
+						string message = Encoding.ASCII.GetString(buff, 0, copyData.cbData);
+						OnMsgReceived(message, SideSoftware.OltpPro);
 					}
 
 					if (copyData.dwData == new IntPtr(0x102))
                     {
 						Marshal.Copy(copyData.lpData, buff, 0, copyData.cbData);
-						string msg2 = Encoding.Unicode.GetString(buff, 0, copyData.cbData);
-						OnMsgReceived(msg2, SideSoftware.UnibetJS);
+						string message = Encoding.Unicode.GetString(buff, 0, copyData.cbData);
+						OnMsgReceived(message, SideSoftware.UnibetJS);
 					}
 
 					if (copyData.dwData == new IntPtr(0x112))
 					{
 						Marshal.Copy(copyData.lpData, buff, 0, copyData.cbData);
-						string msg2 = Encoding.ASCII.GetString(buff, 0, copyData.cbData);
-						OnMsgReceived(msg2, SideSoftware.IPoker);
+						string message = Encoding.ASCII.GetString(buff, 0, copyData.cbData);
+						OnMsgReceived(message, SideSoftware.IPoker);
 					}
 
 					if (copyData.dwData == new IntPtr(0x113))
 					{
 						Marshal.Copy(copyData.lpData, buff, 0, copyData.cbData);
-						string msg2 = Encoding.ASCII.GetString(buff, 0, copyData.cbData);
-						OnMsgReceived(msg2, SideSoftware._888poker);
+						string message = Encoding.ASCII.GetString(buff, 0, copyData.cbData);
+						OnMsgReceived(message, SideSoftware._888poker);
 					}
 
 					if (copyData.dwData == new IntPtr(0x200))
 					{
 						Marshal.Copy(copyData.lpData, buff, 0, copyData.cbData);
-						string msg2 = Encoding.GetEncoding(1252).GetString(buff, 0, copyData.cbData);
-						OnMsgReceived(msg2, SideSoftware.WINAMAX);
+						string message = Encoding.GetEncoding(1252).GetString(buff, 0, copyData.cbData);
+						OnMsgReceived(message, SideSoftware.WINAMAX);
 					}
 
 					if (copyData.dwData == new IntPtr(0x120))
 					{
 						Marshal.Copy(copyData.lpData, buff, 0, copyData.cbData);
-						string msg2 = Encoding.ASCII.GetString(buff, 0, copyData.cbData);
-						OnMsgReceived(msg2, SideSoftware.Ignition);
+						string message = Encoding.ASCII.GetString(buff, 0, copyData.cbData);
+						OnMsgReceived(message, SideSoftware.Ignition);
 					}
 				}
             }
