@@ -31,14 +31,14 @@ namespace ZenreVex.Hud
 		{
 			lock (_locker)
 			{
-				string[] value = _anonymousTables.GetValue(tableHwnd);
+				string[] nicknamesBySeat = _anonymousTables.GetValue(tableHwnd);
 				// An unknown window or an out-of-range seat gives null; a negative seat is not
 				// checked.
-				if (value == null || value.Length <= seatNmb)
+				if (nicknamesBySeat == null || nicknamesBySeat.Length <= seatNmb)
 				{
 					return null;
 				}
-				return value[seatNmb];
+				return nicknamesBySeat[seatNmb];
 			}
 		}
 
@@ -51,18 +51,18 @@ namespace ZenreVex.Hud
 			}
 			lock (_locker)
 			{
-				IntPtr? intPtr = _table2GameProvider.GetTableHwnd(hand.GameNumber);
-				if (intPtr.HasValue)
+				IntPtr? tableHwnd = _table2GameProvider.GetTableHwnd(hand.GameNumber);
+				if (tableHwnd.HasValue)
 				{
 					// The array has TableSize + 1 slots so seat numbers can index it directly,
 					// counting from one. Seats without a player stay null.
-					string[] array = new string[hand.TableSize + 1];
+					string[] nicknamesBySeat = new string[hand.TableSize + 1];
 					foreach (PlayerInHand player in hand.Players)
 					{
-						array[player.SeatNmb] = player.Nickname;
+						nicknamesBySeat[player.SeatNmb] = player.Nickname;
 					}
 					// Each new hand replaces the whole seat map for the window.
-					_anonymousTables.AddOrSet(intPtr.Value, array);
+					_anonymousTables.AddOrSet(tableHwnd.Value, nicknamesBySeat);
 				}
 			}
 		}
