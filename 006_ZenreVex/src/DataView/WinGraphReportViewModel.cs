@@ -198,8 +198,8 @@ namespace ZenreVex.DataView
 					// The age is in fractional days, measured against local time when the loop
 					// runs, so a hand exactly on a boundary such as 31.0 days falls outside that
 					// period.
-					TimeSpan val = DateTime.Now - cashData.Date;
-					double totalDays = val.TotalDays;
+					TimeSpan age = DateTime.Now - cashData.Date;
+					double totalDays = age.TotalDays;
 					allTimeDatas.Add(cashData);
 					// The three-month check sits inside the six-month one, so a hand is added
 					// there only if it already qualified for six months. The last-month check
