@@ -113,8 +113,8 @@ namespace ZenreVex.PokerMaster
 
 				foreach (PlayerFrame playerFrame in handFrame.EnumeratePlayersAfterDealer.ToList<PlayerFrame>())
 				{
-					PMPlayerHandStateInfo pMPlayerHandStateInfo = handStateInfo.FindPlayer(playerFrame.Player.Nickname);
-					if (pMPlayerHandStateInfo == null)
+					PMPlayerHandStateInfo playerState = handStateInfo.FindPlayer(playerFrame.Player.Nickname);
+					if (playerState == null)
 					{
 						// Missing from this state and holding more than the initial stack minus
 						// the ante (within 1e-5), the player never put chips in and is treated as
@@ -126,15 +126,15 @@ namespace ZenreVex.PokerMaster
 							continue;
 						}
 
-						ActionTypes? actionTypes = null;
+						ActionTypes? lastActionType = null;
 						if (playerFrame.LastAction.IsKnown)
 						{
-							actionTypes = playerFrame.LastAction.ActionType;
+							lastActionType = playerFrame.LastAction.ActionType;
 						}
 						// LastActionOnStreet is set to Fold only the first time the player
 						// disappears; once LastAction is already Fold, later frames leave the
 						// street action as it was cloned.
-						if (actionTypes != ActionTypes.Fold)
+						if (lastActionType != ActionTypes.Fold)
 						{
 							playerFrame.LastActionOnStreet = new LiveActionType(new ActionTypes?(ActionTypes.Fold));
 						}
@@ -142,7 +142,7 @@ namespace ZenreVex.PokerMaster
 						continue;
 					}
 
-					LiveActionType liveActionType = pMPlayerHandStateInfo.ExtractLiveActionType();
+					LiveActionType liveActionType = playerState.ExtractLiveActionType();
 					// After preflop a reported Raise cannot be told apart from a bet, so it is
 					// replaced by an action flagged as undefined between bet and raise.
 					if (handFrame.StreetFrame.Street != Streets.Preflop && liveActionType.ActionType == ActionTypes.Raise)
@@ -150,8 +150,8 @@ namespace ZenreVex.PokerMaster
 						liveActionType = new LiveActionType() { IsUndefinedAmongBetRaise = true };
 					}
 					playerFrame.LastActionOnStreet = liveActionType;
-					playerFrame.Stacksize = pMPlayerHandStateInfo.LRemainStacks;
-					playerFrame.BetAmount = pMPlayerHandStateInfo.BetAmount;
+					playerFrame.Stacksize = playerState.LRemainStacks;
+					playerFrame.BetAmount = playerState.BetAmount;
 					playerFrame.LastAction = playerFrame.LastActionOnStreet;
 				}
 			}
@@ -187,22 +187,22 @@ namespace ZenreVex.PokerMaster
 					}
 				}
 
-				foreach (KeyValuePair<string, double> keyValuePair in from x in wonPots
+				foreach (KeyValuePair<string, double> wonPot in from x in wonPots
 					where x.Value > 0.0
 					select x)
 				{
-					handFrame.GetPlayerFrame(keyValuePair.Key).PotWon = new double?(keyValuePair.Value);
+					handFrame.GetPlayerFrame(wonPot.Key).PotWon = new double?(wonPot.Value);
 				}
 			}
 
 			foreach (PlayerFrame playerFrame in handFrame.PlayerFrames)
 			{
-				PMPlayerHandStateInfo pMPlayerHandStateInfo = handStateInfo.FindPlayer(playerFrame.Player.Nickname);
-				if (pMPlayerHandStateInfo == null || string.IsNullOrWhiteSpace(pMPlayerHandStateInfo.PoketCards))
+				PMPlayerHandStateInfo playerState = handStateInfo.FindPlayer(playerFrame.Player.Nickname);
+				if (playerState == null || string.IsNullOrWhiteSpace(playerState.PoketCards))
 				{
 					continue;
 				}
-				playerFrame.PocketCards = ZenreVex.Common.StringExtensions.TryParsePocketCards(pMPlayerHandStateInfo.PoketCards);
+				playerFrame.PocketCards = ZenreVex.Common.StringExtensions.TryParsePocketCards(playerState.PoketCards);
 			}
 
 			this.frames.Add(handFrame);
