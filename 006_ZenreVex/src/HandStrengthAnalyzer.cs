@@ -73,7 +73,7 @@ namespace ZenreVex
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static CaseOpp Compare(HandStrengthProxy hsProxy, HandHsMask handMask)
 		{
-			string text = hsProxy.Exression;
+			string caseText = hsProxy.Exression;
 			string oppText = hsProxy.Exression;
 			foreach (KeyValuePair<string, HandStrengthCardCell> cell in hsProxy.Cells)
 			{
@@ -81,7 +81,7 @@ namespace ZenreVex
 				// Each cell key is swapped for "True" or "False" text, so keys must not occur
 				// inside one another or inside those words, or a later Replace would corrupt the
 				// expression.
-				text = text.Replace(cell.Key, caseOpp.Case.ToString());
+				caseText = caseText.Replace(cell.Key, caseOpp.Case.ToString());
 				// A negated board-hit cell whose opponent flag is set is forced to "False" as a
 				// whole, so the leading "!" cannot turn it into a match for the opponent's side.
 				if (cell.Value.RequiresBoardHit && oppText.Contains("!" + cell.Key) && caseOpp.Opp)
@@ -96,7 +96,7 @@ namespace ZenreVex
 			// Any cell still negated after substitution is treated as satisfied on the opponent's
 			// side.
 			oppText = oppText.Replace("!True", "True");
-			bool @case = HandStrengthExpressionHelper.Evaluate(text);
+			bool @case = HandStrengthExpressionHelper.Evaluate(caseText);
 			// A hand that matches the filter itself always counts as a possible opponent match.
 			bool opp = @case || HandStrengthExpressionHelper.Evaluate(oppText);
 			return new CaseOpp
@@ -109,25 +109,25 @@ namespace ZenreVex
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool HitCase(HandStrengthProxy hsProxy, HandHsMask handMask)
 		{
-			string text = hsProxy.Exression;
-			if (string.IsNullOrEmpty(text))
+			string expression = hsProxy.Exression;
+			if (string.IsNullOrEmpty(expression))
 			{
 				return true;
 			}
 			if (hsProxy.IsSingleCellExpression)
 			{
-				KeyValuePair<string, HandStrengthCardCell> keyValuePair = hsProxy.Cells.First();
-				return HitCase(keyValuePair.Value, handMask);
+				KeyValuePair<string, HandStrengthCardCell> cell = hsProxy.Cells.First();
+				return HitCase(cell.Value, handMask);
 			}
 			using (Dictionary<string, HandStrengthCardCell>.Enumerator enumerator = hsProxy.Cells.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					KeyValuePair<string, HandStrengthCardCell> current = enumerator.Current;
-					text = text.Replace(current.Key, HitCase(current.Value, handMask).ToString());
+					expression = expression.Replace(current.Key, HitCase(current.Value, handMask).ToString());
 				}
 			}
-			return HandStrengthExpressionHelper.Evaluate(text);
+			return HandStrengthExpressionHelper.Evaluate(expression);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
