@@ -550,13 +550,13 @@ namespace ZenreVex.DataModel
 
 				// Ids no longer valid in ConfigGameTypes are left out before picking the type with
 				// the most hands.
-				KeyValuePair<int, GameTypeStatData> keyValuePair = this.GameTypeDatas
+				KeyValuePair<int, GameTypeStatData> mostPlayed = this.GameTypeDatas
 					.Where(x => ConfigGameTypes.I.IsGameTypeIdValid(x.Key))
 					.WithMaxValue(a => this.GetHandsCount(a.Key));
 
 				// The lock is re-entered on the same thread, which Monitor allows. The result
 				// comes from the cache, not from GameTypeDatas.
-				return this.GetGameTypeDataFull(keyValuePair.Key);
+				return this.GetGameTypeDataFull(mostPlayed.Key);
 			}
 		}
 		
