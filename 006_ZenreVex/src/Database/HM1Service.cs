@@ -21,8 +21,7 @@ namespace ZenreVex.Database
         {
             // The highest id serves as the import watermark. The next import covers ids greater
             // than the last imported one, up to this value.
-            var lastHandId = "select pokerhand_id from handhistories order by pokerhand_id desc limit 1".ExecuteInt(GetConnection());
-            return lastHandId;
+            return "select pokerhand_id from handhistories order by pokerhand_id desc limit 1".ExecuteInt(GetConnection());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -21,8 +21,7 @@ namespace ZenreVex.Database
         {
             // The newest handhistory_id marks how far the database has grown since the last
             // import.
-            var lastHandId = "select handhistory_id from handhistories order by handhistory_id desc limit 1".ExecuteInt(GetConnection());
-            return lastHandId;
+            return "select handhistory_id from handhistories order by handhistory_id desc limit 1".ExecuteInt(GetConnection());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -45,17 +45,15 @@ namespace ZenreVex.Import
 		{
 			IEnumerable<string> freshFiles = GetFreshFilesToAutoImport(freshFilesMaxAge);
 			IEnumerable<HandLightParseResult> handsToImport = GetHandsToImport(freshFiles);
-			int resultHandsCount = ImportNewHands(handsToImport);
-			return resultHandsCount;
+			return ImportNewHands(handsToImport);
 		}
 
 		public int ImportNewHandsFromSideTracker()
 		{
 			// Hands the side tracker returns that fail to parse become null and are dropped.
-			int resultHandsCount = ImportNewHands(ConfigAutoImport.I.SideTrackerService.Value.GetNewHands()
+			return ImportNewHands(ConfigAutoImport.I.SideTrackerService.Value.GetNewHands()
 				.Select(x => ParseLightHelper.ParseLightOrCatch(x))
 				.NotNull());
-			return resultHandsCount;
 		}
 
 		public int ImportNewHands(string directory)
@@ -65,8 +63,7 @@ namespace ZenreVex.Import
 				return 0;
 			}
 
-			int resultHandsCount = ImportNewHands(GetHandsToImport(directory));
-			return resultHandsCount;
+			return ImportNewHands(GetHandsToImport(directory));
 		}
 
 		public int ImportNewHands(IEnumerable<HandLightParseResult> handsLight)

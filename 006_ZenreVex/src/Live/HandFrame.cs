@@ -29,15 +29,13 @@ namespace ZenreVex.Live
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PlayerFrame FindPlayerFrame(int seatNmb)
         {
-            PlayerFrame playerFrame = StreetFrame.PlayerFramesSet.FindPlayerFrame(seatNmb);
-            return playerFrame;
+            return StreetFrame.PlayerFramesSet.FindPlayerFrame(seatNmb);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PlayerFrame FindPlayerFrame(string nickname)
         {
-            PlayerFrame playerFrame = StreetFrame.PlayerFramesSet.FindPlayerFrame(nickname);
-            return playerFrame;
+            return StreetFrame.PlayerFramesSet.FindPlayerFrame(nickname);
         }
 
         /// <summary>
