@@ -368,15 +368,15 @@ namespace ZenreVex.Database
         {
             LogSessions.Main.EnterMethod("PlayerListViewModel.OnTournamentsFilterChanged");
 
-            Func<PlayerInListViewModel, bool> func = null;
+            Func<PlayerInListViewModel, bool> filterFunc = null;
             if (!filter.IsDefault())
-                func = x => x.HitsFilter(filter);
+                filterFunc = x => x.HitsFilter(filter);
 
             ConfigPlayersList.I.PlayersTournamentsFilter = filter;
             ConfigPlayersList.I.Save();
 
             if (!IsInCashMode && !_isProcessingStatiscsCleared)
-                UpdateAllPlayers(func);
+                UpdateAllPlayers(filterFunc);
 
             LogSessions.Main.LeaveMethod("PlayerListViewModel.OnTournamentsFilterChanged");
         }
