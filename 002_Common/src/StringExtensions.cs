@@ -83,15 +83,14 @@ namespace Common
         {
             var numbersInStr = new List<int>();
 
-            // Each pass takes the first run of digits, then deletes every copy of that run from
-            // the whole string. Repeated or overlapping values are lost: "12 1 12" gives [12]
-            // only, because the first pass removes both "12" runs and also the "1" inside them.
+            // Each pass takes the first run of digits, then deletes that run alone, so "1 12 1"
+            // gives [1, 12, 1].
             for (var number = new Regex(@"\d+").Match(str).Value; !string.IsNullOrEmpty(number); number = new Regex(@"\d+").Match(str).Value)
             {
                 // int.Parse throws OverflowException for a run longer than int can hold, such as
                 // "99999999999".
                 numbersInStr.Add(int.Parse(number));
-                str = str.Replace(number, "");
+                str = str.ReplaceFirst(number, "");
             }
 
             return numbersInStr;
@@ -277,19 +276,22 @@ namespace Common
                     if (!chars.Current.IsPointOrComma())
                     {
                         // A leading "0," is rewritten as "0.", so "0,5" parses as 0.5. Any other
-                        // comma is read as a group separator under the invariant culture, so "1,5"
-                        // yields 15.
+                        // comma followed by one or two digits is a decimal comma, so "1,5" yields
+                        // 1.5; before three digits it is a group separator, so "1,000" yields 1000.
                         if (resultStr.Length > 1)
                             if (resultStr[1] == ',')
                                 if (resultStr[0] == '0')
                                     resultStr = resultStr.ReplaceFirst("0,", "0.");
 
-                        // On the first TryParse failure, result has already been reset to 0. The
-                        // method then returns 0, not the last good value.
-                        if (!double.TryParse(resultStr, NumberStyles.Number, CultureInfo.InvariantCulture, out result))
+                        // On a TryParse failure, such as a second point in "1.2.3", the last good
+                        // value is returned.
+                        if (!double.TryParse(Regex.IsMatch(resultStr, @"^\d+,\d{1,2}$") ? resultStr.Replace(',', '.') : resultStr,
+                                NumberStyles.Number, CultureInfo.InvariantCulture, out var parsed))
                         {
                             break;
                         }
+
+                        result = parsed;
                     }
 
                     continue;

@@ -27,6 +27,15 @@ namespace CalsaLia.Tests.Common
         }
 
         [Fact]
+        public void NumbersAreReadFromText()
+        {
+            Assert.Equal(new[] { 1, 12, 1 }, "1 12 1".GetOnlyNumeric());
+            Assert.Equal(1.5, "SNG €1,5".ParseDouble());
+            Assert.Equal(1000, "$1,000".ParseDouble());
+            Assert.Equal(1.2, "v1.2.3".ParseDouble());
+        }
+
+        [Fact]
         public void ListRulesKeepOrderAndCountDuplicates()
         {
             var list = new List<string> { "ccc", "a", "bb" };

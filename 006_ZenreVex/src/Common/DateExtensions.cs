@@ -41,10 +41,10 @@ namespace ZenreVex.Common
         [MethodImpl( MethodImplOptions.NoInlining )]
         public static ushort IncrementDays( this ushort date, ushort daysToincrement )
         {
-            // The upper bits hold the year offset and the low 3 bits hold the days. Past day 365
+            // The upper bits hold the year offset and the low 9 bits hold the days. Past day 365
             // the value rolls over into the next year.
-            int year = date >> 3;
-            int days = BitHelper.GetBits( date, 3, 0 );
+            int year = date >> 9;
+            int days = BitHelper.GetBits( date, 9, 0 );
             days += daysToincrement;
             if( days > 365 )
             {
@@ -52,7 +52,7 @@ namespace ZenreVex.Common
                 year++;
             }
 
-            return (ushort)BitHelper.PushBits( year, days, 3 );
+            return (ushort)BitHelper.PushBits( year, days, 9 );
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
@@ -60,7 +60,7 @@ namespace ZenreVex.Common
         {
             // This builds 1 January of the year from the upper bits, then adds the low-bit
             // days.
-            return new DateTime( 2010 + ( date >> 3 ), 1, 1 ) + new TimeSpan( BitHelper.GetBits( date, 3, 0 ), 0, 0, 0 );
+            return new DateTime( 2010 + ( date >> 9 ), 1, 1 ) + new TimeSpan( BitHelper.GetBits( date, 9, 0 ), 0, 0, 0 );
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]

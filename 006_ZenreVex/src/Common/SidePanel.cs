@@ -178,9 +178,8 @@ namespace ZenreVex.Common
                 }
                 return isNowCollapsed ? 90 : 270;
             }
-            // Only horizontal collapsing has an arrow angle; any other direction throws here,
-            // which also happens during Loaded.
-            throw new NotSupportedException();
+            // Only horizontal collapsing turns the arrow; any other direction leaves it as drawn.
+            return 0;
         }
 
         private void TriggerDownArrow(bool isNowCollapsed)

@@ -92,7 +92,7 @@ namespace ZenreVex.PopupHudEditor
 
             foreach (var thumb in RootGrid.Children.OfType<Thumb>())
             {
-                thumb.Opacity = 0;
+                thumb.Opacity = 1;
             }
         }
 
@@ -102,7 +102,7 @@ namespace ZenreVex.PopupHudEditor
 
             foreach (var thumb in RootGrid.Children.OfType<Thumb>())
             {
-                thumb.Opacity = 1;
+                thumb.Opacity = 0;
             }
         }
 

@@ -29,6 +29,14 @@ namespace CalsaLia.Tests.ZenreVex.Domain
         }
 
         [Fact]
+        public void APackedDateCountsItsDaysAndRollsIntoTheNextYear()
+        {
+            ushort date = ((ushort)0).IncrementDays(40);
+            Assert.Equal(new System.DateTime(2010, 2, 10), date.ToDateTime());
+            Assert.Equal(new System.DateTime(2011, 1, 6), date.IncrementDays(330).ToDateTime());
+        }
+
+        [Fact]
         public void SetBitsChangesOnlyItsField()
         {
             long data = -1;

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 using ZenreVex.ParseAndProcess;
+using ZenreVex.ParseAndProcess.Helpers;
 using ZenreVex.Poker;
 
 namespace CalsaLia.Tests.ZenreVex.Parse
@@ -125,6 +126,13 @@ Seat 7: Hero (big blind) showed [9c 9d] and won (2700) with a pair of Nines";
             Assert.Equal(-9, hand.FindPlayer("Dora").AmountWonInHand, 6);
             Assert.Equal(-0.1, hand.FindPlayer("Ben").AmountWonInHand, 6);
             Assert.Equal(0.9, hand.Rake, 6);
+        }
+
+        // The live import checks each ended hand this way before it is stored.
+        [Fact]
+        public void APlayedHandPassesTheActionOrderChecks()
+        {
+            VerifyHandHelper.VerifyFinalState(Hand.FromHandHistory(CashHand));
         }
 
         [Fact]

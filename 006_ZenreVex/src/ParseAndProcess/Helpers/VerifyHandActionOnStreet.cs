@@ -56,7 +56,7 @@ namespace ZenreVex.ParseAndProcess.Helpers
             }
             
             if(hand.SomebodyDidVip && hasVoluntaryActions) {
-                foreach (StreetData streetData in hand.StreetDatas.Where(x => x.Street != Streets.None ))
+                foreach (StreetData streetData in hand.StreetDatas.Where(x => x.Street != Streets.None && x.Street != Streets.Preflop))
                 {
                     // With one player left there is no betting, so the count check is skipped.
                     if (actionShouldBeOn.Count > 1)

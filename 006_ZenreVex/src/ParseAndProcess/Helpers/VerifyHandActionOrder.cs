@@ -51,7 +51,7 @@ namespace ZenreVex.ParseAndProcess.Helpers
             activePositionsWithAll.SortBy(x => x, new PositionsPostflopComparer(hand.ActivePlayersCount));
             List<Positions> actionShouldBe = activePositionsWithAll.ToList();
             
-            foreach (StreetData streetData in hand.StreetDatas.Where(x => x.Street != Streets.None))
+            foreach (StreetData streetData in hand.StreetDatas.Where(x => x.Street != Streets.None && x.Street != Streets.Preflop))
             {
                 // Each street starts again from the first remaining postflop position, taking in
                 // folds and all-ins from earlier streets.
