@@ -118,11 +118,8 @@ namespace ZenreVex.PopupHudEditor
             // restores both the target cells and the cut cells.
             using (UndoTransaction transaction = new UndoTransaction(UndoRedoManager, nameof(PasteExecute)))
             {
-                // The paste happens before the source is cleared. Clearing first could empty the
-                // source cells before they are written, for example when the source table is this
-                // table.
-                PasteCells(cells.Cells);
-
+                // The cut source is cleared before the paste. The buffer holds copies, so clearing
+                // loses nothing, and clearing last would wipe pasted cells that overlap the source.
                 if(cells.ToCut)
                 {
                     List<StatsTableCellViewModel> list = new List<StatsTableCellViewModel>();
@@ -155,6 +152,8 @@ namespace ZenreVex.PopupHudEditor
                     // the source is not cleared twice.
                     cells.ToCut = false;
                 }
+
+                PasteCells(cells.Cells);
             }
         }
 
