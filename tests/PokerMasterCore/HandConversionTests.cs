@@ -95,6 +95,22 @@ namespace CalsaLia.Tests.PokerMasterCore
         }
 
         [Fact]
+        public void TheGameFlowManagerKeepsEveryFrameOfALiveHand()
+        {
+            var flow = new global::ZenreVex.PokerMaster.PokerMasterGameFlowManager();
+            var results = PlayedHand().SelectMany(x => flow.HandleSCState(x).ToList()).ToList();
+
+            Assert.Equal(12, results.Count);
+            Assert.Equal(12, results.Last().HandState.FramesSet.Frames.Count);
+            Assert.Equal(4, results.Last().Hand.Players.Count);
+
+            var streets = new global::ZenreVex.Live.StreetStatesSet();
+            streets.HandleDeal(new DealLive { Street = Street.Flop });
+            streets.HandleAction(new global::ZenreVex.Live.ActionLive());
+            Assert.Single(streets.GetLastStreetState().Actions);
+        }
+
+        [Fact]
         public void CapturedBytesOfAStartMessageBecomeTheStartOfAHand()
         {
             var body = Serialize(new TableStates().State(ROOM_GAME_STATE_GameStart));

@@ -4,7 +4,7 @@ namespace ZenreVex.Live
 {
 	public class HandStateFramesSet
 	{
-		public List<HandStateFrame> Frames;
+		public List<HandStateFrame> Frames = new List<HandStateFrame>();
 
 		public HandStateFrame PreviousFrame { get; private set; }
 		public HandStateFrame CurrentFrame  { get; private set; }
@@ -24,7 +24,6 @@ namespace ZenreVex.Live
 						   {
 							   HandFrame = handFrame
 						   };
-			// Frames must be initialised before the first call.
 			Frames.Add(CurrentFrame);
 			return CurrentFrame;
 		}

@@ -63,7 +63,7 @@ namespace ZenreVex.Live
         public bool IsBetPossible => Street != Streets.Preflop && 
             PlayersStatesSet.EnumeratePlayerStates.All(x => x.BetAmount.IsAlmostZero());
 
-        public HandStateFramesSet FramesSet;
+        public HandStateFramesSet FramesSet = new HandStateFramesSet();
         public bool IsHandCompleted;
 
         public static HandStateLive FromInitialHandFrame(HandFrame handFrame, Session log = null)

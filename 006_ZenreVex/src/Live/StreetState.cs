@@ -10,7 +10,7 @@ namespace ZenreVex.Live
     public class StreetState
     {
         public Poker.Streets Street;
-        public List<ActionLive> Actions;
+        public List<ActionLive> Actions = new List<ActionLive>();
 
         public void AddAction(ActionLive actionLive)
         {

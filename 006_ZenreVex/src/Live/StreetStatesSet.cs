@@ -16,7 +16,7 @@ namespace ZenreVex.Live
     /// </summary>
     public class StreetStatesSet
     {
-        public List<StreetState> StreetActionsSets;
+        public List<StreetState> StreetActionsSets = new List<StreetState>();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StreetState GetLastStreetState()
