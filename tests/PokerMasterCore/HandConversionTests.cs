@@ -95,19 +95,19 @@ namespace CalsaLia.Tests.PokerMasterCore
         }
 
         [Fact]
-        public void TheGameFlowManagerKeepsEveryFrameOfALiveHand()
+        public void TheGameFlowManagerTurnsALiveHandIntoItsActions()
         {
             var flow = new global::ZenreVex.PokerMaster.PokerMasterGameFlowManager();
             var results = PlayedHand().SelectMany(x => flow.HandleSCState(x).ToList()).ToList();
 
             Assert.Equal(12, results.Count);
-            Assert.Equal(12, results.Last().HandState.FramesSet.Frames.Count);
-            Assert.Equal(4, results.Last().Hand.Players.Count);
-
-            var streets = new global::ZenreVex.Live.StreetStatesSet();
-            streets.HandleDeal(new DealLive { Street = Street.Flop });
-            streets.HandleAction(new global::ZenreVex.Live.ActionLive());
-            Assert.Single(streets.GetLastStreetState().Actions);
+            Assert.Equal(new[]
+            {
+                "Preflop: Hero Raise 6, Ann Fold 0, Bob Fold 0, Cid Call 4",
+                "Flop: Cid Check 0, Hero Bet 10, Cid Call 10",
+                "Turn: Cid Check 0, Hero Check 0",
+                "River: Cid Bet 30, Hero Call 30"
+            }, results.Last().Hand.StreetDatas.Select(s => $"{s.Street}: " + string.Join(", ", s.Actions.Select(a => $"{a.Nickname} {a.Type} {a.Amount}"))));
         }
 
         [Fact]

@@ -20,7 +20,7 @@ namespace ZenreVex.Live
         public HandInfo Info;
         public PlayersStatesSetLive PlayersStatesSet;
         public PotStateLive PotState;
-        public BoardStateLive BoardState;
+        public BoardStateLive BoardState = new BoardStateLive();
         public Streets Street;
 
         public StreetStatesSet StreetStatesSet;
@@ -105,7 +105,7 @@ namespace ZenreVex.Live
             var extractedCount = 0;
             if (this.StreetStatesSet == null)
             {
-                this.StreetStatesSet = new StreetStatesSet();
+                this.StreetStatesSet = new StreetStatesSet { StreetActionsSets = { new StreetState { Street = Streets.Preflop } } };
             }
 
             if (PotState == null)
@@ -292,6 +292,8 @@ namespace ZenreVex.Live
                 possibleActionsSet.AddPossibleAction(new PossibleHandAction
                 {
                     Type = ActionTypes.Check,
+                    AmountOnRange = Range.FromPoint(0),
+                    AmountToRange = Range.FromPoint(readyToPlayer.BetAmount),
                     PlayerInfo = readyToPlayer.PlayerInfo
                 });
             }
@@ -300,6 +302,8 @@ namespace ZenreVex.Live
             possibleActionsSet.AddPossibleAction(new PossibleHandAction
             {
                 Type = ActionTypes.Fold,
+                AmountOnRange = Range.FromPoint(0),
+                AmountToRange = Range.FromPoint(readyToPlayer.BetAmount),
                 PlayerInfo = readyToPlayer.PlayerInfo
             });
 

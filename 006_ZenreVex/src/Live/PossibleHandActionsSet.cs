@@ -16,7 +16,7 @@ namespace ZenreVex.Live
 	/// </summary>
 	public class PossibleHandActionsSet
 	{
-		public List<PossibleHandAction> PossibleActions;
+		public List<PossibleHandAction> PossibleActions = new List<PossibleHandAction>();
 
 		/// <summary>
 		/// Defined only when exactly one candidate is left and both its amount ranges have

@@ -2,6 +2,7 @@ using CalsaLia.PokerMasterCore.Packets;
 using ZenreVex.Live;
 using ZenreVex.Poker;
 using System;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace ZenreVex.PokerMaster
@@ -74,13 +75,14 @@ namespace ZenreVex.PokerMaster
                     {
                         return new LiveActionType(null);
                     }
+                case UserGameStates.USER_GAME_STATE_FOLD:
                 case UserGameStates.BigCheck:
                 case UserGameStates.BigCall:
                 case UserGameStates.BigAllin:
                 case UserGameStates.BigRaise:
                     {
-                        // Only these Big* states map to an action; if ToAction returns null, the
-                        // action is built from null as for absent players.
+                        // Only the fold and these Big* states map to an action; if ToAction
+                        // returns null, the action is built from null as for absent players.
                         return new LiveActionType(scPlayerState.GameState.ToAction()?.ToActionTypes());
                     }
             }
@@ -96,6 +98,7 @@ namespace ZenreVex.PokerMaster
         {
             return new PlayerInfo()
             {
+                SeatNmb = SCGameRoomStateChange.HandStateInfo.PlayerHandStateInfosNotEmpty.ToList().IndexOf(scState) + 1,
                 InitialStacksize = scState.LRemainStacks,
                 IsDealer = scState.IsDealer,
                 Nickname = $"{scState.UserInfo.SShowID}", // for privacy reason we don't parse screen name
