@@ -27,9 +27,13 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ReplaceFirst(this string str, string before, string after)
         {
-            // If before is absent, index is -1 and Remove throws. The argument is not checked
-            // first.
+            // If before is absent, the text is returned unchanged.
             var index = str.IndexOf(before, StringComparison.Ordinal);
+            if (index == -1)
+            {
+                return str;
+            }
+
             str = str.Remove(index, before.Length);
             return str.Insert(index, after);
         }
@@ -73,9 +77,29 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsInScopes(this string str)
         {
-            // Only the outer brackets are checked. "(a)+(b)" counts as already bracketed and is
-            // not wrapped again.
-            return str.Trim().StartsWith("(") && str.Trim().EndsWith(")");
+            // The first bracket must close at the last char. "(a)+(b)" is not bracketed as a
+            // whole, so it is wrapped.
+            if (!(str.Trim().StartsWith("(") && str.Trim().EndsWith(")")))
+            {
+                return false;
+            }
+
+            var depth = 0;
+            var trimmed = str.Trim();
+
+            for (var i = 0; i < trimmed.Length - 1; i++)
+            {
+                if (trimmed[i] == '(')
+                {
+                    depth++;
+                }
+                else if (trimmed[i] == ')' && --depth == 0)
+                {
+                    return false;
+                }
+            }
+
+            return true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -105,18 +129,18 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string FromLastToEnd(this string str, string lastStr)
         {
-            // If lastStr is absent, LastIndexOf gives -1, so the start becomes lastStr.Length - 1.
-            // The result is the string minus some leading chars, not an error. This search is
+            // If lastStr is absent, the text is returned unchanged. This search is
             // culture-sensitive, unlike the Ordinal helpers.
-            return str.Substring(str.LastIndexOf(lastStr) + lastStr.Length);
+            var index = str.LastIndexOf(lastStr);
+            return index == -1 ? str : str.Substring(index + lastStr.Length);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string FromFirstToEnd(this string str, string firstStr)
         {
-            // As with FromLastToEnd, a missing firstStr does not throw; it cuts the first
-            // firstStr.Length - 1 chars.
-            return str.Substring(str.IndexOf(firstStr) + firstStr.Length);
+            // As with FromLastToEnd, a missing firstStr returns the text unchanged.
+            var index = str.IndexOf(firstStr);
+            return index == -1 ? str : str.Substring(index + firstStr.Length);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -179,9 +203,14 @@ namespace Common
             }
 
             var len = beginIndex + first.Length;
-            // last is not checked for -1, and it may lie before first. Either case makes the
-            // length negative, and Substring throws.
+            // A last that is absent, or lies before the end of first, gives null as a missing
+            // first does.
             var index = str.LastIndexOfOrdinal(last);
+
+            if (index < len)
+            {
+                return null;
+            }
 
             return str.Substring(len, index - len);
         }
@@ -458,11 +487,10 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string RemoveStrokeEndings(this string str)
         {
-            // With fewer than 2 chars, nothing is removed. A lone "\n" or "\r" is returned as it
-            // is.
+            // With fewer than 2 chars, a lone "\n" or "\r" becomes the empty string.
             if (str.Length < 2)
             {
-                return str;
+                return str.TrimEnd('\r', '\n');
             }
 
             var lastCh = str[str.Length - 1];

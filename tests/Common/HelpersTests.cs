@@ -36,6 +36,18 @@ namespace CalsaLia.Tests.Common
         }
 
         [Fact]
+        public void TextIsCutAndBracketedAtItsMarkers()
+        {
+            Assert.Equal("((a)+(b))", "(a)+(b)".InScopes());
+            Assert.Equal("(a+(b))", "(a+(b))".InScopes());
+            Assert.Equal(new[] { "a", "", "b" }, "a\r\n\r\nb".GetStrokes());
+            Assert.Null("a]b[c".BetweenFirstAndLast("[", "]"));
+            Assert.Equal("b", "[b]".BetweenFirstAndLast("[", "]"));
+            Assert.Equal("abc", "abc".ReplaceFirst("x", "y"));
+            Assert.Equal("header", "header".FromFirstToEnd("\r\n"));
+        }
+
+        [Fact]
         public void ListRulesKeepOrderAndCountDuplicates()
         {
             var list = new List<string> { "ccc", "a", "bb" };

@@ -139,8 +139,8 @@ namespace ZenreVex.Config
 					}
 				}
 			}
-			double averageRaiseFrequency = (double)totalCallFrequency / totalCallObservations;
-			double averageCallFrequency = (double)totalRaiseFrequency / totalRaiseObservations;
+			double averageRaiseFrequency = (double)totalRaiseFrequency / totalRaiseObservations;
+			double averageCallFrequency = (double)totalCallFrequency / totalCallObservations;
 
 			for(int i = 0; i < 13; i++)
 			{
@@ -186,6 +186,17 @@ namespace ZenreVex.Config
 
 		private void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
+			// SetModel replaces the range lists; the new lists and their ranges are hooked here.
+			if(e.PropertyName == nameof(ConfigPreflopDiagramViewModel.CallColorRanges))
+			{
+				ViewModel.CallColorRanges.Items.ForEach(OnAddColorRange);
+				ViewModel.CallColorRanges.Items.CollectionChanged += OnCallColorRangesChanged;
+			}
+			if(e.PropertyName == nameof(ConfigPreflopDiagramViewModel.RaiseColorRanges))
+			{
+				ViewModel.RaiseColorRanges.Items.ForEach(OnAddColorRange);
+				ViewModel.RaiseColorRanges.Items.CollectionChanged += OnRaiseColorRangesChanged;
+			}
 			UpdateGeometry();
 		}
 

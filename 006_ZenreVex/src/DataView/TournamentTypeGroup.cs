@@ -45,11 +45,9 @@ namespace ZenreVex.DataView
             var item1 = x is ReportRow ? x.Cast<ReportRow>().Title.Cast<TournamentType>() : (x as LastTournamentsReportRow).Type;
             var item2 = y is ReportRow ? y.Cast<ReportRow>().Title.Cast<TournamentType>() : (y as LastTournamentsReportRow).Type;
 
-            // The operands are swapped against the usual order, so Ascending yields item2 before
-            // item1 ordering; keep this pairing when changing direction handling.
             return SortDirection == ListSortDirection.Ascending
-                        ? item2.CompareTo(item1)
-                        : item1.CompareTo(item2);
+                        ? item1.CompareTo(item2)
+                        : item2.CompareTo(item1);
         }
     }
 }

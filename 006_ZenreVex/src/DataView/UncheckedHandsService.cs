@@ -29,9 +29,12 @@ namespace ZenreVex.DataView
 
 		public int GetUncheckedHandsCount(NicknameRoom player)
 		{
-			List<Hand> hands = uncheckedHands.GetValue(player);
-			if (hands is null) return 0;
-			return hands.Count;
+			lock (syncRoot)
+			{
+				List<Hand> hands = uncheckedHands.GetValue(player);
+				if (hands is null) return 0;
+				return hands.Count;
+			}
 		}
 		public IEnumerable<Hand> GetUncheckedHands(PlayerAliasKey playerAliasKey)
 		{
@@ -63,8 +66,12 @@ namespace ZenreVex.DataView
 		}
 		public IEnumerable<Hand> GetUncheckedHands(NicknameRoom player)
 		{
-			IEnumerable<Hand> res = uncheckedHands.GetValue(player);
-			return res ?? Enumerable.Empty<Hand>();
+			// A copy is taken under the lock, as the import thread adds hands to the live list.
+			lock (syncRoot)
+			{
+				IEnumerable<Hand> res = uncheckedHands.GetValue(player)?.ToList();
+				return res ?? Enumerable.Empty<Hand>();
+			}
 		}
 		public void SetAllHandsChecked(PlayerAliasKey player)
 		{

@@ -221,12 +221,9 @@ namespace ZenreVex.PopupHudEditor
 			HeroNotPostedStraddle = model.HeroNotPostedStraddle;
 			HandHasNotStraddle = model.HandHasNotStraddle;
 
-			// A null game leaves IsOmaha and IsHoldem as they were, so neither box is forced on.
-			if (model.PokerGame != null)
-			{
-				IsOmaha = model.PokerGame == PokerGames.Omaha;
-				IsHoldem = model.PokerGame == PokerGames.TexasHoldem;
-			}
+			// A null game clears both IsOmaha and IsHoldem, so neither box is on.
+			IsOmaha = model.PokerGame == PokerGames.Omaha;
+			IsHoldem = model.PokerGame == PokerGames.TexasHoldem;
 
 			IsSettingModel = false;
 			// The base constructor calls SetModel before anyone can subscribe.

@@ -390,9 +390,10 @@ namespace ZenreVex.PopupHudEditor
 
         private void onCellActualSizeChanged(StatsTableCellViewModel x)
         {
-            // Sizes only accumulate here and are never reduced when a cell shrinks.
-            ActualHeight += x.ActualHeight;
-            ActualWidth += x.ActualWidth;
+            // The table's size is the sum of its rows' and columns' sizes, worked out again on
+            // each change.
+            ActualHeight = GetRowsActualHeight(0, RowsCount);
+            ActualWidth = GetColumnsActualWidth(0, ColumnsCount);
         }
 
         private void alignmentDialogChanged(AlignmentDialogViewModel dialogViewModel, AlignmentDialogChangedEventArgs e)

@@ -175,6 +175,19 @@ namespace CalsaLia.Tests.ZenreVex.DataView
         }
 
         [Fact]
+        public void TournamentsResultsReportListsTheTypesInAscendingOrder()
+        {
+            RegisterTournaments(
+                new TournamentInfo { Id = 1, BuyIn = 11, Rake = 1, RebuyAmount = 0, TableSize = 9, Currency = Currencies.Dollar },
+                new TournamentInfo { Id = 2, BuyIn = 5.5f, Rake = 0.5f, RebuyAmount = 0, TableSize = 9, Currency = Currencies.Dollar });
+            var report = NewReport(new TournamentsResultsReportViewModel(), Tournaments(Summary(1, 0, prize: 0, place: 5), Summary(2, 1, prize: 0, place: 4)));
+
+            report.UpdateAsync().Wait();
+
+            Assert.Equal(new double?[] { 5, 10 }, report.Rows.Select(x => ((TournamentType)x.Title).BuyIn));
+        }
+
+        [Fact]
         public void LastTournamentsReportListsTheKnownTournamentsNewestFirst()
         {
             RegisterTournaments(

@@ -40,6 +40,11 @@ namespace CalsaLia.Tests.ZenreVex.Editors
             DisplayOptions options = new DisplayOptionsViewModel(new DisplayOptions()).GetModel();
             Assert.True(options.IsDefault());
 
+            // Loaded again with no game after an Omaha one, the editor keeps no game restriction.
+            var editor = new DisplayOptionsViewModel(new DisplayOptions { PokerGame = PokerGames.Omaha });
+            editor.SetModel(new DisplayOptions());
+            Assert.Null(editor.GetModel().PokerGame);
+
             Hand hand = new TestHand("mp", "co", "btn", "sb", "bb")
                 .Preflop("mp folds", "co raises 0.75", "btn folds", "sb folds", "bb folds")
                 .Wins("co", 1.25)
