@@ -177,9 +177,9 @@ namespace Common
         {
             if (!string.IsNullOrEmpty(startStr))
             {
-                // A missing startStr does not throw; it drops the first startStr.Length - 1 chars
-                // of the text.
-                str = str.Substring(str.IndexOf(startStr, StringComparison.Ordinal) + startStr.Length);
+                // A missing startStr leaves the text whole.
+                var startIndex = str.IndexOf(startStr, StringComparison.Ordinal);
+                str = startIndex == -1 ? str : str.Substring(startIndex + startStr.Length);
             }
 
             var index = str.IndexOf(" ", StringComparison.Ordinal);
@@ -546,9 +546,8 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string CutOverflow(this string str, int maxCharsCount)
         {
-            // A string exactly maxCharsCount long still gets "..." added, even though nothing was
-            // cut.
-            if (str.Length < maxCharsCount)
+            // "..." is added only when something is cut.
+            if (str.Length <= maxCharsCount)
             {
                 return str;
             }

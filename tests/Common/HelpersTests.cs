@@ -45,6 +45,8 @@ namespace CalsaLia.Tests.Common
             Assert.Equal("b", "[b]".BetweenFirstAndLast("[", "]"));
             Assert.Equal("abc", "abc".ReplaceFirst("x", "y"));
             Assert.Equal("header", "header".FromFirstToEnd("\r\n"));
+            Assert.Equal("x", "x y".GetNextWord("##"));
+            Assert.Equal("abc", "abc".CutOverflow(3));
         }
 
         [Fact]
