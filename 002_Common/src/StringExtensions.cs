@@ -79,13 +79,13 @@ namespace Common
         {
             // The first bracket must close at the last char. "(a)+(b)" is not bracketed as a
             // whole, so it is wrapped.
-            if (!(str.Trim().StartsWith("(") && str.Trim().EndsWith(")")))
+            var trimmed = str.Trim();
+            if (!(trimmed.StartsWith("(") && trimmed.EndsWith(")")))
             {
                 return false;
             }
 
             var depth = 0;
-            var trimmed = str.Trim();
 
             for (var i = 0; i < trimmed.Length - 1; i++)
             {
